@@ -1,0 +1,143 @@
+using System;
+using System.Configuration;
+using System.Reflection;
+using System.Xml;
+
+namespace TelneVan.Base
+{
+   public class LibAppConfig
+   {
+      #region Constructores
+      protected LibAppConfig() { }
+      #endregion //Constructores
+
+      #region Miembros Estáticos
+
+      public static void CreateAppConfigIfNecessary()
+      {
+         string appFullConfigName = GetAppFullConfigNameOrExeName(true);
+
+         if (!string.IsNullOrEmpty(appFullConfigName) 
+             && !LibIO.FileExists(appFullConfigName))
+         {
+            CreateConfig(appFullConfigName);
+            if (LibIO.FileExists(appFullConfigName))
+            {
+               ConfigurationManager.RefreshSection("appSettings");
+            }
+         }
+      }
+
+      #endregion
+
+      #region Metodos Privados
+      static string TelneVanEc = "TelneVan.C1034E.dll";
+      static string TelneVanPe = "TelneVan.C1034P.dll";
+      static string TelneVanCo = "TelneVan.C1034C.dll";
+      private static string AttributePaisValue()
+      {
+         string retVal;
+         if (LibIO.FileExists(System.IO.Path.Combine(LibApp.AppPath(), TelneVanEc)))
+         {
+            retVal = "EC";
+         }
+         else if (LibIO.FileExists(System.IO.Path.Combine(LibApp.AppPath(), TelneVanPe)))
+         {
+            retVal = "PE";
+         }
+         else if (LibIO.FileExists(System.IO.Path.Combine(LibApp.AppPath(), TelneVanCo)))
+         {
+            retVal = "CO";
+         }
+         else
+         {
+            retVal = "VE";
+         }
+         return retVal;
+      }
+
+      private static string GetAppFullConfigNameOrExeName(bool valReturnAppFullConfigName)
+      {
+         string retValue;
+         String valFullConfigName = "";
+         if (valReturnAppFullConfigName) //config.
+         {
+            valFullConfigName = AppDomain.CurrentDomain.SetupInformation.ConfigurationFile;
+         }
+         else  //exec.
+         {
+            retValue = GetAssemblyNameSource();
+            if (retValue != "")
+            {
+               valFullConfigName = System.IO.Path.Combine(LibApp.AppPath(), retValue + ".exe");
+            }
+         }
+
+         return valFullConfigName;
+      }
+
+      private static string GetAssemblyNameSource()
+      {
+         string retVal = "";
+
+         string fullName = Assembly.GetEntryAssembly().FullName;
+         string[] fnParts = fullName.Split(',');
+         if (fnParts.Length > 0)
+         {
+            retVal = fnParts[0];
+         }
+         return retVal;
+      }
+
+      private static string ProcessingInstruction()
+      {
+         System.Text.StringBuilder processingInstrBuilder = new System.Text.StringBuilder();
+         processingInstrBuilder.Append("version=");
+         processingInstrBuilder.Append(Convert.ToChar(34));
+         processingInstrBuilder.Append("1.0");
+         processingInstrBuilder.Append(Convert.ToChar(34));
+
+         processingInstrBuilder.Append(" encoding=");
+         processingInstrBuilder.Append(Convert.ToChar(34));
+         processingInstrBuilder.Append("UTF-8");
+         processingInstrBuilder.Append(Convert.ToChar(34));
+         processingInstrBuilder.Append(" standalone =");
+         processingInstrBuilder.Append(Convert.ToChar(34));
+         processingInstrBuilder.Append("yes");
+         processingInstrBuilder.Append(Convert.ToChar(34));
+         return processingInstrBuilder.ToString();
+      }
+
+      private static void CreateConfig(String valDocumentName)
+      {
+         XmlProcessingInstruction processingInstruction;
+         XmlDocument doc = new XmlDocument();
+
+         XmlElement configurationElement = doc.CreateElement("configuration");
+         XmlElement appSettingsElement = doc.CreateElement("appSettings");
+         XmlElement addElement = doc.CreateElement("add");
+         XmlAttribute addKeyAttribute = doc.CreateAttribute("key");
+         
+         processingInstruction = doc.CreateProcessingInstruction("xml", ProcessingInstruction());
+         
+
+         addKeyAttribute.Value = "PAIS";
+
+
+         XmlAttribute addValueAttribute = doc.CreateAttribute("value");
+         addValueAttribute.Value = AttributePaisValue();
+
+         addElement.Attributes.Append(addKeyAttribute);
+         addElement.Attributes.Append(addValueAttribute);
+
+         appSettingsElement.AppendChild(addElement);
+         configurationElement.AppendChild(appSettingsElement);
+
+         doc.AppendChild(configurationElement);
+         doc.InsertBefore(processingInstruction, doc.ChildNodes.Item(0));
+         doc.Save(valDocumentName);
+      }
+
+      #endregion //Métodos Privados
+   }
+}

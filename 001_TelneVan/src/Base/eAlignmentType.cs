@@ -1,0 +1,8 @@
+namespace TelneVan.Base {
+    public enum eAlignmentType {
+        Right,
+        Left,
+        Center,
+        Justify,
+    }
+}

@@ -1,0 +1,7 @@
+namespace TelneVan.Base {
+   public enum eBackUpType {
+      OneCompany,
+      AllCompanies,
+      AllCompaniesIndiv
+   }
+}

@@ -1,0 +1,6 @@
+namespace TelneVan.Base {
+   public enum eExportFileFormat {
+      Xls,
+      Pdf,
+   };
+}

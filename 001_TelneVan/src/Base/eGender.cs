@@ -1,0 +1,6 @@
+namespace TelneVan.Base {
+   public enum eGender {
+      Male,
+      Female
+   }
+}

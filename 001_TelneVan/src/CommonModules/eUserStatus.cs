@@ -1,0 +1,6 @@
+namespace TelneVan.CommonModules {
+   public enum eUserStatus {
+      UsrActivo,
+      UsrInactivo
+   }
+}

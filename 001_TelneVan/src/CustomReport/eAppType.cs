@@ -1,0 +1,7 @@
+namespace TelneVan.CustomReport {
+   public enum eAppType {
+      TVB,
+      TCS,
+      NotAssigned
+   }
+}

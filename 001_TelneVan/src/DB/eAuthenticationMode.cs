@@ -1,0 +1,6 @@
+namespace TelneVan.DB {
+    public enum eAuthenticationMode {
+        SqlServerAuthentication,
+        WinAuthenticacion
+    }
+}

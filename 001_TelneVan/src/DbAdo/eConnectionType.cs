@@ -1,0 +1,7 @@
+namespace TelneVan.DbAdo {
+   public enum eConnectionType {
+      CnOleDb,
+      CnSqlClient,
+      CnNotAssigned
+   }
+}

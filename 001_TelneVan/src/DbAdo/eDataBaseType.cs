@@ -1,0 +1,7 @@
+namespace TelneVan.DbAdo {
+   public enum eDataBaseType {
+      DbAccess,
+      DbSqlServer,
+      NotAssigned
+   }
+}

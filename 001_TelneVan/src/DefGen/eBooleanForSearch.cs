@@ -1,0 +1,10 @@
+namespace TelneVan.DefGen {
+   /// <summary>
+   /// PARAMETIZABLE
+   /// </summary>
+   public enum eBooleanForSearch {
+      OnlyTrue,
+      OnlyFalse,
+      All
+   }
+}

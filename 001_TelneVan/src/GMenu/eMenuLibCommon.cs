@@ -1,0 +1,7 @@
+namespace TelneVan.GMenu {
+   public enum eMenuLibCommon {
+      MenuG,
+      MenuUsuario,
+      MenuRespaldo
+   }
+}

@@ -1,0 +1,7 @@
+namespace TelneVan.Protection {
+   internal enum eActionToInvokeGSMR {
+      SaveRk,
+      DelRk,
+      ReadFile
+   }
+}

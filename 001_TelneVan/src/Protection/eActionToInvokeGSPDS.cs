@@ -1,0 +1,7 @@
+namespace TelneVan.Protection {
+   internal enum eActionToInvokeGSPDS {
+      ManageLicense,
+      CheckLicense,
+      ValidateShell
+   }
+}

@@ -1,0 +1,9 @@
+namespace TelneVan.Reportes {
+   public enum eDateOutputFormat {
+      DateLong,
+      DateShort,
+      DateLongWithMonthName,
+      DateLongWithDayAndMonthName,
+      HourLong
+   }
+}

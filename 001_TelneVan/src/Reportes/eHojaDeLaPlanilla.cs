@@ -1,0 +1,7 @@
+namespace TelneVan.Reportes {
+   public enum eHojaDeLaPlanilla {
+      PrimeraHoja,
+      SegundaHoja,
+      AmbasHojas
+   }
+}

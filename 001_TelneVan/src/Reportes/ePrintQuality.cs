@@ -1,0 +1,8 @@
+namespace TelneVan.Reportes {
+    public enum ePrintQuality {
+        Draft,
+        High,
+        Low,
+        Normal,
+    }
+}

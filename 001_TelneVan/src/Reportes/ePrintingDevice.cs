@@ -1,0 +1,7 @@
+namespace TelneVan.Reportes {
+   public enum ePrintingDevice {
+      Screen,
+      Printer,
+      Disk
+   }
+}

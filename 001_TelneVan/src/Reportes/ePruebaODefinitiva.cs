@@ -1,0 +1,6 @@
+namespace TelneVan.Reportes {
+   public enum ePruebaODefinitiva {
+      Definitiva,
+      Borrador,
+   }
+}

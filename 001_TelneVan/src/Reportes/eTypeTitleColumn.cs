@@ -1,0 +1,8 @@
+namespace TelneVan.Reportes {
+   public enum eTypeTitleColumn {
+      NingunTTC,
+      TTC_ComienzoDePagina,
+      TTC_Programador,
+      TTC_Ambos
+   }
+}

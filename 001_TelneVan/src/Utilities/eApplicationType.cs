@@ -1,0 +1,6 @@
+namespace TelneVan.Utilities {
+   public enum eApplicationType {
+      AppCom,
+      AppNet
+   }
+}

@@ -1,0 +1,5 @@
+namespace TelneVan.Aos.UI.Mvvm {
+    public interface ICleanup {
+        void Cleanup();
+    }
+}

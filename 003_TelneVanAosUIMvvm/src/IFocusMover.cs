@@ -1,0 +1,7 @@
+namespace TelneVan.Aos.UI.Mvvm {
+	using System;
+
+	public interface IFocusMover {
+		event EventHandler<MoveFocusEventArgs> MoveFocus;	
+	}
+}

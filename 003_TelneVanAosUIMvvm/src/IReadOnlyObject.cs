@@ -1,0 +1,9 @@
+using TelneVan.Aos.Base;
+
+namespace TelneVan.Aos.UI.Mvvm
+{
+    public interface IReadOnlyObject
+    {
+        bool IsReadOnly { get; }
+    }
+}

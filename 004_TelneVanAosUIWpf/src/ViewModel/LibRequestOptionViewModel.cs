@@ -1,0 +1,36 @@
+using System.Windows.Media;
+using TelneVan.Aos.Base;
+using TelneVan.Aos.UI.Mvvm.Command;
+using TelneVan.Aos.UI.Mvvm.Messaging;
+using TelneVan.Aos.UI.Global;
+using TelneVan.Aos.UI.Extensions.Wpf.Global;
+
+namespace TelneVan.Aos.UI.Wpf.ViewModel {
+	public class LibRequestOptionViewModel : LibMessageViewModelBase {
+		public override string ModuleName {
+			get { return string.Empty; }
+		}
+		
+		protected string[] ArrayOfResponses { get; set; }
+		public string DefaultButton { get; private set; }
+			
+		public LibRequestOptionViewModel(string initTitle, string initMessageTitle, string initMessage, Brush initMessageTitleForeground, Brush initBackground, string[] initArrayOfResponses, string initDefaultButton)
+			: base(initTitle, initMessageTitle, initMessage, initMessageTitleForeground, initBackground) {
+
+			MessageImageType = eMessageImage.imQuestion;
+			ArrayOfResponses = initArrayOfResponses;
+			DefaultButton = initDefaultButton;
+			InitializeViewModel();
+		}
+
+		protected override void SetButtons() {
+			if (ArrayOfResponses != null) {
+				bool vEsDefault;
+				foreach (string vOptionCaption in ArrayOfResponses) {
+					vEsDefault = LibString.S1IsEqualToS2(vOptionCaption, DefaultButton);
+					AddButton(vOptionCaption, vEsDefault);
+				}
+			}
+		}
+	}
+}

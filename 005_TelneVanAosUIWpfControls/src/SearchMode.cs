@@ -1,0 +1,8 @@
+namespace TelneVan.Aos.UI.WpfControls
+{
+	public enum SearchMode
+	{
+		Instant,
+		Delayed
+	}
+}

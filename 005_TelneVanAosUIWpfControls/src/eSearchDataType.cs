@@ -1,0 +1,15 @@
+namespace TelneVan.Aos.UI.WpfControls
+{
+	public enum eSearchDataType
+	{
+		igString,
+		igAlfanumeric,
+		igMemo,
+		igDec,
+		igInt,
+		igDate,
+		igMonth,
+		igYear,
+		igCustom
+	}
+}

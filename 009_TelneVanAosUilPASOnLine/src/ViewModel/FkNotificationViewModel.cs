@@ -1,0 +1,26 @@
+using System.ComponentModel.DataAnnotations;
+using TelneVan.Aos.UI.Mvvm;
+using TelneVan.Aos.UI.Mvvm.Helpers;
+using TelneVan.Aos.Base;
+using TelneVan.Aos.Catching;
+using TelneVan.Aos.UI.Mvvm.Command;
+using TelneVan.Aos.UI.Mvvm.Messaging;
+using TelneVan.Aos.Base.Report;
+using TelneVan.Aos.Brl.PASOnLine.Reports;
+using TelneVan.Aos.UI.Mvvm.Validation;
+using TelneVan.Aos.Ccl.PASOnLine;
+using TelneVan.Aos.Ccl.Usal;
+using TelneVan.Aos.DefGen;
+using TelneVan.Aos.Brl.Settings;
+using TelneVan.Aos.Ccl.Settings;
+using System.Security;
+using TelneVan.Aos.ARRpt;
+using TelneVan.Aos.Brl.PASOnLine;
+
+namespace TelneVan.Aos.Uil.PASOnLine.ViewModel
+{
+    public class FkNotificationViewModel : IFkNotificationViewModel
+    {
+        public string ID { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace TelneVan.Aos.Uil.PrnStt.Views {
+	public partial class GSGraphPrnSettingsView : System.Windows.Controls.UserControl {
+		public GSGraphPrnSettingsView () {
+			this.InitializeComponent ();
+		}
+	}
+}

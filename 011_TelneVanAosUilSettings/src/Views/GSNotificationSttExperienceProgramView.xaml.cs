@@ -1,0 +1,7 @@
+namespace TelneVan.Aos.Uil.Settings.Views {
+   public partial class GSNotificationSttExperienceProgramView  {
+      public GSNotificationSttExperienceProgramView(){
+         InitializeComponent();
+      }
+   }
+}
