@@ -1,5 +1,5 @@
 using TelneVan.Base;
-using LibDb;
+using static LibDb;
 
 public class LibItemGUserSecurityLevels
 {

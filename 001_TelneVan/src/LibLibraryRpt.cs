@@ -6,7 +6,7 @@ using TelneVan.Base;
 using TelneVan.CommonModules;
 using TelneVan.DefGen;
 using TelneVan.Reportes;
-using LibDb;
+using static LibDb;
 namespace TelneVan
 {
     public class LibLibraryRpt

@@ -6,7 +6,6 @@ using Xceed.FileSystem;
 using TelneVan.Base;
 using TelneVan.IOMng;
 using TelneVan.DefGen;
-using TelneVan.DefGen.Lng;
 using TelneVan.DbAdo;
 
 namespace TelneVan.Backup

@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using Syncfusion.Windows.Forms;
 using System.Data;
 using System.Drawing;
-using TelneVan.Forms;
-using TelneVan.Defw; 
 
 namespace TelneVan.Base
 {

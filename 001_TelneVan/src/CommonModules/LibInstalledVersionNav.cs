@@ -3,7 +3,7 @@ using System.Data;
 using TelneVan.Base;
 using TelneVan.DefGen;
 using TelneVan.Navigator;
-using LibDb;
+using static LibDb;
 
 namespace TelneVan.CommonModules
 {
@@ -115,7 +115,7 @@ namespace TelneVan.CommonModules
         {
             while (Secuencial == 0 || SearchBySecuencial(mSecuencial, false))
             {
-                Secuencial = GenerateNextIntConsecutive(GetFN_Secuencial(), GetTableName());
+                Secuencial = GenerateNextIntConsecutive(GetFN_Secuencial(), GetTableName(), "");
             }
             return true;
         }

@@ -1,9 +1,8 @@
  using System.Data;
 using TelneVan.Base;
 using TelneVan.DefGen;
-using LibDb;
+using static LibDb;
 using TelneVan.Navigator;
-using TelneVan.Db;
 
 namespace TelneVan.CommonModules {
    public class LibParametersLibNav : LibBaseNavigator {

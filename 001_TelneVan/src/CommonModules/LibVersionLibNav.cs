@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using TelneVan.Base;
 using TelneVan.Utilities;
-using LibDb;
+using static LibDb;
 using TelneVan.DefGen;
 using TelneVan.IOMng;
 using TelneVan.Navigator;
@@ -100,9 +100,9 @@ namespace TelneVan.CommonModules {
 		public override string SQLCreateTable(){
 			string strSQL="";
 			strSQL=LibDb.Sql.CreateTable(GetTableName())+" ( ";
-			strSQL=strSQL+"InitialsOfProgram"+LibDb.Sql.VarCharTypeForDb((long)(5))+" CONSTRAINT nn"+GetTableName()+"InitialsOf NOT NULL, ";
-			strSQL=strSQL+"CurrentVersion"+LibDb.Sql.VarCharTypeForDb((long)(10))+", ";
-			strSQL=strSQL+"OldVersion"+LibDb.Sql.VarCharTypeForDb((long)(10))+", ";
+			strSQL=strSQL+"InitialsOfProgram"+LibDb.Sql.VarCharTypeForDb(5)+" CONSTRAINT nn"+GetTableName()+"InitialsOf NOT NULL, ";
+			strSQL=strSQL+"CurrentVersion"+LibDb.Sql.VarCharTypeForDb(10)+", ";
+			strSQL=strSQL+"OldVersion"+LibDb.Sql.VarCharTypeForDb(10)+", ";
 			strSQL=strSQL+GetFN_TimeStamp()+LibDb.Sql.TimeStampTypeForDb()+")";
 			return strSQL;
 		}

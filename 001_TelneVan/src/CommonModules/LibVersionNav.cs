@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using LibDb;
+using static LibDb;
 using TelneVan.Base;
 using TelneVan.DefGen;
 using TelneVan.Navigator;

@@ -36,7 +36,7 @@ namespace TelneVan.CustomReport
 			try
 			{
 				InitializeComponent();
-				DisableAllFieldsIfActionIn(eAccionSR.SalirSinGrabar, eAccionSR.Eliminar);
+				DisableAllFieldsIfActionIn(eAccionSR.SalirSinPreguntar, eAccionSR.Eliminar);
 				WriteFieldEvents();
 				DeactivateCalculatedFields();
 				LibUserReportSecurityNav.FillListBoxWithActiveUsers(clbUsers);

@@ -3,7 +3,6 @@ using TelneVan.Base;
 using TelneVan.DbAdo;
 using TelneVan.DefGen;
 using TelneVan.Navigator;
-using TelneVan.Window;
 
 
 namespace TelneVan.CustomReport {

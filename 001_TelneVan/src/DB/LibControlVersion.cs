@@ -10,7 +10,7 @@
 using System.Windows.Forms;
 using TelneVan.DefGen;
 using TelneVan.Base;
-using LibDb;
+using static LibDb;
 using TelneVan.CommonModules;
 using TelneVan.Reportes;
 using TelneVan.DataTransfering;

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 
 using TelneVan.Base;
-using TelneVan.Data;
 using TelneVan.DefGen;
 using TelneVan.Navigator;
 using TelneVan.CommonModules;

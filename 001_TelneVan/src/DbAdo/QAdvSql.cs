@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using TelneVan.Base;
 using System.Diagnostics;
-using TelneVan.Base.Dal;
 
 namespace TelneVan.DbAdo {
    public class QAdvSql {

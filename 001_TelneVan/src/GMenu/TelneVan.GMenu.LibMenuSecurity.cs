@@ -57,7 +57,7 @@ namespace TelneVan.GMenu
                     }
                     else
                     {
-                        Navigator.ILibTableNav objNavUser = new CommonModules.LibGUserNavigator();
+                        Navigator.LibBaseNavigator objNavUser = new CommonModules.LibGUserNavigator();
                         Navigator.LibFrmSearch FrmSearch = new Navigator.LibFrmSearch();
                         FrmSearch.MdiParent = DefGen.LibDefGen.MainForm;
                         FrmSearch.InitLookAndFeel(valAction, "Usuario", objNavUser.GetTableName(), (Navigator.LibBaseNavigator)objNavUser);

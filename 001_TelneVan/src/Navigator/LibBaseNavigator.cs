@@ -5,7 +5,7 @@ using TelneVan.Base;
 using TelneVan.DefGen;
 using TelneVan.DbAdo;
 using TelneVan.Reportes;
-using LibDb;
+using static LibDb;
 
 namespace TelneVan.Navigator
 {

@@ -5,7 +5,7 @@ using System.Drawing;
 using TelneVan.Base;
 using TelneVan.DataTransfering;
 using TelneVan.DefGen;
-using LibDb;
+using static LibDb;
 
 namespace TelneVan.Navigator
 {

@@ -4,13 +4,10 @@ using System.IO;
 using System.Collections.Specialized;
 using System.Data.SqlClient;
 using Microsoft.Win32;
-using TelneVan.Secu;
 using TelneVan.DefGen;
 using TelneVan.Base;
-using LibDb;
-using TelneVan.Environment;
+using static LibDb;
 using TelneVan.IOMng;
-using TelneVan.Configuration;
 using TelneVan.Encrypt;
 
 namespace TelneVan.Protection {

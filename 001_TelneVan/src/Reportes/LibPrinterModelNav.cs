@@ -7,11 +7,9 @@ using System.Data;
 using TelneVan.Base;
 using TelneVan.Navigator;
 using TelneVan.DbAdo;
-using LibDb;
+using static LibDb;
 using TelneVan.Reportes;
 using TelneVan.DefGen;
-using TelneVan.DefGen.Lng;
-using TelneVan.Dal;
 
 namespace TelneVan.Reportes
 {

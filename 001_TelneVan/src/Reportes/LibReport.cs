@@ -1,7 +1,7 @@
 using System;
 using DataDynamics.ActiveReports;
 using TelneVan.Base;
-using LibDb;
+using static LibDb;
 
 namespace TelneVan.Reportes
 {

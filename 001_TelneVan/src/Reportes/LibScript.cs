@@ -1,5 +1,5 @@
 using System;
-using LibDb;
+using static LibDb;
 using TelneVan.Reportes;
 using System.Data;
 using DataDynamics.ActiveReports;

@@ -770,7 +770,7 @@ namespace TelneVan.Utilities
             }
 
             mSourceProgramInitials = valCurrentProgramInitials;
-            mSourceAppType = new LibEApplicationType().ToDBValue((int)eApplicationType.DotNet);
+            mSourceAppType = new LibEApplicationType().ToDBValue((int)eApplicationType.AppNet);
             pathOfRpxFileAsStr = PathOfReport(mSourceProgramInitials, "", AppTypeAsCvsModule(mSourceAppType), true, true) + valRpxFileName;
 
             if (LibIO.FileExists(LibString.Replace(pathOfRpxFileAsStr, "Original", "Usuario")))

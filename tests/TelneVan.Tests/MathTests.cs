@@ -1,0 +1,29 @@
+using TelneVan.Base;
+using Xunit;
+
+namespace TelneVan.Tests
+{
+    // Amount rules of LibMath.
+    public class MathTests
+    {
+        [Theory]
+        [InlineData("1234.567", "1234.56")]
+        [InlineData("0.019", "0.01")]
+        public void TruncToNDecimalsDropsTheRest(string value, string expected)
+        {
+            Assert.Equal(decimal.Parse(expected, System.Globalization.CultureInfo.InvariantCulture),
+                LibMath.TruncToNDecimals(decimal.Parse(value, System.Globalization.CultureInfo.InvariantCulture), 2));
+        }
+
+        [Theory]
+        [InlineData("1234.52", "1234.50")]   // 0-3 cents go to 0
+        [InlineData("1234.567", "1234.55")]  // 4-6 cents go to 5
+        [InlineData("1234.59", "1234.60")]   // 7-9 cents round the tenth up
+        [InlineData("1234.99", "1235.00")]   // and carry into the unit
+        public void TruncTo2DecAndRoundCentsRoundsToFiveCents(string value, string expected)
+        {
+            Assert.Equal(decimal.Parse(expected, System.Globalization.CultureInfo.InvariantCulture),
+                LibMath.TruncTo2DecAndRoudCents(decimal.Parse(value, System.Globalization.CultureInfo.InvariantCulture)));
+        }
+    }
+}
