@@ -1,8 +1,19 @@
 #!/usr/bin/env bash
-# Builds every project of the solution and runs the tests (net48 under Mono).
+# Builds every project of the solution and runs the tests (net48 under Mono) against the SQL Server
+# stand-in (stubs/SqlServer), which it starts on 127.0.0.1 with an empty data folder and stops after.
 set -euo pipefail
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 export LC_CTYPE=es_VE.ISO-8859-1
 dotnet build TelneVan.slnx -nologo -v q
+
+data=$(mktemp -d)
+log="$data/server.log"
+dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port 14330 --data "$data" >"$log" 2>&1 &
+server=$!
+trap 'kill $server 2>/dev/null || true; rm -rf "$data"' EXIT
+for _ in $(seq 1 100); do grep -q "listening" "$log" && break; sleep 0.2; done
+grep -q "listening" "$log" || { cat "$log"; exit 1; }
+
+export TELNEVAN_TEST_SERVER="127.0.0.1,14330"
 dotnet test tests/TelneVan.Tests/TelneVan.Tests.csproj --no-build -nologo
