@@ -202,7 +202,7 @@ public class LibObRepPlanilla : LibObRepReadFile
             {
                 LibImp.CancelPrintProcess();
             }
-            else if (DondeImprimir == ePrintingDevice.PDF)
+            else if (DondeImprimir == ePrintingDevice.Screen)
             {
                 insGraphImp.CancelGraphicPrintProcess();
                 insGraphImp = null;

@@ -5,7 +5,7 @@ namespace TelneVan.Backup {
 	using System.Windows.Forms;
 	using System.Xml;
 	using TelneVan.Base;
-	using LibDb;
+	using static LibDb;
 	using Xceed.Compression;
 	using Xceed.FileSystem;
 	using Xceed.Zip;

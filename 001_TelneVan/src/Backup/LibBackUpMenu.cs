@@ -62,7 +62,7 @@ namespace TelneVan.Backup
             insBackupFrm.ShowDialog(LibDefGen.MainForm);
             if (insBackupFrm.CompaniesCheckedIndicesCount > 0)
             {
-               TelneVan.Reportes.LibLibraryRpt.PrintGenericTextFile(TelneVan.Reportes.ePrintingDevice.Screen, "REGISTROS NO RECUPERADOS",
+               TelneVan.LibLibraryRpt.PrintGenericTextFile(TelneVan.Reportes.ePrintingDevice.Screen, "REGISTROS NO RECUPERADOS",
                  LibRestore.LogPathAndFileName, false, false);
             }
 
@@ -73,7 +73,7 @@ namespace TelneVan.Backup
 
       private static void ShowRestoreHistory()
       {
-         TelneVan.Reportes.LibLibraryRpt.PrintGenericTextFile(TelneVan.Reportes.ePrintingDevice.Screen, LibDefGen.ProgramInfo.ProgramInitials + " - Histórico de Restauración de Datos",
+         TelneVan.LibLibraryRpt.PrintGenericTextFile(TelneVan.Reportes.ePrintingDevice.Screen, LibDefGen.ProgramInfo.ProgramInitials + " - Histórico de Restauración de Datos",
            LibRestore.RestoreHistoryFileName(LibWorkPaths.LogicUnitDir), true, false);
       }
    }

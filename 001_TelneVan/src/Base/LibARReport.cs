@@ -282,6 +282,10 @@ namespace TelneVan.Base {
                      false, VerticalTextAlignment.Middle, false, true);
       }
 
+      public static void ConfigFieldStr(ActiveReport3 refRpt, string valObjectName, string valDefaultValue) {
+         ConfigFieldStr(refRpt, valObjectName, valDefaultValue, "");
+      }
+
       public static void ConfigFieldStr(ActiveReport3 refRpt, string valObjectName,
                                              string valDefaultValue, string valDataField) {
          ConfigTextBox(refRpt, valObjectName,

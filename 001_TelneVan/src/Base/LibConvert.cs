@@ -36,6 +36,12 @@ namespace TelneVan.Base
             return valValue == 0 ? valTextIfZero : valValue.ToString(valFormat);
         }
         //-------------------------------------------------------------------------------------
+        // Entero con valGroupSeparator como separador de miles.
+        public static string ToStr(int valValue, string valGroupSeparator)
+        {
+            return valValue.ToString("#,##0", CultureInfo.InvariantCulture).Replace(",", valGroupSeparator);
+        }
+        //-------------------------------------------------------------------------------------
         public static string ToStr(decimal valValue, int valDecimalDigits)
         {
             return valValue.ToString("F" + Math.Max(valDecimalDigits, 0), CultureInfo.CurrentCulture);
@@ -226,6 +232,35 @@ namespace TelneVan.Base
                 result = valNegativeBetweenParenthesis ? "(" + result + ")" : "-" + result;
             }
             return result;
+        }
+        //-------------------------------------------------------------------------------------
+        // Número con puntos de miles y coma decimal ("1.234,56") sea cual sea la cultura,
+        // alineado en valWidth columnas (0: sin alinear; nunca se corta).
+        public static string NumberWithDotsAndComma(decimal valValue, int valWidth, int valDecimalDigits, eAlignmentType valAlignment, bool valNegativeBetweenParenthesis)
+        {
+            return NumberWithSeparators(valValue, valWidth, valDecimalDigits, valAlignment, valNegativeBetweenParenthesis, ".", ",");
+        }
+        //-------------------------------------------------------------------------------------
+        // Número con comas de miles y punto decimal ("1,234.56") sea cual sea la cultura.
+        public static string NumberWithCommasAndDot(decimal valValue, int valWidth, int valDecimalDigits, eAlignmentType valAlignment, bool valNegativeBetweenParenthesis)
+        {
+            return NumberWithSeparators(valValue, valWidth, valDecimalDigits, valAlignment, valNegativeBetweenParenthesis, ",", ".");
+        }
+        //-------------------------------------------------------------------------------------
+        private static string NumberWithSeparators(decimal valValue, int valWidth, int valDecimalDigits, eAlignmentType valAlignment, bool valNegativeBetweenParenthesis, string valGroupSeparator, string valDecimalSeparator)
+        {
+            NumberFormatInfo format = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
+            format.NumberGroupSeparator = valGroupSeparator;
+            format.NumberDecimalSeparator = valDecimalSeparator;
+            format.NumberGroupSizes = new int[] { 3 };
+            format.NumberDecimalDigits = Math.Max(valDecimalDigits, 0);
+            decimal value = Math.Round(valValue, Math.Max(valDecimalDigits, 0), MidpointRounding.AwayFromZero);
+            string result = Math.Abs(value).ToString("N", format);
+            if (value < 0)
+            {
+                result = valNegativeBetweenParenthesis ? "(" + result + ")" : "-" + result;
+            }
+            return valWidth > 0 ? LibText.FormatAlignment(result, valWidth, valAlignment) : result;
         }
     }
 }

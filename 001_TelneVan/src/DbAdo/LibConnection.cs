@@ -639,5 +639,25 @@ namespace TelneVan.DbAdo  {
          }
          return resSchemaDataTable;
       }
-   }
+   
+      public static DataTable DataBaseFunctionSchema(OleDbConnection valConnection) {
+         return DataBaseProcedureSchema(valConnection, "Gf");
+      }
+
+      public static DataTable DataBaseProcedureSchema(OleDbConnection valConnection) {
+         return DataBaseProcedureSchema(valConnection, "Gp");
+      }
+
+      private static DataTable DataBaseProcedureSchema(OleDbConnection valConnection, string valNamePrefix) {
+         if (!IsOpened(valConnection))
+            valConnection.Open();
+         DataTable resSchemaDataTable = valConnection.GetOleDbSchemaTable(OleDbSchemaGuid.Procedures, null);
+         for (int i = resSchemaDataTable.Rows.Count - 1; i >= 0; i--) {
+            if (!LibString.S1StartsWithS2(resSchemaDataTable.Rows[i]["PROCEDURE_NAME"].ToString(), valNamePrefix))
+               resSchemaDataTable.Rows.RemoveAt(i);
+         }
+         Close(ref valConnection);
+         return resSchemaDataTable;
+      }
+}
 }

@@ -57,7 +57,7 @@ namespace TelneVan.DefGen
             {
                 if (mServerEditionInfo == "")
                 {
-                    if (LibDefGen.DataBaseInfo.DataBaseType == eDataBaseType.Access)                    
+                    if (LibDefGen.DataBaseInfo.DataBaseType == eDataBaseType.DbAccess)                    
                         mServerEditionInfo = "Microsoft ACCESS®";
                     else mServerEditionInfo = GetServerEditionInfo();
                 }

@@ -61,7 +61,7 @@ namespace TelneVan.Reportes {
             : base( initRecordUserName, initAction ) {
             try {
                 InitializeComponent();
-                this.DisableAllFieldsIfActionIn( new TelneVan.DefGen.eAccionSR[] { TelneVan.DefGen.eAccionSR.Imprimir, TelneVan.DefGen.eAccionSR.Vistazo} );
+                this.DisableAllFieldsIfActionIn( new TelneVan.DefGen.eAccionSR[] { TelneVan.DefGen.eAccionSR.Imprimir, TelneVan.DefGen.eAccionSR.Consultar} );
                 this.WriteFieldEvents();
                 this.DeactivateCalculatedFields();
                 this.btnPrevious.Visible = false;

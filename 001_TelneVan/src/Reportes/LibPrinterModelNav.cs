@@ -153,7 +153,7 @@ namespace TelneVan.Reportes
         public override void GL_GridFieldsFormat(ref LibCollFieldFormatForGrid refFieldFormat) {
             refFieldFormat.Add(GetFN_Model(), "Modelo de Impresora", 25);
             refFieldFormat.Add(GetFN_AppliesFor(), "Aplica Para", 30);
-            refFieldFormat.Add("CanPrintInTextMode", "¿Imprime en Modo Texto?", 20, LibGrid.eTypeTocuhGrid.Switch);
+            refFieldFormat.Add("CanPrintInTextMode", "¿Imprime en Modo Texto?", 20);
         }
         #endregion
 

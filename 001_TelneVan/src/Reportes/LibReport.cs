@@ -28,6 +28,11 @@ namespace TelneVan.Reportes
       }
 
       #region ASIGNAR PROPIEDADES
+      public static void ConfigFieldDate( ActiveReport3 refRpt, string valObjectName, string valDefaultValue, string valDataField )
+      {
+         ConfigFieldDate( refRpt, valObjectName, valDefaultValue, valDataField, eDateOutputFormat.DateShort );
+      }
+
       public static void ConfigFieldDate( ActiveReport3 refRpt,
                                           string valObjectName,
                                           string valDefaultValue,
@@ -75,6 +80,16 @@ namespace TelneVan.Reportes
       #endregion ASIGNAR PROPIEDADES
 
       #region ENVIAR REPORTE
+      public static void SendReportToDevice(ActiveReport3 valRpt, short valNCopies, ePrintingDevice valDevice, string valReportTitle)
+      {
+         SendReportToDevice(valRpt, valNCopies, valDevice, valReportTitle, false);
+      }
+
+      public static void SendReportToDevice(ActiveReport3 valRpt, short valNCopies, ePrintingDevice valDevice, string valReportTitle, bool valShowModeless)
+      {
+         SendReportToDevice(valRpt, valNCopies, valDevice, valReportTitle, valShowModeless, eExportFileFormat.Pdf, "", true);
+      }
+
       public static void SendReportToDevice(ActiveReport3 valRpt, short valNCopies, ePrintingDevice valDevice, string valReportTitle,
                                        bool valShowModeless, eExportFileFormat valDiskDeviceFileFormat, string valPathAndFileNameForExport, bool valStartDefaultAppForFile)
       {
