@@ -19,7 +19,7 @@ namespace TelneVan.Tests
         public static QAdvDb Connect(string catalog)
         {
             LibDb.mInsDBOnlyForInitialize = new QAdvDb(LibConnection.ConnectionString(Server, catalog, "", false, Login, Password));
-            LibDb.mInsDBOnlyForInitialize.DateFormatInSqlServer = "dmy";
+            LibDb.mInsDBOnlyForInitialize.DateFormatInSqlServer = "dd/MM/yyyy";
             LibDb.InitializeDb();
             LibDb.InitializeSql();
             return LibDb.Db;

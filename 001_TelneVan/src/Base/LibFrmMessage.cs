@@ -99,6 +99,7 @@ namespace TelneVan.Base
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "LibFrmMessage";
             this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.LibFrmMessage_KeyDown);
+            this.Shown += new System.EventHandler(this.LibFrmMessage_Shown);
             this.ResumeLayout(false);
             this.PerformLayout();
         }
@@ -196,7 +197,9 @@ namespace TelneVan.Base
         //-------------------------------------------------------------------------------------
         private void FitMessageHeight()
         {
-            int vTop = lblProcessTitle.Visible ? lblProcessTitle.Bottom + 12 : 16;
+            // Visible se lee como falso mientras la ventana no se ha mostrado, por eso se mira el
+            // texto de la banda.
+            int vTop = (LibString.Len(lblProcessTitle.Text) > 0) ? lblProcessTitle.Bottom + 12 : 16;
             Size vTextSize = TextRenderer.MeasureText(txtMessage.Text + " ", txtMessage.Font, new Size(kMessageWidth, int.MaxValue), TextFormatFlags.WordBreak | TextFormatFlags.TextBoxControl);
             int vHeight = Math.Max(24, Math.Min(vTextSize.Height + 8, 480));
             txtMessage.Location = new Point(16, vTop);
@@ -230,6 +233,13 @@ namespace TelneVan.Base
         {
             mPressedResult = (string)((Button)sender).Tag;
             Close();
+        }
+        //-------------------------------------------------------------------------------------
+        // El texto se muestra sin seleccionar aunque tenga el foco.
+        private void LibFrmMessage_Shown(object sender, EventArgs e)
+        {
+            txtMessage.SelectionStart = 0;
+            txtMessage.SelectionLength = 0;
         }
         //-------------------------------------------------------------------------------------
         private void LibFrmMessage_KeyDown(object sender, KeyEventArgs e)

@@ -101,9 +101,15 @@ namespace TelneVan.Base
             return valPrefix + LibMath.GenerateRandomNumber().ToString("0000") + "." + valExtension;
         }
         //-------------------------------------------------------------------------------------
+        // Where the system has no Program Files folder (Mono on Linux), the ProgramFiles environment variable names it.
         public static string GetProgramFilesCyretraDir()
         {
-            return AddSlashCharToEndOfPathIfRequired(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles)) + "Cyretra\\";
+            string programFiles = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles);
+            if (LibString.Len(programFiles) == 0)
+            {
+                programFiles = Environment.GetEnvironmentVariable("ProgramFiles") ?? "";
+            }
+            return AddSlashCharToEndOfPathIfRequired(programFiles) + "Cyretra\\";
         }
     }
 }

@@ -197,6 +197,7 @@ namespace TelneVan.CommonModules
             txtUserName.TabStop = false;
             lblCurrentPassword.Visible = true;
             txtCurrentPassword.Visible = true;
+            LayOutPasswordRows(80);
             ClearPasswords();
             ActiveControl = txtCurrentPassword;
         }
@@ -211,12 +212,26 @@ namespace TelneVan.CommonModules
             txtUserName.TabStop = true;
             lblCurrentPassword.Visible = false;
             txtCurrentPassword.Visible = false;
+            LayOutPasswordRows(48);
             ClearPasswords();
             ActiveControl = txtUserName;
         }
         #endregion //Metodos Publicos
 
         #region Metodos Privados
+        //-------------------------------------------------------------------------------------
+        // Coloca las filas del nuevo password a partir de valTop (debajo del password actual
+        // cuando éste se pide) y los botones debajo de ellas.
+        private void LayOutPasswordRows(int valTop)
+        {
+            lblNewPassword.Top = valTop + 2;
+            txtNewPassword.Top = valTop;
+            lblVerifyPassword.Top = valTop + 34;
+            txtVerifyPassword.Top = valTop + 32;
+            btnContinue.Top = valTop + 72;
+            btnCancel.Top = valTop + 72;
+            ClientSize = new Size(ClientSize.Width, valTop + 112);
+        }
         //-------------------------------------------------------------------------------------
         private void ClearPasswords()
         {

@@ -69,7 +69,6 @@ namespace TelneVan.Navigator
             // 
             this.Controls.Add(this.btnNext);
             this.Controls.Add(this.btnPrevious);
-            this.KeyPreview = false;
             this.Name = "LibFrmBaseInput";
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.LibFrmBaseInput_FormClosed);
             this.ResumeLayout(false);

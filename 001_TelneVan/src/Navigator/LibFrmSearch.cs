@@ -555,7 +555,7 @@ namespace TelneVan.Navigator
         private string BuildOrderByClause()
         {
             string vOrderBy = mNavigator.SortOrderFields();
-            LibItemRelatedStrings vItem = cmbSortOrder.Visible ? cmbSortOrder.SelectedItem as LibItemRelatedStrings : null;
+            LibItemRelatedStrings vItem = cmbSortOrder.SelectedItem as LibItemRelatedStrings;
             if (vItem != null && vItem != mDefaultSortOrderItem && LibString.Len(vItem.DbValue) > 0)
             {
                 vOrderBy = vItem.DbValue;

@@ -1,0 +1,59 @@
+using System;
+using System.Data;
+using TelneVan.CommonModules;
+using TelneVan.DefGen;
+using Xunit;
+
+namespace TelneVan.Tests
+{
+    // Login through LibGUserNavigator.IsValidUser on a new database set up as LibProgramMain does it: program
+    // definitions, security levels, the user tables (LibControlVersion.CreateTables begins with them) and the default user.
+    [Collection("Database")]
+    public class LoginTests
+    {
+        private static LibGUserNavigator NewDatabaseWithDefaultUser()
+        {
+            LibDefGen.InitializeProgramInfo(LibProduct.GetInitialsLibreria(), "1.00", "0801", new DateTime(2008, 5, 19), "10:00", "", "Venezuela", 0);
+            LibCurrentUser.InitCollectionUserSecurity(new LibCollGUserSecurityLevels());
+            DbFixture.Connect("Login" + Guid.NewGuid().ToString("N"));
+            Assert.True(new LibGUserNavigator().CreateTable(false));
+            // JEFE was just created active, so there is nothing to create or reactivate (and no message to show).
+            Assert.False(new LibGUserNavigator().CreateOrReactivateDefaultUserIfNeccesary());
+            LibCurrentUser.UserName = "";
+            return new LibGUserNavigator();
+        }
+
+        [Theory]
+        [InlineData("JEFE")]
+        [InlineData("jefe")]   // passwords are kept in upper case
+        public void DefaultUserLogsInWithAllItsAccess(string password)
+        {
+            Assert.True(NewDatabaseWithDefaultUser().IsValidUser("JEFE", password));
+            Assert.Equal("JEFE", LibCurrentUser.UserName);
+            Assert.True(new LibCurrentUser().HasAccessTo("Usuario", "Insertar"));
+        }
+
+        [Theory]
+        [InlineData("JEFE", "OTRA")]   // wrong password
+        [InlineData("", "JEFE")]       // blank name
+        [InlineData("", "")]           // nothing typed
+        public void LoginIsRefused(string name, string password)
+        {
+            Assert.False(NewDatabaseWithDefaultUser().IsValidUser(name, password));
+            Assert.Equal("", LibCurrentUser.UserName);
+        }
+
+        [Fact]
+        public void PasswordStillStoredInPlainTextIsAcceptedAndEncrypted()
+        {
+            LibGUserNavigator users = NewDatabaseWithDefaultUser();
+            string readPassword = "SELECT UserPassword FROM " + users.GetTableName() + " WHERE UserName = 'JEFE'";
+            LibDb.Db.Execute("UPDATE " + users.GetTableName() + " SET UserPassword = 'CLAVE' WHERE UserName = 'JEFE'");
+
+            Assert.True(users.IsValidUser("JEFE", "CLAVE"));
+            DataTable stored = LibDb.Db.OpenDataSet("GUser", LibDb.Db.InitDataAdapter(readPassword)).Tables[0];
+            Assert.NotEqual("CLAVE", stored.Rows[0][0]);
+            Assert.True(new LibGUserNavigator().IsValidUser("JEFE", "CLAVE"));
+        }
+    }
+}
