@@ -18,6 +18,8 @@ if ! (exec 3<>/dev/tcp/127.0.0.1/14330) 2>/dev/null; then
   for _ in $(seq 1 100); do grep -q listening "$data/server.log" && break; sleep 0.2; done
 fi
 cd TelneVanLib/bin/Debug/net48
+# The logic unit (the folder of the program's data files) that LIBDB.INI names.
+mkdir -p datos
 if [ -z "${DISPLAY:-}" ]; then
   xvfb-run -a -s "-screen 0 1280x900x24" mono TelneVanLib.exe "$@"
 else

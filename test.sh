@@ -16,4 +16,6 @@ for _ in $(seq 1 100); do grep -q "listening" "$log" && break; sleep 0.2; done
 grep -q "listening" "$log" || { cat "$log"; exit 1; }
 
 export TELNEVAN_TEST_SERVER="127.0.0.1,14330"
-dotnet test tests/TelneVan.Tests/TelneVan.Tests.csproj --no-build -nologo
+# WinForms code under test needs a display: without one the tests run under Xvfb.
+run=(); [ -n "${DISPLAY:-}" ] || run=(xvfb-run -a -s "-screen 0 1280x900x24")
+"${run[@]}" dotnet test tests/TelneVan.Tests/TelneVan.Tests.csproj --no-build -nologo

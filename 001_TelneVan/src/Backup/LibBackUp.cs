@@ -355,6 +355,7 @@ namespace TelneVan.Backup {
 		public bool FolderHasWritePermission(string valTempFolder) {
 			bool result = false;
 			try {
+				TelneVan.Base.LibIO.CreateDir(valTempFolder);
 				TelneVan.Base.LibIO.WriteLineInFile(valTempFolder+"gscfp.1", "Chequeando permiso", false);
 				result= true;
 			} catch (System.UnauthorizedAccessException) {
