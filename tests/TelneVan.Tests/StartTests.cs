@@ -1,0 +1,42 @@
+using System.Diagnostics;
+using System.IO;
+using TelneVan.DB;
+using Xunit;
+
+namespace TelneVan.Tests
+{
+    // The WinForms start (TelneVanLib) against the SQL Server stand-in, run as a user would run the scheduled backup:
+    // InitializeApplication creates the database's tables and the default user JEFE, then the backup is written.
+    [Collection("Database")]
+    public class StartTests
+    {
+        [Fact]
+        public void ScheduledBackupStartCreatesTablesJefeAndTheBackup()
+        {
+            string backupDir = Path.Combine(Path.GetTempPath(), "TelneVanStartTest");
+            if (Directory.Exists(backupDir))
+            {
+                Directory.Delete(backupDir, true);
+            }
+            Directory.CreateDirectory(backupDir);
+            string exe = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "TelneVanLib.exe");
+            using (Process start = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" RESPALDARENELDIRECTORIO=" + backupDir)
+            {
+                UseShellExecute = false,
+                RedirectStandardError = true,
+                WorkingDirectory = Path.GetDirectoryName(exe),
+            }))
+            {
+                string errors = start.StandardError.ReadToEnd();
+                Assert.True(start.WaitForExit(180000));
+                Assert.True(start.ExitCode == 0, errors);
+            }
+
+            QAdvDb db = DbFixture.Connect("LIBDB");
+            Assert.True(db.TableExists("IGLIB_GUser"));
+            Assert.True(db.TableExists("IGLIB_VersionLib"));
+            Assert.Equal(1, (int)db.ExecuteScalar("SELECT COUNT(*) FROM IGLIB_GUser WHERE UserName = 'JEFE'"));
+            Assert.NotEmpty(Directory.GetFiles(backupDir, "*.zip"));
+        }
+    }
+}
