@@ -23,6 +23,8 @@ namespace TelneVan.Lib
         public LibFrmMainLib()
         {
             IsMdiContainer = true;
+            StartPosition = FormStartPosition.Manual;
+            Bounds = Screen.PrimaryScreen.WorkingArea;
             WindowState = FormWindowState.Maximized;
             Text = LibDefGen.ProgramInfo.ProgramName + " " + LibDefGen.ProgramInfo.ProgramVersion + " - " + LibCurrentUser.UserName;
             MenuStrip menu = new MenuStrip();

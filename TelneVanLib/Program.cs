@@ -9,6 +9,7 @@ using System.Windows.Forms;
 using TelneVan.Backup;
 using TelneVan.Base;
 using TelneVan.CommonModules;
+using TelneVan.CustomReport;
 using TelneVan.DB;
 using TelneVan.DefGen;
 
@@ -43,17 +44,20 @@ namespace TelneVan.Lib
     }
 
     //-------------------------------------------------------------------------------------
-    // The library program has no tables beyond the library's own, which LibControlVersion creates and upgrades.
+    // Beyond the library's own tables (LibControlVersion), the library program keeps the custom-report security
+    // that its menu offers.
     public class LibRestructureDbLib : ILibRestructureDb
     {
         public void CreateTables(Form refOwner)
         {
+            new LibUserReportSecurityNav().CreateTableIfNotExist(false);
         }
         public void InitProgressObjects(Label refLblProcess, ProgressBar refPgbProcess)
         {
         }
         public void UpgradeToCurrentVersion(string valDatabaseCurrentVersionInDB)
         {
+            new LibUserReportSecurityNav().CreateTableIfNotExist(false);
         }
     }
 
