@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
@@ -398,10 +399,12 @@ namespace TelneVan.Base
         {
             try
             {
-                PrinterSettings.StringCollection printers = PrinterSettings.InstalledPrinters;
-                string[] result = new string[printers.Count];
-                printers.CopyTo(result, 0);
-                return result;
+                List<string> result = new List<string>();
+                foreach (string printer in PrinterSettings.InstalledPrinters)
+                {
+                    result.Add(printer);
+                }
+                return result.ToArray();
             }
             catch (Exception)
             {
