@@ -106,6 +106,8 @@ namespace TelneVan.Lib
                 return 1;
             }
             program.ReadCurrentPrinter();
+            // A C# program: its custom-report security lists the users of its own GUser table.
+            LibDefCrp.ProjectType = eAppType.TCS;
             LibFrmMainLib mainForm = new LibFrmMainLib();
             LibDefGen.MainForm = mainForm;
             LibApp.InitFormsCollection();

@@ -325,7 +325,7 @@ namespace TelneVan.CustomReport {
 			string Result;
 			if ( LibDefCrp.ProjectType == eAppType.TCS ) {
 				string Prefix = "IG" + LibDefGen.ProgramInfo.ProgramInitialsStr3 + "_";
-				Result = "SELECT UserName FROM " + Prefix + "GUser " + " WHERE Status = " + LibDb.Sql.ToSqlValue( true ) + " ORDER BY UserName";
+				Result = "SELECT UserName FROM " + Prefix + "GUser " + " WHERE Status = " + LibDb.Sql.EnumToSqlValue( (int)TelneVan.CommonModules.eUserStatus.UsrActivo ) + " ORDER BY UserName";
 			} else {
 				Result = "SELECT NombreDelUsuario FROM Usuario " + " WHERE Status IN (" + LibDb.Sql.ToSqlValue( "0" ) + ", " + LibDb.Sql.ToSqlValue( "S" ) + ") ORDER BY NombreDelUsuario";
 			}

@@ -202,7 +202,7 @@ namespace TelneVan.DataTransfering
                             outVal = LibConvert.ToStr(valDt.Rows[i][j]);
                         }
 
-                        curLine = LibText.AddElementToList(curLine, outVal, valColumnDelimiter);
+                        curLine = (j == 0) ? outVal : curLine + valColumnDelimiter + outVal;
                     }
                     retVal = LibText.AddElementToList(retVal, curLine, valRowDelimiter);
                 }

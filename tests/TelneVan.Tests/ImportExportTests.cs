@@ -1,0 +1,135 @@
+using System;
+using System.Data;
+using System.IO;
+using TelneVan.Base;
+using TelneVan.DataTransfering;
+using TelneVan.DB;
+using TelneVan.DefGen;
+using Xunit;
+
+namespace TelneVan.Tests
+{
+    // 001's export of a table to a delimited text file and its import back (LibImpExp), driven in the order of
+    // LibFrmImpExp's worker, against the SQL Server stand-in.
+    [Collection("Database")]
+    public class ImportExportTests : IDisposable
+    {
+        private readonly string mRoot = Path.Combine(Path.GetTempPath(), "ImportExportTests" + Guid.NewGuid().ToString("N")) + "/";
+
+        // The application's side of an import/export (ILibImpExp): what it exports, and how a line of the file
+        // becomes a record of its table.
+        private class TableModule : ILibImpExp
+        {
+            private IDbDataAdapter mAdapter;
+            private DataSet mData;
+            private DataRow mRecord;
+
+            public string SqlExport(string valTableName) { return "SELECT * FROM " + valTableName + " ORDER BY Codigo"; }
+            public string ImportFileHeader(string valTableName) { return ""; }
+            public LibCollRelatedStrings SqlDetailExport(string valBaseTableName) { return null; }
+            public void InitNavigator(string valTableName)
+            {
+                mAdapter = LibDb.Db.InitDataAdapter("SELECT * FROM " + valTableName + " WHERE 1 = 0");
+                mData = LibDb.Db.OpenDataSet(valTableName, mAdapter, true);
+            }
+            public DataTable GetDtNavigator(string valTableName) { return mData.Tables[0]; }
+            public bool DistributesFields(DataRow valNavRow, DataRow valRow, string valTableName, int valLotConsecutive, ref string refErrorLine)
+            {
+                foreach (DataColumn column in valRow.Table.Columns)
+                {
+                    string value = (string)valRow[column];
+                    if (value.Length == 0)
+                        valNavRow[column.ColumnName] = DBNull.Value;
+                    else if (valNavRow.Table.Columns[column.ColumnName].DataType == typeof(DateTime))
+                        valNavRow[column.ColumnName] = LibConvert.ToDate(value);
+                    else
+                        valNavRow[column.ColumnName] = value;
+                }
+                mRecord = valNavRow;
+                return true;
+            }
+            public bool AddRecord(string valTableName) { return LibDb.Db.InsertRecord(mAdapter, mData, mRecord); }
+            public void DestroyNavigator(string valTableName) { }
+        }
+
+        public ImportExportTests()
+        {
+            Directory.CreateDirectory(mRoot);
+            LibDefGen.InitializeProgramInfo(LibProduct.GetInitialsLibreria(), "1.0", "1.0", new DateTime(2024, 1, 1), "10:00", "", "Venezuela", 0);
+            LibDefGen.InitializeWorkPaths(mRoot + "data", mRoot + "lu", mRoot + "prog", LibProduct.GetInitialsLibreria());
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(mRoot, true);
+        }
+
+        private static QAdvDb ConnectWithTable(string valCatalog, string valTableName, string valColumns, string valPrimaryKey)
+        {
+            QAdvDb db = DbFixture.Connect(valCatalog + Guid.NewGuid().ToString("N").Substring(0, 8));
+            db.Execute(LibDb.Sql.CreateTable(valTableName) + " (" + valColumns + ")");
+            db.AddPrimaryKey(valTableName, valPrimaryKey);
+            return db;
+        }
+
+        private static void Insert(QAdvDb db, string valTableName, object[] valValues)
+        {
+            IDbDataAdapter adapter = db.InitDataAdapter("SELECT * FROM " + valTableName + " WHERE 1 = 0");
+            DataSet data = db.OpenDataSet(valTableName, adapter, true);
+            DataRow row = data.Tables[0].NewRow();
+            row.ItemArray = valValues;
+            Assert.True(db.InsertRecord(adapter, data, row));
+        }
+
+        // Exports the table, empties it and imports the file back, as LibFrmImpExp does; returns the rows before and after.
+        private DataTable[] ExportEmptyAndImport(QAdvDb db, string valTableName)
+        {
+            string sql = "SELECT * FROM " + valTableName + " ORDER BY Codigo";
+            DataTable exported = db.OpenResulsetAsTable(sql);
+            TableModule module = new TableModule();
+            string fileName = mRoot + "ImpExp\\" + valTableName + ".txt";
+            Assert.True(new LibImpExp().Export(module, "Clientes", valTableName, fileName, LibEExportDelimiterType.ToDelimiter(eExportDelimiterType.Csv)));
+            db.DeleteAllDataForTable(valTableName);
+
+            LibImpExp import = new LibImpExp();
+            DataTable fileRows = null;
+            Assert.True(import.PrepareMfcImportProcess(module, ref fileRows, "Clientes", valTableName, fileName, LibEExportDelimiterType.ToDelimiter(eExportDelimiterType.Csv), false, -1));
+            DataTable navigator = module.GetDtNavigator(valTableName);
+            for (int i = 0; !import.EofMfc(fileRows); i++)
+            {
+                string errorLine = "";
+                Assert.True(module.DistributesFields(navigator.NewRow(), fileRows.Rows[i], valTableName, -1, ref errorLine) && module.AddRecord(valTableName));
+                import.NextMfcRecord();
+            }
+            return new DataTable[] { exported, db.OpenResulsetAsTable(sql) };
+        }
+
+        private static void AssertSameRows(DataTable[] valBeforeAndAfter)
+        {
+            Assert.Equal(valBeforeAndAfter[0].Rows.Count, valBeforeAndAfter[1].Rows.Count);
+            for (int i = 0; i < valBeforeAndAfter[0].Rows.Count; i++)
+            {
+                Assert.Equal(valBeforeAndAfter[0].Rows[i].ItemArray, valBeforeAndAfter[1].Rows[i].ItemArray);
+            }
+        }
+
+        [Fact]
+        public void TableExportedToADelimitedFileImportsBackWithTheSameRecords()
+        {
+            QAdvDb db = ConnectWithTable("ExportImport", "IGLIB_Cliente", "Codigo" + LibDb.Sql.NumericTypeForDb(10, 0) + " NOT NULL, Nombre" + LibDb.Sql.VarCharTypeForDb(30)
+                + ", Fecha" + LibDb.Sql.DateTypeForDb() + ", Monto" + LibDb.Sql.NumericTypeForDb(12, 2), "Codigo");
+            Insert(db, "IGLIB_Cliente", new object[] { 1, "Peña", new DateTime(2008, 5, 19), 12.5m });
+            Insert(db, "IGLIB_Cliente", new object[] { 2, DBNull.Value, DBNull.Value, -3m });
+            AssertSameRows(ExportEmptyAndImport(db, "IGLIB_Cliente"));
+        }
+
+        [Fact]
+        public void RecordWhoseFirstFieldIsEmptyImportsBackWithItsFieldsInPlace()
+        {
+            QAdvDb db = ConnectWithTable("ExportEmptyFirst", "IGLIB_Nota", "Referencia" + LibDb.Sql.VarCharTypeForDb(10) + ", Codigo" + LibDb.Sql.NumericTypeForDb(10, 0) + " NOT NULL, Texto"
+                + LibDb.Sql.VarCharTypeForDb(30), "Codigo");
+            Insert(db, "IGLIB_Nota", new object[] { DBNull.Value, 1, "Sin referencia" });
+            AssertSameRows(ExportEmptyAndImport(db, "IGLIB_Nota"));
+        }
+    }
+}

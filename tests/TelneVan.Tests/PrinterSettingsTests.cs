@@ -1,0 +1,172 @@
+using System;
+using System.Data;
+using TelneVan.Base;
+using TelneVan.DefGen;
+using TelneVan.Reportes;
+using Xunit;
+
+namespace TelneVan.Tests
+{
+    // Text-mode printer settings: the printer models with their control codes (stored the way the printer model screen
+    // stores them: the code grid prepared by the navigator, then InsertMasterDetailRecord), the current printer of each
+    // machine (LibCurrentPrinterNav) and its choice at start (ChooseCurrentPrinter, CheckIfCurrentPrinterIsValidAndDeleteRecordIfNot).
+    [Collection("Database")]
+    public class PrinterSettingsTests
+    {
+        private const string ModelWithCodes = "EPSON LX-300";
+        private const string ModelWithoutCodes = "HP LASERJET";
+
+        // The steps of LibPrinterModelNav.CreateTable (the printer models table, then the codes and current printer ones)
+        // but its last one, the install dialog of the models shipped in .rst files (none here): that dialog closes itself
+        // from its worker thread and under Mono it now and then throws ObjectDisposedException or crashes the test host.
+        internal static void CreatePrinterTables(string catalog)
+        {
+            LibDefGen.InitializeProgramInfo(LibProduct.GetInitialsLibreria(), "1.00", "0801", new DateTime(2008, 5, 19), "10:00", "", "Venezuela", 0);
+            DbFixture.Connect(catalog + Guid.NewGuid().ToString("N"));
+            LibPrinterModelNav models = new LibPrinterModelNav(false);
+            LibDb.Db.Execute(models.SQLCreateTable());
+            models.AddPrimaryKeyAndOtherConstrains(models.GetTableName(), models.PrimaryKeyFields());
+            Assert.True(new LibPrinterCodeNav(models.MessageName(), false).CreateTable(false));
+            Assert.True(new LibCurrentPrinterNav(false).CreateTable(false));
+        }
+
+        private static void NewDatabaseWithPrinterModels()
+        {
+            CreatePrinterTables("Prn");
+
+            LibPrinterModelNav model = new LibPrinterModelNav(false);
+            model.ClrRecordAndInitDetailsForInput();
+            model.Model = ModelWithCodes;
+            model.AppliesFor = "Matriz de puntos";
+            model.CanPrintInTextMode = true;
+            DataTable codes = null;
+            model.PrinterCode_SetGridDataTableWithNavigator(ref codes);
+            model.PrinterCodeAddSetOfCharacteristicsForInsert(ref codes);
+            LibPrinterCodeNav names = new LibPrinterCodeNav("");
+            SetCodes(codes, names.NameInitBold, "27", "69");
+            SetCodes(codes, names.NameEndBold, "27", "70");
+            SetCodes(codes, names.NameInitCondensed, "15");
+            model.PrinterCode_SetNavigatorWithGridDataTable(codes);
+            string error;
+            Assert.True(model.InsertMasterDetailRecord(true, out error), error);
+
+            model = new LibPrinterModelNav(false);
+            model.ClrRecord();
+            model.Model = ModelWithoutCodes;
+            model.CanPrintInTextMode = false;
+            Assert.True(model.InsertRecord(out error), error);
+        }
+
+        private static void SetCodes(DataTable codes, string characteristic, params string[] values)
+        {
+            foreach (DataRow row in codes.Rows)
+            {
+                if ((string)row["Characteristic"] == characteristic)
+                {
+                    for (int i = 0; i < values.Length; i++)
+                    {
+                        row["Code" + (i + 1)] = values[i];
+                    }
+                    return;
+                }
+            }
+            throw new ArgumentException(characteristic);
+        }
+
+        private static bool StoreCurrentPrinter(string machine, string printer, string model, out string error)
+        {
+            LibCurrentPrinterNav current = new LibCurrentPrinterNav(false);
+            current.ClrRecord();
+            current.MachineName = machine;
+            current.PrinterName = printer;
+            current.PrinterModel = model;
+            return current.InsertRecord(out error);
+        }
+
+        private static void StoreCurrentPrinter(string machine, string printer, string model)
+        {
+            string error;
+            Assert.True(StoreCurrentPrinter(machine, printer, model, out error), error);
+        }
+
+        [Fact]
+        public void CurrentPrinterOfThisMachineSetsTheTextModePrinterAndItsCodes()
+        {
+            NewDatabaseWithPrinterModels();
+            StoreCurrentPrinter(LibApp.MachineName(), "Impresora de Caja", ModelWithCodes);
+            LibImp.PrinterName = "";
+            LibImp.CanPrintInTextMode = false;
+
+            Assert.True(new LibCurrentPrinterNav(false).ChooseCurrentPrinter(false));
+            Assert.Equal("Impresora de Caja", LibImp.PrinterName);
+            Assert.True(LibImp.CanPrintInTextMode);
+            Assert.Equal("\u001bE", LibImp.ChrBold);
+            Assert.Equal("\u001bF", LibImp.ChrLight);
+            Assert.Equal("\u000f", LibImp.ChrCondensed);
+            Assert.Equal("", LibImp.ChrReset);     // characteristic stored without codes
+        }
+
+        [Theory]
+        [InlineData(null)]                 // no current printer for this machine
+        [InlineData(ModelWithoutCodes)]    // its model has no control codes
+        public void CurrentPrinterIsNotChosen(string model)
+        {
+            NewDatabaseWithPrinterModels();
+            StoreCurrentPrinter("OTRO-EQUIPO", "Impresora de Otro", ModelWithCodes);
+            if (model != null)
+            {
+                StoreCurrentPrinter(LibApp.MachineName(), "Impresora Laser", model);
+            }
+            LibImp.PrinterName = "Impresora Anterior";
+            Assert.False(new LibCurrentPrinterNav(false).ChooseCurrentPrinter(false));
+            if (model == null)
+            {
+                Assert.Equal("", LibImp.PrinterName);
+            }
+        }
+
+        [Theory]
+        [InlineData("Impresora de Caja", "NO EXISTE", "No ha seleccionado un Modelo de Impresora Existente.")]
+        [InlineData("Impresora de Caja", "", "El campo Modelo de Impresora es obligatorio.")]
+        [InlineData("", ModelWithCodes, "El campo Nombre de la Impresora es obligatorio.")]
+        public void CurrentPrinterNeedsAPrinterAndAnExistingModel(string printer, string model, string expectedError)
+        {
+            NewDatabaseWithPrinterModels();
+            string error;
+            Assert.False(StoreCurrentPrinter(LibApp.MachineName(), printer, model, out error));
+            Assert.Equal(expectedError, error);
+            Assert.False(new LibCurrentPrinterNav(false).SearchByMachineName(LibApp.MachineName(), false));
+        }
+
+        [Fact]
+        public void CurrentPrinterNotInstalledHereIsDeletedAndThePrinterChosenAgain()
+        {
+            // No printer is installed on this machine, so the printer of the record held is never found.
+            NewDatabaseWithPrinterModels();
+            StoreCurrentPrinter("OTRO-EQUIPO", "Impresora de Otro", ModelWithCodes);
+            StoreCurrentPrinter(LibApp.MachineName(), "Impresora de Caja", ModelWithCodes);
+            LibCurrentPrinterNav current = new LibCurrentPrinterNav(false);
+            Assert.True(current.SearchByMachineName("OTRO-EQUIPO", true));
+            LibImp.PrinterName = "";
+
+            current.CheckIfCurrentPrinterIsValidAndDeleteRecordIfNot();
+
+            Assert.False(new LibCurrentPrinterNav(false).SearchByMachineName("OTRO-EQUIPO", false));
+            Assert.True(new LibCurrentPrinterNav(false).SearchByMachineName(LibApp.MachineName(), false));
+            Assert.Equal("Impresora de Caja", LibImp.PrinterName);
+        }
+
+        [Theory]
+        [InlineData(ModelWithCodes, eAccionSR.Eliminar, false)]      // a current printer uses it
+        [InlineData(ModelWithoutCodes, eAccionSR.Eliminar, true)]
+        [InlineData(ModelWithCodes, eAccionSR.Consultar, true)]
+        public void PrinterModelInUseCannotBeDeleted(string model, eAccionSR action, bool expected)
+        {
+            NewDatabaseWithPrinterModels();
+            StoreCurrentPrinter("OTRO-EQUIPO", "Impresora de Otro", ModelWithCodes);
+            LibPrinterModelNav models = new LibPrinterModelNav(false);
+            Assert.True(models.SearchByModel(model, true, false));
+            Assert.Equal(expected, models.CanBeChoosen(action, false));
+        }
+    }
+}
