@@ -20,6 +20,8 @@ fi
 cd TelneVanLib/bin/Debug/net48
 # The logic unit (the folder of the program's data files) that LIBDB.INI names.
 mkdir -p datos
+# Mono maps backslashes only in absolute paths: the settings name the logic unit by its full path.
+sed -i "s#^UNIDADLOGICA=.*#UNIDADLOGICA=$PWD/datos#" LIBDB.INI
 if [ -z "${DISPLAY:-}" ]; then
   xvfb-run -a -s "-screen 0 1280x900x24" mono TelneVanLib.exe "$@"
 else

@@ -1,0 +1,193 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+using System.Windows.Forms;
+using DataDynamics.ActiveReports;
+using TelneVan.Base;
+using TelneVan.Reportes;
+using Xunit;
+
+namespace TelneVan.Tests
+{
+    // 001's reports as the program runs them: sent to the screen without waiting (LibFrmARViewer runs the report and
+    // shows its pages), then the pages shown are exported to a PDF file through LibReport.SendDocumentToDevice (Disk,
+    // Pdf, no application started for the file, so no dialog). The tests read the text drawn on the PDF's pages.
+    public class ReportTests : IDisposable
+    {
+        private readonly string mFolder = Path.Combine(Path.GetTempPath(), "ReportTests" + Guid.NewGuid().ToString("N"));
+
+        public ReportTests()
+        {
+            Directory.CreateDirectory(mFolder);
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(mFolder, true);
+        }
+
+        // Runs valShowOnScreen, which must open the report viewer modeless, and exports the pages it shows. Both run on
+        // a thread of their own with no name, which LibApp.CurrenThreadIsPpal takes for the program's main thread (xunit's
+        // threads are named): only there is the viewer shown modeless; elsewhere it is shown modal and would wait.
+        private List<string> ShownOnScreenThenExportedToPdf(Action valShowOnScreen, string valTitle)
+        {
+            List<string> result = null;
+            Exception failure = null;
+            Thread ui = new Thread(() =>
+            {
+                try
+                {
+                    result = ShowAndExport(valShowOnScreen, valTitle);
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                }
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.CurrentCulture = Thread.CurrentThread.CurrentCulture;   // numbers are expected formatted as on this thread
+            ui.Start();
+            Assert.True(ui.Join(TimeSpan.FromMinutes(2)), "the report viewer did not return (shown modal?)");
+            if (failure != null)
+            {
+                throw new Exception("On the report's thread: " + failure.Message, failure);
+            }
+            return result;
+        }
+
+        private List<string> ShowAndExport(Action valShowOnScreen, string valTitle)
+        {
+            valShowOnScreen();
+            LibFrmARViewer viewer = Application.OpenForms.OfType<LibFrmARViewer>().Single();
+            try
+            {
+                DataDynamics.ActiveReports.Document.Document pages = viewer.Controls.OfType<DataDynamics.ActiveReports.Viewer.Viewer>().Single().Document;
+                string fileWithoutExtension = Path.Combine(mFolder, "informe");
+                LibReport.SendDocumentToDevice(pages, 1, ePrintingDevice.Disk, valTitle, false, eExportFileFormat.Pdf, fileWithoutExtension, false);
+                return PdfText(fileWithoutExtension + ".pdf");
+            }
+            finally
+            {
+                viewer.Close();
+                viewer.Dispose();
+            }
+        }
+
+        // The strings shown with Tj on the PDF's pages, in the order drawn (the export writes its streams uncompressed).
+        private static List<string> PdfText(string valPdfFile)
+        {
+            string pdf = Encoding.GetEncoding(28591).GetString(File.ReadAllBytes(valPdfFile));
+            Assert.StartsWith("%PDF-", pdf);
+            List<string> result = new List<string>();
+            foreach (Match m in Regex.Matches(pdf, @"\(((?:\\.|[^\\)])*)\) Tj"))
+            {
+                string text = Regex.Replace(m.Groups[1].Value, @"\\([0-7]{3}|.)",
+                    e => e.Groups[1].Value.Length == 3 ? ((char)Convert.ToInt32(e.Groups[1].Value, 8)).ToString() : e.Groups[1].Value);
+                result.Add(text.Trim());
+            }
+            return result;
+        }
+
+        private static void AssertInOrder(List<string> valText, params string[] valExpected)
+        {
+            int from = 0;
+            foreach (string expected in valExpected)
+            {
+                int at = valText.IndexOf(expected, from);
+                Assert.True(at >= 0, "'" + expected + "' not found (in order) in: " + string.Join(" | ", valText));
+                from = at + 1;
+            }
+        }
+
+        [Fact]
+        public void GenericListOfADataTableShowsItsFormattedColumnsAndRows()
+        {
+            DataTable clients = new DataTable("Cliente");
+            clients.Columns.Add("Codigo", typeof(string));
+            clients.Columns.Add("Nombre", typeof(string));
+            clients.Columns.Add("Saldo", typeof(decimal));
+            clients.Columns.Add("Status", typeof(string));
+            clients.Columns.Add("Notas", typeof(string));   // not in the formats: not listed
+            clients.Rows.Add("C001", "Ferreteria La Llave", 1234.5m, "A", "NOTA-UNO");
+            clients.Rows.Add("C002", "Panaderia El Trigal", 7m, "S", "NOTA-DOS");
+            LibCollFieldFormatForGrid formats = new LibCollFieldFormatForGrid();
+            formats.Add("Codigo", "Codigo", 10);
+            formats.Add("Nombre", "Nombre del Cliente", 30);
+            formats.AddDecimal("Saldo", "Saldo", 12, 12);
+            LibCollRelatedStrings status = new LibCollRelatedStrings();
+            status.Add("Activo", "A");
+            status.Add("Suspendido", "S");
+            formats.AddEnum("Status", "Estatus", 10, status);
+
+            List<string> text = ShownOnScreenThenExportedToPdf(
+                () => new LibARGenericList(clients, formats, "Lista de Clientes").PrintReport(false, true), "Lista de Clientes");
+
+            AssertInOrder(text, "Lista de Clientes", "Codigo", "Nombre del Cliente", "Saldo", "Estatus",
+                "C001", "Ferreteria La Llave", 1234.5m.ToString("#,##0.00"), "Activo",
+                "C002", "Panaderia El Trigal", 7m.ToString("#,##0.00"), "Suspendido");
+            Assert.DoesNotContain("NOTA-UNO", text);
+            Assert.DoesNotContain("A", text);
+        }
+
+        [Fact]
+        public void GroupFooterShowsTheSubtotalOfItsGroup()
+        {
+            string layout = Path.Combine(mFolder, "rpxVentasPorCategoria.rpx");
+            File.WriteAllText(layout,
+                "<Report PrintWidth=\"6.5\">" +
+                "<Section Type=\"GroupHeader\" Name=\"ghCategoria\" Height=\"0.25\"><TextBox Name=\"txtCategoria\" Width=\"3\" Height=\"0.2\"/></Section>" +
+                "<Section Type=\"Detail\" Name=\"Detail\" Height=\"0.2\"><TextBox Name=\"txtProducto\" Left=\"0.5\" Width=\"3\" Height=\"0.2\"/>" +
+                "<TextBox Name=\"txtMonto\" Left=\"4\" Width=\"1.5\" Height=\"0.2\"/></Section>" +
+                "<Section Type=\"GroupFooter\" Name=\"gfCategoria\" Height=\"0.25\"><Label Name=\"lblTotal\" Left=\"0.5\" Width=\"3\" Height=\"0.2\" Text=\"Total\"/>" +
+                "<TextBox Name=\"txtTotalCategoria\" Left=\"4\" Width=\"1.5\" Height=\"0.2\"/></Section>" +
+                "</Report>");
+            DataTable sales = new DataTable("Venta");
+            sales.Columns.Add("Categoria", typeof(string));
+            sales.Columns.Add("Producto", typeof(string));
+            sales.Columns.Add("Monto", typeof(decimal));
+            sales.Rows.Add("Ferreteria", "Martillo", 10.5m);
+            sales.Rows.Add("Ferreteria", "Clavos", 2.25m);
+            sales.Rows.Add("Pintura", "Brocha", 4m);
+            sales.Rows.Add("Pintura", "Rodillo", 6.1m);
+            ActiveReport3 rpt = new ActiveReport3();
+            Assert.True(LibARReport.LoadLayout(rpt, layout));
+            Assert.True(LibARReport.ConfigDataSource(rpt, sales));
+            LibARReport.ConfigGroupHeader(rpt, "ghCategoria", "Categoria", GroupKeepTogether.FirstDetail, RepeatStyle.None, false, NewPage.None);
+            LibARReport.ConfigFieldStr(rpt, "txtCategoria", "", "Categoria");
+            LibARReport.ConfigFieldStr(rpt, "txtProducto", "", "Producto");
+            LibARReport.ConfigFieldDec(rpt, "txtMonto", "", "Monto");
+            LibARReport.ConfigSummaryField(rpt, "txtTotalCategoria", "Monto", SummaryFunc.Sum, "ghCategoria", SummaryRunning.None, SummaryType.SubTotal);
+
+            List<string> text = ShownOnScreenThenExportedToPdf(
+                () => LibReport.SendReportToDevice(rpt, 1, ePrintingDevice.Screen, "Ventas por Categoria", true), "Ventas por Categoria");
+
+            AssertInOrder(text,
+                "Ferreteria", "Martillo", 10.5m.ToString("#,##0.00"), "Clavos", 2.25m.ToString("#,##0.00"), "Total", 12.75m.ToString("#,##0.00"),
+                "Pintura", "Brocha", 4m.ToString("#,##0.00"), "Rodillo", 6.1m.ToString("#,##0.00"), "Total", 10.1m.ToString("#,##0.00"));
+            Assert.Equal(2, text.Count(t => t == "Total"));
+        }
+
+        [Fact]
+        public void TextFileReportPrintsEachLineWithoutTheTitleMarks()
+        {
+            string file = Path.Combine(mFolder, "Restauracion.txt");
+            File.WriteAllLines(file, new[] {
+                LibARGenericReport.MarkOfTitle + "REGISTROS NO RECUPERADOS",
+                LibARGenericReport.MarkOfSubtitle + "Tabla Cliente",
+                "C001 Ferreteria La Llave",
+                "",
+                "C002 Panaderia El Trigal" }, Encoding.Default);
+
+            List<string> text = ShownOnScreenThenExportedToPdf(
+                () => LibLibraryRpt.PrintGenericTextFile(ePrintingDevice.Screen, "Historico de Restauracion", file, true, true), "Historico de Restauracion");
+
+            AssertInOrder(text, "Historico de Restauracion", "REGISTROS NO RECUPERADOS", "Tabla Cliente", "C001 Ferreteria La Llave", "C002 Panaderia El Trigal");
+            Assert.DoesNotContain(text, t => t.Contains("»") || t.Contains("«"));
+        }
+    }
+}
