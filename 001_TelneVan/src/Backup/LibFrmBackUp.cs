@@ -392,27 +392,9 @@ namespace TelneVan.Backup
             return eBackUpType.OneCompany;
         }
         //-------------------------------------------------------------------------------------
-        // LibBackUp comprueba el permiso de escritura en <carpeta>RESPALDO\ al recibir su carpeta temporal,
-        // escribiendo en ella: la carpeta debe existir antes de crearlo. Donde el separador de carpetas no es
-        // la barra invertida, la carpeta temporal que arma LibBackUp se corrige a ese separador (y se borra el
-        // archivo de prueba que quedó con la barra invertida en su nombre).
         private LibBackUp NewBackUpWorker(recBackUpSettings valSettings)
         {
-            if (Path.DirectorySeparatorChar == '\\')
-            {
-                LibIO.CreateDir(mParentPathForTempFolder + "RESPALDO\\");
-                return new LibBackUp(valSettings, mParentPathForTempFolder);
-            }
-            LibBackUp result = new LibBackUp(valSettings, mParentPathForTempFolder);
-            string probeFileName = result.TempFolder + "gscfp.1";
-            string tempFolder = NativePath(result.TempFolder);
-            if (tempFolder != result.TempFolder)
-            {
-                LibIO.CreateDir(tempFolder);
-                result.TempFolder = tempFolder;
-                LibIO.DeleteFile(probeFileName);
-            }
-            return result;
+            return new LibBackUp(valSettings, mParentPathForTempFolder);
         }
         //-------------------------------------------------------------------------------------
         private string DefaultBackUpPath()
