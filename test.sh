@@ -6,16 +6,17 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 export LC_CTYPE=es_VE.ISO-8859-1
 dotnet build TelneVan.slnx -nologo -v q
+port=${TELNEVAN_TEST_PORT:-14330}
 
 data=$(mktemp -d)
 log="$data/server.log"
-dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port 14330 --data "$data" >"$log" 2>&1 &
+dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port "$port" --data "$data" >"$log" 2>&1 &
 server=$!
 trap 'kill $server 2>/dev/null || true; rm -rf "$data"' EXIT
 for _ in $(seq 1 100); do grep -q "listening" "$log" && break; sleep 0.2; done
 grep -q "listening" "$log" || { cat "$log"; exit 1; }
 
-export TELNEVAN_TEST_SERVER="127.0.0.1,14330"
+export TELNEVAN_TEST_SERVER="127.0.0.1,$port"
 # WinForms code under test needs a display: without one the tests run under Xvfb.
 run=(); [ -n "${DISPLAY:-}" ] || run=(xvfb-run -a -s "-screen 0 1280x900x24")
 "${run[@]}" dotnet test tests/TelneVan.Tests/TelneVan.Tests.csproj --no-build -nologo
