@@ -1,12 +1,14 @@
 using System.Diagnostics;
 using System.IO;
+using System.Text.RegularExpressions;
 using TelneVan.DB;
 using Xunit;
 
 namespace TelneVan.Tests
 {
     // The WinForms start (TelneVanLib) against the SQL Server stand-in, run as a user would run the scheduled backup:
-    // InitializeApplication creates the database's tables and the default user JEFE, then the backup is written.
+    // InitializeApplication creates the database's tables (the printer models from the .rst files shipped with the program)
+    // and the default user JEFE, then the backup is written.
     [Collection("Database")]
     public class StartTests
     {
@@ -20,6 +22,8 @@ namespace TelneVan.Tests
             }
             Directory.CreateDirectory(backupDir);
             string exe = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "TelneVanLib.exe");
+            string ini = Path.Combine(Path.GetDirectoryName(exe), "LIBDB.INI");
+            File.WriteAllText(ini, Regex.Replace(File.ReadAllText(ini), "(?m)^SERVIDOR=[^\r\n]*", "SERVIDOR=" + DbFixture.Server));
             using (Process start = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" RESPALDARENELDIRECTORIO=" + backupDir)
             {
                 UseShellExecute = false,
@@ -37,6 +41,8 @@ namespace TelneVan.Tests
             Assert.True(db.TableExists("IGLIB_VersionLib"));
             Assert.Equal(1, (int)db.ExecuteScalar("SELECT COUNT(*) FROM IGLIB_GUser WHERE UserName = 'JEFE'"));
             Assert.NotEmpty(Directory.GetFiles(backupDir, "*.zip"));
+            Assert.Equal(2, (int)db.ExecuteScalar("SELECT COUNT(*) FROM IGLIB_PrinterModel"));
+            Assert.Equal(52, (int)db.ExecuteScalar("SELECT COUNT(*) FROM IGLIB_PrinterCode"));
         }
     }
 }

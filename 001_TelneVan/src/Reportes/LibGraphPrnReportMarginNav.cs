@@ -861,6 +861,19 @@ namespace TelneVan.Reportes
             LibSearch.AddControlString(refForm, GetFN_ReportName(), 255, 140, 10, 250, 20);
         }
         //-------------------------------------------------------------------------------------
+        public override void GL_DoActionOnSelectedRecord(LibFrmSearch refForm, eAccionSR valAction, string valSqlSearchForInput, int valCurrentRowPosition)
+        {
+            LibGraphPrnReportMarginNav insReportMargin = new LibGraphPrnReportMarginNav();
+            if (insReportMargin.SearchBetweenRecordsForListEdit(valSqlSearchForInput, valCurrentRowPosition))
+            {
+                LibFrmGraphPrnReportMarginInput frmInput = new LibFrmGraphPrnReportMarginInput("Márgenes Especiales", valAction);
+                if (frmInput.InitLookAndFeelAndSetValues(insReportMargin, refForm))
+                {
+                    frmInput.ShowDialog();
+                }
+            }
+        }
+        //-------------------------------------------------------------------------------------
         public override string GL_FieldsForList()
         {
             return GetTableName() + "." + GetFN_ReportName() + ", "
