@@ -1,7 +1,7 @@
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Catching;
 using TelneVan.Aos.UI.Mvvm.Command;
-using TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
+using TelneVan.Aos.UI.Mvvm.Messaging;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -223,7 +223,7 @@ namespace TelneVan.Aos.UI.Mvvm
             try
             {
                 OkCommand.RaiseCanExecuteChanged();
-                if (TelneVan.Aos.Base.LibString.S1IsEqualToS2("XmlAppMemoryInfo", e.PropertyName))
+                if (LibString.S1IsEqualToS2("XmlAppMemoryInfo", e.PropertyName))
                 {
                     LibMfcViewModelBase vViewModel = sender as LibMfcViewModelBase;
                     if (vViewModel != null && ChooseMfcComponents != null)
@@ -264,7 +264,7 @@ namespace TelneVan.Aos.UI.Mvvm
         {
             foreach (LibMfcViewModelBase vViewModel in ChooseMfcComponents)
             {
-                if (TelneVan.Aos.Base.LibString.S1IsEqualToS2(valMfcCompanyRecordName, vViewModel.MFCRecordName))
+                if (LibString.S1IsEqualToS2(valMfcCompanyRecordName, vViewModel.MFCRecordName))
                 {
                     vViewModel.InitializeViewModel(valMfcCompanyCurrentName);
                 }

@@ -5,7 +5,7 @@ using System.IO;
 using TelneVan.Aos.DefGen;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Dal;
-using TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
+using TelneVan.Aos.UI.Mvvm.Messaging;
 
 
 namespace TelneVan.Aos.UI.Mvvm

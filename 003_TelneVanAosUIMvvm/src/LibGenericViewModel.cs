@@ -1,7 +1,6 @@
 using TelneVan.Aos.Base;
 using TelneVan.Aos.UI.Mvvm.Command;
-using TelneVan.Aos.UI.Mvvm.Messaging.AppMessages;
-using TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
+using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.Aos.UI.Mvvm.Ribbon;
 using System;
 

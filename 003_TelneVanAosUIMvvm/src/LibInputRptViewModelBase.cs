@@ -1,8 +1,7 @@
 using TelneVan.Aos.Base;
 using TelneVan.Aos.UI.Mvvm.Command;
 using TelneVan.Aos.UI.Mvvm.Helpers;
-using TelneVan.Aos.UI.Mvvm.Messaging.AppMessages;
-using TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
+using TelneVan.Aos.UI.Mvvm.Messaging;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -2,7 +2,6 @@ using TelneVan.Aos.Base;
 using TelneVan.Aos.Catching;
 using TelneVan.Aos.DefGen;
 using TelneVan.Aos.UI.Mvvm.Command;
-using TelneVan.Aos.UI.Mvvm.DialogsFactory;
 using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.Aos.UI.Mvvm.Ribbon;
 

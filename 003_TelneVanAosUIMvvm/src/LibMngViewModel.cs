@@ -7,8 +7,8 @@ namespace TelneVan.Aos.UI.Mvvm {
 
       public override abstract string ModuleName { get; }
       protected abstract override TelneVan.Aos.Base.Report.ILibReportInfo GetDataRetrievesInstance();
-      protected abstract override TViewModel CreateNewElement( TModel model, TelneVan.Aos.Base.eAccionSR valAction );
-      protected abstract override TelneVan.Aos.Base.ILibRpt GetReportForList( string valModuleName, TelneVan.Aos.Base.Report.ILibReportInfo valReportInfo, TelneVan.Aos.Base.LibCollFieldFormatForGrid valFieldsFormat, TelneVan.Aos.Base.LibGpParams valParams );
+      protected abstract override TViewModel CreateNewElement( TModel model, eAccionSR valAction );
+      protected abstract override TelneVan.Aos.Base.ILibRpt GetReportForList( string valModuleName, TelneVan.Aos.Base.Report.ILibReportInfo valReportInfo, LibCollFieldFormatForGrid valFieldsFormat, TelneVan.Aos.Base.LibGpParams valParams );
       protected override bool CanExecuteSearchCommand() {
          return this.CanSearch && this.BusinessComponent != null && base.HasAccessToModule();
       }
@@ -24,10 +24,10 @@ namespace TelneVan.Aos.UI.Mvvm {
             if( this.CurrentItem != null ) {
                System.Collections.Generic.IList<TModel> lst = new System.Collections.Generic.List<TModel>();
                lst.Add( ( TModel )this.CurrentItem.GetModel() );
-               if( this.BusinessComponent.CanBeChoosen( lst, TelneVan.Aos.Base.eAccionSR.Borrar ) ) {
+               if( this.BusinessComponent.CanBeChoosen( lst, eAccionSR.Eliminar ) ) {
                   base.ExecuteDeleteCommand();
                }
-            } else if( (this.Items == null) || (this.Items.Count > 0) ) {
+            } else if( (this.Items != null) && (this.Items.Count > 0) ) {
                TelneVan.Aos.UI.Mvvm.Messaging.LibMessages.MessageBox.Warning( this, "Debe seleccionar un elemento de la lista para ejecutar la acción.", this.Title );
             }
          } catch( System.AccessViolationException ) {
@@ -43,10 +43,10 @@ namespace TelneVan.Aos.UI.Mvvm {
             if( this.CurrentItem != null ) {
                System.Collections.Generic.IList<TModel> lst = new System.Collections.Generic.List<TModel>();
                lst.Add( ( TModel )this.CurrentItem.GetModel() );
-               if( this.BusinessComponent.CanBeChoosen( lst, TelneVan.Aos.Base.eAccionSR.Modificar ) ) {
+               if( this.BusinessComponent.CanBeChoosen( lst, eAccionSR.Modificar ) ) {
                   base.ExecuteUpdateCommand();
                }
-            } else if( (this.Items == null) || (this.Items.Count > 0) ) {
+            } else if( (this.Items != null) && (this.Items.Count > 0) ) {
                   TelneVan.Aos.UI.Mvvm.Messaging.LibMessages.MessageBox.Warning( this, "Debe seleccionar un elemento de la lista para ejecutar la acción.", this.Title );
                }
          } catch( System.AccessViolationException ) {

@@ -1177,8 +1177,8 @@ namespace TelneVan.Aos.UI.Mvvm {
 
       protected virtual void ExecuteAboutCommand() {
          try {
-            string dataSource = InfoConexionDataBase("Initial Catalog");
-            string initialCatalog = InfoConexionDataBase("Data Source");
+            string dataSource = InfoConexionDataBase("Data Source");
+            string initialCatalog = InfoConexionDataBase("Initial Catalog");
 
             LibMessages.AboutView.ShowAboutView(
                LibDefGen.ProgramInfo.ProgramName,
@@ -1345,7 +1345,7 @@ namespace TelneVan.Aos.UI.Mvvm {
 
       private void VFL() {
          try {
-            if (LibSessionParameters.PlatformArchitecture == eCPUArchitecture.CPUArchitecture_32 &&
+            if (LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X86 &&
                !LibDefGen.IsUP() && !LibDefGen.LockAccessToActionsForFailedLicenseRevalidation) {
                if (LibDefGen.SendNotificationForFailedLicenseRevalidation) {
                   LibMessages.MessageBox.Information(this, MessageBySecurityDetection(), string.Concat(LibDefGen.ProgramInfo.ProgramName, " V-", LibDefGen.ProgramInfo.ProgramVersion));
@@ -1801,11 +1801,11 @@ namespace TelneVan.Aos.UI.Mvvm {
       private void DeleteOlderReportZipFiles() {
          DirectoryInfo vInfoArchivo = new DirectoryInfo(LibApp.AppPath());
          string vDenominacion;
-         FileInfo[] vArchivosInfo = vInfoArchivo.GetFiles("Reportes" + LibDefGen.ProgramInfo.ProgramInitials);
+         FileInfo[] vArchivosInfo = vInfoArchivo.GetFiles("Reportes" + LibDefGen.ProgramInfo.ProgramInitials + "_*.zip");
          {
             vDenominacion = "Reportes" + LibDefGen.ProgramInfo.ProgramInitials + "_" + LibString.Replace(LibDefGen.ProgramInfo.ProgramVersion, ".", "") + ".zip";
             foreach (FileInfo vFichero in vArchivosInfo) {
-               if (!LibString.S1IsEqualToS2(vFichero.FullName, vDenominacion)) {
+               if (!LibString.S1IsEqualToS2(vFichero.Name, vDenominacion)) {
                   vFichero.Delete();
                }
             }

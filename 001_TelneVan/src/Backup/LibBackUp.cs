@@ -42,6 +42,18 @@ namespace TelneVan.Backup {
 				}
 			}
 		}
+		public LibBackUp() : this(new recBackUpSettings(), System.IO.Path.GetTempPath()) {
+		}
+
+		// Respaldo en la nube (mi-BackUp): configurado cuando el programa tiene su archivo de configuración en la carpeta de datos.
+		public bool IsConfiguredBackUpInTheCloud() {
+			return LibIO.FileExists(System.IO.Path.Combine(TelneVan.DefGen.LibDefGen.DataPath(TelneVan.DefGen.LibDefGen.ProgramInfo.ProgramInitials), "MiBackup.config"));
+		}
+
+		public static bool UnZipFiles(string valZipFileName, string valDestinyFolder) {
+			return UnZipFiles(valZipFileName, valDestinyFolder, false, "", null);
+		}
+
 		public LibBackUp(recBackUpSettings initBackUpSettings, string valParentPathForTempFolder) {
 			insSettings = initBackUpSettings;
 			TempFolder = valParentPathForTempFolder+"RESPALDO\\";

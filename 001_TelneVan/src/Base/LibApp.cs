@@ -39,6 +39,11 @@ namespace TelneVan.Base {
 			return Environment.SystemDirectory;
 		}
 
+		// Carpeta de descargas del usuario.
+		public static string DownLoadPath() {
+			return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
+		}
+
 		public static string MachineName() {
 			return Environment.MachineName;
 		}
@@ -180,7 +185,20 @@ namespace TelneVan.Base {
 		private static NumberFormatInfo mOriginalNFI;
 		private static DateTimeFormatInfo mOriginalDTFI;
 		public static bool RegionalSettingsInfoIsCorrect(bool valAllowSpanishNumericSettings, bool valShowMessage) {
+			StringBuilder TheMessage;
+			bool OnlyLanguageSettingsAreWrongButIsOk;
+			bool TheReturn = RegionalSettingsInfoIsCorrect(valAllowSpanishNumericSettings, valShowMessage, out TheMessage, out OnlyLanguageSettingsAreWrongButIsOk);
+			if (TheMessage.Length > 0) {
+				LibMsg.Warning(TheMessage.ToString());
+			}
+			return TheReturn;
+		}
+
+		// Devuelve en outInfo el mensaje para el usuario en lugar de mostrarlo. outOnlyLanguageSettingsAreWrongButIsOk
+		// es verdadero cuando no hay nada que decirle (no hay mensaje).
+		public static bool RegionalSettingsInfoIsCorrect(bool valAllowSpanishNumericSettings, bool valShowMessage, out StringBuilder outInfo, out bool outOnlyLanguageSettingsAreWrongButIsOk) {
 			StringBuilder TheMessage = new StringBuilder();
+			outInfo = TheMessage;
 			bool GroupAndDecimalsAreOk, NumberGroupAndDecimalsAreOk;
 			if (valAllowSpanishNumericSettings) {
 				GroupAndDecimalsAreOk = (mOriginalNFI.CurrencyDecimalSeparator == "." && mOriginalNFI.CurrencyGroupSeparator == ",") ||
@@ -209,33 +227,28 @@ namespace TelneVan.Base {
 					}
 					TheMessage.AppendLine("Alguno de los separadores que usted tiene en su configuración regional para números (number) o monedas (currency) es inválido.");
 					TheMessage.Append("Este programa se cerrará, ajuste la configuración regional y vuelva a entrar al programa.");
-					LibMsg.Warning(TheMessage.ToString());
 				} else if (valShowMessage && !DateSepMinCasing) {
 					TheMessage.AppendLine("Este sistema trabaja con la fecha en formato dd/MM/aaaa ( o en inglés dd/MM/yyyy). ");
 					TheMessage.Append("Para el correcto funcionamiento en su computador debe ir a la configuración regional ");
 					TheMessage.Append("y modificar en el tabulador 'Fecha' el 'Separador de fecha', el cual debe ser / (slash, barra invertida) y no - (guión) u otro caracter.");
-					LibMsg.Warning(TheMessage.ToString());
 				} else if (valShowMessage && !DateFormatMinCasing) {
 					TheMessage.AppendLine("Este sistema trabaja con la fecha en formato dd/MM/aaaa ( o en inglés dd/MM/yyyy). ");
 					TheMessage.Append("Para el correcto funcionamiento en su computador debe ir a la configuración regional ");
 					TheMessage.Append("y modificar en el tabulador 'Fecha' el formato de fecha corta.");
-					LibMsg.Warning(TheMessage.ToString());
 				} else if (valShowMessage && (!GroupsAreEquals || !SeparatorsAreEquals)) {
 					TheMessage.AppendLine("El separador de millares y el de decimales debe ser el mismo tanto para números (number) como para monedas (currency).");
 					TheMessage.Append("Este programa se cerrará, ajuste la configuración regional y vuelva a entrar al programa.");
-					LibMsg.Warning(TheMessage.ToString());
 				} else if (valShowMessage && !NumbersCharsAreDifferents) {
 					TheMessage.AppendLine("Los caracteres de separación de millares, de separación de decimales,");
 					TheMessage.AppendLine("signo de cantidades positivas y signo de cantidades negativas,");
 					TheMessage.AppendLine("deben ser diferentes entre si.");
 					TheMessage.Append("Este programa se cerrará, ajuste la configuración regional y vuelva a entrar al programa.");
-					LibMsg.Warning(TheMessage.ToString());
 				} else if (valShowMessage && !DecimalDigitsAreCorrect) {
 					TheMessage.AppendLine("El número de dígitos decimales, tanto para números (number) como para monedas (currency), debe ser 2.");
 					TheMessage.Append("Este programa se cerrará, ajuste la configuración regional y vuelva a entrar al programa.");
-					LibMsg.Warning(TheMessage.ToString());
 				}
 			}
+			outOnlyLanguageSettingsAreWrongButIsOk = TheMessage.Length == 0;
 			return (GroupAndDecimalsAreOk && NumberGroupAndDecimalsAreOk && SeparatorsAreEquals &&
 				GroupsAreEquals && NumbersCharsAreDifferents && DecimalDigitsAreCorrect);
 		}
@@ -343,7 +356,7 @@ namespace TelneVan.Base {
 			return AppFriendlyName() + " - Ppal";
 		}
 
-		private static string CurrentRegionalSettings() {
+		public static string CurrentRegionalSettings() {
 			StringBuilder TheReturn = new StringBuilder();
 			decimal CurrentNumber = 9999.99M;
 			string CurrentDecNumberInSpanish = "";

@@ -8,8 +8,80 @@ namespace TelneVan.Base
    public class LibAppConfig
    {
       #region Constructores
-      protected LibAppConfig() { }
+      public LibAppConfig() { }
       #endregion //Constructores
+
+      #region Configuración externa
+      private static string mExternalConfigFile = "";
+
+      // Con configuración externa, las claves y conexiones se leen del archivo de configuración de
+      // la carpeta de datos (SetExternalConfig) en lugar del .config del ejecutable.
+      public static bool UseExternalConfig { get; set; }
+
+      public static string ExternalAppSettingsFullPathAndName(string valDirectory)
+      {
+         return System.IO.Path.Combine(valDirectory ?? "", "AppSettings.config");
+      }
+
+      public static void SetExternalConfig(string valDirectory)
+      {
+         mExternalConfigFile = ExternalAppSettingsFullPathAndName(valDirectory);
+      }
+
+      public static void ClearExternalConfigForCyretraCloud()
+      {
+         mExternalConfigFile = "";
+      }
+
+      public static Configuration CurrentConfiguration()
+      {
+         if (UseExternalConfig && mExternalConfigFile.Length > 0)
+         {
+            ExeConfigurationFileMap vMap = new ExeConfigurationFileMap();
+            vMap.ExeConfigFilename = mExternalConfigFile;
+            return ConfigurationManager.OpenMappedExeConfiguration(vMap, ConfigurationUserLevel.None);
+         }
+         return ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+      }
+      #endregion //Configuración externa
+
+      #region Conexiones
+      // La clave vacía es la conexión principal, "Datos".
+      public string ReadCnn(string valKey)
+      {
+         ConnectionStringSettings vSettings = CurrentConfiguration().ConnectionStrings.ConnectionStrings[KeyOrDefault(valKey)];
+         return vSettings == null ? "" : vSettings.ConnectionString;
+      }
+
+      public string ExtractCnnParameterValue(string valKey, string valParameterName)
+      {
+         System.Data.Common.DbConnectionStringBuilder vBuilder = new System.Data.Common.DbConnectionStringBuilder();
+         vBuilder.ConnectionString = ReadCnn(valKey);
+         object vValue;
+         return vBuilder.TryGetValue(valParameterName, out vValue) ? Convert.ToString(vValue) : "";
+      }
+
+      // Escribe la clave PAIS con el país de los ensamblados instalados.
+      public void RefreshKeyCountry()
+      {
+         Configuration vConfig = CurrentConfiguration();
+         if (vConfig.AppSettings.Settings["PAIS"] == null)
+         {
+            vConfig.AppSettings.Settings.Add("PAIS", AttributePaisValue());
+         }
+         else
+         {
+            vConfig.AppSettings.Settings["PAIS"].Value = AttributePaisValue();
+         }
+         vConfig.Save(ConfigurationSaveMode.Modified);
+         ConfigurationManager.RefreshSection("appSettings");
+      }
+
+      private static string KeyOrDefault(string valKey)
+      {
+         return string.IsNullOrEmpty(valKey) ? "Datos" : valKey;
+      }
+      #endregion //Conexiones
 
       #region Miembros Estáticos
 

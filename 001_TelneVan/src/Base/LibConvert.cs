@@ -94,6 +94,11 @@ namespace TelneVan.Base
             return result >= 0 && result <= 255 ? (byte)result : (byte)0;
         }
         //-------------------------------------------------------------------------------------
+        public static double ToDouble(object valValue)
+        {
+            return (double)ToDec(valValue);
+        }
+        //-------------------------------------------------------------------------------------
         public static decimal ToDec(object valValue)
         {
             if (IsNull(valValue))
@@ -178,7 +183,7 @@ namespace TelneVan.Base
             return LibString.S1IsEqualToS2(LibString.Trim(valValue), "S");
         }
         //-------------------------------------------------------------------------------------
-        public static string BoolToSN(bool valValue)
+        public static string BoolToSN(this bool valValue)
         {
             return valValue ? "S" : "N";
         }

@@ -161,6 +161,10 @@ namespace TelneVan.Base {
 		/// <param name="valStartDate"></param>
 		/// <param name="valEndDate"></param>
 		/// <returns></returns>
+		public static int DateDiff( eDateInterval valInterval, DateTime valStartDate, DateTime valEndDate ) {
+			return DateDiff( "d", valStartDate, valEndDate );
+		}
+
 		public static int DateDiff( string valHowToCompare, DateTime valStartDate, DateTime valEndDate ) {
 			int Result = 0;
 

@@ -47,6 +47,13 @@ namespace TelneVan.Base {
 			} 
 		}
 
+		// Con valShowMessageIfNotExists en falso, un archivo que no existe no se ejecuta y no se avisa.
+		public static void Shell(string valFileName,  string valArguments,  bool valWaitForExit, int valMillisecondsToWait, System.Diagnostics.ProcessWindowStyle valWindowStyle, bool valShowMessageIfNotExists) {
+			if (valShowMessageIfNotExists || LibIO.FileExists(valFileName)) {
+				Shell(valFileName, valArguments, valWaitForExit, valMillisecondsToWait, valWindowStyle);
+			}
+		}
+
 		public static void ShellDOSCyretraApp(string valFileName,  string valArguments,  bool valWaitForExit) {
 			if (!LibIO.FileExists(valFileName)) {
 				LibMsg.Error("No existe el archivo especificado: "+valFileName);

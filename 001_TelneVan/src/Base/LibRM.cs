@@ -9,7 +9,7 @@ namespace TelneVan.Base {
 		public static bool IsRestartMessage(Message msg) {
 			bool vlRdo=false;
 			if (msg.Msg == WM_QUERYENDSESSION) {
-				if ((msg.LParam.ToInt32() & ENDSESSION_CLOSEAPP) == ENDSESSION_CLOSEAPP) {
+				if ((msg.LParam.ToInt64() & ENDSESSION_CLOSEAPP) == ENDSESSION_CLOSEAPP) {
 					vlRdo=true;
 					mPendingRequest = true;
 				}

@@ -83,6 +83,11 @@ namespace TelneVan.Base
             return valText == null ? "" : valText.ToUpper();
         }
         //-------------------------------------------------------------------------------------
+        public static string LCase(string valText)
+        {
+            return valText == null ? "" : valText.ToLower();
+        }
+        //-------------------------------------------------------------------------------------
         public static string Space(int valN)
         {
             return NCar(' ', valN);
@@ -178,9 +183,20 @@ namespace TelneVan.Base
             return pos < 0 ? (valText ?? "") : Left(valText, pos);
         }
         //-------------------------------------------------------------------------------------
-        public static bool S1IsEqualToS2(string valS1, string valS2)
+        public static bool S1IsEqualToS2(this string valS1, string valS2)
         {
             return string.Compare(valS1 ?? "", valS2 ?? "", true, CultureInfo.CurrentCulture) == 0;
+        }
+        //-------------------------------------------------------------------------------------
+        public static bool IsNullOrEmpty(this string valText)
+        {
+            return string.IsNullOrEmpty(valText);
+        }
+        //-------------------------------------------------------------------------------------
+        // Con valTrimFirst, un texto de solo espacios cuenta como vacío.
+        public static bool IsNullOrEmpty(this string valText, bool valTrimFirst)
+        {
+            return Len(valText, valTrimFirst) == 0;
         }
         //-------------------------------------------------------------------------------------
         // Indica si valS1 está contenido en valS2 (sin distinguir mayúsculas).

@@ -17,6 +17,12 @@ namespace TelneVan.Base
             return "  - ";
         }
         //-------------------------------------------------------------------------------------
+        // Viñeta para las líneas de un texto que se muestra en una etiqueta.
+        public static string BulletForLabelText()
+        {
+            return "\u2022 ";
+        }
+        //-------------------------------------------------------------------------------------
         public static string CleanSpacesToBothSides(string valText)
         {
             return LibString.Trim(valText);

@@ -2,6 +2,12 @@ namespace TelneVan.Base {
    public enum eBackUpType {
       OneCompany,
       AllCompanies,
-      AllCompaniesIndiv
+      AllCompaniesIndiv,
+      Incremental,
+      BackUpWithCompanies = OneCompany,
+      CurrentCompany = OneCompany,
+      BackUpAllCompanies = AllCompanies,
+      Full = AllCompanies,
+      BackUpAllCompaniesIndividual = AllCompaniesIndiv
    }
 }

@@ -4,17 +4,20 @@ using TelneVan.Utilities;
 
 namespace TelneVan.DB
 {
-    internal class LibLockFile
+    public class LibLockFile
     {
         private string mLockFileDir;
         private System.IO.FileStream mCurrentLockFile = null;
 
-        internal enum eLockFileType
+        public enum eLockFileType
         {
             ProcBackupDB,
             ProcRestructureDB,
             ProcOverwriteDB,
-            ProcMaintenanceDB
+            ProcMaintenanceDB,
+            Backup = ProcBackupDB,
+            StructureReCreation = ProcRestructureDB,
+            SupervisorExecution = ProcMaintenanceDB
         }
 
         public LibLockFile(string initLogicUnitDir)
@@ -68,7 +71,7 @@ namespace TelneVan.DB
             return Result;
         }
 
-        private string LockingFileNameWithPath(LibLockFile.eLockFileType valLockFile)
+        public string LockingFileNameWithPath(LibLockFile.eLockFileType valLockFile)
         {
             switch (valLockFile)
             {

@@ -26,6 +26,11 @@ namespace TelneVan.DB
 	
 		public QAdvDb (string valConnectionString) 
 		{
+			// Una cadena vacía es la conexión actual del programa (LibDb.Db).
+			if (string.IsNullOrEmpty(valConnectionString) && LibDb.Db != null)
+			{
+				valConnectionString = LibDb.Db.CurrentConnectionString();
+			}
 			mConnectionString = valConnectionString;
 			mConnectionType = LibConnection.ConnectionType(valConnectionString);
 			bool vResult;

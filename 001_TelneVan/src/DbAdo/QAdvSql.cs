@@ -13,6 +13,16 @@ namespace TelneVan.DbAdo {
          mCurrentDbType = valDbType;
          mCurrentDateFormat = valDateFormatInServer;
       }
+      // Para la conexión de la clave de configuración dada: toma el tipo de base de datos y el
+      // formato de fecha de la conexión actual (LibDb.Db); sin ella, SQL Server.
+      public QAdvSql(string valConfigKey) {
+         mCurrentDbType = eDataBaseType.DbSqlServer;
+         mCurrentDateFormat = "";
+         if (LibDb.Db != null) {
+            mCurrentDbType = LibDb.Db.CurrentDataBaseType();
+            mCurrentDateFormat = LibDb.Db.DateFormatInSqlServer;
+         }
+      }
 
       public eDataBaseType CurrentDbType {
          get { return mCurrentDbType; }
@@ -577,6 +587,9 @@ namespace TelneVan.DbAdo {
       }
       public string SqlValueWildCardWithAnd(string valSql,string valFieldName,string valValue) {
          return SqlValueWithWildCardWithLogicOperator(CurrentDbType, valSql, valFieldName, valValue, "AND");
+      }
+      public string SqlValueWithWildCardWithLogicOperator(string valSql,string valFieldName,string valValue,string valOperator) {
+         return SqlValueWithWildCardWithLogicOperator(CurrentDbType, valSql, valFieldName, valValue, valOperator);
       }
       public string WhereSql(string valSql) {
          string vValue = valSql;

@@ -44,6 +44,8 @@ namespace TelneVan.DefGen
             set { mDataBaseType = value; }
         }
         private string mServerEditionInfo;
+        // La base de datos de reconversión monetaria está en solo lectura.
+        public bool IsReadOnlyRMDB { get; set; }
         public LibDefDatabase()
         {
             mDataBaseName = "";

@@ -35,6 +35,141 @@ namespace TelneVan.DefGen
 		{			
 		}        
 
+        #region Capas WPF (Aos)
+        public enum eStatusMonetaryReconversion
+        {
+            NotStarted,
+            EditingInitializationOfDatabase,
+            Finished
+        }
+
+        // Si el programa usa el servicio de soporte en línea (PAS); lo fija el programa al iniciar.
+        public static bool UsePASOnLine { get; set; }
+
+        // Carpeta de datos común del producto.
+        public static string DataPath(string valProgramInitials)
+        {
+            return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
+                "Cyretra Software", LibProduct.GetPublicFolderName(valProgramInitials));
+        }
+
+        // Carpeta de datos del usuario actual para el producto.
+        public static string DataPathUser(string valProgramInitials)
+        {
+            return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+                "Cyretra Software", LibProduct.GetPublicFolderName(valProgramInitials));
+        }
+
+        // En modo nube cada inquilino trabaja con su propio usuario, así que su carpeta es la del usuario.
+        public static string DataPathCloudForTenant(string valProgramInitials)
+        {
+            return DataPathUser(valProgramInitials);
+        }
+
+        // Modo nube: lo indica la clave CLOUDMODE=S de la configuración del ejecutable.
+        public static bool IsRunningCloudMode()
+        {
+            string vValue = System.Configuration.ConfigurationManager.AppSettings["CLOUDMODE"];
+            return LibConvert.SNToBool(vValue ?? "N");
+        }
+
+        // Sistemas internos: las herramientas propias que no se venden.
+        public static bool IsInternalSystem()
+        {
+            string vInitials = ProgramInfo == null ? "" : ProgramInfo.ProgramInitials;
+            return LibString.S1IsEqualToS2(vInitials, LibProduct.GetInitialsAdmInterno())
+                || LibString.S1IsEqualToS2(vInitials, LibProduct.GetInitialsAutoriza())
+                || LibString.S1IsEqualToS2(vInitials, LibProduct.GetInitialsBugs())
+                || LibString.S1IsEqualToS2(vInitials, LibProduct.GetInitialsSoporteInterno())
+                || LibString.S1IsEqualToS2(vInitials, LibProduct.GetInitialsAdmBDD())
+                || LibString.S1IsEqualToS2(vInitials, LibProduct.GetInitialsLicenciamiento())
+                || LibString.S1IsEqualToS2(vInitials, LibProduct.GetInitialsPlanning());
+        }
+
+        public static bool IsCommercialSoftware()
+        {
+            return !IsInternalSystem();
+        }
+
+        // Productos de la nueva generación: los que esta librería no conoce entre sus productos clásicos.
+        public static bool IsProductDNA()
+        {
+            return ProgramInfo != null && LibProduct.InitialsToOrdinal(ProgramInfo.ProgramInitials, false) < 0;
+        }
+
+        // Edición para estudiantes: el tipo de programa que da la licencia.
+        public static bool IsStudentEdition()
+        {
+            return ProgramInfo != null && LibString.S1IsInS2("ESTUDIANT", ProgramInfo.ProgramType);
+        }
+
+        // Este computador es el computador master de la licencia.
+        public static bool IsPcMaster()
+        {
+            return NameOfComputerMaster.Length > 0 && LibString.S1IsEqualToS2(NameOfComputerMaster, LibApp.MachineName());
+        }
+
+        // La modalidad UP solo la da una licencia leída del administrador de licencias, que aquí no concede ninguna.
+        public static bool IsUP()
+        {
+            return false;
+        }
+
+        public static void InitUP()
+        {
+            TelneVan.Protection.LibProteccion.InitializeLicenseInfo();
+        }
+
+        // Los permisos extendidos los da la licencia; la licencia leída no trae ninguno.
+        public static bool HasAccessTo(eExtendedPermission valPermission)
+        {
+            return false;
+        }
+
+        public static string IconoName()
+        {
+            return (ProgramInfo == null ? "" : ProgramInfo.ProgramInitials) + ".png";
+        }
+
+        public static string GetDataBaseInfoServerEdition()
+        {
+            return DataBaseInfo == null ? "" : DataBaseInfo.ServerEditionInfo;
+        }
+
+        public static void InitializeDataBaseInfo(string valDataBaseName, string valServerName)
+        {
+            InitializeDataBaseInfo(valDataBaseName, valServerName, eDataBaseType.DbSqlServer);
+        }
+
+        // Versión para mostrar: sin la cuarta parte cuando es cero ("1.2.3.0" -> "1.2.3").
+        public static string AjustaNumeroVersionSiAplica(string valVersion)
+        {
+            string[] vParts = (valVersion ?? "").Split('.');
+            if (vParts.Length == 4 && vParts[3] == "0")
+            {
+                return string.Join(".", vParts, 0, 3);
+            }
+            return valVersion;
+        }
+
+        // Texto de ayuda de un campo de fecha en DEMO; vacío fuera de DEMO.
+        public static string TooltipMessageDateRestrictionDemoProgram(string valFieldPrompt)
+        {
+            if (!IsDemoProgram)
+            {
+                return "";
+            }
+            return valFieldPrompt + ": en demostración sólo pueden introducirse fechas anteriores al día " + LibConvert.ToStr(DateLimitForEnterData);
+        }
+        #endregion
+
+        #region Revalidación de la licencia
+        // Estado de la revalidación de la licencia que corre mientras se usa el programa.
+        public static bool IsRunningLicenseRevalidation { get; set; }
+        public static bool SendNotificationForFailedLicenseRevalidation { get; set; }
+        public static bool LockAccessToActionsForFailedLicenseRevalidation { get; set; }
+        #endregion
+
         #region Data del programa
 
         public static string CyretraName()
@@ -197,13 +332,13 @@ namespace TelneVan.DefGen
         /// True = Multiusuario o False = Monousuario.
         /// </summary>
         /// <returns></returns>
-        internal static bool IsMultiUserVersion
+        public static bool IsMultiUserVersion
         {
             get
             {
                 return mIsMultiUserVersion;
             }
-            set
+            internal set
             {
                 mIsMultiUserVersion = value;
             }
@@ -213,13 +348,13 @@ namespace TelneVan.DefGen
         /// Indica si la instalación es la de un usuario adicional.
         /// </summary>
         /// <returns></returns>
-        internal static bool IsAdditionalUser
+        public static bool IsAdditionalUser
         {
             get
             {
                 return mIsAdditionalUser;
             }
-            set
+            internal set
             {
                 mIsAdditionalUser = value;
             }
@@ -350,13 +485,13 @@ namespace TelneVan.DefGen
 
         //13/Oct/2007.
         //Aquí estoy dejando almacenado el nombre del computador master.
-        internal static string NameOfComputerMaster
+        public static string NameOfComputerMaster
         {
             get
             {
                 return mNameOfComputerMaster;
             }
-            set
+            internal set
             {
                 mNameOfComputerMaster = value;
             }

@@ -38,6 +38,16 @@ namespace TelneVan.DefGen
             get { return typeof(LibDefProg).Assembly.GetName().Version.ToString(3); }
         }
         //-------------------------------------------------------------------------------------
+        public System.DateTime TelneVanDateOfVersion
+        {
+            get { return System.IO.File.GetLastWriteTime(typeof(LibDefProg).Assembly.Location).Date; }
+        }
+        //-------------------------------------------------------------------------------------
+        public bool IsCountryEcuador()
+        {
+            return LibProduct.IsEcuadorProduct(ProgramInitials, Country);
+        }
+        //-------------------------------------------------------------------------------------
         public string TelneVanCIVersion
         {
             get { return TelneVanVersion; }

@@ -100,6 +100,13 @@ namespace TelneVan.DefGen
             WriteIdentifier(SectionConnection, "DSN", valDsn);
         }
         //-------------------------------------------------------------------------------------
+        // Usuario y clave llegan ya cifrados (LibEncrypt.EncryptOnlyNumeric).
+        public void SaveCredentialsToConnectSqlClient(string valEncryptedUser, string valEncryptedPwd)
+        {
+            WriteIdentifier(SectionConnection, "USUARIO", valEncryptedUser);
+            WriteIdentifier(SectionConnection, "CLAVE", valEncryptedPwd);
+        }
+        //-------------------------------------------------------------------------------------
         public void SaveParameterAskForSaveInfoWithNever()
         {
             WriteIdentifier(SectionConnection, KeyAskForSave, "Nunca");

@@ -43,6 +43,9 @@ namespace TelneVan.DefGen
         private const string InitialsAutoriza = "Aut";
         private const string InitialsAdmBdd = "ABDD";
         private const string InitialsSoporteInterno = "SOIN";
+        private const string InitialsLicenciamiento = "LIC";
+        private const string InitialsMiBackup = "MBK";
+        private const string InitialsPlanning = "PLN";
 
         private LibProduct()
         {
@@ -451,6 +454,32 @@ namespace TelneVan.DefGen
         public static string GetInitialsSoporteInterno()
         {
             return InitialsSoporteInterno;
+        }
+
+        public static string GetInitialsLicenciamiento()
+        {
+            return InitialsLicenciamiento;
+        }
+
+        public static string GetInitialsMiBackup()
+        {
+            return InitialsMiBackup;
+        }
+
+        public static string GetInitialsPlanning()
+        {
+            return InitialsPlanning;
+        }
+
+        // Nombre de la carpeta pública (de datos) del producto: su nombre.
+        public static string GetPublicFolderName(string valInitialsOfProgram)
+        {
+            return GetProgramName(valInitialsOfProgram);
+        }
+
+        public static bool IsEspanaProduct(string valCountry)
+        {
+            return LibString.S1IsEqualToS2(valCountry, "ESPAÑA") || LibString.S1IsEqualToS2(valCountry, "ESPANA") || LibString.S1IsEqualToS2(valCountry, "ES");
         }
 
         public static short InitialsToOrdinal(string valInitials, bool valReturnZeroInDefault)

@@ -222,6 +222,10 @@ namespace TelneVan.DefGen {
 			return vlIsActive;
 		}//IsActiveCommandLineParameter
 
+		public static bool IsActiveNoPresParameter() {
+			return IsActiveNoPresParameter(Environment.CommandLine);
+		}
+
 		public static bool IsActiveNoPresParameter(string valCommandLineArgs) {
 			LibSpecialSession specialSeesion=new LibSpecialSession();
 			

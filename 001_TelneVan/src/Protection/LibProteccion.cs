@@ -11,14 +11,42 @@ using TelneVan.IOMng;
 using TelneVan.Encrypt;
 
 namespace TelneVan.Protection {
-	internal class LibProteccion {
+	public class LibProteccion {
 
 		public LibProteccion()	{
 		
 		}
 
-		static internal string VersionProteccion {
+		static public string VersionProteccion {
 			get {return "0901";}
+		}
+
+		// Formas estáticas de las capas WPF. Todas consultan al administrador de licencias (GSPDS);
+		// lo que no se puede validar con él no se concede.
+		public static void CheckIfIsDemoProgram(out bool outExitApplication) {
+			new LibProteccion().sChequeaSiEsUnProgramaEnDemostracion(out outExitApplication, LibDefGen.ProgramInfo.CMTO);
+		}
+
+		public static void ManageLicense(out bool outLicenceModified) {
+			new LibProteccion().ManageLicense(out outLicenceModified, LibDefGen.ProgramInfo.CMTO);
+		}
+
+		public static void InitializeLicenseInfo() {
+			new LibProteccion().sInicializaValoresDeSeguridadDelSistema();
+		}
+
+		// Sin una licencia leída del administrador, la versión no está en su período de soporte.
+		public static bool IsInSupportLifeTimeFrame(out string outMessage, int valVersionProteccion) {
+			outMessage = "No se pudo validar el período de soporte de la licencia de " + LibDefGen.ProgramInfo.ProgramName + ".\nEl programa ingresará en DEMO.";
+			return false;
+		}
+
+		public static bool IsConnectionAllowedForCurrentServerEdition() {
+			return false;
+		}
+
+		public static bool IsConnectionAllowedForCurrentServerLocation() {
+			return false;
 		}
 		internal void ManageLicense(out bool outExitApplication, int valCommandTimeOut) {
 			string securityFileName;

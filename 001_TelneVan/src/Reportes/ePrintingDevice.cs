@@ -2,6 +2,10 @@ namespace TelneVan.Reportes {
    public enum ePrintingDevice {
       Screen,
       Printer,
-      Disk
+      Disk,
+      Viewer = Screen,
+      View = Screen,
+      ePreview = Screen,
+      File = Disk
    }
 }

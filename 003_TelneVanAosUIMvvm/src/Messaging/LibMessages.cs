@@ -109,8 +109,8 @@ namespace TelneVan.Aos.UI.Mvvm.Messaging {
             message.TitleMessage = valTitleMessage;
             message.Message = valMessage;
             message.Caption = valTitle;
-            outCanceled = message.Canceled;
             Messenger.Default.Send(message, MessageTypes.RequestOptionMessage);
+            outCanceled = message.Canceled;
             return result;
          }
          public static string RequestOption(object valSender, string valContent, string valCaption, string[] valArrayOfResponses, out bool outCanceled) {
@@ -548,7 +548,7 @@ namespace TelneVan.Aos.UI.Mvvm.Messaging {
             MoveFocusIfNecessaryMessage message = new MoveFocusIfNecessaryMessage();
             message.ModuleName = valModuleName;
             Messenger.Default.Send(message, MessageTypes.MoveFocusIfNecessaryMessage);
-            return message.InstanceName;
+            return message.ModuleName;
          }
          public static void Register(object valRecipient, Action<MoveFocusIfNecessaryMessage> valAction) {
             Messenger.Default.Register(valRecipient, MessageTypes.MoveFocusIfNecessaryMessage, valAction);

@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.Globalization;
 using System.IO;
@@ -125,7 +126,7 @@ namespace TelneVan.Aos.UI.Composition {
             LibIniFile vCloudIniFile = new LibIniFile(LibDefGen.ProgramInfo.ProgramInitials, LibDefGen.DataPathCloudForTenant(LibDefGen.ProgramInfo.ProgramInitials));
             string vPassword = vCloudIniFile.ReadIdentifier("SQLUSERPASSWORD");
             string vLogin = vCloudIniFile.ReadIdentifier("SQLUSERLOGIN");
-            TelneVan.Aos.Base.LibEncrypt vNewEncrypt = new LibEncrypt();
+            LibEncrypt vNewEncrypt = new LibEncrypt();
             vLogin = vNewEncrypt.EncryptOnlyNumeric(vLogin, "3");
             vPassword = vNewEncrypt.EncryptOnlyNumeric(vPassword, "3");
             vCloudIniFile.SaveCredentialsToConnectSqlClient(vLogin, vPassword);

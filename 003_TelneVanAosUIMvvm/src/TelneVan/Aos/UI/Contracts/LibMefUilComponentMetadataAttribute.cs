@@ -10,8 +10,8 @@ namespace TelneVan.Aos.UI.Contracts {
       public string Name { get; set; }
       public string Version { get; set; }
       public string PathOfModuleImage { get; set; }
-      public LibMefUilComponentMetadataAttribute(Type initComponent, string initModule)
-         : this(initComponent.Name, initModule) {
+      public LibMefUilComponentMetadataAttribute(Type initComponent, string moduleName)
+         : this(initComponent.Name, moduleName) {
       }
       public LibMefUilComponentMetadataAttribute(string initName, string initModule)
          : base(typeof(ILibMefUilComponent)) {

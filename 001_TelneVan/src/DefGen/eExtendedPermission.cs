@@ -1,0 +1,6 @@
+namespace TelneVan.DefGen {
+   // Permisos extendidos que puede conceder la licencia.
+   public enum eExtendedPermission {
+      eCanBuildCNECuenta
+   }
+}

@@ -1,0 +1,21 @@
+/*
+ * The backup and restore settings of the program: which multi-file controller (company) a backup
+ * is made of, and whether a restore is allowed. The program supplies them at start-up.
+ */
+namespace TelneVan.Aos.Base {
+   public interface ILibBackupSettings {
+      string ControllerName { get; }
+      LibMfcControllerInfo Controller { get; }
+      void Initialize();
+   }
+
+   public interface ILibRestoreSettings {
+      void Initialize();
+      bool IsRestoreDataAllowed();
+   }
+
+   public class LibMfcControllerInfo {
+      public string TableName { get; set; }
+      public string FieldName { get; set; }
+   }
+}

@@ -1,0 +1,6 @@
+namespace TelneVan.Aos.UI.Mvvm
+{
+    public interface ILibInputDetailViewModel : ILibInputViewModel
+    {
+    }
+}
