@@ -1,5 +1,6 @@
 // Part of the SQL Server stand-in (SQL Server cannot run here): the side catalog of tables as T-SQL declared
-// them (types, lengths, identity, named constraints), CREATE/ALTER/DROP TABLE, and the SQLite tables built from it.
+// them (types, lengths, identity, named constraints), CREATE/ALTER/DROP TABLE, and the SQLite tables built from it;
+// stored procedures (CREATE/ALTER/DROP PROCEDURE), kept as their parameters and body text.
 using System.Text.Json;
 
 sealed class ColumnDef {
@@ -17,6 +18,15 @@ sealed class TableDef {
    public List<ColumnDef> Cols { get; set; } = new(); public List<ConstraintDef> Cons { get; set; } = new();
    public ColumnDef Col(string n) => Cols.Find(c => c.Name.Equals(n, StringComparison.OrdinalIgnoreCase));
    public ConstraintDef Pk => Cons.Find(c => c.Kind == "PK");
+}
+
+sealed class ParamDef {
+   public string Name { get; set; } public string Type { get; set; } public string Default { get; set; } public bool Output { get; set; }
+   public SqlType T => SqlType.Parse(Type);
+}
+sealed class ProcDef {
+   public string Name { get; set; } public int Id { get; set; } public string Created { get; set; }
+   public List<ParamDef> Params { get; set; } = new(); public string Body { get; set; }
 }
 
 /// <summary>An error the stand-in reports with a SQL Server error number.</summary>
@@ -62,7 +72,7 @@ static class Ddl {
    }
 
    // ---- parsing ----
-   sealed class P {
+   public sealed class P {
       readonly List<Tok> t; int i;
       public P(List<Tok> toks, int start = 0) { t = toks; i = start; }
       public bool End => i >= t.Count;
@@ -87,6 +97,7 @@ static class Ddl {
          string n = Name(); if (Accept("(")) { n += "(" + t[i++].S; if (Accept(",")) n += "," + t[i++].S; Expect(")"); n += ")"; }
          return n;
       }
+      public List<Tok> Rest() { var r = t.Skip(i).ToList(); i = t.Count; return r; }
       public List<Tok> Until(Func<Tok, bool> stop) {   // tokens up to a top-level stop token or ',' / ')'
          var r = new List<Tok>(); int d = 0;
          while (!End) {
@@ -163,10 +174,32 @@ static class Ddl {
       return true;
    }
 
-   /// <summary>CREATE TABLE / ALTER TABLE / DROP TABLE.</summary>
+   /// <summary>CREATE/ALTER PROC[EDURE] name [(]@p type [= default] [OUTPUT], …[)] AS body (the rest of the batch).</summary>
+   static void Procedure(P p, Database db, bool alter) {
+      string name = p.Name(); var old = db.FindProc(name);
+      if (alter && old == null) throw new SqlError(208, $"Invalid object name '{name}'.");
+      if (!alter && (old != null || db.FindTable(name) != null || db.ObjectExists(name))) throw new SqlError(2714, $"There is already an object named '{name}' in the database.");
+      var d = new ProcDef { Name = old?.Name ?? name, Id = old?.Id ?? db.NextObjectId(), Created = old?.Created ?? Conv.Canon(DateTime.Now) };
+      bool paren = p.Accept("(");
+      while (p.Peek?.K == K.Var) {
+         var a = new ParamDef { Name = p.Next().S }; p.Accept("AS"); a.Type = p.TypeText();
+         if (p.Accept("=")) a.Default = TSql.Source(p.Until(x => x.Is("OUTPUT") || x.Is("OUT") || x.Is("AS")));
+         a.Output = p.Accept("OUTPUT") || p.Accept("OUT");
+         d.Params.Add(a);
+         if (!p.Accept(",")) break;
+      }
+      if (paren) p.Expect(")");
+      p.Expect("AS");
+      var body = p.Rest(); TSql.Parse(body);   // a body that does not parse is refused now, as SQL Server does
+      d.Body = TSql.Source(body);
+      db.SaveProc(old, d);
+   }
+
+   /// <summary>CREATE TABLE / ALTER TABLE / DROP TABLE, and the same for PROCEDURE.</summary>
    public static void Execute(List<Tok> toks, Database db) {
       var p = new P(toks);
       if (p.Accept("CREATE")) {
+         if (p.Accept("PROC") || p.Accept("PROCEDURE")) { Procedure(p, db, false); return; }
          p.Expect("TABLE"); string name = p.Name();
          if (db.FindTable(name) != null || db.ObjectExists(name)) throw new SqlError(2714, $"There is already an object named '{name}' in the database.");
          var t = new TableDef { Name = name, Id = db.NextObjectId(), Created = Conv.Canon(DateTime.Now) };
@@ -175,7 +208,14 @@ static class Ddl {
          p.Expect(")");
          foreach (var k in t.Cons) k.Id = db.NextObjectId();
          db.Rebuild(null, t);
-      } else if (p.Accept("DROP")) {
+      } else if (p.Accept("DROP") && (p.Accept("PROC") || p.Accept("PROCEDURE"))) {
+         bool ifExists = false; if (p.Accept("IF")) { p.Expect("EXISTS"); ifExists = true; }
+         do {
+            string name = p.Name(); var d = db.FindProc(name);
+            if (d != null) db.DropProc(d);
+            else if (!ifExists) throw new SqlError(3701, $"Cannot drop the procedure '{name}', because it does not exist or you do not have permission.", 11);
+         } while (p.Accept(","));
+      } else if (p.Peek?.Is("TABLE") == true) {
          p.Expect("TABLE");
          do {
             string name = p.Name(); var t = db.FindTable(name) ?? throw new SqlError(3701, $"Cannot drop the table '{name}', because it does not exist or you do not have permission.", 11);
@@ -184,7 +224,9 @@ static class Ddl {
             db.Drop(t);
          } while (p.Accept(","));
       } else {
-         p.Expect("ALTER"); p.Expect("TABLE"); string name = p.Name();
+         p.Expect("ALTER");
+         if (p.Accept("PROC") || p.Accept("PROCEDURE")) { Procedure(p, db, true); return; }
+         p.Expect("TABLE"); string name = p.Name();
          var old = db.FindTable(name) ?? throw new SqlError(4902, $"Cannot find the object \"{name}\" because it does not exist or you do not have permissions.");
          var t = JsonSerializer.Deserialize<TableDef>(JsonSerializer.Serialize(old));
          if (p.Accept("WITH")) { if (!p.Accept("CHECK")) p.Expect("NOCHECK"); }
@@ -254,6 +296,7 @@ CREATE TABLE REFERENTIAL_CONSTRAINTS (CONSTRAINT_CATALOG nvarchar(128), CONSTRAI
          "int" => 56, "bigint" => 127, "smallint" => 52, "tinyint" => 48, "bit" => 104, "float" => 62, "real" => 59, "money" => 60,
          "decimal" => 106, "numeric" => 108, "datetime" => 61, "smalldatetime" => 58, "char" => 175, "varchar" => 167, "nchar" => 239,
          "nvarchar" => 231, "text" => 35, "ntext" => 99, "binary" => 173, "varbinary" => 165, "image" => 34, "timestamp" => 189, _ => 0 };
+      foreach (var d in db.Procs) yield return ("sysobjects", SysObject(d.Name, d.Id, "P ", 0, d.Created));
       foreach (var t in db.Tables) {
          yield return ("sysobjects", SysObject(t.Name, t.Id, "U ", 0, t.Created));
          yield return ("TABLES", new object[] { cat, "dbo", t.Name, "BASE TABLE" });

@@ -38,7 +38,7 @@ static class Conv {
 
 sealed class Database {
    public readonly string Name; readonly SqliteConnection cn; public readonly object Lock = new();
-   public readonly List<TableDef> Tables = new();
+   public readonly List<TableDef> Tables = new(); public readonly List<ProcDef> Procs = new();
    readonly Dictionary<string, TableDef> sys = new(StringComparer.OrdinalIgnoreCase);
    public string DateFormat = "mdy";   // of the statement running now (read by CAST/CONVERT)
 
@@ -57,9 +57,12 @@ sealed class Database {
       Exec("PRAGMA journal_mode = WAL"); Exec("PRAGMA synchronous = NORMAL");
       Exec("PRAGMA foreign_keys = ON"); Exec("ATTACH ':memory:' AS INFORMATION_SCHEMA");
       Exec("CREATE TABLE IF NOT EXISTS __meta (k TEXT PRIMARY KEY, v)"); Exec("CREATE TABLE IF NOT EXISTS __catalog (name TEXT PRIMARY KEY, def TEXT)");
+      Exec("CREATE TABLE IF NOT EXISTS __procs (name TEXT PRIMARY KEY, def TEXT)");
       Exec("INSERT OR IGNORE INTO __meta VALUES ('objid', 1000000), ('dbts', 2000)");
       using (var c = Cmd("SELECT def FROM __catalog")) using (var r = c.ExecuteReader())
          while (r.Read()) Tables.Add(JsonSerializer.Deserialize<TableDef>(r.GetString(0)));
+      using (var c = Cmd("SELECT def FROM __procs")) using (var r = c.ExecuteReader())
+         while (r.Read()) Procs.Add(JsonSerializer.Deserialize<ProcDef>(r.GetString(0)));
       sysLoading = true;
       foreach (var stmt in TSql.Split(TSql.Lex(Ddl.SystemTables))) Ddl.Execute(stmt, this);
       sysLoading = false;
@@ -76,7 +79,8 @@ sealed class Database {
 
    public TableDef FindTable(string name) => Tables.Find(t => t.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
    public TableDef FindAny(string name) => FindTable(name) ?? (sys.TryGetValue(name, out var t) ? t : null);
-   public bool ObjectExists(string name) => Tables.Any(t => t.Name.Equals(name, StringComparison.OrdinalIgnoreCase) || t.Cons.Any(k => k.Name.Equals(name, StringComparison.OrdinalIgnoreCase)));
+   public bool ObjectExists(string name) => Tables.Any(t => t.Name.Equals(name, StringComparison.OrdinalIgnoreCase) || t.Cons.Any(k => k.Name.Equals(name, StringComparison.OrdinalIgnoreCase))) || FindProc(name) != null;
+   public ProcDef FindProc(string name) => Procs.Find(p => p.Name.Equals(name, StringComparison.OrdinalIgnoreCase));
    public int NextObjectId() {
       if (sysLoading) return 0; Exec("UPDATE __meta SET v = v + 1 WHERE k = 'objid'"); return Convert.ToInt32(Scalar("SELECT v FROM __meta WHERE k = 'objid'")); }
    public string AutoName(string kind, string table) => $"{kind}__{table}__{Random.Shared.Next():X8}";
@@ -117,6 +121,12 @@ sealed class Database {
       Exec($"DROP TABLE \"{t.Name}\""); Exec("DELETE FROM __catalog WHERE name = $1", t.Name); Exec("DELETE FROM __meta WHERE k = $1", "ident:" + t.Name);
       Tables.Remove(t); RefreshSystem();
    }
+   public void SaveProc(ProcDef old, ProcDef p) {
+      Exec("INSERT OR REPLACE INTO __procs VALUES ($1, $2)", p.Name, JsonSerializer.Serialize(p));
+      if (old != null) Procs.Remove(old);
+      Procs.Add(p); RefreshSystem();
+   }
+   public void DropProc(ProcDef p) { Exec("DELETE FROM __procs WHERE name = $1", p.Name); Procs.Remove(p); RefreshSystem(); }
    void RefreshSystem() {
       foreach (var t in sys.Values) Exec($"DELETE FROM {t.Schema}.\"{t.Name}\"");
       foreach (var (table, row) in Ddl.SystemRows(this)) {
@@ -137,9 +147,54 @@ sealed class Database {
          case "TRUNCATE":
             if (toks.Count < 3 || !toks[1].Is("TABLE")) throw new SqlError(102, "Incorrect syntax near 'TRUNCATE'.", 15);
             return Query(TSql.Lex("DELETE FROM").Concat(toks.Skip(2)).ToList(), s, pars);
+         case "DECLARE": return Declare(toks, s, pars);
+         case "SET" when toks.Count > 3 && toks[1].K == K.Var && toks[2].IsOp("="):   // SET @v = expr
+            pars[Declared(toks[1].S, pars)] = Eval(toks.Skip(3).ToList(), s, pars);
+            return new StmtResult();
+         case "SELECT" when Assign(toks, s, pars) is StmtResult r: return r;
          case "SELECT": case "INSERT": case "UPDATE": case "DELETE": return Query(toks, s, pars);
          default: throw new SqlError(102, $"Incorrect syntax near '{toks[0].S}' (the SQL Server stand-in does not handle this statement).", 15);
       }
+   }
+
+   /// <summary>The value of an expression (SELECT expr), for IF, SET, DECLARE, RETURN and parameter defaults.</summary>
+   public object Eval(List<Tok> expr, Session s, IDictionary<string, object> pars) =>
+      Query(TSql.Lex("SELECT").Concat(expr).ToList(), s, pars).Rs?.Rows.FirstOrDefault()?[0] is var v && !Conv.IsNull(v) ? v : null;
+   /// <summary>Whether an IF condition holds.</summary>
+   public bool Test(List<Tok> cond, Session s, IDictionary<string, object> pars) =>
+      Eval(TSql.Lex("CASE WHEN").Concat(cond).Concat(TSql.Lex("THEN 1 ELSE 0 END")).ToList(), s, pars) is long x && x == 1;
+   /// <summary>A value as a parameter or variable of the given type holds it.</summary>
+   public object Coerce(object v, SqlType t) => Conv.IsNull(v) ? null : t.IsChar ? Conv.ToStr(v) : Functions.Convert(v, t, 0, this);
+
+   /// <summary>DECLARE @v type [= expr], …</summary>
+   StmtResult Declare(List<Tok> toks, Session s, IDictionary<string, object> pars) {
+      var p = new Ddl.P(toks, 1);
+      do {
+         var v = p.Next(); if (v.K != K.Var) throw p.Syntax();
+         p.Accept("AS"); var t = SqlType.Parse(p.TypeText());
+         pars[v.S] = p.Accept("=") ? Coerce(Eval(p.Until(x => false), s, pars), t) : null;
+      } while (p.Accept(","));
+      if (!p.End) throw p.Syntax();
+      return new StmtResult();
+   }
+   static string Declared(string v, IDictionary<string, object> pars) =>
+      pars.ContainsKey(v) ? v : throw new SqlError(137, $"Must declare the scalar variable \"{v}\".", 15);
+   /// <summary>SELECT @v = expr, … [FROM …]: the variables take the values of the last row; null when no item assigns.</summary>
+   StmtResult Assign(List<Tok> toks, Session s, IDictionary<string, object> pars) {
+      var q = new List<Tok>(); var names = new List<string>(); int d = 0;
+      for (int i = 0; i < toks.Count; i++) {
+         var t = toks[i];
+         if (d == 0 && t.Is("FROM")) { q.AddRange(toks.Skip(i)); break; }
+         if (t.IsOp("(") || t.Is("CASE")) d++; else if (t.IsOp(")") || t.Is("END")) d--;
+         if (d == 0 && t.K == K.Var && i + 1 < toks.Count && toks[i + 1].IsOp("=") && (q[^1].Is("SELECT") || q[^1].IsOp(",") || q[^1].Is("DISTINCT") || q[^1].K == K.Num)) {
+            names.Add(Declared(t.S, pars)); i++; continue;
+         }
+         q.Add(t);
+      }
+      if (names.Count == 0) return null;
+      var rows = Query(q, s, pars).Rs?.Rows ?? new();
+      if (rows.Count > 0) for (int j = 0; j < names.Count; j++) pars[names[j]] = Conv.IsNull(rows[^1][j]) ? null : rows[^1][j];
+      return new StmtResult { Count = rows.Count, Cmd = 0xC1 };
    }
 
    StmtResult Query(List<Tok> toks, Session s, IDictionary<string, object> pars) {
@@ -190,23 +245,31 @@ sealed class Database {
       return vals.Any(v => v is long l && (l > int.MaxValue || l < int.MinValue)) ? new SqlType("bigint") : new SqlType("int");
    }
 
-   /// <summary>The catalog procedures the program calls: sp_tables, sp_pkeys, sp_stored_procedures.</summary>
-   StmtResult Proc(List<Tok> toks, Session s, IDictionary<string, object> pars) {
+   /// <summary>EXEC name [@p =] value [OUTPUT], …: the procedure's name and the arguments (an OUTPUT one names its variable).</summary>
+   public (string name, List<(string name, object value, string outVar)> args) ExecArgs(List<Tok> toks, IDictionary<string, object> pars) {
       int i = 1; string name = toks[i++].S;
       while (i < toks.Count && toks[i].IsOp(".")) { i++; if (i < toks.Count && toks[i].IsName) name = toks[i++].S; }
-      var args = new List<(string name, object value)>();
+      var args = new List<(string name, object value, string outVar)>();
       while (i < toks.Count) {
          string an = null;
          if (toks[i].K == K.Var && i + 1 < toks.Count && toks[i + 1].IsOp("=")) { an = toks[i].S.ToLowerInvariant(); i += 2; }
+         bool neg = toks[i].IsOp("-") && i + 1 < toks.Count && toks[i + 1].K == K.Num; if (neg) i++;
          var t = toks[i++];
          object v = t.K switch {
             K.Var => pars.TryGetValue(t.S, out var pv) ? pv : throw new SqlError(137, $"Must declare the scalar variable \"{t.S}\".", 15),
-            K.Num => t.S.Contains('.') ? double.Parse(t.S, CultureInfo.InvariantCulture) : long.Parse(t.S),
+            K.Num => t.S.Contains('.') ? double.Parse(t.S, CultureInfo.InvariantCulture) * (neg ? -1 : 1) : long.Parse(t.S) * (neg ? -1 : 1),
             _ => t.Is("NULL") ? null : t.S };
-         args.Add((an, v));
+         bool output = i < toks.Count && (toks[i].Is("OUTPUT") || toks[i].Is("OUT")); if (output) i++;
+         args.Add((an, v, output && t.K == K.Var ? t.S : null));
          if (i < toks.Count && !toks[i].IsOp(",")) throw new SqlError(102, $"Incorrect syntax near '{toks[i].S}'.", 15);
          i++;
       }
+      return (name, args);
+   }
+
+   /// <summary>The catalog procedures the program calls: sp_tables, sp_pkeys, sp_stored_procedures.</summary>
+   StmtResult Proc(List<Tok> toks, Session s, IDictionary<string, object> pars) {
+      var (name, args) = ExecArgs(toks, pars);
       (string[] names, string sql) p = name.ToLowerInvariant() switch {
          "sp_tables" => (new[] { "@table_name", "@table_owner", "@table_qualifier", "@table_type" },
             "SELECT TABLE_CATALOG AS TABLE_QUALIFIER, TABLE_SCHEMA AS TABLE_OWNER, TABLE_NAME, CAST(CASE TABLE_TYPE WHEN 'BASE TABLE' THEN 'TABLE' ELSE TABLE_TYPE END AS varchar(32)) AS TABLE_TYPE, CAST(NULL AS varchar(254)) AS REMARKS FROM INFORMATION_SCHEMA.TABLES " +

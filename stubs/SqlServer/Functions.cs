@@ -91,7 +91,7 @@ static class Functions {
       "dw" => (int)d.DayOfWeek + 1, "hh" => d.Hour, "mi" => d.Minute, "ss" => d.Second, "ms" => d.Millisecond, _ => d.Day };
 
    /// <summary>CAST / CONVERT to a T-SQL type, with CONVERT's date styles.</summary>
-   static object Convert(object v, SqlType t, int style, Database db) {
+   public static object Convert(object v, SqlType t, int style, Database db) {
       if (N(v)) return null;
       try {
          if (t.IsInt) return t.Name == "bit" ? (Conv.ToDouble(v) != 0 ? 1L : 0L) : Conv.ToLong(v is string s0 && s0.Contains('.') ? (object)Conv.ToDouble(v) : v);

@@ -1,9 +1,9 @@
 // Part of the SQL Server stand-in (SQL Server cannot run here): one client connection — pre-login, LOGIN7,
-// SQL batches, RPC (sp_executesql), attention — and the session settings SQL Server keeps per connection.
+// SQL batches, RPC (sp_executesql, stored procedures), attention — and the session settings SQL Server keeps per connection.
 using System.Text;
 
 sealed class Session {
-   readonly TdsConn c; Database db; string user;
+   readonly TdsConn c; Database db; string user; bool failed;
    public string DateFormat = "mdy"; public bool FmtOnly, Browse, NoCount;
    const string ServerName = "SQLSTANDIN";
    public Session(Stream s) { c = new TdsConn(s); }
@@ -72,7 +72,7 @@ sealed class Session {
       int nameLen = r.U16(); string proc;
       if (nameLen == 0xFFFF) { int id = r.U16(); proc = id == 10 ? "sp_executesql" : "#" + id; } else proc = r.UStr(nameLen);
       r.U16();
-      var ps = new List<(string name, object value, bool isString)>();
+      var ps = new List<(string name, object value, bool isString, bool output)>();
       try { while (!r.End && data[r.Pos] != 0x80 && data[r.Pos] != 0xFF) ps.Add(r.Param()); }
       catch (Exception e) { SendError(8016, e.Message, 16); return; }
       var pars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
@@ -80,6 +80,11 @@ sealed class Session {
          if (ps.Count == 0) { SendError(201, "Procedure or function 'sp_executesql' expects parameter '@statement', which was not supplied.", 16); return; }
          foreach (var p in ps.Skip(2)) pars[p.name] = p.value;
          Execute(Conv.ToStr(ps[0].value) ?? "", pars, true);
+      } else if (UserProc(proc) is ProcDef pd) {
+         if (Program.Trace) Console.WriteLine($"rpc> {pd.Name} " + string.Join(", ", ps.Select(p => $"{p.name}={Conv.ToStr(p.value) ?? "NULL"}{(p.output ? " OUTPUT" : "")}")));
+         var w = new TdsWriter(c.V72); failed = false;
+         Call(w, pd, ps.Select(p => (p.name == "" ? null : p.name, p.value, p.output ? p.name : null)).ToList(), pars, true);
+         c.Send(4, w.M.ToArray());
       } else {
          foreach (var p in ps) pars[p.name] = p.value;
          Execute("EXEC " + proc + " " + string.Join(", ", ps.Where(p => p.name != "").Select(p => p.name + " = " + p.name)), pars, true);
@@ -89,26 +94,75 @@ sealed class Session {
    /// <summary>Runs a batch (or the statement of an RPC) and sends every statement's tokens.</summary>
    void Execute(string sql, Dictionary<string, object> pars, bool rpc) {
       if (Program.Trace) Console.WriteLine((rpc ? "rpc> " : "sql> ") + sql + (pars.Count > 0 ? "  [" + string.Join(", ", pars.Select(p => $"{p.Key}={Conv.ToStr(p.Value) ?? "NULL"}")) + "]" : ""));
-      var w = new TdsWriter(c.V72); int done = rpc ? 0xFF : 0xFD; bool failed = false;
-      List<List<Tok>> stmts;
-      try { stmts = TSql.Split(TSql.Lex(sql)); } catch (Exception e) { stmts = new(); failed = true; Error(w, new SqlError(102, e.Message, 15)); }
-      for (int i = 0; i < stmts.Count; i++) {
-         int more = i < stmts.Count - 1 || rpc ? TdsWriter.DoneMore : 0;
+      var w = new TdsWriter(c.V72); failed = false;
+      List<Stmt> stmts;
+      try { stmts = TSql.Parse(TSql.Lex(sql)); } catch (Exception e) { stmts = new(); failed = true; Error(w, e as SqlError ?? new SqlError(102, e.Message, 15)); }
+      Run(w, stmts, pars, rpc ? 0xFF : 0xFD);
+      if (rpc) { w.U8(0x79); w.I32(failed ? -6 : 0); w.Done(0xFE, failed ? TdsWriter.DoneError : 0, 0, 0); }
+      else w.EndBatch(failed);
+      c.Send(4, w.M.ToArray());
+   }
+
+   /// <summary>Runs statements of a batch or procedure, sending each one's tokens; a RETURN ends them, giving its status.</summary>
+   int? Run(TdsWriter w, List<Stmt> stmts, Dictionary<string, object> vars, int done) {
+      foreach (var st in stmts) {
          try {
-            var res = Set(stmts[i]);
-            if (res == null) lock (db.Lock) res = db.Run(stmts[i], this, pars);
+            if (st.Block != null) { if (Run(w, st.Block, vars, done) is int r) return r; continue; }
+            if (st.Cond != null) {
+               bool yes; lock (db.Lock) yes = db.Test(st.Cond, this, vars);
+               if ((yes ? st.Then : st.Else) is Stmt b && Run(w, new() { b }, vars, done) is int r) return r;
+               continue;
+            }
+            var toks = st.Toks;
+            if (toks[0].Is("RETURN")) lock (db.Lock) return toks.Count > 1 ? (int)Conv.ToLong(db.Eval(toks.Skip(1).ToList(), this, vars) ?? 0L) : 0;
+            if (toks[0].Is("EXEC") || toks[0].Is("EXECUTE")) {
+               var (name, args) = db.ExecArgs(toks, vars);
+               if (UserProc(name) is ProcDef pd) { Call(w, pd, args, vars, false); continue; }
+            }
+            var res = Set(toks);
+            if (res == null) lock (db.Lock) res = db.Run(toks, this, vars);
             if (res.Rs != null) Result(w, res.Rs);
-            w.Done(done, more | (res.Count >= 0 && !NoCount ? TdsWriter.DoneCount : 0), res.Cmd, Math.Max(res.Count, 0));
+            w.Done(done, TdsWriter.DoneMore | (res.Count >= 0 && !NoCount ? TdsWriter.DoneCount : 0), res.Cmd, Math.Max(res.Count, 0));
          } catch (Exception e) {
             failed = true;
             Error(w, e as SqlError ?? new SqlError(50000, e.Message, 16));
             if (Program.Trace) Console.WriteLine("  error: " + e.Message);
-            w.Done(done, more | TdsWriter.DoneError, 0, 0);
+            w.Done(done, TdsWriter.DoneMore | TdsWriter.DoneError, 0, 0);
          }
       }
-      if (rpc) { w.U8(0x79); w.I32(failed ? -6 : 0); w.Done(0xFE, failed ? TdsWriter.DoneError : 0, 0, 0); }
-      else if (stmts.Count == 0) w.Done(0xFD, failed ? TdsWriter.DoneError : 0, 0, 0);
-      c.Send(4, w.M.ToArray());
+      return null;
+   }
+   ProcDef UserProc(string name) { lock (db.Lock) return db.FindProc(TSql.Lex(name).LastOrDefault(t => t.IsName)?.S ?? name); }
+
+   /// <summary>Runs a stored procedure: its parameters from the arguments (by name or position) or their defaults, its
+   /// statements (DONEINPROC each), then RETURNSTATUS, the OUTPUT parameters (RETURNVALUE on an RPC) and DONEPROC.</summary>
+   void Call(TdsWriter w, ProcDef p, List<(string name, object value, string outVar)> args, Dictionary<string, object> outer, bool rpc) {
+      var vars = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase); var bound = new ParamDef[args.Count];
+      bool failedBefore = failed, noCount = NoCount; failed = false; int? status = null;
+      try {
+         lock (db.Lock) {
+            for (int a = 0; a < args.Count; a++) {
+               bound[a] = args[a].name == null ? (a < p.Params.Count ? p.Params[a] : throw new SqlError(8144, $"Procedure or function {p.Name} has too many arguments specified."))
+                  : p.Params.Find(x => x.Name.Equals(args[a].name, StringComparison.OrdinalIgnoreCase)) ?? throw new SqlError(8145, $"{args[a].name} is not a parameter for procedure {p.Name}.");
+               vars[bound[a].Name] = db.Coerce(args[a].value, bound[a].T);
+            }
+            foreach (var x in p.Params.Where(x => !vars.ContainsKey(x.Name)))
+               vars[x.Name] = x.Default != null ? db.Coerce(db.Eval(TSql.Lex(x.Default), this, vars), x.T)
+                  : x.Output ? null : throw new SqlError(201, $"Procedure or function '{p.Name}' expects parameter '{x.Name}', which was not supplied.", 16, 4);
+         }
+         status = Run(w, TSql.Parse(TSql.Lex(p.Body)), vars, 0xFF) ?? 0;
+      } catch (Exception e) { failed = true; Error(w, e as SqlError ?? new SqlError(50000, e.Message, 16)); }
+      NoCount = noCount;
+      if (status is int rs) {
+         w.U8(0x79); w.I32(rs);
+         for (int a = 0; a < args.Count; a++)
+            if (args[a].outVar != null && bound[a].Output) {
+               if (rpc) w.ReturnValue(a, args[a].name ?? bound[a].Name, bound[a].T, vars[bound[a].Name]);
+               else outer[args[a].outVar] = vars[bound[a].Name];
+            }
+      }
+      w.Done(0xFE, (rpc ? 0 : TdsWriter.DoneMore) | (failed ? TdsWriter.DoneError : 0), 0, 0);
+      failed |= failedBefore;
    }
    void Error(TdsWriter w, SqlError e) => w.Message(true, e.Number, e.State, e.Class, e.Message, ServerName);
    void SendError(int number, string msg, int cls, int state = 1) {

@@ -1,6 +1,6 @@
 // Part of the SQL Server stand-in (SQL Server cannot run here): T-SQL tokens, statement splitting, and the
 // light rewriting of the program's T-SQL into SQLite's dialect (brackets, TOP, string +, T-SQL functions,
-// date literals read per SET DATEFORMAT).
+// date literals read per SET DATEFORMAT); IF … ELSE and BEGIN … END of batches and procedure bodies.
 using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -23,6 +23,9 @@ sealed class Node {
    public bool Is(string w) => T != null && T.Is(w);
    public bool IsOp(string o) => T != null && T.IsOp(o);
 }
+
+/// <summary>A statement of a batch or procedure body: plain tokens, IF Cond Then [ELSE Else], or a BEGIN … END block.</summary>
+sealed class Stmt { public List<Tok> Toks, Cond; public Stmt Then, Else; public List<Stmt> Block; }
 
 static class TSql {
    public static List<Tok> Lex(string sql) {
@@ -77,6 +80,53 @@ static class TSql {
       if (cur.Count > 0) all.Add(cur);
       return all;
    }
+   /// <summary>Parses a batch or procedure body into statements, with IF … [ELSE …] and BEGIN … END blocks;
+   /// CREATE/ALTER PROCEDURE takes the rest of the batch, as in SQL Server.</summary>
+   public static List<Stmt> Parse(List<Tok> toks) {
+      int i = 0; var r = new List<Stmt>();
+      while (More(toks, ref i)) r.Add(ParseOne(toks, ref i));
+      return r;
+   }
+   static bool More(List<Tok> toks, ref int i) { while (i < toks.Count && toks[i].IsOp(";")) i++; return i < toks.Count; }
+   static SqlError Syntax(Tok t) => new(102, $"Incorrect syntax near '{t?.S ?? "end of batch"}'.", 15);
+   static Stmt ParseOne(List<Tok> toks, ref int i) {
+      if (!More(toks, ref i)) throw Syntax(null);
+      var t = toks[i]; var next = i + 1 < toks.Count ? toks[i + 1] : null;
+      if (t.Is("BEGIN") && !(next != null && (next.Is("TRAN") || next.Is("TRANSACTION")))) {
+         i++; var block = new List<Stmt>();
+         while (More(toks, ref i) && !toks[i].Is("END")) block.Add(ParseOne(toks, ref i));
+         if (i >= toks.Count) throw Syntax(null);
+         i++; return new Stmt { Block = block };
+      }
+      if (t.Is("IF")) {
+         i++; var s = new Stmt { Cond = Plain(toks, ref i) };
+         if (s.Cond.Count == 0) throw Syntax(i < toks.Count ? toks[i] : null);
+         s.Then = ParseOne(toks, ref i);
+         if (More(toks, ref i) && toks[i].Is("ELSE")) { i++; s.Else = ParseOne(toks, ref i); }
+         return s;
+      }
+      if ((t.Is("CREATE") || t.Is("ALTER")) && next != null && (next.Is("PROC") || next.Is("PROCEDURE"))) {
+         var rest = toks.Skip(i).ToList(); i = toks.Count; return new Stmt { Toks = rest };
+      }
+      var p = Plain(toks, ref i);
+      if (p.Count == 0) throw Syntax(t);   // END or ELSE out of place
+      return new Stmt { Toks = p };
+   }
+   /// <summary>The tokens of one plain statement (or an IF condition), up to where the next statement starts.</summary>
+   static List<Tok> Plain(List<Tok> toks, ref int i) {
+      var cur = new List<Tok>(); int depth = 0, cases = 0;
+      for (; i < toks.Count; i++) {
+         var t = toks[i];
+         if (depth == 0 && cases == 0 && (t.IsOp(";") || t.Is("END") || t.Is("ELSE") || cur.Count > 0 && StartsStatement(cur, t, i + 1 < toks.Count ? toks[i + 1] : null))) break;
+         if (t.IsOp("(")) depth++; else if (t.IsOp(")")) depth--; else if (t.Is("CASE")) cases++; else if (t.Is("END")) cases--;
+         cur.Add(t);
+      }
+      return cur;
+   }
+   /// <summary>Tokens back as T-SQL text that lexes to the same tokens (how a procedure body is kept).</summary>
+   public static string Source(IEnumerable<Tok> toks) => string.Join(" ", toks.Select(t => t.K switch {
+      K.Str => "'" + t.S.Replace("'", "''") + "'", K.QId => "[" + t.S.Replace("]", "]]") + "]", _ => t.S }));
+
    static bool StartsStatement(List<Tok> cur, Tok t, Tok next) {
       if (t.K != K.Id) return false;
       var first = cur[0]; var prev = cur[^1];
@@ -86,7 +136,8 @@ static class TSql {
          case "UPDATE": case "DELETE": return !prev.Is("ON");
          case "SET": return !(first.Is("UPDATE") && !Top("SET"));
          case "ALTER": case "CREATE": case "DROP": return next != null && (next.Is("TABLE") || next.Is("VIEW") || next.Is("PROCEDURE") || next.Is("PROC") || next.Is("INDEX") || next.Is("FUNCTION") || next.Is("TRIGGER") || next.Is("DATABASE"));
-         case "INSERT": case "EXEC": case "EXECUTE": case "USE": case "DECLARE": case "PRINT": case "IF": case "TRUNCATE": case "COMMIT": case "ROLLBACK": case "BEGIN": return true;
+         case "INSERT": case "EXEC": case "EXECUTE": case "USE": case "DECLARE": case "PRINT": case "TRUNCATE": case "COMMIT": case "ROLLBACK": case "BEGIN": case "RETURN": return true;
+         case "IF": return !(prev.Is("PROCEDURE") || prev.Is("PROC") || prev.Is("TABLE"));   // not DROP … IF EXISTS
          default: return false;
       }
    }

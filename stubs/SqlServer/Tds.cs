@@ -96,8 +96,16 @@ sealed class TdsWriter {
       if (v72) w.I32(1); else w.U16(1);
    });
    public const int DoneMore = 1, DoneError = 2, DoneCount = 0x10, DoneAttn = 0x20;
+   long lastDone = -1;
    public void Done(int token, int status, int curCmd, long count) {
-      U8(token); U16(status); U16(curCmd); if (v72) I64(count); else I32((int)count);
+      lastDone = M.Position; U8(token); U16(status); U16(curCmd); if (v72) I64(count); else I32((int)count);
+   }
+   /// <summary>Ends a batch: the last DONE written loses DONE_MORE, or a DONE is written when there was none.</summary>
+   public void EndBatch(bool error) { if (lastDone < 0) Done(0xFD, error ? DoneError : 0, 0, 0); else M.GetBuffer()[lastDone + 1] &= 0xFE; }
+   /// <summary>RETURNVALUE: an OUTPUT parameter of a procedure called by RPC.</summary>
+   public void ReturnValue(int ordinal, string name, SqlType t, object v) {
+      U8(0xAC); U16(ordinal); BVarChar(name); U8(1); if (v72) I32(0); else U16(0); U16(1);
+      TypeInfo(t, true); Value(t, v, true);
    }
 
    public void ColMetadata(IList<ResultColumn> cols) {
@@ -226,8 +234,8 @@ sealed class TdsReader {
    public void SkipAllHeaders() { int total = BinaryPrimitives.ReadInt32LittleEndian(b.AsSpan(Pos)); Pos += total; }
 
    /// <summary>Reads one RPC parameter: its TYPE_INFO, then its value, turned into a value SQLite can bind.</summary>
-   public (string name, object value, bool isString) Param() {
-      string name = UStr(U8()); U8();   // status flags
+   public (string name, object value, bool isString, bool output) Param() {
+      string name = UStr(U8()); bool output = (U8() & 1) != 0;   // status flags: by reference (OUTPUT)
       int type = U8(); object v; bool str = false;
       switch (type) {
          case 0x1F: v = null; break;   // NULL type
@@ -288,7 +296,7 @@ sealed class TdsReader {
          }
          default: throw new NotSupportedException($"RPC parameter type 0x{type:X2} is not handled by the stand-in");
       }
-      return (name, v, str);
+      return (name, v, str, output);
    }
    byte[] Plp() {
       long total = I64(); if (total == -1) return null;
