@@ -12,9 +12,15 @@ data=$(mktemp -d)
 log="$data/server.log"
 dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll --port "$port" --data "$data" >"$log" 2>&1 &
 server=$!
-trap 'kill $server 2>/dev/null || true; rm -rf "$data"' EXIT
-for _ in $(seq 1 100); do grep -q "listening" "$log" && break; sleep 0.2; done
+# The SMTP stand-in (stubs/Smtp) beside it, for the mail tests: they read the messages from its data folder.
+smtp_port=${TELNEVAN_TEST_SMTP_PORT:-2525}
+dotnet stubs/Smtp/bin/Debug/net10.0/Smtp.dll --port "$smtp_port" --data "$data/smtp" >"$data/smtp.log" 2>&1 &
+smtp=$!
+trap 'kill $server $smtp 2>/dev/null || true; rm -rf "$data"' EXIT
+for _ in $(seq 1 100); do grep -q "listening" "$log" && grep -q "listening" "$data/smtp.log" && break; sleep 0.2; done
 grep -q "listening" "$log" || { cat "$log"; exit 1; }
+grep -q "listening" "$data/smtp.log" || { cat "$data/smtp.log"; exit 1; }
+export TELNEVAN_TEST_SMTP_PORT=$smtp_port TELNEVAN_TEST_SMTP_DATA="$data/smtp"
 
 export TELNEVAN_TEST_SERVER="127.0.0.1,$port"
 # WinForms code under test needs a display: without one the tests run under Xvfb.

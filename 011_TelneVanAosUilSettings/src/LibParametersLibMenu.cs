@@ -13,7 +13,7 @@ namespace TelneVan.Aos.Uil.Settings {
 			ParametersLibMngViewModel vm = new ParametersLibMngViewModel();
 			vm.ExecuteSearchAndInitLookAndFeel();
 			LibSearchView view = new LibSearchView(vm);
-			if (valUseInterop == (int)eInterop.SI) {
+			if (valUseInterop == 0) {
 				view.Owner = Application.Current.MainWindow;
 				view.Show();
 			}

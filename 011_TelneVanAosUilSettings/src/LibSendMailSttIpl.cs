@@ -261,11 +261,10 @@ namespace TelneVan.Aos.Uil.Settings
             vlBody.AppendLine(" Si usted está leyendo este texto quiere decir que la configuración del envío de correo desde " + LibProduct.GetProgramName(LibDefGen.ProgramInfo.ProgramInitials) + " fue exitosa.");
 
             // The Outlook path is taken when either the chosen method or the MECANISMOMAIL app
-            // setting says outlook; the test mail goes to the current user's own address and the
-            // result stays false.
+            // setting says outlook; the test mail goes to the current user's own address.
             if (valMetodoEnvio.S1IsEqualToS2("outlook") || LibAppSettings.ReadAppSettingsKey("MECANISMOMAIL").Equals("outlook", StringComparison.CurrentCultureIgnoreCase))
             {
-                new LibSendMail().SendHtmlMailByOutlook(valSubject, new LibSendMail().GetCurrentUserEmailAddress(), vlBody.ToString(), "");
+                isValid = new LibSendMail().SendHtmlMailByOutlook(valSubject, new LibSendMail().GetCurrentUserEmailAddress(), vlBody.ToString(), "");
             }
             else
             {

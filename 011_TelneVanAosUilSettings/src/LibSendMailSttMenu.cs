@@ -9,6 +9,7 @@ using TelneVan.Aos.Base;
 using TelneVan.Aos.Ccl.Settings;
 using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.UI.Mvvm.Command;
+using TelneVan.Aos.UI.Wpf;
 using TelneVan.Aos.Uil.Settings.ViewModel;
 using System.Windows;
 
@@ -29,7 +30,7 @@ namespace TelneVan.Aos.Uil.Settings {
                         view.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                         // Under interop the window is owned by the application's main window and
                         // shown without blocking; otherwise it blocks as a modal dialog.
-                        if (valUseInterop == (int)eInterop.SI) {
+                        if (valUseInterop == 0) {
                             view.Owner = Application.Current.MainWindow;
                             view.Show();
                         }

@@ -35,6 +35,13 @@ namespace TelneVan.Aos.Base {
       }
 
       /// <summary>
+      /// The members of the enum, in declaration order (the items of a combo).
+      /// </summary>
+      public static IList GetValuesInEnumeration(Type valEnumType) {
+         return Enum.GetValues(valEnumType);
+      }
+
+      /// <summary>
       /// The number of the member whose name or text is the given one; -1 when none is.
       /// </summary>
       public static int Parse(Type valEnumType, string valText) {

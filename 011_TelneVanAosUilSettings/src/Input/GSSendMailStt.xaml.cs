@@ -13,16 +13,15 @@ using TelneVan.Aos.UI.WpfControls;
 using Media = System.Windows.Media;
 
 namespace TelneVan.Aos.Uil.Settings.Input {
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-	internal class GSSendMailStt : System.Windows.Controls.UserControl, System.ComponentModel.INotifyPropertyChanged, System.Windows.Markup.IComponentConnector {
+	internal partial class GSSendMailStt : System.Windows.Controls.UserControl, System.ComponentModel.INotifyPropertyChanged {
 
 		private bool _CancelValidations;
 		internal bool CancelValidations {
 			get { return _CancelValidations; }
 			set { _CancelValidations = value; }
 		}
-		internal TelneVan.Aos.Base.eAccionSR _Action;
-		internal TelneVan.Aos.Base.eAccionSR Action {
+		internal eAccionSR _Action;
+		internal eAccionSR Action {
 			get { return _Action; }
 			set { _Action = value; }
 		}
@@ -58,7 +57,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 			cmbDeliveryMethod.Fill(LibEnumHelper.GetValuesInEnumeration(typeof(eMecanismoDeEnvioDeCorreo)));
 			cmbSmtpServer.Fill(LibEnumHelper.GetValuesInEnumeration(typeof(eServidorSmtp)));
 			cmbSenderSource.Fill(LibEnumHelper.GetValuesInEnumeration(typeof(eOrigenRemitenteDeCorreo)));
-			cmbDeliveryMethod.SelectedValue = eMecanismoDeEnvioDeCorreo.CorreoSalienteSmtp;
+			cmbDeliveryMethod.SelectedValue = eMecanismoDeEnvioDeCorreo.Implicito;
 			lneTestStatus.Content = "";
 		}
 
@@ -118,7 +117,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 			_CurrentInstance.Port = this.txtPort.Text;
 			_CurrentInstance.UseSSLTLSAsBool = this.chkUseSSLTLS.IsChecked.Value;
 			_CurrentInstance.SenderSourceAsEnum = (eOrigenRemitenteDeCorreo)this.cmbSenderSource.SelectedItemToInt();
-			if(_CurrentInstance.SenderSourceAsEnum == eOrigenRemitenteDeCorreo.CuentaDeConfianza || _CurrentInstance.SenderSourceAsEnum == eOrigenRemitenteDeCorreo.CuentaPersonalActualUsuario) {
+			if(_CurrentInstance.SenderSourceAsEnum == eOrigenRemitenteDeCorreo.CuentaConfiablePorUsuario || _CurrentInstance.SenderSourceAsEnum == eOrigenRemitenteDeCorreo.PorUsuario) {
 				_CurrentInstance.SenderAddress = this.txtSenderAddress.Text;
 				_CurrentInstance.SenderPtp = this.pswSenderPtp.Password;
 			} else {
@@ -273,7 +272,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 
 		private void SetSMTPRecomendedSettings() {
 			LibSendMailSttIpl senderIpl = new LibSendMailSttIpl();
-			if(cmbSmtpServer.SelectedItemToInt() != (int)eServidorSmtp.NoEspecificado && cmbSmtpServer.SelectedItemToInt() != (int)eServidorSmtp.SelecciónManual) {
+			if(cmbSmtpServer.SelectedItemToInt() != (int)eServidorSmtp.Seleccionar && cmbSmtpServer.SelectedItemToInt() != (int)eServidorSmtp.Personalizado) {
 				string valInForm = LibEnumHelper.GetDescription((eServidorSmtp)cmbSmtpServer.SelectedItemToInt());
 				System.Xml.Linq.XElement xSmtpSettings = senderIpl.DatosDeConfiguracionSMTP(valInForm);
 				if(xSmtpSettings != null) {
@@ -292,12 +291,12 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 		private void SetSenderSourceSettings() {
 			pswSenderPtp.Password = "";
 			SetTextRtbExplicacion();
-			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaPersonalActualUsuario || cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaDeConfianza) {
+			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.PorUsuario || cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaConfiablePorUsuario) {
 				groupCredenciales.Visibility = Visibility.Visible;
 			} else {
 				groupCredenciales.Visibility = Visibility.Hidden;
 			}
-			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaDeConfianza) {
+			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaConfiablePorUsuario) {
 				lblSenderAddress.Content = "Usuario";
 			} else {
 				lblSenderAddress.Content = "Correo";
@@ -323,7 +322,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 							pswSenderPtp.Password,
 							chkUseSSLTLS.IsChecked.Value,
 							LibConvert.ToInt(txtTimeOut.Text),
-							cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaDeConfianza);
+							cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaConfiablePorUsuario);
 					} catch(SmtpException ex) {
 						errorMessage = string.Empty;
 						switch(ex.StatusCode) {
@@ -388,13 +387,13 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 
 		private bool CanDoTest() {
 			bool result = true;
-			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.NoEspecificado) {
+			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.SeleccionUsuario) {
 				return false;
 			}
 			if(LibString.IsNullOrEmpty(txtHost.Text) || LibString.IsNullOrEmpty(txtPort.Text)) {
 				return false;
 			}
-			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaPersonalActualUsuario) {
+			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.PorUsuario) {
 				return !LibString.IsNullOrEmpty(txtSenderAddress.Text) && !LibString.IsNullOrEmpty(pswSenderPtp.Password);
 			}
 			return result;
@@ -407,7 +406,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 				}
 				DisableStore(false);
 				LibSendMailSttIpl senderIpl = new LibSendMailSttIpl();
-				if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaPersonalActualUsuario && !senderIpl.IsValidEmailAddress(txtSenderAddress.Text)) {
+				if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.PorUsuario && !senderIpl.IsValidEmailAddress(txtSenderAddress.Text)) {
 					LibNotifier.ValidationError(LibApiAwp.GetWindow(sender), "Correo con formato inválido ", _CurrentModel.MessageName);
 					e.Cancel = true;
 				}
@@ -450,191 +449,26 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 		private void SetTextRtbExplicacion() {
 			eOrigenRemitenteDeCorreo senderSource = (eOrigenRemitenteDeCorreo)cmbSenderSource.SelectedItemToInt();
 			string value = string.Empty;
-			if(senderSource == eOrigenRemitenteDeCorreo.CuentaDeConfianza) {
+			if(senderSource == eOrigenRemitenteDeCorreo.CuentaConfiablePorUsuario) {
 				value = "Con esta configuración el sistema enviara el correo electrónico a nombre del correo almacenado en la ficha del usuario utilizando las credenciales de la cuenta de confianza";
-			} else if(senderSource == eOrigenRemitenteDeCorreo.CuentaPersonalDeCadaUsuario) {
+			} else if(senderSource == eOrigenRemitenteDeCorreo.CuentaConfiableSeleccionUsuario) {
 				value = "Con esta configuración, a todos los usuarios se les debe asignar en la ficha una cuenta de correo del mismo proveedor que se configure aquí.";
 			}
 			rtbExplicacionUsoCuentaConfiable.Text = value;
 		}
 
 		private void SetSmtpServerFormValueFromNavigator() {
-			eServidorSmtp value = eServidorSmtp.SelecciónManual;
+			eServidorSmtp value = eServidorSmtp.Personalizado;
 			if(LibString.IsNullOrEmpty(_CurrentInstance.Host)) {
-				value = eServidorSmtp.NoEspecificado;
+				value = eServidorSmtp.Seleccionar;
 			} else if(LibString.S1IsInS2("gmail", _CurrentInstance.Host)) {
-				value = eServidorSmtp.Gmail;
+				value = eServidorSmtp.Google;
 			} else if(LibString.S1IsInS2("yahoo", _CurrentInstance.Host)) {
 				value = eServidorSmtp.Yahoo;
 			} else if(LibString.S1IsInS2("live", _CurrentInstance.Host)) {
-				value = eServidorSmtp.Outlook;
+				value = eServidorSmtp.Microsoft;
 			}
 			cmbSmtpServer.SelectItem(value);
 		}
-
-		#region InitializeComponent
-		[System.Diagnostics.DebuggerNonUserCodeAttribute()]
-		public void InitializeComponent() {
-			if(_contentLoaded) {
-				return;
-			}
-			_contentLoaded = true;
-			System.Uri resourceLocater = new System.Uri("/TelneVan.Aos.Uil.Settings;component/input/gssendmailstt.xaml", System.UriKind.Relative);
-			System.Windows.Application.LoadComponent(this, resourceLocater);
-		}
-		#endregion
-		#region InitializeComponent
-		[System.Diagnostics.DebuggerNonUserCodeAttribute()]
-		[System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-		void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-			switch(connectionId) {
-				case 1:
-				this.gwMain = ((System.Windows.Controls.Grid)(target));
-				return;
-				case 2:
-				this.lblDeliveryMethod = ((System.Windows.Controls.Label)(target));
-				return;
-				case 3:
-				this.cmbDeliveryMethod = ((TelneVan.Aos.UI.WpfControls.GSComboBoxWpf)(target));
-				return;
-				case 4:
-				this.tbcSendMailStt = ((TabControl)(target));
-				return;
-				case 5:
-				this.tbiSeccionConfiguracionSMTP = ((TabItem)(target));
-				return;
-				case 6:
-				this.gtSeccionConfiguracionSMTP = ((Grid)(target));
-				return;
-				case 7:
-				this.lblSmtpServer = ((System.Windows.Controls.Label)(target));
-				return;
-				case 8:
-				this.cmbSmtpServer = ((TelneVan.Aos.UI.WpfControls.GSComboBoxWpf)(target));
-				return;
-				case 9:
-				this.lblHost = ((System.Windows.Controls.Label)(target));
-				return;
-				case 10:
-				this.txtHost = ((TelneVan.Aos.UI.WpfControls.GSTextBoxWpf)(target));
-				return;
-				case 11:
-				this.lblPort = ((System.Windows.Controls.Label)(target));
-				return;
-				case 12:
-				this.txtPort = ((TelneVan.Aos.UI.WpfControls.GSTextBoxWpf)(target));
-				return;
-				case 13:
-				this.lblUseSSLTLS = ((System.Windows.Controls.Label)(target));
-				return;
-				case 14:
-				this.chkUseSSLTLS = ((System.Windows.Controls.CheckBox)(target));
-				return;
-				case 15:
-				this.lblSenderSource = ((System.Windows.Controls.Label)(target));
-				return;
-				case 16:
-				this.cmbSenderSource = ((TelneVan.Aos.UI.WpfControls.GSComboBoxWpf)(target));
-				return;
-				case 17:
-				this.groupCredenciales = ((GroupBox)(target));
-				return;
-				case 18:
-				this.lblSenderAddress = ((System.Windows.Controls.Label)(target));
-				return;
-				case 19:
-				this.txtSenderAddress = ((TelneVan.Aos.UI.WpfControls.GSTextAreaWpf)(target));
-				return;
-				case 20:
-				this.lblSenderPtp = ((System.Windows.Controls.Label)(target));
-				return;
-				case 21:
-				this.pswSenderPtp = ((PasswordBox)(target));
-				return;
-				case 22:
-				this.lblDeseaGuardarLaclave = ((System.Windows.Controls.Label)(target));
-				return;
-				case 23:
-				this.chkDeseaGuardarLaclave = ((CheckBox)(target));
-				return;
-				case 24:
-				this.rtbExplicacionUsoCuentaConfiable = ((TextBlock)(target));
-				return;
-				case 25:
-				this.btnSendMailTest = ((Button)(target));
-				return;
-				case 26:
-				this.lneTestStatus = ((System.Windows.Controls.Label)(target));
-				return;
-				case 27:
-				this.tbiSeccionOpcionesavanzadas = ((TabItem)(target));
-				return;
-				case 28:
-				this.gtSeccionOpcionesavanzadas = ((Grid)(target));
-				return;
-				case 29:
-				this.lblTimeOut = ((System.Windows.Controls.Label)(target));
-				return;
-				case 30:
-				this.txtTimeOut = ((TelneVan.Aos.UI.WpfControls.GSNumericBoxWpf)(target));
-				return;
-				case 31:
-				this.lblRetries = ((System.Windows.Controls.Label)(target));
-				return;
-				case 32:
-				this.txtRetries = ((TelneVan.Aos.UI.WpfControls.GSNumericBoxWpf)(target));
-				return;
-				case 33:
-				this.lblUnidad = ((System.Windows.Controls.Label)(target));
-				return;
-				case 34:
-				this.lblReceiveCopy = ((System.Windows.Controls.Label)(target));
-				return;
-				case 35:
-				this.chkReceiveCopy = ((System.Windows.Controls.CheckBox)(target));
-				return;
-			}
-			this._contentLoaded = true;
-		}
-		#endregion
-
-		#region Fields
-		internal System.Windows.Controls.Grid gwMain;
-		internal System.Windows.Controls.Label lblDeliveryMethod;
-		internal TelneVan.Aos.UI.WpfControls.GSComboBoxWpf cmbDeliveryMethod;
-		internal System.Windows.Controls.TabControl tbcSendMailStt;
-		internal System.Windows.Controls.TabItem tbiSeccionConfiguracionSMTP;
-		internal System.Windows.Controls.Grid gtSeccionConfiguracionSMTP;
-		internal System.Windows.Controls.Label lblSmtpServer;
-		internal TelneVan.Aos.UI.WpfControls.GSComboBoxWpf cmbSmtpServer;
-		internal System.Windows.Controls.Label lblHost;
-		internal TelneVan.Aos.UI.WpfControls.GSTextBoxWpf txtHost;
-		internal System.Windows.Controls.Label lblPort;
-		internal TelneVan.Aos.UI.WpfControls.GSTextBoxWpf txtPort;
-		internal System.Windows.Controls.Label lblUseSSLTLS;
-		internal System.Windows.Controls.CheckBox chkUseSSLTLS;
-		internal System.Windows.Controls.Label lblSenderSource;
-		internal TelneVan.Aos.UI.WpfControls.GSComboBoxWpf cmbSenderSource;
-		internal System.Windows.Controls.GroupBox groupCredenciales;
-		internal System.Windows.Controls.Label lblSenderAddress;
-		internal TelneVan.Aos.UI.WpfControls.GSTextAreaWpf txtSenderAddress;
-		internal System.Windows.Controls.Label lblSenderPtp;
-		internal System.Windows.Controls.PasswordBox pswSenderPtp;
-		internal System.Windows.Controls.Label lblDeseaGuardarLaclave;
-		internal System.Windows.Controls.CheckBox chkDeseaGuardarLaclave;
-		internal System.Windows.Controls.TextBlock rtbExplicacionUsoCuentaConfiable;
-		internal System.Windows.Controls.Button btnSendMailTest;
-		internal System.Windows.Controls.Label lneTestStatus;
-		internal System.Windows.Controls.TabItem tbiSeccionOpcionesavanzadas;
-		internal System.Windows.Controls.Grid gtSeccionOpcionesavanzadas;
-		internal System.Windows.Controls.Label lblTimeOut;
-		internal TelneVan.Aos.UI.WpfControls.GSNumericBoxWpf txtTimeOut;
-		internal System.Windows.Controls.Label lblRetries;
-		internal TelneVan.Aos.UI.WpfControls.GSNumericBoxWpf txtRetries;
-		internal System.Windows.Controls.Label lblUnidad;
-		internal System.Windows.Controls.Label lblReceiveCopy;
-		internal System.Windows.Controls.CheckBox chkReceiveCopy;
-		private bool _contentLoaded;
-		#endregion
 	}
 }

@@ -14,7 +14,6 @@ using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.Ccl.Settings;
 using TelneVan.Aos.Brl.Settings;
 using TelneVan.Aos.UI.Mvvm.Ribbon;
-using TelneVan.Aos.UI.Mvvm.UserControls;
 
 namespace TelneVan.Aos.Uil.Settings.ViewModel {
 	public class NotificationSttViewModel : LibInputViewModel<NotificationStt> {

@@ -26,7 +26,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
 
 		public bool IsStudentEdition {
 			get {
-				return TelneVan.Aos.DefGen.LibDefGen.IsStudentEdition();
+				return LibDefGen.IsStudentEdition();
 			}
 
 			set {
@@ -171,6 +171,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
 			ParametersLibConfigurarIngresoAlSistemaCommand.RaiseCanExecuteChanged();
 			ParametersLibConfigurarRespaldoCommand.RaiseCanExecuteChanged();
 			ParametersLibConfigurarHistoricoDeRespaldoCommand.RaiseCanExecuteChanged();
+			ParametersLibConfiguracionAvanzadaCommand.RaiseCanExecuteChanged();
 		}
 
 		#region ParametersLibConfigurarIngresoAlSistemaCommand
@@ -326,7 +327,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
 				if (libro != null) {
 					CurrentItem = new ParametersLibViewModel(libro, eAccionSR.Modificar);
 					ParametersLibConfiguracionAvanzadaViewModel viewModel = CreateNewElementForParametersLibConfiguracionAvanzada(eAccionSR.Modificar);
-					viewModel.InitializeViewModel(eAccionSR.Modificar, "Configuracón Avanzada");
+					viewModel.InitializeViewModel(eAccionSR.Modificar, "Configuración Avanzada");
 					bool isSuccessful = LibMessages.EditViewModel.ShowEditor(viewModel, true);
 					if (isSuccessful) {
 						ChooseCurrent();

@@ -1376,7 +1376,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel
       /// <summary>
       /// Returns true at once when the stored record has accepted the agreement. Otherwise the
       /// agreement editor is shown and the record is read again. The result is the accepted flag
-      /// from that second read, and it stays true when the second read still finds no record.
+      /// from that second read, false when it still finds no record.
       /// </summary>
       public bool FueAceptadoElContrato()
       {
@@ -1386,10 +1386,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel
          {
             LibMessages.EditViewModel.ShowEditor(new SendMailSttContratoDeUsoViewModel(), true);
             vModel = FindCurrentRecord();
-            if (vModel != null)
-            {
-               vFueAceptado = vModel.IsUserAgreementAcceptedAsBool;
-            }
+            vFueAceptado = vModel != null && vModel.IsUserAgreementAcceptedAsBool;
          }
          return vFueAceptado;
       }
@@ -1427,7 +1424,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel
       private string DesCrypt(string valClave)
       {
          string vResult = string.Empty;
-         LibEncrypt encript = new TelneVan.Aos.Base.LibEncrypt();
+         LibEncrypt encript = new LibEncrypt();
          if (!LibString.IsNullOrEmpty(valClave))
          {
             vResult = encript.DecryptText(valClave, "ENCRYPTION_KEY_PLACEHOLDER");
