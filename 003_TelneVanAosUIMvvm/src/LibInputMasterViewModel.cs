@@ -73,6 +73,17 @@ namespace TelneVan.Aos.UI.Mvvm {
             return DialogResult;
         }
 
+        /// <summary>
+        /// Runs the special action given to InitializeViewModel(eAccionSR, string).
+        /// </summary>
+        protected virtual bool ExecuteSpecialAction(string valCustomAction) {
+            return false;
+        }
+
+        internal override bool ExecuteSpecialActionInternal(string valCustomAction) {
+            return ExecuteSpecialAction(valCustomAction);
+        }
+
         protected virtual void ExecuteProcessAfterAction() {
         }
 

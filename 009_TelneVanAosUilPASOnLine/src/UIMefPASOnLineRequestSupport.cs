@@ -1,6 +1,5 @@
 using TelneVan.Aos.Base;
 using TelneVan.Aos.UI.Contracts;
-using TelneVan.Aos.UI.WpfControls.Util;
 using TelneVan.Aos.Uil.PASOnLine.ViewModel;
 using System;
 using System.Collections.ObjectModel;

@@ -1,7 +1,6 @@
 /*
  * Code-behind that only builds the panel declared in the markup, where all the layout lives.
  */
-using CyretraMtuServerSvc;
 using System.Windows.Controls;
 
 namespace TelneVan.Mtu.UI.Input {

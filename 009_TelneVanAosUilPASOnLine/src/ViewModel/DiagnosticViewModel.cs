@@ -10,8 +10,6 @@ using TelneVan.Aos.Base;
 using TelneVan.Aos.Base.Report;
 using TelneVan.Aos.Brl;
 using TelneVan.Aos.Cnf;
-using TelneVan.Aos.Cnf.Reports;
-using TelneVan.Aos.ARRpt.Reports;
 using TelneVan.Aos.Ccl.PASOnLine;
 using TelneVan.Aos.UI.Mvvm;
 using System;
@@ -22,15 +20,11 @@ using TelneVan.Aos.Dal;
 using System.ComponentModel.DataAnnotations;
 using System.Collections;
 using TelneVan.Aos.Brl.PASOnLine;
-using TelneVan.Aos.Uil.PASOnLine.ViewModel.Helpers;
 using TelneVan.Aos.UI.Mvvm.Validation;
 using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.Aos.UI.Mvvm.Command;
-using TelneVan.Aos.ARRpt;
-using TelneVan.Aos.Base.Brl;
 using TelneVan.Aos.UI.Mvvm.Helpers;
 using TelneVan.Aos.DefGen;
-using TelneVan.Aos.Brl.Settings;
 
 namespace TelneVan.Aos.Uil.PASOnLine.ViewModel
 {

@@ -11,10 +11,7 @@ using TelneVan.Aos.UI.Mvvm.Validation;
 using TelneVan.Aos.Ccl.PASOnLine;
 using TelneVan.Aos.Ccl.Usal;
 using TelneVan.Aos.DefGen;
-using TelneVan.Aos.Brl.Settings;
-using TelneVan.Aos.Ccl.Settings;
 using System.Security;
-using TelneVan.Aos.ARRpt;
 using TelneVan.Aos.Brl.PASOnLine;
 
 namespace TelneVan.Aos.Uil.PASOnLine.ViewModel

@@ -15,7 +15,6 @@ using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.Aos.UI.Mvvm.Command;
 using TelneVan.Aos.UI.Mvvm.Validation;
 using TelneVan.Aos.Brl.PASOnLine;
-using TelneVan.Aos.Base.Brl;
 using TelneVan.Aos.DefGen;
 
 namespace TelneVan.Aos.Uil.PASOnLine.ViewModel

@@ -10,12 +10,10 @@ using TelneVan.Aos.Base.Report;
 using TelneVan.Aos.Brl.PASOnLine;
 using TelneVan.Aos.Brl.PASOnLine.Reports;
 using TelneVan.Aos.Ccl.PASOnLine;
-using TelneVan.Aos.Ccl.Usal;
 using TelneVan.Aos.UI.Mvvm;
 using System.Collections.Generic;
 using TelneVan.Aos.ARRpt;
 using TelneVan.Aos.ARRpt.Reports;
-using TelneVan.Aos.Uil.Usal.ViewModel;
 
 namespace TelneVan.Aos.Uil.PASOnLine.ViewModel
 {

@@ -3,7 +3,7 @@
  */
 using System.Windows.Controls;
 
-using TelneVan.Aos.Uil.PASOnLine.ViewModels;
+using TelneVan.Aos.Uil.PASOnLine.ViewModel;
 
 namespace TelneVan.Aos.Uil.PASOnLine.Views {
     public partial class GSRequestSupportView : UserControl {
