@@ -246,10 +246,10 @@ namespace TelneVan.Aos.Uil.PrnStt {
 		void FillCurrentPrinterInfo() {
 			if (ListCurrentPrinter != null && ListCurrentPrinter.Count > 0) {
 				CurrentPrinter objCurrentPrinter = ListCurrentPrinter[0];
-				Report.LibImp.PrinterName = objCurrentPrinter.PrinterName;
+				LibImp.PrinterName = objCurrentPrinter.PrinterName;
 				// Fixed page limits: 58 lines per page and 131 characters per condensed line.
-				Report.LibImp.MaxLinPage = 58;
-				Report.LibImp.MaxChrLinCondensed80Columns = 131;
+				LibImp.MaxLinPage = 58;
+				LibImp.MaxChrLinCondensed80Columns = 131;
 			}
 		}
 
@@ -296,10 +296,10 @@ namespace TelneVan.Aos.Uil.PrnStt {
 		public void CheckIfCurrentPrinterIsValidAndDeleteRecordIfNot() {
 			CurrentPrinter oCorrecntPrinter = GetCurrentPrinter();
 			if (oCorrecntPrinter != null && !CurrentPrinterRemainsInstalledInThisMachine(oCorrecntPrinter.PrinterName)) {
-				DeleteRecord(oCorrecntPrinter);
-				// Reads again after deleting; this only stops if the delete removes the record,
-				// otherwise the same missing printer is found and deleted again without end.
-				ChooseCurrentPrinter();
+				// Reads again only after the delete removed the record.
+				if (DeleteRecord(oCorrecntPrinter)) {
+					ChooseCurrentPrinter();
+				}
 			}
 		}
 		#endregion Executor

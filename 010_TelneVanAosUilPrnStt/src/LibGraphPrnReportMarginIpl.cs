@@ -155,7 +155,7 @@ namespace TelneVan.Aos.Uil.PrnStt {
 				ClearValidationInfo();
 			}
 			if (LibString.IsNullOrEmpty(valReportName, true)) {
-				BuildValidationInfo(MsgRequiredField("Report Name"));
+				BuildValidationInfo(MsgRequiredField("Nombre del Informe"));
 				vResult = false;
 			}
 

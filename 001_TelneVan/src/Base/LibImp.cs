@@ -395,7 +395,7 @@ namespace TelneVan.Base
 
         #region Impresoras instaladas
         //-------------------------------------------------------------------------------------
-        private static string[] InstalledPrinters()
+        public static string[] InstalledPrinters()
         {
             try
             {

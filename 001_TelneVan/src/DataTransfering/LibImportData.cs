@@ -10,6 +10,7 @@
  * uses when LibImpExp writes them.
  */
 using System;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using TelneVan.Base;
@@ -22,6 +23,18 @@ namespace TelneVan.DataTransfering
         //-------------------------------------------------------------------------------------
         public LibImportData()
         {
+        }
+        //-------------------------------------------------------------------------------------
+        // Un número tal como viene en los datos importados (punto decimal); 0 si no lo es.
+        public static decimal ToDec(string valValue)
+        {
+            decimal result;
+            return decimal.TryParse(LibString.Trim(valValue ?? ""), NumberStyles.Any, CultureInfo.InvariantCulture, out result) ? result : 0;
+        }
+        //-------------------------------------------------------------------------------------
+        public static decimal ToDec(string valValue, int valDecimalDigits)
+        {
+            return Math.Round(ToDec(valValue), Math.Max(valDecimalDigits, 0));
         }
         //-------------------------------------------------------------------------------------
         // Marca la línea que trae el nombre de la tabla exportada.

@@ -16,6 +16,8 @@ namespace TelneVan.Reportes
         private static bool mSPShowTraceOfReports;
         private static bool mSPShowReportInViewer;
         private static bool mSPShowSQLInViewer;
+        private static float mFontSizeForCompanyName = 10;
+        private static int mDocsWithRif;
         
 
         // Properties -------------------------------
@@ -58,6 +60,18 @@ namespace TelneVan.Reportes
             set => mPrintPageNumber = value;
         }
 
+        public static float FontSizeForCompanyName
+        {
+            get => mFontSizeForCompanyName;
+            set => mFontSizeForCompanyName = value;
+        }
+
+        public static int DocsWithRif
+        {
+            get => mDocsWithRif;
+            set => mDocsWithRif = value;
+        }
+
         public static void FillValues(LibGraphPrnSettingsNav valInsCurrentSettings)
         {
             LibGraphPrnSettings.SpecifyPrintQuality = valInsCurrentSettings.SpecifyPrintQuality;
@@ -67,27 +81,27 @@ namespace TelneVan.Reportes
             LibGraphPrnSettings.PrintPageNumber = valInsCurrentSettings.PrintPageNumber;
         }
 
-        internal static bool GetSPShowTraceOfReports()
+        public static bool GetSPShowTraceOfReports()
         {
             return mSPShowTraceOfReports;
         }
-        internal static void SetSPShowTraceOfReports(bool valNewValue)
+        public static void SetSPShowTraceOfReports(bool valNewValue)
         {
             mSPShowTraceOfReports = valNewValue;
         }
-        internal static bool GetSPShowReportInViewer()
+        public static bool GetSPShowReportInViewer()
         {
             return mSPShowReportInViewer;
         }
-        internal static void SetSPShowReportInViewer(bool valNewValue)
+        public static void SetSPShowReportInViewer(bool valNewValue)
         {
             mSPShowReportInViewer = valNewValue;
         }
-        internal static bool GetSPShowSQLInViewer()
+        public static bool GetSPShowSQLInViewer()
         {
             return mSPShowSQLInViewer;
         }
-        internal static void SetSPShowSQLInViewer(bool valNewValue)
+        public static void SetSPShowSQLInViewer(bool valNewValue)
         {
             mSPShowSQLInViewer = valNewValue;
         }

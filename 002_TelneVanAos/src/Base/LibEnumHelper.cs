@@ -24,6 +24,13 @@ namespace TelneVan.Aos.Base {
       }
 
       /// <summary>
+      /// The member as a word (0: its name) or as its text (any other number).
+      /// </summary>
+      public static string GetDescription(this Enum valValue, int valForm) {
+         return valForm == 0 ? valValue.ToString() : valValue.GetDescription();
+      }
+
+      /// <summary>
       /// The texts of the members, in declaration order.
       /// </summary>
       public static IList GetDescriptions(Type valEnumType) {

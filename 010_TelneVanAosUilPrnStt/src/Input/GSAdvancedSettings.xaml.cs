@@ -6,7 +6,7 @@ using TelneVan.Aos.UI.Wpf;
 using TelneVan.Aos.UI.WpfControls;
 
 namespace TelneVan.Aos.Uil.PrnStt.Input {
-	internal partial class GSAdvancedSettings:UserControl {
+	public partial class GSAdvancedSettings:UserControl {
 		public GSAdvancedSettings() {
 			InitializeComponent();
 		}

@@ -189,7 +189,7 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 				XmlDocument resultdocument = new XmlDocument();
 				// Cancelling the lookup without a choice cancels validation, which keeps focus on
 				// the field. The "Aplica para" text was already cleared above.
-				if (LibCurrentPrinterList.ChoosePrinterModel(null, ref resultdocument, parameterDefaults, valueDefaults)) {
+				if (LibPrinterModelList.ChoosePrinterModel(null, ref resultdocument, parameterDefaults, valueDefaults)) {
 					LibXmlDataParse oParse=new LibXmlDataParse(resultdocument);
 					txtPrinterModel.Text = oParse.GetString(0, "Model", "");
 					lneAppliesForPrinters.Text = oParse.GetString(0, "AppliesFor", "");

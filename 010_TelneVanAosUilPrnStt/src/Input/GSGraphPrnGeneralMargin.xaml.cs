@@ -95,14 +95,14 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 		}
 
 		private void SetLookAndFeelForCurrentRecord() {
-			udTopMargin.MaxValue = (double)GraphPrnGeneralMargin.MaxTopMargin;
-			udTopMargin.MinValue = (double)GraphPrnGeneralMargin.MinTopMargin;
-			udLeftMargin.MaxValue = (double)GraphPrnGeneralMargin.MaxLeftMargin;
-			udLeftMargin.MinValue = (double)GraphPrnGeneralMargin.MinLeftMargin;
-			udRightMargin.MaxValue = (double)GraphPrnGeneralMargin.MaxRightMargin;
-			udRightMargin.MinValue = (double)GraphPrnGeneralMargin.MinRightMargin;
-			udBottomMargin.MaxValue = (double)GraphPrnGeneralMargin.MaxBottomMargin;
-			udBottomMargin.MinValue = (double)GraphPrnGeneralMargin.MinBottomMargin;
+			udTopMargin.Maximum = GraphPrnGeneralMargin.MaxTopMargin;
+			udTopMargin.Minimum = GraphPrnGeneralMargin.MinTopMargin;
+			udLeftMargin.Maximum = GraphPrnGeneralMargin.MaxLeftMargin;
+			udLeftMargin.Minimum = GraphPrnGeneralMargin.MinLeftMargin;
+			udRightMargin.Maximum = GraphPrnGeneralMargin.MaxRightMargin;
+			udRightMargin.Minimum = GraphPrnGeneralMargin.MinRightMargin;
+			udBottomMargin.Maximum = GraphPrnGeneralMargin.MaxBottomMargin;
+			udBottomMargin.Minimum = GraphPrnGeneralMargin.MinBottomMargin;
 		}
 
 		/// <summary>
@@ -125,10 +125,10 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 			lneMachineName.Text = "Equipo: " + LibApp.MachineName();
 			// Each margin goes through a three-decimal string before reaching the control, so the
 			// control shows the same precision that is saved.
-			udLeftMargin.Value = LibConvert.ToDouble(LibConvert.ToStr(_CurrentInstance.LeftMargin,3));
-			udTopMargin.Value = LibConvert.ToDouble(LibConvert.ToStr(_CurrentInstance.TopMargin,3));
-			udRightMargin.Value = LibConvert.ToDouble(LibConvert.ToStr(_CurrentInstance.RightMargin,3));
-			udBottomMargin.Value = LibConvert.ToDouble(LibConvert.ToStr(_CurrentInstance.BottomMargin,3));
+			udLeftMargin.Value = LibConvert.ToDec(LibConvert.ToStr(_CurrentInstance.LeftMargin,3));
+			udTopMargin.Value = LibConvert.ToDec(LibConvert.ToStr(_CurrentInstance.TopMargin,3));
+			udRightMargin.Value = LibConvert.ToDec(LibConvert.ToStr(_CurrentInstance.RightMargin,3));
+			udBottomMargin.Value = LibConvert.ToDec(LibConvert.ToStr(_CurrentInstance.BottomMargin,3));
 			RealizaLosCalculos();
 		}
 

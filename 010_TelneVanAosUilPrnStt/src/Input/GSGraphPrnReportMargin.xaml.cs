@@ -181,22 +181,22 @@ namespace TelneVan.Aos.Uil.PrnStt.Input
 
         private ePageOrientation GetOrientationValue()
         {
-            ePageOrientation result = ePageOrientation.Portrait;
-            // Any state but Landscape maps to Portrait, including neither radio button checked
+            ePageOrientation result = ePageOrientation.Vertical;
+            // Any state but Horizontal maps to Vertical, including neither radio button checked
             // after ClearControl.
-            if (rdbLandscape.IsChecked.Value == true)
+            if (rdbLandscape.IsChecked == true)
             {
-                result = ePageOrientation.Landscape;
+                result = ePageOrientation.Horizontal;
             }
             return result;
         }
         /// <summary>
-        /// Anything but Landscape selects Portrait, so the radio pair always ends with one choice
+        /// Anything but Horizontal selects Vertical, so the radio pair always ends with one choice
         /// checked.
         /// </summary>
         private void SetOrientationValue(ePageOrientation valValue)
         {
-            if (valValue == ePageOrientation.Landscape)
+            if (valValue == ePageOrientation.Horizontal)
             {
                 rdbLandscape.IsChecked = true;
             }

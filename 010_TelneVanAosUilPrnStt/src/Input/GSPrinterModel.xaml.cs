@@ -18,8 +18,8 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 			get { return this._CancelValidations; }
 			set { this._CancelValidations = value; }
 		}
-		internal TelneVan.Aos.Base.eAccionSR _Action;
-		internal TelneVan.Aos.Base.eAccionSR Action {
+		internal eAccionSR _Action;
+		internal eAccionSR Action {
 			get { return this._Action; }
 			set { this._Action = value; }
 		}

@@ -2,7 +2,6 @@ using TelneVan.Aos.Base;
 using TelneVan.Aos.Brl.PrnStt;
 using TelneVan.Aos.Base.Report;
 using TelneVan.Aos.UI.Mvvm;
-using TelneVan.Aos.UI.Mvvm.Enum;
 using TelneVan.Aos.UI.Mvvm.Command;
 using TelneVan.Aos.UI.Mvvm.Ribbon;
 using TelneVan.Aos.ARRpt.Reports;

@@ -357,11 +357,11 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel
             {
                 // Only records that were actually saved, with a positive timestamp, are deleted;
                 // an unsaved default record is left alone. After deletion the selection is
-                // reloaded, which then falls back to the default printer.
+                // reloaded (only once the delete removed it), which then falls back to the default printer.
                 if (CurrentPrinterRemainsInstalledInThisMachine(currPrinter.PrinterName) == false && currPrinter.fldTimeStamp>0)
                 {
-                    base.BusinessComponent.DoAction(new System.Collections.Generic.List<CurrentPrinter>() { currPrinter }, eAccionSR.Eliminar, null);
-                    this.ChooseCurrentPrinter();
+                    if (base.BusinessComponent.DoAction(new System.Collections.Generic.List<CurrentPrinter>() { currPrinter }, eAccionSR.Eliminar, null).Success)
+                        this.ChooseCurrentPrinter();
                 }
             }
         }

@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Controls;
 using TelneVan.Aos.Base;
-using TelneVan.Aos.Brl.Config;
 using TelneVan.Aos.Ccl.PrnStt;
 using TelneVan.Aos.UI.Mvvm.Helpers;
 using TelneVan.Aos.UI.Mvvm;

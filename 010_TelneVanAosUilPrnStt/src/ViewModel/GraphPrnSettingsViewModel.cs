@@ -271,13 +271,13 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel
         }
 
         /// <summary>
-        /// True only when LibSessionParameters.PlatformArchitecture is PlatformArchitecture32Bits.
+        /// True only when LibSessionParameters.PlatformArchitecture is X86 (a 32-bit process).
         /// Any other architecture value reports the render-mode option as not visible.
         /// </summary>
         public bool IsVisibleUseRenderMode {
             get
             {
-              return LibSessionParameters.PlatformArchitecture == ePlatformArchitecture.PlatformArchitecture32Bits;  
+              return LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X86;  
             }
         }
 
@@ -399,7 +399,7 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel
         /// sharing Master and initAction. An empty collection adds no rows, and a null one makes
         /// the foreach throw NullReferenceException.
         /// </summary>
-        public PrinterCodeMngViewModel(PrinterModelViewModel initMaster, ObservableCollection<PrinterCode> initDetail, TelneVan.Aos.Base.eAccionSR initAction)
+        public PrinterCodeMngViewModel(PrinterModelViewModel initMaster, ObservableCollection<PrinterCode> initDetail, eAccionSR initAction)
         {
             Master = initMaster;
             foreach (var tmpItem in initDetail)

@@ -17,7 +17,7 @@ using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.UI.Mvvm.Command;
 using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.Aos.UI.Mvvm.Ribbon;
-using TelneVan.Aos.Base.Ccl;
+using LibConfigPrnStt = TelneVan.Aos.Ccl.PrnStt.LibConfigPrnStt;
 using System.Collections.Generic;
 using TelneVan.Aos.Catching;
 using TelneVan.Aos.Brl.PrnStt;
