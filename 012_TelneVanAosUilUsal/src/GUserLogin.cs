@@ -7,7 +7,6 @@ using TelneVan.Aos.DefGen;
 using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.Ccl.Usal;
 using TelneVan.Aos.Uil.Usal.ViewModel;
-using TelneVan.Aos.Uil.Usal.Views;
 using TelneVan.Aos.Brl.Usal;
 
 namespace TelneVan.Aos.Uil.Usal
@@ -80,7 +79,7 @@ namespace TelneVan.Aos.Uil.Usal
                 if (_User != null && _User.UserName.Equals(valUserName, StringComparison.CurrentCultureIgnoreCase))
                 {
                     StringComparison stringComparisonModifier = StringComparison.CurrentCultureIgnoreCase;
-                    if (LibDefGen.IsInternalSystem() || LibSessionParameters.PlatformArchitecture == UnsafeNativeMethods.ProcessorArchitecture.X86)
+                    if (LibDefGen.IsInternalSystem() || LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X86)
                         stringComparisonModifier = StringComparison.CurrentCulture;
 
                     if (_User.UserPassword.Equals(valUserPwd, stringComparisonModifier) && _User.StatusAsEnum == eStatusUsuario.Activo)
@@ -111,13 +110,13 @@ namespace TelneVan.Aos.Uil.Usal
         {
             bool result = false;
             LibSessionParameters.SessionParameters = String.Empty;
-            GUserLoginViewModel viewModel = new GUserLoginViewModel(this);
-            LibFrmAppLogin vFrmData = new LibFrmAppLogin(viewModel);
+            LibFrmAppLogin vFrmData = new LibFrmAppLogin() { CyretraLogin = this };
+            vFrmData.InitializeProgInfo();
             if (vFrmData.ShowDialog() == true)
             {
                 if (vFrmData != null)
                 {
-                    if (!viewModel.ExitApp)
+                    if (!vFrmData.ExitApp)
                     {
                         SetPermissions(_User.UserName, _User.FirstAndLastName, _User.EMail, _User.IsSuperviserAsBool);
                         result = true;

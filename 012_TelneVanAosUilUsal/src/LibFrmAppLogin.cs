@@ -33,15 +33,15 @@ namespace TelneVan.Aos.Uil.Usal {
          NroIntentos = 0;
          ExitApp = false;
          // This session flag hides the logo and swaps the transparent background for white.
-         if (TelneVan.Aos.DefGen.LibSpecialSession.IsActiveNoPresParameter()) {
+         if (LibSpecialSession.IsActiveNoPresParameter()) {
             imgLogin.Visibility = Visibility.Hidden;
             Background = Brushes.White;
          }
          Loaded += new RoutedEventHandler(LibFrmAppLogin_Loaded);
-         if (TelneVan.Aos.DefGen.LibDefGen.IsDemoProgram) {
+         if (LibDefGen.IsDemoProgram) {
             lblWindowsTitle.Content = lblWindowsTitle.Content + " - D E M O";
          }
-         if (!(TelneVan.Aos.DefGen.LibDefGen.IsInternalSystem())) {
+         if (!(LibDefGen.IsInternalSystem())) {
             // Password recovery is offered only on internal systems. The double-click handler
             // checks this again.
             lblRecuperaClave.Visibility = Visibility.Collapsed; //Cuando sea un sistema interno mostrará la opción de recuperar clave.
@@ -238,12 +238,12 @@ namespace TelneVan.Aos.Uil.Usal {
          if (String.IsNullOrEmpty(_DisableUiBaseStyleValue)) {
             _DisableUiBaseStyleValue = "N";
          }
-         return TelneVan.Aos.Base.LibConvert.SNToBool(_DisableUiBaseStyleValue);
+         return LibConvert.SNToBool(_DisableUiBaseStyleValue);
       }
       //Cuando sea un sistema interno mostrará la opción de recuperar clave.
       private void lblRecuperaClave_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e) {
          try {
-            if (TelneVan.Aos.DefGen.LibDefGen.IsInternalSystem()) {
+            if (LibDefGen.IsInternalSystem()) {
                LibGUserIpl laux = new LibGUserIpl();
                // The message is shown only when RecoverKey reports success. Any failure shows
                // nothing.

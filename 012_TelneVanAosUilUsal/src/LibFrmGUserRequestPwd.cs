@@ -6,6 +6,7 @@ using System.Windows.Input;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.UI.Wpf;
 using TelneVan.Aos.Catching;
+using TelneVan.Aos.Uil.Usal.ViewModel;
 
 namespace TelneVan.Aos.Uil.Usal {
    internal partial class LibFrmGUserRequestPwd : LibFrmGeneric {
@@ -59,6 +60,26 @@ namespace TelneVan.Aos.Uil.Usal {
          mIsCanceled = false;
          btnCancel.Visibility = Visibility.Visible;
          InitializeEvents();
+      }
+
+      /// <summary>
+      /// Used by the user screens: asks a new password and hands the accepted one to the view
+      /// model, which keeps it for a new user or saves it on a password reset.
+      /// </summary>
+      public LibFrmGUserRequestPwd(GUserNewPwdViewModel initViewModel, eAccionSR initAction)
+         : this(initAction, initViewModel.UserName) {
+         Title = initViewModel.Title;
+         Closed += (sender, e) => HandOnPassword(initViewModel);
+      }
+
+      /// <summary>
+      /// Used by the user screens to change the current user's password: the current password of
+      /// the view model must be typed first, as in Update mode.
+      /// </summary>
+      public LibFrmGUserRequestPwd(GUserChangePwdViewModel initViewModel, eAccionSR initAction)
+         : this(eAccionSR.Update, initViewModel.UserName, initViewModel.CurrentPassword) {
+         Title = initViewModel.Title;
+         Closed += (sender, e) => HandOnPassword(initViewModel);
       }
       #endregion //Constructores
 
@@ -346,6 +367,21 @@ namespace TelneVan.Aos.Uil.Usal {
          // stays null or empty in that case.
          mIsCanceled = true;
          Close();
+      }
+
+      private void HandOnPassword(GUserNewPwdViewModel valViewModel) {
+         try {
+            if (!IsCanceled && !LibString.IsNullOrEmpty(Password)) {
+               valViewModel.AcceptPassword(Password);
+            }
+         } catch (TelneVan.Aos.Catching.CyretraException ex) {
+            LibExceptionDisplay.Show(ex, this, Title);
+         } catch (Exception ex) {
+            if (ex is System.AccessViolationException) {
+               throw;
+            }
+            LibExceptionDisplay.Show(ex);
+         }
       }
 
       private void CheckInfoAndCloseOrClearInput() {

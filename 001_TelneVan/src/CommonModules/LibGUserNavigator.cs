@@ -486,6 +486,9 @@ namespace TelneVan.CommonModules {
             toReturn = false;
             if (insGUserSecurityNavigator.CreateTable(valShowMessage)) {
                InsertSecurityLevelsForUser("JEFE", true);
+               if (!LibDb.Db.StoredProcedureExists("GUserGET")) {
+                  LibDb.Db.Execute(SQLCreateProcedureGUserGET());
+               }
                toReturn = true;
             }
             LibCurrentUser.UserName = "JEFE";
@@ -498,7 +501,19 @@ namespace TelneVan.CommonModules {
          LibGUserSecurityNavigator GUserSecurityNavigator = new LibGUserSecurityNavigator();
          GUserSecurityNavigator.DropTable();
          GUserSecurityNavigator = null;
+         if (LibDb.Db.StoredProcedureExists("GUserGET")) {
+            LibDb.Db.Execute("DROP PROCEDURE GUserGET");
+         }
          base.DropTable();
+      }
+
+      /// <summary>
+      /// The user of a name as the WPF screens read it (GUserGET); the password comes as stored.
+      /// </summary>
+      private string SQLCreateProcedureGUserGET() {
+         return "CREATE PROCEDURE GUserGET @UserName varchar(20) AS BEGIN " +
+                "SELECT UserName, FirstAndLastName, UserPassword, Cargo, EMail, Status, IsSuperviser, NameLastUsedCompany, LastUsedMFCList" +
+                " FROM " + GetTableName() + " WHERE UserName = @UserName END";
       }
 
       /// para ver si se modifico o inserto informacion en detalle Usuario Seguridad
@@ -808,12 +823,12 @@ namespace TelneVan.CommonModules {
       }
 
       //Password Key Routine
-      private string PwdKrp(string valPwd) {
+      public static string PwdKrp(string valPwd) {
          return TelneVan.Encrypt.LibCryptography.SymEncryptDES(LibString.UCase(valPwd)); 
       }
 
       //Password UnKey Routine
-      private string PwdUnKrp(string valPwd) {
+      public static string PwdUnKrp(string valPwd) {
          try {
             if (!IsValidLengthForBase64String(valPwd)) {
                return valPwd;
@@ -899,7 +914,7 @@ namespace TelneVan.CommonModules {
          return toReturn;
       }
 
-      private bool UpdateLastMFCList(string valUserName, string valLastMFCList) {
+      public bool UpdateLastMFCList(string valUserName, string valLastMFCList) {
          string strSql;
          bool toReturn = false;
          try {

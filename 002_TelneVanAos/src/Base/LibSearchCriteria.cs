@@ -44,6 +44,13 @@ namespace TelneVan.Aos.Base {
          }
       }
 
+      /// <summary>
+      /// The column equal to the value.
+      /// </summary>
+      public void Add(string valMember, object valValue) {
+         Add(new LibBinaryOperatorExpression(valMember, eBooleanOperatorType.EqualThan, valValue));
+      }
+
       public void Add(LibSearchCriteria valCriteria) {
          Add(valCriteria, eLogicOperatorType.And);
       }

@@ -7,7 +7,6 @@ using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Base.Dal;
 using TelneVan.Aos.Brl.Usal;
-using TelneVan.Aos.Brl.ModeloCentral;
 using TelneVan.Aos.Ccl.Usal;
 
 namespace TelneVan.Aos.Uil.Usal.ViewModel

@@ -8,7 +8,6 @@ using TelneVan.Aos.UI.Mvvm.Helpers;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Base.Dal;
 using TelneVan.Aos.Brl.Usal;
-using TelneVan.Aos.Brl.ModeloCentral;
 using TelneVan.Aos.Ccl.Usal;
 
 namespace TelneVan.Aos.Uil.Usal.ViewModel

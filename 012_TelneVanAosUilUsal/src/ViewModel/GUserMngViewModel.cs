@@ -12,7 +12,6 @@ using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.Aos.UI.Mvvm.Command;
 using TelneVan.Aos.ARRpt.Reports;
 using TelneVan.Aos.DefGen;
-using TelneVan.Aos.Uil.Usal.Views;
 
 namespace TelneVan.Aos.Uil.Usal.ViewModel
 {
@@ -34,7 +33,7 @@ namespace TelneVan.Aos.Uil.Usal.ViewModel
         {
             Title = String.Concat("Buscar ", ModuleName);
             OrderByMember = "UserName";
-            DefaultSearchCriteria.Add("Status", eStatusUsuario.Active);
+            DefaultSearchCriteria.Add("Status", eStatusUsuario.Activo);
             CanPrint = false;
         }
         #region Metodos Overrided
@@ -229,7 +228,7 @@ namespace TelneVan.Aos.Uil.Usal.ViewModel
         private bool CanExecuteActivateUserCommand()
         {
             return CurrentItem != null &&
-                CurrentItem.Status == eStatusUsuario.Dissactived &&
+                CurrentItem.Status == eStatusUsuario.Inactivo &&
                 LibSecurityManager.CurrentUserHasAccessTo(ModuleName, "Activar") &&
                 !UserNameSENIAT.S1IsEqualToS2(CurrentItem.UserName);
         }
@@ -237,7 +236,7 @@ namespace TelneVan.Aos.Uil.Usal.ViewModel
         private bool CanExecuteDisableUserCommand()
         {
             return CurrentItem != null && 
-                CurrentItem.Status == eStatusUsuario.Active && 
+                CurrentItem.Status == eStatusUsuario.Activo && 
                 LibSecurityManager.CurrentUserHasAccessTo(ModuleName, "Desactivar") &&
                 !UserNameSENIAT.S1IsEqualToS2(CurrentItem.UserName);
         }
@@ -364,10 +363,10 @@ namespace TelneVan.Aos.Uil.Usal.ViewModel
             {
                 List<GUser> listModel = new List<GUser>();
                 listModel.Add(CurrentItem.GetModel());
-                if (BusinessComponent.CanBeChoosen(listModel, eAccionSR.Deschulle))
+                if (BusinessComponent.CanBeChoosen(listModel, eAccionSR.Eliminar))
                 {
                     GUserDeleteViewModel newElementViewModel = CreateNewElementForDelete(CurrentItem.GetModel(), eAccionSR.Eliminar);
-                    newElementViewModel.InitializeViewModel(eAccionSR.Deschulle);
+                    newElementViewModel.InitializeViewModel(eAccionSR.Eliminar);
                     bool accept = LibMessages.EditViewModel.ShowEditor(newElementViewModel);
                     if (accept)
                     {
@@ -450,8 +449,8 @@ namespace TelneVan.Aos.Uil.Usal.ViewModel
         {
             try
             {
-                GUserViewModel newElementViewModel = CreateNewElementForInsertCopy(CurrentItem.GetModel(), eAccionSR.Eliminar);
-                newElementViewModel.InitializeViewModel(eAccionSR.InsertarCopia);
+                GUserViewModel newElementViewModel = CreateNewElementForInsertCopy(CurrentItem.GetModel(), eAccionSR.Copiar);
+                newElementViewModel.InitializeViewModel(eAccionSR.Copiar);
                 bool accept = LibMessages.EditViewModel.ShowEditor(newElementViewModel);
                 if (accept)
                 {

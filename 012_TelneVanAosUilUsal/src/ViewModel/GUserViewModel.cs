@@ -18,7 +18,6 @@ using TelneVan.Aos.UI.Mvvm.Helpers;
 using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.Aos.UI.Mvvm.Ribbon;
 using TelneVan.Aos.UI.Mvvm.Validation;
-using TelneVan.Aos.Uil.Usal.Views;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.DataAnnotations;
@@ -509,10 +508,9 @@ namespace TelneVan.Aos.Uil.Usal.ViewModel {
 
 		protected override void ExecuteSpecialAction(eAccionSR valAction) {
 			if (valAction == eAccionSR.Copiar){
-				// base.CreateRecord is called directly, so the password prompt in this class's
-				// CreateRecord override does not run from here. The same result sets the dialog
-				// result and whether the screen closes.
-				bool res = base.CreateRecord();
+				// The copy is saved through this class's CreateRecord, which asks its password first.
+				// The same result sets the dialog result and whether the screen closes.
+				bool res = CreateRecord();
 				this.DialogResult = res;
 				this.CloseOnActionComplete = res;
 			} else {
