@@ -159,7 +159,7 @@ namespace TelneVan.Aos.UI.Wpf
             }
         }
 
-        public static void DisableAllFieldsIfActionIn(UIElementCollection refUIElements, int valAction, int[] valArrayOfActions)
+        public static void DisableAllFieldsIfActionIn(UIElementCollection refUIElements, int valAction, params int[] valArrayOfActions)
         {
             if (ElementIsInArray(valArrayOfActions, valAction))
             {

@@ -8,7 +8,6 @@ using TelneVan.Aos.Base;
 using TelneVan.Aos.Catching;
 using TelneVan.Aos.Cnf;
 using TelneVan.Aos.DefGen;
-using TelneVan.Aos.UI.Extensions.Wpf.Global;
 
 namespace TelneVan.Aos.UI.Wpf {
 	/// <summary>

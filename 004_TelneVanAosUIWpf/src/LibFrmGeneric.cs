@@ -46,6 +46,14 @@ namespace TelneVan.Aos.UI.Wpf
 			}
 		}
 
+		/// <summary>
+		/// Cierra la ventana; quien la abrió lee luego sus propiedades.
+		/// </summary>
+		protected void ExitWindow()
+		{
+			Close();
+		}
+
 		public bool IsModal()
 		{
 			return (bool)(typeof(Window).GetField("_showingAsDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this));

@@ -7,8 +7,6 @@ using TelneVan.Aos.Catching;
 using TelneVan.Aos.Cnf;
 using TelneVan.Aos.UI.Mvvm.Command;
 using TelneVan.Aos.UI.Mvvm.Messaging;
-using TelneVan.Aos.UI.Global;
-using TelneVan.Aos.UI.Extensions.Wpf.Global;
 using System.ComponentModel;
 
 namespace TelneVan.Aos.UI.Wpf

@@ -88,6 +88,8 @@ namespace TelneVan.Aos.UI.Wpf
 		}
 	}
 
+#if LIBRM_OF_004
+	// Copia de TelneVan.Base.LibRM (001), que es la que se compila.
 	public class LibRM
 	{
 		const int WM_QUERYENDSESSION = 0x11;
@@ -114,4 +116,5 @@ namespace TelneVan.Aos.UI.Wpf
 			}
 		}
 	}
+#endif
 }

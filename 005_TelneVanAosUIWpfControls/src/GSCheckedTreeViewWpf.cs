@@ -103,7 +103,7 @@ namespace TelneVan.Aos.UI.WpfControls {
     /// <summary>
     /// Tilda todos los checkbox a excepción de aquellos que le indiquemos que no queremos que se tilden a través de un listado de items. Lista de Items a Excluir
     /// </summary>
-    public void CheckAllCheckBoxNodes(string[] valListOfItemsToExclude) {
+    public void CheckAllCheckBoxNodes(params string[] valListOfItemsToExclude) {
       if (Items != null && Items.Count > 0) {
         foreach (TreeViewItem tvi in Items) {
           SetIsCheckedPropertyInCheckBoxsItems(tvi.Items, true, valListOfItemsToExclude);
@@ -144,7 +144,7 @@ namespace TelneVan.Aos.UI.WpfControls {
     /// Destilda todos los checkbox a excepción de aquellos que se indiquen mediante la lista de items proporcionada. Lista de items a Excluir.
     /// </summary>
     /// <param name="valListOfItemsToExclude">Lista de items a excluir del uncheck</param>
-    public void UncheckAllCheckBoxNodes(string[] valListOfItemsToExclude) {
+    public void UncheckAllCheckBoxNodes(params string[] valListOfItemsToExclude) {
       if (Items != null && Items.Count > 0) {
         foreach (TreeViewItem tvi in Items) {
           SetIsCheckedPropertyInCheckBoxsItems(tvi.Items, false, valListOfItemsToExclude);

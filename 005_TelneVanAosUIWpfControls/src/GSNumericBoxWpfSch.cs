@@ -143,7 +143,8 @@ namespace TelneVan.Aos.UI.WpfControls {
 		#endregion Propiedades
 
 		protected override void OnKeyDown(KeyEventArgs e) {
-			if (e.Key >= Key.D0 && e.Key <= Key.D9 || e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9 || e.Key == Key.Decimal) {
+			if (e.Key >= Key.D0 && e.Key <= Key.D9 || e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9 || e.Key == Key.Decimal
+				|| e.Key == Key.Back || e.Key == Key.Delete || e.Key == Key.Tab || e.Key == Key.Enter || e.Key == Key.Escape || e.Key >= Key.End && e.Key <= Key.Down) {
 				e.Handled = false;
 			} else {
 				e.Handled = true;

@@ -493,7 +493,7 @@ namespace TelneVan.Aos.UI.WpfControls {
 
       /// <summary>
       /// Returns a start date and, for ranges, an end date. Ranges ending now use fixed day counts,
-      /// except LastMonth, which uses a calendar month. Values not listed, such as NoDate, give an
+      /// except LastMonth, which uses a calendar month. Values not listed, such as AllDates, give an
       /// empty array.
       /// </summary>
       private DateTime[] GetDates( eDateRages valDateRages, DateTime? valSelectedDate, DateTime? valSelectedDateEnd ) {
@@ -606,7 +606,7 @@ namespace TelneVan.Aos.UI.WpfControls {
             return false;
          }
          foreach( FilterItem item in _Collection ) {
-            if( ( !string.IsNullOrWhiteSpace( item.Filter ) && !"Todos".Equals( item.Filter ) ) || ( item.Type == eGridColumType.DateTime && item.SelectedDateRange != eDateRages.NoDate ) ) {
+            if( ( !string.IsNullOrWhiteSpace( item.Filter ) && !"Todos".Equals( item.Filter ) ) || ( item.Type == eGridColumType.DateTime && item.SelectedDateRange != eDateRages.AllDates ) ) {
                result = true;
                break;
             }

@@ -6,10 +6,7 @@ using TelneVan.Aos.DefGen;
 using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.UI.Mvvm.Command;
 using TelneVan.Aos.UI.Mvvm.Messaging;
-using TelneVan.Aos.UI.Mvvm.Model;
-using TelneVan.Aos.UI.Wpf.View.Backup;
 using System.Windows;
-using TelneVan.Aos.UI.WpfControl;
 using TelneVan.Aos.Base.Report;
 using TelneVan.Aos.ARRpt.Reports;
 

@@ -4,7 +4,7 @@ using System.Linq.Expressions;
 using System.Windows.Media;
 using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.UI.Mvvm.Command;
-using TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
+using TelneVan.Aos.UI.Mvvm.Messaging;
 
 namespace TelneVan.Aos.UI.Wpf.ViewModel
 {

@@ -2,7 +2,7 @@ using TelneVan.Aos.Base;
 using TelneVan.Aos.DefGen;
 using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.UI.Mvvm.Command;
-using TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
+using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.Aos.UI.Mvvm.Ribbon;
 using System;
 using System.Collections.ObjectModel;

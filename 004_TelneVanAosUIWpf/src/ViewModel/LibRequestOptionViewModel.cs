@@ -2,8 +2,6 @@ using System.Windows.Media;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.UI.Mvvm.Command;
 using TelneVan.Aos.UI.Mvvm.Messaging;
-using TelneVan.Aos.UI.Global;
-using TelneVan.Aos.UI.Extensions.Wpf.Global;
 
 namespace TelneVan.Aos.UI.Wpf.ViewModel {
 	public class LibRequestOptionViewModel : LibMessageViewModelBase {

@@ -9,15 +9,10 @@ using TelneVan.Aos.Brl;
 using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.UI.Mvvm.Command;
 using TelneVan.Aos.UI.Mvvm.Messaging;
-using TelneVan.Aos.UI.Mvvm.Model;
-using TelneVan.Aos.UI.Mvvm.Printing;
-using TelneVan.Aos.UI.Mvvm.Report;
-using TelneVan.Aos.UI.Wpf.Model;
 using TelneVan.Aos.Catching;
 using TelneVan.Aos.DefGen;
 using System.ComponentModel.Composition;
 using TelneVan.Aos.Cnf;
-using TelneVan.Aos.Base.BackUp;
 using TelneVan.Aos.Brl.Backup;
 using TelneVan.Aos.Dal;
 

@@ -7,7 +7,6 @@ using System.Data;
 using System.Windows;
 using Microsoft.Win32;
 using TelneVan.Aos.Base;
-using TelneVan.Aos.UI.Global;
 using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.Catching;
 using TelneVan.Aos.UI.Mvvm.Command;

@@ -6,7 +6,7 @@ using TelneVan.Aos.DefGen;
 using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.UI.Mvvm.Command;
 using TelneVan.Aos.UI.Mvvm.Messaging;
-using TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
+using static TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
 using TelneVan.Aos.UI.Mvvm.Ribbon;
 
 namespace TelneVan.Aos.UI.Wpf.ViewModel {

@@ -5,7 +5,6 @@ using TelneVan.Aos.Base;
 using TelneVan.Aos.Cnf;
 using TelneVan.Aos.DefGen;
 using TelneVan.Aos.Dal;
-using TelneVan.Aos.Dal.Support;
 using TelneVan.Aos.Brl;
 using TelneVan.Aos.Catching;
 using TelneVan.Aos.UI.Mvvm.Messaging;

@@ -1,8 +1,6 @@
 using System.ComponentModel.Composition;
 using TelneVan.Aos.Brl;
 using TelneVan.Aos.Dal;
-using TelneVan.Aos.UI.Wpf.Data;
-using TelneVan.Aos.UI.Mvvm.ViewModel;
 using TelneVan.Aos.DefGen;
 using System.Data;
 using System.ComponentModel.Composition.Hosting;

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.UI.Composition;
-using TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
+using static TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
 using TelneVan.Aos.UI.Wpf.ViewModel;
 
 namespace TelneVan.Aos.UI.Wpf.Views {

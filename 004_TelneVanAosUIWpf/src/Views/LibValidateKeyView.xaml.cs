@@ -1,4 +1,4 @@
-using TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
+using static TelneVan.Aos.UI.Mvvm.Messaging.LibMessages;
 using TelneVan.Aos.UI.Wpf.ViewModel;
 using System;
 using System.ComponentModel;
