@@ -69,6 +69,12 @@ namespace TelneVan.Aos.Uil
             }
         }
 
+        // La recuperación de claves foráneas no tiene informe propio para imprimir su lista.
+        TelneVan.Aos.Base.Report.ILibReportInfo ILibDbSearch.GetDataRetrievesInstance()
+        {
+            return null;
+        }
+
         public static bool ChooseRecord(System.Windows.Window refOwner, System.Windows.FrameworkElement refSearchControl, ref XmlDocument refXmlDocument, List<LibSearchDefaultValues> valSearchCriteria, List<LibSearchDefaultValues> valFixedCriteria, string valCallingModulePrompt, ILibDbSearchModule valCallingListInstance)
         {
             bool result = false;

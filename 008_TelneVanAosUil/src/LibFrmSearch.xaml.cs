@@ -1281,17 +1281,17 @@ namespace TelneVan.Aos.Uil
 				vColumnName = vTextControl.DbColumnName;
 				switch (vDataType)
 				{
-					case eSearchDataType.eString:
+					case eSearchDataType.igString:
 						WhereClause = vSearch.InsSql.SqlValueWithOperators(WhereClause,vColumnName, vTextControl.Text, false, "AND", "=");
 						break;
-					case eSearchDataType.eChar:
+					case eSearchDataType.igAlfanumeric:
 						WhereClause = vSearch.InsSql.SqlValueWithOperators(WhereClause, vColumnName, vTextControl.Text, false, "AND", "=");
 						break;
-					// eDesAbb uses the wildcard builder; the other text types use equality.
-					case eSearchDataType.eDesAbb:
+					// igMemo uses the wildcard builder; the other text types use equality.
+					case eSearchDataType.igMemo:
 						WhereClause = vSearch.InsSql.SqlValueWithWildCardWithLogicOperator(WhereClause, vColumnName, vTextControl.Text, "AND");
 					break;
-					case eSearchDataType.eDate:
+					case eSearchDataType.igDate:
 						// Empty or invalid date text is cleared from the box and adds no
 						// condition; valid text is compared in dd/MM/yyyy format.
 						if (vTextControl.Text != "" && LibDate.IsValidTextForDate(vTextControl.Text, true))
@@ -1303,8 +1303,8 @@ namespace TelneVan.Aos.Uil
 							vTextControl.Text = "";
 						}
 					break;
-					// eId adds no condition.
-					case eSearchDataType.eId:
+					// igCustom adds no condition.
+					case eSearchDataType.igCustom:
 						break;
 				}
 			}
@@ -1315,20 +1315,20 @@ namespace TelneVan.Aos.Uil
 				vDataType = thisGSNumericBoxWpfSch.InputDataType;
 				vColumnName = thisGSNumericBoxWpfSch.DbColumnName;
 
-				// Numeric text is converted with LibConvert first; eIntNumFromStr and eSbyte are
+				// Numeric text is converted with LibConvert first; igMonth and igYear are
 				// both handled as int.
 				switch (vDataType)
 				{
-					case eSearchDataType.eDecimal:
+					case eSearchDataType.igDec:
 						WhereClause = vSearch.InsSql.SqlDecValueWithOperators(WhereClause, vColumnName, LibConvert.ToDec(thisGSNumericBoxWpfSch.Text), "AND", "=", false);
 						break;
-					case eSearchDataType.eInt:
+					case eSearchDataType.igInt:
 						WhereClause = vSearch.InsSql.SqlIntValueWithOperators(WhereClause, vColumnName, LibConvert.ToInt(thisGSNumericBoxWpfSch.Text), false, "AND", "=");
 						break;
-					case eSearchDataType.eIntNumFromStr:
+					case eSearchDataType.igMonth:
 						WhereClause = vSearch.InsSql.SqlIntValueWithOperators(WhereClause, vColumnName, LibConvert.ToInt(thisGSNumericBoxWpfSch.Text), false, "AND", "=");
 						break;
-					case eSearchDataType.eSbyte:
+					case eSearchDataType.igYear:
 						WhereClause = vSearch.InsSql.SqlIntValueWithOperators(WhereClause, vColumnName, LibConvert.ToInt(thisGSNumericBoxWpfSch.Text), false, "AND", "=");
 						break;
 				}

@@ -8,18 +8,12 @@ using TelneVan.Aos.UI.Wpf;
 using System.Windows;
 using CyretraCatching = TelneVan.Aos.Catching;
 using Microsoft.Win32;
-using TelneVan.Aos.Brl.Impex;
 using TelneVan.Aos.Catching;
 using TelneVan.Aos.DefGen;
 using WinForms = System.Windows.Forms;
 using TelneVan.Aos.UI.Wpf.Views;
-using TelneVan.Aos.Catching.ReportExceptions.Interface;
 using TelneVan.Aos.ARRpt;
-using TelneVan.Aos.UI.Wpf.DataViewPager;
 using TelneVan.Aos.Base;
-using TelneVan.Aos.UI.Wpf.Treeview;
-using TelneVan.Aos.UI.Wpf.Forms.TreeViewControl;
-using TelneVan.Aos.Uil.DefGen;
 
 namespace TelneVan.Aos.Uil
 {
@@ -148,7 +142,7 @@ namespace TelneVan.Aos.Uil
       private static void OnRequestOptionMessage( LibRequestOptionDialogMessage valMessage )
       {
          bool checkBoxResult = false;
-         string result = LibNotifier.RequestOption( valMessage.Title, valMessage.TitleMessage, valMessage.Message, valMessage.ArrayOfResponses, ref checkBoxResult );
+         string result = LibNotifier.RequestOption( valMessage.Title, valMessage.TitleMessage, valMessage.Message, valMessage.ArrayOfResponses, out checkBoxResult );
          valMessage.ProcessCallback( result, checkBoxResult );
       }
 

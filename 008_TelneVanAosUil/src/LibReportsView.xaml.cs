@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Markup;
 using TelneVan.Aos.UI.Mvvm;
-using TelneVan.Aos.UI.Wpf.Resources;
 using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.Aos.UI.Wpf;
 using TelneVan.Aos.Base;

@@ -322,7 +322,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 							LibConvert.ToInt(txtPort.Text),
 							pswSenderPtp.Password,
 							chkUseSSLTLS.IsChecked.Value,
-							LibConvert.ToInt(txtTimeOut.Text),
+							LibConvert.ToInt(txtTimeOut.Value),
 							cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaDeConfianza);
 					} catch(SmtpException ex) {
 						errorMessage = string.Empty;
