@@ -59,6 +59,18 @@ namespace TelneVan.Lib
         {
             new LibUserReportSecurityNav().CreateTableIfNotExist(false);
         }
+        // The program has no views or stored procedures of its own.
+        public void DropAllViewsAndSps()
+        {
+        }
+        public void CreateAllViewsAndSps()
+        {
+        }
+        // Its first version: any database it opened can be restructured.
+        public string GetMinVersionAppAllowedForReestructure()
+        {
+            return LibProgramMainLib.ProgramVersion;
+        }
     }
 
     //-------------------------------------------------------------------------------------

@@ -1,5 +1,5 @@
 /*
- * The bootstrapper's calls into 010 and 012 (left out of the build until those parts compile).
+ * The bootstrapper's calls into 010 and 012.
  */
 using TelneVan.Aos.Uil.PrnStt;
 using TelneVan.Aos.Uil.Usal;

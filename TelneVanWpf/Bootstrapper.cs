@@ -8,10 +8,13 @@ using System;
 using System.IO;
 using System.Windows;
 using TelneVan.Aos.Base;
+using TelneVan.Aos.Brl.Settings;
 using TelneVan.Aos.UI.Composition;
 using TelneVan.Aos.UI.Mvvm.Messaging;
 using TelneVan.CommonModules;
 using TelneVan.DB;
+using PASOnLine = TelneVan.Aos.Brl.PASOnLine;
+using PrnStt = TelneVan.Aos.Brl.PrnStt;
 
 namespace TelneVan.Lib.Wpf {
    public partial class Bootstrapper : LibMefBootstrapper {
@@ -71,8 +74,9 @@ namespace TelneVan.Lib.Wpf {
       }
 
       /// <summary>
-      /// As the WinForms start: the library's tables, then the program's own, and the default user (JEFE). True when
-      /// the tables were created now.
+      /// As the WinForms start: the library's tables, then the program's own, and the default user (JEFE); then the
+      /// tables and procedures of the Aos modules the screens use (also on a database the WinForms start created).
+      /// True when the tables were created now.
       /// </summary>
       protected override bool CreateTablesIfNecesary() {
          bool vTablesWereCreated = false;
@@ -82,8 +86,27 @@ namespace TelneVan.Lib.Wpf {
             LibDb.Db.ExecuteProcessAfterCreateDatabaseStructure();
             vTablesWereCreated = true;
          }
+         CreateModuleTablesIfNecesary();
          new LibGUserNavigator().CreateOrReactivateDefaultUserIfNeccesary();
          return vTablesWereCreated;
+      }
+
+      /// <summary>
+      /// The settings tables, the online support tables and the printer settings procedures (each one is created only
+      /// when it is missing). The printer models go before the current printer, whose table refers to them.
+      /// </summary>
+      private void CreateModuleTablesIfNecesary() {
+         LibSettingsDal.CreateTables();
+         new PASOnLine.LibNotificationNav().CreateTable();
+         new PASOnLine.LibNotificationSynchManagementNav().CreateTable();
+         new PASOnLine.LibContactInformationNav().CreateTable();
+         new PASOnLine.LibRequestSupportNav().CreateTable();
+         new PASOnLine.LibDiagnosticNav().CreateTable();
+         new PrnStt.LibPrinterModelNav().CreateTable();
+         new PrnStt.LibCurrentPrinterNav().CreateTable();
+         new PrnStt.LibGraphPrnSettingsNav().CreateTable();
+         new PrnStt.LibGraphPrnGeneralMarginNav().CreateTable();
+         new PrnStt.LibGraphPrnReportMarginNav().CreateTable();
       }
 
       /// <summary>

@@ -1,5 +1,5 @@
 /*
- * The message handlers of 008, 009 and 011 (left out of the build until those parts compile). 008's handler also
+ * The message handlers of 008, 009 and 011. 008's handler also
  * registers the restructure handler (004's LibRestructurationHelper, token "LibRestructureDbMessage").
  */
 using TelneVan.Aos.Uil;

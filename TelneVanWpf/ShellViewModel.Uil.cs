@@ -1,5 +1,5 @@
 /*
- * The shell's calls into 010 and 012 (left out of the build until those parts compile).
+ * The shell's calls into 010 and 012.
  */
 using System.Threading;
 using TelneVan.Aos.Base;

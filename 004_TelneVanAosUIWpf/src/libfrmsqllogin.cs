@@ -128,10 +128,10 @@ namespace TelneVan.Aos.UI.Wpf {
             // passed initials win; otherwise the ones in LibDefGen.ProgramInfo are used.
             if(LibString.IsNullOrEmpty(valDbName, true)) {
                 if(LibString.IsNullOrEmpty(valInitialsOfProgram, true)) {
-                    this.txtDbName.Text = TelneVan.Aos.DefGen.LibProduct.DataBaseName(TelneVan.Aos.DefGen.LibDefGen.ProgramInfo.ProgramInitials);
+                    this.txtDbName.Text = LibProduct.DataBaseName(LibDefGen.ProgramInfo.ProgramInitials);
                 }
                 else {
-                    this.txtDbName.Text = TelneVan.Aos.DefGen.LibProduct.DataBaseName(valInitialsOfProgram);
+                    this.txtDbName.Text = LibProduct.DataBaseName(valInitialsOfProgram);
                 }
             }
             else {
@@ -140,7 +140,7 @@ namespace TelneVan.Aos.UI.Wpf {
             // A missing server data folder defaults to LibDefGen.DataPath for the initials in
             // ProgramInfo, whatever initials were passed in.
             if(LibString.IsNullOrEmpty(valLogicUnitName, true)) {
-                this.txtLogicUnitName.Text = TelneVan.Aos.DefGen.LibDefGen.DataPath(TelneVan.Aos.DefGen.LibDefGen.ProgramInfo.ProgramInitials);
+                this.txtLogicUnitName.Text = LibDefGen.DataPath(LibDefGen.ProgramInfo.ProgramInitials);
             }
             else {
                 this.txtLogicUnitName.Text = valLogicUnitName;
@@ -473,11 +473,11 @@ namespace TelneVan.Aos.UI.Wpf {
             // null, the header shows only the fixed text.
             if(LibString.Len(valInitialsOfProgram) == 0) {
                 if(LibDefGen.ProgramInfo != null) {
-                    literalPartProgramName = " a: " + TelneVan.Aos.DefGen.LibProduct.GetProgramName(LibDefGen.ProgramInfo.ProgramInitials);
+                    literalPartProgramName = " a: " + LibProduct.GetProgramName(LibDefGen.ProgramInfo.ProgramInitials);
                 }
             }
             else {
-                literalPartProgramName = " a: " + TelneVan.Aos.DefGen.LibProduct.GetProgramName(valInitialsOfProgram);
+                literalPartProgramName = " a: " + LibProduct.GetProgramName(valInitialsOfProgram);
             }
             this.lblIniFileInfo.Content = literalPartTitle + literalPartProgramName;
         }

@@ -9,6 +9,7 @@ using TelneVan.Aos.Base;
 using TelneVan.Aos.Base.Report;
 using TelneVan.Aos.Ccl.PrnStt;
 using TelneVan.Aos.Catching;
+using TelneVan.Aos.UI.Wpf;
 using TelneVan.Aos.Uil.PrnStt.ViewModel;
 using TelneVan.Aos.Uil.PrnStt.Views;
 

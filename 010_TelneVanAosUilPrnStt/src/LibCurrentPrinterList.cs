@@ -7,7 +7,6 @@ using TelneVan.Aos.Catching;
 using TelneVan.Aos.UI.Wpf;
 using TelneVan.Aos.Ccl.PrnStt;
 using TelneVan.Aos.Base.Report;
-using TelneVan.Aos.Uil.Report;
 using System.Windows;
 
 namespace TelneVan.Aos.Uil.PrnStt {

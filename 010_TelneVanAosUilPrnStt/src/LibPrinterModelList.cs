@@ -126,6 +126,11 @@ namespace TelneVan.Aos.Uil.PrnStt {
 			return wGetData;
 		}
 
+		bool ILibDbSearchModule.GetDataFromModule(string valModule, ref System.Xml.XmlDocument refXmlDocument, System.Text.StringBuilder valXmlParamsExpression) {
+			RegistraCliente();
+			return _Reglas.GetDataFromModule(valModule, ref refXmlDocument, valXmlParamsExpression);
+		}
+
 		TelneVan.Aos.Base.Report.ILibReportInfo ILibDbSearch.GetDataRetrievesInstance() {
 			return new ARRptM.LibPrinterModelRpt();
 		}

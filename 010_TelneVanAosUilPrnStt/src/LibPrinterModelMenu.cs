@@ -7,6 +7,7 @@
 using System.Windows;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Catching;
+using TelneVan.Aos.UI.Wpf;
 using TelneVan.Aos.Uil.PrnStt.ViewModel;
 using TelneVan.Aos.Uil.PrnStt.Views;
 using TelneVan.Aos.DefGen;

@@ -133,7 +133,7 @@ namespace TelneVan.Aos.Uil.Usal
             int result = -1;
             var i = (from p in _Levels
                      select p.GroupLevel).Distinct();
-            result = i.Max();
+            result = i.DefaultIfEmpty(0).Max();
             return result;
         }
 

@@ -44,10 +44,110 @@ namespace TelneVan.Backup {
 		}
 		public LibBackUp() : this(new recBackUpSettings(), System.IO.Path.GetTempPath()) {
 		}
+		public LibBackUp(string valParentPathForTempFolder) : this(new recBackUpSettings(), valParentPathForTempFolder) {
+		}
+
+		// Respaldo desde las pantallas Aos: la compañía (controlador) sale de BackUpSettings, el zip va a
+		// BackUpPath con el nombre BackUpFileName y el avance se informa por BWorker.
+		public TelneVan.Aos.Base.ILibBackupSettings BackUpSettings { get; set; }
+		public string BackUpPath { get; set; }
+		public string BackUpFileName { get; set; }
+		public System.ComponentModel.BackgroundWorker BWorker { get; set; }
+
+		// Un solo zip: de la compañía actual (OneCompany) o de todas. Devuelve cuántas compañías respaldó.
+		public int ExecuteZipBackUp(string valMetadata) {
+			SetControllerFromBackUpSettings();
+			int companyCount = insSettings.ControllerTableName.Length == 0 || BackUpType == eBackUpType.OneCompany ? 1 : ControllerConsecutives().Count;
+			ZipTablesOfCompany(valMetadata, System.IO.Path.Combine(BackUpPath, BackUpFileName + ".zip"));
+			return companyCount;
+		}
+
+		// Un zip por compañía, cada uno con el código de la compañía tras BackUpFileName.
+		public int ExecuteZipBackupIndividual(string valMetadata) {
+			SetControllerFromBackUpSettings();
+			if (insSettings.ControllerTableName.Length == 0) {
+				return ExecuteZipBackUp(valMetadata);
+			}
+			System.Collections.Generic.List<int> consecutives = ControllerConsecutives();
+			BackUpType = eBackUpType.OneCompany;
+			for (int i = 0; i < consecutives.Count; i++) {
+				insSettings.ControllerCurrentConsecutive = consecutives[i];
+				ReportProgress((i * 100) / consecutives.Count, "Respaldando compañía " + (i + 1) + " de " + consecutives.Count);
+				ZipTablesOfCompany(valMetadata, System.IO.Path.Combine(BackUpPath, BackUpFileName + "_" + consecutives[i] + ".zip"));
+			}
+			BackUpType = eBackUpType.AllCompaniesIndiv;
+			return consecutives.Count;
+		}
+
+		private void SetControllerFromBackUpSettings() {
+			insSettings.ProgramInitials = TelneVan.DefGen.LibDefGen.ProgramInfo.ProgramInitials;
+			if (BackUpSettings != null && BackUpSettings.Controller != null) {
+				insSettings.ControllerTableName = BackUpSettings.Controller.TableName ?? "";
+				insSettings.ControllerConsecutiveFieldName = BackUpSettings.Controller.FieldName ?? "";
+			}
+		}
+
+		private System.Collections.Generic.List<int> ControllerConsecutives() {
+			System.Collections.Generic.List<int> result = new System.Collections.Generic.List<int>();
+			DataSet data = GetData(insSettings.ControllerTableName, "SELECT " + insSettings.ControllerConsecutiveFieldName + " FROM " + insSettings.ControllerTableName);
+			foreach (DataRow row in data.Tables[0].Rows) {
+				result.Add(Convert.ToInt32(row[0]));
+			}
+			return result;
+		}
+
+		// Las tablas van a la carpeta temporal (con la descripción del respaldo en Respaldo.txt) y de ahí al zip.
+		private void ZipTablesOfCompany(string valMetadata, string valBackupPathAndFileName) {
+			CreateTempFolder();
+			try {
+				ReportProgress(0, "Guardando las tablas...");
+				if (SaveControllerData(TempFolder)) {
+					CrossTablesAndSaveData(TempFolder);
+				}
+				TelneVan.Base.LibIO.WriteLineInFile(TempFolder + "Respaldo.txt", valMetadata, false);
+				ReportProgress(50, "Comprimiendo...");
+				ZipFiles(TempFolder, valBackupPathAndFileName, null);
+				ReportProgress(100, "Respaldo finalizado");
+			} finally {
+				DeleteTempFolder();
+			}
+		}
+
+		private void ReportProgress(int valPercent, string valMessage) {
+			if (BWorker != null && BWorker.WorkerReportsProgress) {
+				BWorker.ReportProgress(valPercent, new TelneVan.Aos.Base.LibNoticationBackupProgess { ProgressCompanyName = insSettings.ControllerCurrentName, ProgressMessage = valMessage });
+			}
+		}
 
 		// Respaldo en la nube (mi-BackUp): configurado cuando el programa tiene su archivo de configuración en la carpeta de datos.
 		public bool IsConfiguredBackUpInTheCloud() {
 			return LibIO.FileExists(System.IO.Path.Combine(TelneVan.DefGen.LibDefGen.DataPath(TelneVan.DefGen.LibDefGen.ProgramInfo.ProgramInitials), "MiBackup.config"));
+		}
+
+		public bool IsValidStructureMiBackup() {
+			return IsConfiguredBackUpInTheCloud();
+		}
+
+		// mi-BackUp sube a la nube los respaldos autom�ticos: el �ltimo es el m�s reciente de su carpeta.
+		public DateTime DateLastCloudBackUp() {
+			DateTime vResult = DateTime.MinValue;
+			if (LibIO.DirExists(TelneVan.CommonModules.LibParametersLib.PathForAutomaticBackup)) {
+				foreach (string vFile in System.IO.Directory.GetFiles(TelneVan.CommonModules.LibParametersLib.PathForAutomaticBackup, "*.zip")) {
+					DateTime vDate = System.IO.File.GetLastWriteTime(vFile);
+					if (vDate > vResult) {
+						vResult = vDate;
+					}
+				}
+			}
+			return vResult;
+		}
+
+		public int NumberOfDaysBacklessCloud() {
+			return LibDate.DateDiff("d", DateLastCloudBackUp(), LibDate.Today());
+		}
+
+		public bool ExistMfcToProcess(string valTableName) {
+			return LibDb.Db.RecordCountOfSql("SELECT * FROM " + valTableName) > 0;
 		}
 
 		public static bool UnZipFiles(string valZipFileName, string valDestinyFolder) {

@@ -61,6 +61,40 @@ namespace TelneVan.Base
          return vBuilder.TryGetValue(valParameterName, out vValue) ? Convert.ToString(vValue) : "";
       }
 
+      public bool ConnectionStringExists(string valKey)
+      {
+         return CurrentConfiguration().ConnectionStrings.ConnectionStrings[KeyOrDefault(valKey)] != null;
+      }
+
+      // Copia la conexión valSourceKey como valNewKey apuntando a la base de datos valDatabaseName.
+      public void CloneConnectionString(string valSourceKey, string valNewKey, string valDatabaseName)
+      {
+         Configuration vConfig = CurrentConfiguration();
+         ConnectionStringSettings vSource = vConfig.ConnectionStrings.ConnectionStrings[KeyOrDefault(valSourceKey)];
+         if (vSource == null)
+         {
+            return;
+         }
+         System.Data.Common.DbConnectionStringBuilder vBuilder = new System.Data.Common.DbConnectionStringBuilder();
+         vBuilder.ConnectionString = vSource.ConnectionString;
+         vBuilder["Initial Catalog"] = valDatabaseName;
+         vConfig.ConnectionStrings.ConnectionStrings.Remove(valNewKey);
+         vConfig.ConnectionStrings.ConnectionStrings.Add(new ConnectionStringSettings(valNewKey, vBuilder.ConnectionString, vSource.ProviderName));
+         vConfig.Save(ConfigurationSaveMode.Modified);
+         ConfigurationManager.RefreshSection("connectionStrings");
+      }
+
+      public void RemoveConnectionString(string valKey)
+      {
+         Configuration vConfig = CurrentConfiguration();
+         if (vConfig.ConnectionStrings.ConnectionStrings[valKey] != null)
+         {
+            vConfig.ConnectionStrings.ConnectionStrings.Remove(valKey);
+            vConfig.Save(ConfigurationSaveMode.Modified);
+            ConfigurationManager.RefreshSection("connectionStrings");
+         }
+      }
+
       // Escribe la clave PAIS con el país de los ensamblados instalados.
       public void RefreshKeyCountry()
       {
@@ -75,6 +109,51 @@ namespace TelneVan.Base
          }
          vConfig.Save(ConfigurationSaveMode.Modified);
          ConfigurationManager.RefreshSection("appSettings");
+      }
+
+      // Guarda la conexión valCnnKeyName con autenticación de SQL y las claves de valXmlParameters
+      // (<root><CLAVE>valor</CLAVE>...</root>) en appSettings.
+      public void CreateAppConfig(string valXmlParameters, string valCnnKeyName, string valServerName, string valDbName, string valUserLogin, string valUserPassword, bool valEncryptCS)
+      {
+         System.Data.SqlClient.SqlConnectionStringBuilder vBuilder = new System.Data.SqlClient.SqlConnectionStringBuilder();
+         vBuilder.DataSource = valServerName;
+         vBuilder.InitialCatalog = valDbName;
+         vBuilder.UserID = valUserLogin;
+         vBuilder.Password = valUserPassword;
+         SaveAppConfig(valXmlParameters, valCnnKeyName, vBuilder.ConnectionString, valEncryptCS);
+      }
+
+      // Igual, con autenticación de Windows.
+      public void CreateAppConfig(string valXmlParameters, string valCnnKeyName, string valServerName, string valDbName, bool valEncryptCS)
+      {
+         System.Data.SqlClient.SqlConnectionStringBuilder vBuilder = new System.Data.SqlClient.SqlConnectionStringBuilder();
+         vBuilder.DataSource = valServerName;
+         vBuilder.InitialCatalog = valDbName;
+         vBuilder.IntegratedSecurity = true;
+         SaveAppConfig(valXmlParameters, valCnnKeyName, vBuilder.ConnectionString, valEncryptCS);
+      }
+
+      private void SaveAppConfig(string valXmlParameters, string valCnnKeyName, string valConnectionString, bool valEncryptCS)
+      {
+         Configuration vConfig = CurrentConfiguration();
+         XmlDocument vParameters = new XmlDocument();
+         vParameters.LoadXml(valXmlParameters);
+         foreach (XmlNode vNode in vParameters.DocumentElement.ChildNodes)
+         {
+            vConfig.AppSettings.Settings.Remove(vNode.Name);
+            vConfig.AppSettings.Settings.Add(vNode.Name, vNode.InnerText);
+         }
+         string vKey = KeyOrDefault(valCnnKeyName);
+         vConfig.ConnectionStrings.ConnectionStrings.Remove(vKey);
+         vConfig.ConnectionStrings.ConnectionStrings.Add(new ConnectionStringSettings(vKey, valConnectionString, "System.Data.SqlClient"));
+         // Cifrada, la sección se lee igual (ReadCnn): .NET la descifra al leerla.
+         if (valEncryptCS && !vConfig.ConnectionStrings.SectionInformation.IsProtected)
+         {
+            vConfig.ConnectionStrings.SectionInformation.ProtectSection("DataProtectionConfigurationProvider");
+         }
+         vConfig.Save(ConfigurationSaveMode.Modified);
+         ConfigurationManager.RefreshSection("appSettings");
+         ConfigurationManager.RefreshSection("connectionStrings");
       }
 
       private static string KeyOrDefault(string valKey)

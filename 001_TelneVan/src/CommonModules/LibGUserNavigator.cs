@@ -507,6 +507,20 @@ namespace TelneVan.CommonModules {
          base.DropTable();
       }
 
+      /// Drops the stored procedure of the users (GUserGET), which a restructuring makes again.
+      public void DropViewsAndSps() {
+         if (LibDb.Db.StoredProcedureExists("GUserGET")) {
+            LibDb.Db.Execute("DROP PROCEDURE GUserGET");
+         }
+      }
+
+      /// Makes the stored procedure of the users (GUserGET) when the table is there and it is not.
+      public void CreateViewsAndSps() {
+         if (LibDb.Db.TableExists(GetTableName()) && !LibDb.Db.StoredProcedureExists("GUserGET")) {
+            LibDb.Db.Execute(SQLCreateProcedureGUserGET());
+         }
+      }
+
       /// <summary>
       /// The user of a name as the WPF screens read it (GUserGET); the password comes as stored.
       /// </summary>

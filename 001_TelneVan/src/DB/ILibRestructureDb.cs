@@ -5,5 +5,8 @@ namespace TelneVan.DB {
       void CreateTables(Form refOwner);
       void InitProgressObjects(Label refLblProcess, ProgressBar refPgbProcess);
       void UpgradeToCurrentVersion(string valDatabaseCurrentVersionInDB);
+      void DropAllViewsAndSps();
+      void CreateAllViewsAndSps();
+      string GetMinVersionAppAllowedForReestructure();
    }
 }

@@ -66,6 +66,23 @@ namespace TelneVan.DB
          UpgradeToTempNonOfficialVersion();
       }
 
+      // The library's only stored procedure reads the users table (GUserGET).
+      void ILibRestructureDb.DropAllViewsAndSps()
+      {
+         new LibGUserNavigator().DropViewsAndSps();
+      }
+
+      void ILibRestructureDb.CreateAllViewsAndSps()
+      {
+         new LibGUserNavigator().CreateViewsAndSps();
+      }
+
+      // The steps above take the library tables from any earlier version.
+      string ILibRestructureDb.GetMinVersionAppAllowedForReestructure()
+      {
+         return "0.0";
+      }
+
 		void ILibRestructureDb.CreateTables(Form refOwner)
       {
          new LibGUserNavigator().CreateTable(false);

@@ -37,6 +37,13 @@ namespace TelneVan.DataTransfering
             return Math.Round(ToDec(valValue), Math.Max(valDecimalDigits, 0));
         }
         //-------------------------------------------------------------------------------------
+        // Un entero tal como viene en los datos importados; 0 si no lo es.
+        public static int ToInt(string valValue)
+        {
+            int result;
+            return int.TryParse(LibString.Trim(valValue ?? ""), NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : 0;
+        }
+        //-------------------------------------------------------------------------------------
         // Marca la línea que trae el nombre de la tabla exportada.
         public static string TagForFileTableName()
         {

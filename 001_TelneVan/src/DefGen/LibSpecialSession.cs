@@ -38,7 +38,8 @@ namespace TelneVan.DefGen {
 			Developer,
 			UpgradeSQLDB,
 			CreateDb,
-			ShowLicensingDates
+			ShowLicensingDates,
+			NoBackupOnReest
 		}
 
 		internal class LibEIniParameter : LibEnum {
@@ -53,6 +54,7 @@ namespace TelneVan.DefGen {
 					case eIniParameter.UpgradeSQLDB:		return "ACTUALIZARBDDSQLSERVER";
 					case eIniParameter.CreateDb: 			return "CREARBD";
 					case eIniParameter.ShowLicensingDates: 	return "SHOWLICENSINGDATES";
+					case eIniParameter.NoBackupOnReest: 	return "NORESPALDOALREESTRUCTURAR";
 					default:								return "";
 				}//switch
 			}
@@ -135,6 +137,12 @@ namespace TelneVan.DefGen {
 		}
 
 		
+		// Para el día de hoy, la reestructuración no respalda antes la base de datos.
+		public static bool IsActiveNoBackupOnReest() {
+			LibSpecialSession specialSeesion=new LibSpecialSession();
+			return specialSeesion.IsActiveIniParameter(LibEIniParameter.ToString(eIniParameter.NoBackupOnReest));
+		}
+
 		public string CurrentCmdLineArgs {
 			set {mCurrentCmdLineArgs=value;}
 			get {return mCurrentCmdLineArgs;}

@@ -49,6 +49,25 @@ namespace TelneVan.Aos.Base {
       }
 
       /// <summary>
+      /// The texts of the members, in declaration order, as the items of a combo.
+      /// </summary>
+      public static List<string> ToList(Type valEnumType) {
+         return (List<string>)GetDescriptions(valEnumType);
+      }
+
+      /// <summary>
+      /// The name and the text of the member with the given number; null when no member has it.
+      /// </summary>
+      public static IList GetEnumItemDescriptions(Type valEnumType, int valValue) {
+         foreach (Enum vValue in Enum.GetValues(valEnumType)) {
+            if (Convert.ToInt32(vValue) == valValue) {
+               return new List<string> { vValue.GetDescription(0), vValue.GetDescription(1) };
+            }
+         }
+         return null;
+      }
+
+      /// <summary>
       /// The number of the member whose name or text is the given one; -1 when none is.
       /// </summary>
       public static int Parse(Type valEnumType, string valText) {

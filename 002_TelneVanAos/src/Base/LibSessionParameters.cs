@@ -8,7 +8,8 @@ namespace TelneVan.Aos.Base {
    public static class LibSessionParameters {
       public enum ePlatformArchitecture {
          X86,
-         X64
+         X64,
+         Mono
       }
 
       public static ePlatformArchitecture PlatformArchitecture {

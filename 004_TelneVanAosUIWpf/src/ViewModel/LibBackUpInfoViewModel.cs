@@ -157,7 +157,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel
                     Creado = "";
                     BackUpPath = LibMessages.OpenFile.Send(this, "Seleccione archivo de respaldo.", "Archivo .zip (*.zip)|*.zip|Todos los archivos (*.*)|*.*", LibDefGen.DataPathUser(LibDefGen.ProgramInfo.ProgramInitials));
                 
-                    XElement __Element = new LibRestore().InfoVersionBackUp(eCompressionType.Winrar, this.BackUpPath);
+                    XElement __Element = new LibRestore().InfoVersionBackUp(eCompressionType.Zip, this.BackUpPath);
 
                     if(__Element != null) {
                         this.Producto = LibXml.GetPropertyString(__Element, "Table1", "InitialsOfProgram");

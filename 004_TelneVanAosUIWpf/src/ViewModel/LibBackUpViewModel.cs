@@ -387,10 +387,10 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
 			backUp.BackUpFileName = BackUpFileName;
 			backUp.BWorker = _BWorker;
 			if(BackUpType == eBackUpType.BackUpAllCompaniesIndividual) {
-				CompanyCount = backUp.ExecuteBackupIndividual(eCompressionType.CompressedZip, CreateMetadata());
+				CompanyCount = backUp.ExecuteBackupIndividual(eCompressionType.Zip, CreateMetadata());
 			}
 			else {
-				CompanyCount = backUp.ExecuteBackUp(eCompressionType.CompressedZip, CreateMetadata());
+				CompanyCount = backUp.ExecuteBackUp(eCompressionType.Zip, CreateMetadata());
 			}
 		}
 

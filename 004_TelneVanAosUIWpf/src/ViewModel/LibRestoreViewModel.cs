@@ -157,7 +157,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel
                 if (LibString.IsNullOrEmpty(BackUpPath, true)) {
                     return;
                 }
-                XElement __Element = new LibRestore().InfoVersionBackUp(eCompressionType.CompressedZip, BackUpPath);
+                XElement __Element = new LibRestore().InfoVersionBackUp(eCompressionType.Zip, BackUpPath);
                 if (__Element != null) {
                     Producto = LibXml.GetPropertyString(__Element, "Table1", "InitialsOfProgram");
                     VersionBaseDeDatos = LibXml.GetPropertyString(__Element, "Table1", "DataBaseCurrentVersion");

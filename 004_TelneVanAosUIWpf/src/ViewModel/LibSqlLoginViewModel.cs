@@ -256,9 +256,9 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
 			if (LibString.IsNullOrEmpty(DatabaseName, true)) {
 				if (LibString.IsNullOrEmpty(InitialsOfProgram, true)) {
 					this.InitialsOfProgram = LibDefGen.ProgramInfo.ProgramInitials;
-					DatabaseName = TelneVan.Aos.DefGen.LibProduct.DataBaseName(LibDefGen.ProgramInfo.ProgramInitials);
+					DatabaseName = LibProduct.DataBaseName(LibDefGen.ProgramInfo.ProgramInitials);
 				} else {
-					DatabaseName = TelneVan.Aos.DefGen.LibProduct.DataBaseName(InitialsOfProgram);
+					DatabaseName = LibProduct.DataBaseName(InitialsOfProgram);
 				}
 			}
 			if (LibString.IsNullOrEmpty(LogicUnitName, true)) {

@@ -5,7 +5,6 @@ using TelneVan.Aos.Catching;
 using TelneVan.Aos.Ccl.PrnStt;
 using TelneVan.Aos.UI.Wpf;
 using TelneVan.Aos.DefGen;
-using GSThemeControlWpf = TelneVan.Aos.UI.WpfControls.GSThemeControlWpf;
 
 namespace TelneVan.Aos.Uil.PrnStt.Input {
 	partial class GSGraphPrnGeneralMargin : System.Windows.Controls.UserControl {

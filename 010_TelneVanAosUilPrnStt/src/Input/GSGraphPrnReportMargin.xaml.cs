@@ -134,27 +134,27 @@ namespace TelneVan.Aos.Uil.PrnStt.Input
             ClearControl();
             txtReportName.Text = CurrentInstance.ReportName;
             chkUserSetTopMargin.IsChecked = CurrentInstance.UserSetTopMarginAsBool;
-            // The decimal goes through a three-decimal string to reach the double the control
+            // The decimal goes through a three-decimal string to reach the value the control
             // needs, e.g. 1.23456 becomes "1.235" and then 1.235.
-            udUserTopMargin.Value = (LibConvert.ToDouble(LibConvert.
+            udUserTopMargin.Value = (LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.UserTopMargin, 3)));
             chkUserSetLeftMargin.IsChecked = CurrentInstance.UserSetLeftMarginAsBool;
-            udUserLeftMargin.Value = (LibConvert.ToDouble(LibConvert.
+            udUserLeftMargin.Value = (LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.UserLeftMargin, 3)));
             chkUserSetBottomMargin.IsChecked = CurrentInstance.UserSetBottomMarginAsBool;
-            udUserBottomMargin.Value = (LibConvert.ToDouble(LibConvert.
+            udUserBottomMargin.Value = (LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.UserBottomMargin, 3)));
             chkUserSetRightMargin.IsChecked = CurrentInstance.UserSetRightMarginAsBool;
-            udUserRightMargin.Value = (LibConvert.ToDouble(LibConvert.
+            udUserRightMargin.Value = (LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.UserRightMargin, 3)));
             chkUserSetOrientation.IsChecked = CurrentInstance.UserSetOrientationAsBool;
             SetOrientationValue(this.CurrentInstance.UserOrientationAsEnum);
             chkUserUseLetterPaperSize.IsChecked = CurrentInstance.UserUseLetterPaperSizeAsBool;
             chkUserSetPaperWidth.IsChecked = CurrentInstance.UserSetPaperWidthAsBool;
-            udUserPaperWidth.Value = (LibConvert.ToDouble(LibConvert.
+            udUserPaperWidth.Value = (LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.UserPaperWidth, 3)));
             chkUserSetPaperHeight.IsChecked = CurrentInstance.UserSetPaperHeightAsBool;
-            udUserPaperHeight.Value = ( LibConvert.ToDouble(LibConvert.
+            udUserPaperHeight.Value = ( LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.UserPaperHeight, 3)));
             RealizaLosCalculos();
         }
@@ -216,25 +216,25 @@ namespace TelneVan.Aos.Uil.PrnStt.Input
             // The report name is kept, since restoring applies to page setup only.
             txtReportName.Text = CurrentInstance.ReportName;
             chkUserSetTopMargin.IsChecked = (CurrentInstance.OriginalSetTopMarginAsBool);
-            udUserTopMargin.Value = LibConvert.ToDouble(LibConvert.
+            udUserTopMargin.Value = LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.OriginalTopMargin, 3));
             chkUserSetLeftMargin.IsChecked = (CurrentInstance.OriginalSetLeftMarginAsBool);
-            udUserLeftMargin.Value = (LibConvert.ToDouble(LibConvert.
+            udUserLeftMargin.Value = (LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.OriginalLeftMargin, 3)));
             chkUserSetBottomMargin.IsChecked = (CurrentInstance.OriginalSetBottomMarginAsBool);
-            udUserBottomMargin.Value = (LibConvert.ToDouble(LibConvert.
+            udUserBottomMargin.Value = (LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.OriginalBottomMargin, 3)));
             chkUserSetRightMargin.IsChecked = (CurrentInstance.OriginalSetRightMarginAsBool);
-            udUserRightMargin.Value = (LibConvert.ToDouble(LibConvert.
+            udUserRightMargin.Value = (LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.OriginalRightMargin, 3)));
             chkUserSetOrientation.IsChecked = (CurrentInstance.OriginalSetOrientationAsBool);
             SetOrientationValue(CurrentInstance.OriginalOrientationAsEnum);
             chkUserUseLetterPaperSize.IsChecked = CurrentInstance.OriginalUseLetterPaperSizeAsBool;
             chkUserSetPaperWidth.IsChecked = (CurrentInstance.OriginalSetPaperWidthAsBool);
-            udUserPaperWidth.Value = (LibConvert.ToDouble(LibConvert.
+            udUserPaperWidth.Value = (LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.OriginalPaperWidth, 3)));
             chkUserSetPaperHeight.IsChecked = (CurrentInstance.OriginalSetPaperHeightAsBool);
-            udUserPaperHeight.Value = (LibConvert.ToDouble(LibConvert.
+            udUserPaperHeight.Value = (LibConvert.ToDec(LibConvert.
                 ToStr(CurrentInstance.OriginalPaperHeight, 3)));
             RealizaLosCalculos();
         }

@@ -5,7 +5,6 @@ using TelneVan.Aos.Catching;
 using TelneVan.Aos.Ccl.PrnStt;
 using TelneVan.Aos.UI.Wpf;
 using TelneVan.Aos.DefGen;
-using GSThemeControlWpf = TelneVan.Aos.UI.WpfControls.GSThemeControlWpf;
 
 namespace TelneVan.Aos.Uil.PrnStt.Input {
 	partial class GSGraphPrnSettings : System.Windows.Controls.UserControl {
@@ -51,7 +50,7 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 			InitializeComponent();
 			InitializeEvents();
 			cmbPrintQuality.Fill(LibEnumHelper.GetValuesInEnumeration(typeof(ePrintQuality)));
-			cmbDocsWithRif.Fill(LibEnumHelper<eWhichDocsWithRif>.GetValuesInEnumeration(false));
+			cmbDocsWithRif.Fill(LibEnumHelper.GetValuesInEnumeration(typeof(eWhichDocsWithRif)));
 			cmbFontSizeForCompanyName.Fill(LibEnumHelper.GetValuesInEnumeration(typeof(eFontSizeCiaName)));
 		}
 		#endregion //Constructors

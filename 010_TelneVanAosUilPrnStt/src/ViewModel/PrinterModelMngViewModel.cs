@@ -88,7 +88,7 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel {
             return null;
         }
 
-        protected override TelneVan.Aos.Base.ILibRpt GetReportForList(string valModuleName, Base.Report.ILibReportInfo valReportInfo, Base.LibCollFieldFormatForGrid valFieldsFormat, Base.LibGpParams valParams) {
+        protected override TelneVan.Aos.Base.ILibRpt GetReportForList(string valModuleName, Base.Report.ILibReportInfo valReportInfo, LibCollFieldFormatForGrid valFieldsFormat, Base.LibGpParams valParams) {
             return new TelneVan.Aos.ARRpt.Reports.LibGenericList(valModuleName, valReportInfo, valFieldsFormat, valParams);
         }
 

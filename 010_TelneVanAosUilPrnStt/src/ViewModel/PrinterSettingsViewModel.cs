@@ -445,7 +445,7 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel {
             if (IsDirty) {
                 string sMessage = string.Format("¿Desea guardar los cambios efectuados en {0}?", ModuleName);
                 bool abortPressed = false;
-                string buttonPressed = LibMessages.MessageBox.RequestOption(this, sMessage, Title, new string[] { "Guardar", "No Guardar", "Cancelar" }, ref abortPressed); ;
+                string buttonPressed = LibMessages.MessageBox.RequestOption(this, sMessage, Title, new string[] { "Guardar", "No Guardar", "Cancelar" }, out abortPressed); ;
                 if (LibString.S1IsEqualToS2(buttonPressed, "Guardar")) {
                     StopClosing = !(IsValid);
                     ExecuteActionCommand();

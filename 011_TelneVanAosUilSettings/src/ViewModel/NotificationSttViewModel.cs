@@ -12,6 +12,7 @@ using System.Collections.Generic;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.UI.Mvvm;
 using TelneVan.Aos.Ccl.Settings;
+using TelneVan.Aos.Ccl.PASOnLine;
 using TelneVan.Aos.Brl.Settings;
 using TelneVan.Aos.UI.Mvvm.Ribbon;
 

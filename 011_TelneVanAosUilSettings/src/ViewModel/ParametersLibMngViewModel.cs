@@ -42,7 +42,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
 
 		public bool IsVisibleOverwriteRestoreErrorLog {
 			get {
-				return LibSessionParameters.PlatformArchitecture == LibPlatformArchitecture.SingleUserLocal;
+				return LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X64;
 			}
 		}
 
@@ -253,7 +253,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
 		private void ExecuteParametersLibConfigurarHistoricoDeRespaldoCommand() {
 			try {
 				LibConfigDataAccess configDatabase = new LibConfigDataAccess();
-				Cnf.LibAppConfig appConfig = new Cnf.LibAppConfig();
+				LibAppConfig appConfig = new LibAppConfig();
 				if (!appConfig.ConnectionStringExists("DatosCyretra")) {
 					appConfig.CloneConnectionString("Datos", "DatosCyretra", "GALACDB");
 					if (LibBusiness.TestConnetion("DatosCyretra")) {						

@@ -93,7 +93,7 @@ namespace TelneVan.Aos.Uil.Usal.Controles
             LibApiAwp.DisableInputControls(this.gwMain.Children);
         }
 
-        internal bool InitializeControl(object initInstance, TelneVan.Aos.Base.ILibView initModel, TelneVan.Aos.Base.eAccionSR initAction, string initExtendedAction)
+        internal bool InitializeControl(object initInstance, TelneVan.Aos.Base.ILibView initModel, eAccionSR initAction, string initExtendedAction)
         {
             bool result = true;
 
@@ -139,11 +139,11 @@ namespace TelneVan.Aos.Uil.Usal.Controles
             this._CurrentInstance.FirstAndLastName = this.txtFirstAndLastName.Text;
             this._CurrentInstance.Cargo = this.txtCargo.Text;
             this._CurrentInstance.EMail = this.txtEMail.Text;
-            if (this.Action == eAccionSR.Insertar || this.Action == eAccionSR.Modificar)
+            if (this.Action == eAccionSR.Insertar)
             {
-                // On insert and modify the status is always saved as NoSuspendido, whatever the
-                // status label shows. Other actions keep the status already on the record.
-                this._CurrentInstance.StatusAsEnum = eStatusUsuario.NoSuspendido;
+                // A new user is saved as Activo, so it can log in. Other actions keep the status
+                // already on the record.
+                this._CurrentInstance.StatusAsEnum = eStatusUsuario.Activo;
             }
             // IsChecked.Value throws if the check box is in the indeterminate (null) state.
             this._CurrentInstance.IsSuperviserAsBool = this.chkIsSuperviser.IsChecked.Value;
@@ -260,7 +260,7 @@ namespace TelneVan.Aos.Uil.Usal.Controles
             bool result = false;
             // The dialog receives the current action and the login typed in the form, so the
             // password is asked for that user name, even if it is not yet saved.
-            using (LibFrmGUserRequestPwd frm = new LibFrmGUserRequestPwd(this.Action, this.txtUserName.Text))
+            LibFrmGUserRequestPwd frm = new LibFrmGUserRequestPwd(this.Action, this.txtUserName.Text);
             {
                 frm.ShowDialog();
                 if (!frm.IsCanceled)

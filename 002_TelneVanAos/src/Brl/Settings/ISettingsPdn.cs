@@ -12,5 +12,6 @@ namespace TelneVan.Aos.Brl.Settings {
    public interface IParametersLibPdn {
       bool InsertDefaultRecord();
       bool ChooseCurrent();
+      string GetIdFiscal();
    }
 }

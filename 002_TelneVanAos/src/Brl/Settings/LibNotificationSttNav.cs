@@ -8,6 +8,7 @@ using System.Text;
 using System.Xml;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Ccl.Settings;
+using TelneVan.Aos.Ccl.PASOnLine;
 
 namespace TelneVan.Aos.Brl.Settings {
    public class LibNotificationSttNav : ILibBusinessComponentWithSearch<IList<NotificationStt>, IList<NotificationStt>>, INotificationSttPdn {

@@ -84,6 +84,15 @@ namespace TelneVan.Aos.Brl.Settings {
          return new TelneVan.CommonModules.LibParametersLibNav().ChooseCurrent();
       }
 
+      /// <summary>
+      /// The fiscal id of the company the program is certified for (CertifiedCompany of the stored
+      /// record); empty when there is none.
+      /// </summary>
+      public string GetIdFiscal() {
+         IList<ParametersLib> vList = ToList(LibSettingsDal.SelectAll(LibSettingsDal.ParametersLibTable()));
+         return vList.Count > 0 ? vList[0].CertifiedCompany : string.Empty;
+      }
+
       private LibGpParams Params(ParametersLib valRecord) {
          LibGpParams vResult = new LibGpParams();
          vResult.AddInInteger("Secuencial", valRecord.Secuencial);

@@ -2,8 +2,8 @@
  * The settings tables and the stored procedures the screens name, in their plainest form, and the
  * reads through them. The tables take 001's prefix (IG + the program's initials), as 001's
  * navigators name theirs; the parameters table is 001's own (LibParametersLibNav), with the columns
- * the Aos screens add to it. CreateTables is for the program's restructure (nothing in the repo
- * calls it at start-up).
+ * the Aos screens add to it. CreateTables is for the program's restructure (the WPF start calls it
+ * when it creates the tables).
  */
 using System.Collections.Generic;
 using System.Linq;

@@ -2,6 +2,7 @@
  * A user's notification settings (one row per user).
  */
 using System;
+using TelneVan.Aos.Ccl.PASOnLine;
 
 namespace TelneVan.Aos.Ccl.Settings {
    public class NotificationStt {

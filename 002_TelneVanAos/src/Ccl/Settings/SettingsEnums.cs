@@ -37,10 +37,6 @@ namespace TelneVan.Aos.Ccl.Settings {
       CuentaConfiableSeleccionCompania
    }
 
-   public enum eNotificacionFrequencySynchronization {
-      Hours
-   }
-
    public enum eCompressionType {
       Win95Sr2,
       WinXP,
