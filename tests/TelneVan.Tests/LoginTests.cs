@@ -55,5 +55,22 @@ namespace TelneVan.Tests
             Assert.NotEqual("CLAVE", stored.Rows[0][0]);
             Assert.True(new LibGUserNavigator().IsValidUser("JEFE", "CLAVE"));
         }
+
+        [Fact]
+        public void StoredEncryptedPasswordTypedAsItIsIsRefused()
+        {
+            LibGUserNavigator users = NewDatabaseWithDefaultUser();
+            Assert.False(users.IsValidUser("JEFE", LibGUserNavigator.PwdKrp("JEFE")));
+            Assert.True(new LibGUserNavigator().IsValidUser("JEFE", "JEFE"));
+        }
+
+        [Fact]
+        public void DefaultUserReactivatedKeepsItsDefaultPassword()
+        {
+            LibGUserNavigator users = NewDatabaseWithDefaultUser();
+            LibDb.Db.Execute("UPDATE " + users.GetTableName() + " SET Status = " + LibDb.Sql.EnumToSqlValue((int)eUserStatus.UsrInactivo));
+            Assert.Single(PrinterSettingsTests.MessagesShownWhile(() => Assert.True(new LibGUserNavigator().CreateOrReactivateDefaultUserIfNeccesary())));
+            Assert.True(new LibGUserNavigator().IsValidUser("JEFE", "JEFE"));
+        }
     }
 }

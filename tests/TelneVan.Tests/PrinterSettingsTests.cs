@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using System.Windows.Forms;
 using TelneVan.Base;
 using TelneVan.DefGen;
 using TelneVan.Reportes;
@@ -73,6 +76,26 @@ namespace TelneVan.Tests
             throw new ArgumentException(characteristic);
         }
 
+        // Runs the action and returns the texts of the message boxes it showed, closing each one.
+        internal static List<string> MessagesShownWhile(Action valAction)
+        {
+            List<string> shown = new List<string>();
+            using (Timer closer = new Timer { Interval = 200 })
+            {
+                closer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        shown.Add(form.Text);
+                        form.Close();
+                    }
+                };
+                closer.Start();
+                valAction();
+            }
+            return shown;
+        }
+
         private static bool StoreCurrentPrinter(string machine, string printer, string model, out string error)
         {
             LibCurrentPrinterNav current = new LibCurrentPrinterNav(false);
@@ -125,6 +148,17 @@ namespace TelneVan.Tests
             }
         }
 
+        [Fact]
+        public void NewCurrentPrinterThatCannotBeChosenDoesNotKeepTheOldOne()
+        {
+            NewDatabaseWithPrinterModels();
+            StoreCurrentPrinter(LibApp.MachineName(), "Impresora de Caja", ModelWithCodes);
+            Assert.True(new LibCurrentPrinterNav(false).ChooseCurrentPrinter(false));
+            LibDb.Db.Execute("UPDATE " + new LibCurrentPrinterNav(false).GetTableName() + " SET PrinterName = 'Impresora Laser', PrinterModel = '" + ModelWithoutCodes + "'");
+            Assert.False(new LibCurrentPrinterNav(false).ChooseCurrentPrinter(false));
+            Assert.Equal("", LibImp.PrinterName);
+        }
+
         [Theory]
         [InlineData("Impresora de Caja", "NO EXISTE", "No ha seleccionado un Modelo de Impresora Existente.")]
         [InlineData("Impresora de Caja", "", "El campo Modelo de Impresora es obligatorio.")]
@@ -167,6 +201,15 @@ namespace TelneVan.Tests
             LibPrinterModelNav models = new LibPrinterModelNav(false);
             Assert.True(models.SearchByModel(model, true, false));
             Assert.Equal(expected, models.CanBeChoosen(action, false));
+        }
+
+        [Fact]
+        public void PrinterModelNotFromTheInstallationIsRefusedForChangeWithoutMessageWhenAskedSo()
+        {
+            NewDatabaseWithPrinterModels();
+            LibPrinterModelNav models = new LibPrinterModelNav(false);
+            Assert.True(models.SearchByModel(ModelWithCodes, true, false));
+            Assert.Empty(MessagesShownWhile(() => Assert.False(models.CanBeChoosen(eAccionSR.Modificar, false))));
         }
     }
 }

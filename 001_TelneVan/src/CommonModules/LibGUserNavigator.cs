@@ -886,7 +886,7 @@ namespace TelneVan.CommonModules {
                         " = " + LibDb.Sql.EnumToSqlValue((int)eUserStatus.UsrActivo);
          IDbDataAdapter oDataAdapter = LibDb.Db.InitDataAdapter(strSql);
          DataSet dataSet = LibDb.Db.OpenDataSet(GetTableName(), oDataAdapter);
-         if (dataSet.Tables[0].Rows.Count == 1) {
+         if (dataSet.Tables[0].Rows.Count == 1 && PwdUnKrp(valUserPassword) == valUserPassword) {
             strSql = "UPDATE " + GetTableName() + " SET " + GetFN_UserPassword() + " = " + LibDb.Sql.ToSqlValue(PwdKrp(valUserPassword)) +
                         " WHERE " + GetFN_UserName() + "  = " + LibDb.Sql.ToSqlValue(valUserName);
             LibDb.Db.Execute(strSql);
@@ -913,7 +913,7 @@ namespace TelneVan.CommonModules {
                } else {
                   LibDb.Db.Execute( " UPDATE " + GetTableName() + " SET " +
                                     GetFN_Status() + " = " + LibDb.Sql.EnumToSqlValue((int)eUserStatus.UsrActivo) + ", " +
-                                    GetFN_UserPassword() + " = " + LibDb.Sql.ToSqlValue(PwdKrp(this.UserPassword)) + ", " +
+                                    GetFN_UserPassword() + " = " + LibDb.Sql.ToSqlValue(PwdKrp("JEFE")) + ", " +
                                     GetFN_IsSuperviser() + " = 'S'" +
                                     " WHERE " + GetFN_UserName() + " = " + LibDb.Sql.ToSqlValue("JEFE")
                                     );

@@ -233,6 +233,7 @@ namespace TelneVan.Reportes {
 
 		public bool ChooseCurrentPrinter(bool valShowMsgIfNotFound) {			
 			bool result = false;
+			LibImp.PrinterName = "";
 			if ( SearchCurrentPrinter(valShowMsgIfNotFound) ) {
 				LibPrinterCodeNav printerCode = new LibPrinterCodeNav(new LibPrinterModelNav(false).MessageName(), false);			
 				LibPrinterModelNav printerModel = new LibPrinterModelNav(false);
@@ -268,8 +269,6 @@ namespace TelneVan.Reportes {
 				}
 				printerCode = null;
 				printerModel = null;
-			} else {
-				LibImp.PrinterName = "";
 			}
 			return result;
 		}

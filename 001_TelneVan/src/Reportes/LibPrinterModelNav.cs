@@ -106,7 +106,8 @@ namespace TelneVan.Reportes
                         result = true; //Si viene de la instalación
                     } else {
                         result = false;
-                        LibMsg.Warning("El Modelo de Impresora '" + this.Model + "' no puede ser Modificado.");
+                        if (valShowMessage)
+                            LibMsg.Warning("El Modelo de Impresora '" + this.Model + "' no puede ser Modificado.");
                     }
                 }
             }
