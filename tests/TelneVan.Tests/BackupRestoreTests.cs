@@ -84,5 +84,14 @@ namespace TelneVan.Tests
                 Assert.Equal(backedUp.Rows[i].ItemArray, result.Rows[i].ItemArray);
             }
         }
+
+        [Fact]
+        public void ScheduledBackupWritesItsLogInANewFolder()
+        {
+            ConnectWithClientTable("BackupScheduled" + Suffix());
+            string logFolder = mRoot + "log/nueva";
+            Assert.True(LibBackUp.ExecuteProgrammedBackup(LibWorkPaths.ProgramDir, LibWorkPaths.AutomaticBackUpDir(false), logFolder, LibProduct.GetInitialsLibreria()));
+            Assert.Equal(2, File.ReadAllLines(Path.Combine(logFolder, LibProduct.GetInitialsLibreria() + "_RespaldoProgramado.log")).Length);
+        }
     }
 }

@@ -44,6 +44,13 @@ namespace TelneVan.Tests
             Assert.False(InProgramCulture(() => LibDate.CheckIfIsDateAndAutocomplete(ref value)));
         }
 
+        [Fact]
+        public void DateWithDotsIsNotTakenForATypedDate()
+        {
+            string value = "1.5.29";   // only space, '-' and '/' separate a typed date
+            Assert.False(InProgramCulture(() => LibDate.CheckIfIsDateAndAutocomplete(ref value)));
+        }
+
         [Theory]
         [InlineData("01/01/1900", true)]
         [InlineData("31/12/1899", false)]

@@ -101,6 +101,7 @@ namespace TelneVan.Tests
                 Assert.True(module.DistributesFields(navigator.NewRow(), fileRows.Rows[i], valTableName, -1, ref errorLine) && module.AddRecord(valTableName));
                 import.NextMfcRecord();
             }
+            import.EndMfcImportProcess(module, valTableName);
             return new DataTable[] { exported, db.OpenResulsetAsTable(sql) };
         }
 
@@ -121,6 +122,17 @@ namespace TelneVan.Tests
             Insert(db, "IGLIB_Cliente", new object[] { 1, "Peña", new DateTime(2008, 5, 19), 12.5m });
             Insert(db, "IGLIB_Cliente", new object[] { 2, DBNull.Value, DBNull.Value, -3m });
             AssertSameRows(ExportEmptyAndImport(db, "IGLIB_Cliente"));
+        }
+
+        [Fact]
+        public void ImportResultTellsHowManyRecordsWereSaved()
+        {
+            QAdvDb db = ConnectWithTable("ImportCount", "IGLIB_Cliente", "Codigo" + LibDb.Sql.NumericTypeForDb(10, 0) + " NOT NULL, Nombre" + LibDb.Sql.VarCharTypeForDb(30), "Codigo");
+            Insert(db, "IGLIB_Cliente", new object[] { 1, "Uno" });
+            Insert(db, "IGLIB_Cliente", new object[] { 2, "Dos" });
+            ExportEmptyAndImport(db, "IGLIB_Cliente");
+            string[] result = File.ReadAllLines(LibImportData.PathAndNameOfResultFile(), System.Text.Encoding.Default);
+            Assert.Equal("Se grabaron un total de: 2 registros en la tabla 'IGLIB_Cliente'.", result[result.Length - 1]);
         }
 
         [Fact]

@@ -29,6 +29,16 @@ namespace TelneVan.Tests
             Assert.Equal(expected, LibNumberInLetters.CreateNumberInLetters(amount, true, "BOLIVARES"));
         }
 
+        [Theory]
+        [InlineData(0.5, "BOLIVARES", "Cero Bolívares con 50/100")]
+        [InlineData(0.5, "US$", "Zero dollars and 50 cts.")]
+        [InlineData(20000000000, "BOLIVARES", "Veinte mil millones Bolívares con 00/100")]
+        [InlineData(100000000000, "BOLIVARES", "Cien mil millones Bolívares con 00/100")]
+        public void AmountsBelowOneAndOfTensOfBillionsAreWritten(double amount, string coin, string expected)
+        {
+            Assert.Equal(expected, LibNumberInLetters.CreateNumberInLetters((decimal)amount, true, coin));
+        }
+
         [Fact]
         public void CoinNameCanBeLeftOut()
         {

@@ -135,6 +135,25 @@ namespace TelneVan.Tests
         }
 
         [Fact]
+        public void GenericListWiderThanAPortraitPageIsLaidOutLandscape()
+        {
+            DataTable table = new DataTable("Ancha");
+            LibCollFieldFormatForGrid formats = new LibCollFieldFormatForGrid();
+            for (int i = 1; i <= 5; i++)
+            {
+                table.Columns.Add("Col" + i, typeof(string));
+                formats.Add("Col" + i, "Columna " + i, 16);   // 1.6" each: 8" in all, wider than 7.5" portrait
+            }
+            table.Rows.Add("a", "b", "c", "d", "e");
+
+            ShownOnScreenThenExportedToPdf(() => new LibARGenericList(table, formats, "Lista Ancha").PrintReport(false, true), "Lista Ancha");
+
+            Match box = Regex.Match(File.ReadAllText(Path.Combine(mFolder, "informe.pdf"), Encoding.GetEncoding(28591)), @"/MediaBox \[0 0 ([\d.]+) ([\d.]+)\]");
+            Assert.True(double.Parse(box.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)
+                > double.Parse(box.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), box.Value);
+        }
+
+        [Fact]
         public void GroupFooterShowsTheSubtotalOfItsGroup()
         {
             string layout = Path.Combine(mFolder, "rpxVentasPorCategoria.rpx");
@@ -170,6 +189,16 @@ namespace TelneVan.Tests
                 "Ferreteria", "Martillo", 10.5m.ToString("#,##0.00"), "Clavos", 2.25m.ToString("#,##0.00"), "Total", 12.75m.ToString("#,##0.00"),
                 "Pintura", "Brocha", 4m.ToString("#,##0.00"), "Rodillo", 6.1m.ToString("#,##0.00"), "Total", 10.1m.ToString("#,##0.00"));
             Assert.Equal(2, text.Count(t => t == "Total"));
+        }
+
+        [Fact]
+        public void TextReportNumberWithCommasAndDotAttributeUsesCommasForThousands()
+        {
+            LibObSpecialVar var = new LibObSpecialVar();
+            var.Extract("{Factura.Monto,12,CP}");
+            var.SetContentNumeric(1234.5m);
+            var.FormatSpecialVar();
+            Assert.Equal("1,234.50", var.TextToWrite.Trim());
         }
 
         [Fact]

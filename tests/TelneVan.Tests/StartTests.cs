@@ -1,7 +1,11 @@
+using System;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
+using TelneVan.CommonModules;
 using TelneVan.DB;
+using TelneVan.DefGen;
 using Xunit;
 
 namespace TelneVan.Tests
@@ -43,6 +47,29 @@ namespace TelneVan.Tests
             Assert.NotEmpty(Directory.GetFiles(backupDir, "*.zip"));
             Assert.Equal(2, (int)db.ExecuteScalar("SELECT COUNT(*) FROM IGLIB_PrinterModel"));
             Assert.Equal(52, (int)db.ExecuteScalar("SELECT COUNT(*) FROM IGLIB_PrinterCode"));
+        }
+
+        // Once the original reports are installed at start, the zip files of older versions beside the program are deleted
+        // (LibVersionNav.UnzipReportsIfNeccesary asks and informs through message boxes, so the private step is called).
+        [Fact]
+        public void OlderReportZipFilesAreDeletedAndTheCurrentOneKept()
+        {
+            LibDefGen.InitializeProgramInfo(LibProduct.GetInitialsLibreria(), "1.0", "1.0", new DateTime(2024, 1, 1), "10:00", "", "Venezuela", 0);
+            string older = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reportes" + LibProduct.GetInitialsLibreria() + "_09.zip");
+            string current = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Reportes" + LibProduct.GetInitialsLibreria() + "_10.zip");
+            File.WriteAllText(older, "");
+            File.WriteAllText(current, "");
+            try
+            {
+                typeof(LibVersionNav).GetMethod("DeleteOlderReportZipFiles", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new LibVersionNav(), null);
+                Assert.False(File.Exists(older));
+                Assert.True(File.Exists(current));
+            }
+            finally
+            {
+                File.Delete(older);
+                File.Delete(current);
+            }
         }
     }
 }

@@ -486,6 +486,7 @@ namespace TelneVan.Backup {
 				valDestinyLogFolder=valDestinyBackupFolder;
 			}
 			string fileNameForBackupLogFile=System.IO.Path.Combine(valDestinyLogFolder, valProgramInitials+"_RespaldoProgramado.log");
+			TelneVan.Base.LibIO.CreateDir(valDestinyLogFolder);
 			lineToWrite=TelneVan.Base.LibConvert.DateToKeyOrder(TelneVan.Base.LibDate.Today())+" - Iniciando proceso de respaldo a las "+TelneVan.Base.LibDate.CurrentHourAsStr;
 			TelneVan.Base.LibIO.WriteLineInFile(fileNameForBackupLogFile, lineToWrite, true);
 			ok = ExecuteAutomaticBackupWithProgress(valParentPathForSourceTempFolder, valDestinyBackupFolder, valProgramInitials, out outFileName);

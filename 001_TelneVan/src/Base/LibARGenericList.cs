@@ -87,7 +87,7 @@ namespace TelneVan.Base {
          const int COL_MULTIPLIER = 10;
          const float MIN_COL_WIDTH = 0.5F;
          float retVal;
-         retVal = valColumnWidthForPrint / COL_MULTIPLIER;
+         retVal = (float)valColumnWidthForPrint / COL_MULTIPLIER;
          if (retVal < MIN_COL_WIDTH) {
             retVal = MIN_COL_WIDTH;
          }

@@ -263,7 +263,7 @@ namespace TelneVan.Base {
 		}
 
 		public static bool CheckIfIsDateAndAutocomplete( ref string refValue ) {
-			string RegexPattern = @"\d{1,2}[ -/]\d{1,2}[ -/]\d{1,4}";
+			string RegexPattern = @"\d{1,2}[ \-/]\d{1,2}[ \-/]\d{1,4}";
 			try {
 				if ( Regex.IsMatch( refValue, RegexPattern ) ) {
 					refValue = AutocompleteDate( refValue, false, false, true );

@@ -50,7 +50,7 @@ namespace TelneVan.Base
 			else
 			{
 				valNumber = Math.Abs(valNumber);
-				myNumberTmpStr = valNumber.ToString("###.00;-###.00");
+				myNumberTmpStr = valNumber.ToString("0.00;-0.00");
 				myNumberTmpStr = LibText.CleanSpacesToBothSides(myNumberTmpStr);
 				String myFirstNumberInStr, myPreviousNumberInStr;
 				int initialNumberOfDigits = LibString.Len(myNumberTmpStr);
@@ -235,10 +235,10 @@ namespace TelneVan.Base
 																{
 																	retval += "mil ";
 																	myNumberTmpStr = LibString.Mid(myNumberTmpStr, 1, LibString.Len(myNumberTmpStr));
-																}
-																if ((LibString.Mid(myNumberTmpStr, 1, 3) == "000"))
-																{
-																	retval += "millones ";
+																	if ((LibString.Mid(myNumberTmpStr, 1, 3) == "000"))
+																	{
+																		retval += "millones ";
+																	}
 																}
 																myNumberTmpStr = LibString.Mid(myNumberTmpStr, 1, LibString.Len(myNumberTmpStr));
 															}
@@ -246,7 +246,7 @@ namespace TelneVan.Base
 															{
 																if (LibString.Len(myNumberTmpStr) == 15)
 																{ // Centenas de miles de millones 100.000.000.000
-																	retval += Hundreds(valNumber, myNumberTmpStr);
+																	retval += HundredsInSpanish(valNumber, myNumberTmpStr);
 																	myNumberTmpStr = AfterHundreds(myNumberTmpStr);
 																	myNumberTmpStr = LibString.Mid(myNumberTmpStr, 1, LibString.Len(myNumberTmpStr));
 																}
@@ -484,7 +484,7 @@ namespace TelneVan.Base
 			else
 			{
 				valNumber = Math.Abs(valNumber);
-				myNumberTmpStr = valNumber.ToString("###.00;-###.00");
+				myNumberTmpStr = valNumber.ToString("0.00;-0.00");
 				myNumberTmpStr = LibText.CleanSpacesToBothSides(myNumberTmpStr);
 				String myFirstNumberInStr;
 				int initialNumberOfDigits = LibString.Len(myNumberTmpStr);

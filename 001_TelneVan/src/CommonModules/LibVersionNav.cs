@@ -447,11 +447,11 @@ namespace TelneVan.CommonModules
       {
          string fileName;
          System.IO.DirectoryInfo dirInfo = new DirectoryInfo(LibApp.AppPath());
-         System.IO.FileInfo[] zipFilesInfo = dirInfo.GetFiles("Reportes" + LibDefGen.ProgramInfo.ProgramInitials);
+         System.IO.FileInfo[] zipFilesInfo = dirInfo.GetFiles("Reportes" + LibDefGen.ProgramInfo.ProgramInitials + "_*.zip");
          fileName = "Reportes" + LibDefGen.ProgramInfo.ProgramInitials + "_" + LibString.Replace(LibDefGen.ProgramInfo.ProgramVersion, ".", "") + ".zip";
          foreach (FileInfo zipFileInfo in zipFilesInfo)
          {
-            if (!LibString.S1IsEqualToS2(zipFileInfo.FullName, fileName))
+            if (!LibString.S1IsEqualToS2(zipFileInfo.Name, fileName))
             {
                zipFileInfo.Delete();
             }

@@ -462,6 +462,7 @@ namespace TelneVan.DataTransfering
         public void NextMfcRecord()
         {
             mMfcIndex++;
+            mMfcRecordsAdded++;
         }
 
         public void EndMfcImportProcess(ILibImpExp refInsImpExp, string valTableName)

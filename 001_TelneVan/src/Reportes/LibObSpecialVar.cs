@@ -702,11 +702,11 @@ namespace TelneVan.Reportes
                 {
                     if (SeparatorOfCommasAndDot)
                     {
-                        TextToWrite = LibConvert.NumberWithDotsAndComma(ContentNumeric, Length, DecimalPlaces, eAlignmentType.Right, PrintNegativeBetweenParenthesis);
+                        TextToWrite = LibConvert.NumberWithCommasAndDot(ContentNumeric, Length, DecimalPlaces, eAlignmentType.Right, PrintNegativeBetweenParenthesis);
                     }
                     else
                     {
-                        TextToWrite = LibConvert.NumberWithCommasAndDot(ContentNumeric, Length, DecimalPlaces, eAlignmentType.Right, PrintNegativeBetweenParenthesis);
+                        TextToWrite = LibConvert.NumberWithDotsAndComma(ContentNumeric, Length, DecimalPlaces, eAlignmentType.Right, PrintNegativeBetweenParenthesis);
                     }
                 }
                 else
