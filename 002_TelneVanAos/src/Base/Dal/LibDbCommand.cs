@@ -103,6 +103,36 @@ namespace TelneVan.Aos.Base.Dal {
          return valParam.Value;
       }
 
+      /// <summary>
+      /// The SELECT of a module's search or list, narrowed and sorted by the SQLWhere and SQLOrderBy of
+      /// its parameters; true when rows came back.
+      /// </summary>
+      public static bool SelectWithCriteria(string valSelect, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression, string valConfigKey) {
+         string vWhere = ParamValue(valXmlParamsExpression, "SQLWhere");
+         string vOrderBy = ParamValue(valXmlParamsExpression, "SQLOrderBy");
+         string vSql = valSelect;
+         if (!LibString.IsNullOrEmpty(vWhere, true)) {
+            vSql += " WHERE " + vWhere;
+         }
+         if (!LibString.IsNullOrEmpty(vOrderBy, true)) {
+            vSql += " ORDER BY " + vOrderBy;
+         }
+         refXmlDocument = ExecuteSelect(vSql, null, valConfigKey, 0);
+         return !LibXml.IsEmptyOrNull(refXmlDocument);
+      }
+
+      public static string ParamValue(StringBuilder valXmlParamsExpression, string valName) {
+         if (valXmlParamsExpression == null || valXmlParamsExpression.Length == 0) {
+            return string.Empty;
+         }
+         foreach (XElement vParam in XElement.Parse(valXmlParamsExpression.ToString()).Descendants("GpParam")) {
+            if ((string)vParam.Attribute("Name") == valName) {
+               return vParam.Value;
+            }
+         }
+         return string.Empty;
+      }
+
       private static string ToText(object valValue) {
          if (valValue == null || valValue == DBNull.Value) {
             return string.Empty;

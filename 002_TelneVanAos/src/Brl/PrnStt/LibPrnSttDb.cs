@@ -32,26 +32,7 @@ namespace TelneVan.Aos.Brl.PrnStt {
       }
 
       internal static bool GetDataFromTable(string valTableName, string valColumns, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
-         string vWhere = string.Empty;
-         string vOrderBy = string.Empty;
-         if (valXmlParamsExpression != null && valXmlParamsExpression.Length > 0) {
-            foreach (XElement vParam in XElement.Parse(valXmlParamsExpression.ToString()).Descendants("GpParam")) {
-               if ((string)vParam.Attribute("Name") == "SQLWhere") {
-                  vWhere = vParam.Value;
-               } else if ((string)vParam.Attribute("Name") == "SQLOrderBy") {
-                  vOrderBy = vParam.Value;
-               }
-            }
-         }
-         string vSql = "SELECT " + valColumns + " FROM " + valTableName;
-         if (!LibString.IsNullOrEmpty(vWhere, true)) {
-            vSql += " WHERE " + vWhere;
-         }
-         if (!LibString.IsNullOrEmpty(vOrderBy, true)) {
-            vSql += " ORDER BY " + vOrderBy;
-         }
-         refXmlDocument = LibDbCommand.ExecuteSelect(vSql, null, string.Empty, 0);
-         return !LibXml.IsEmptyOrNull(refXmlDocument);
+         return LibDbCommand.SelectWithCriteria("SELECT " + valColumns + " FROM " + valTableName, ref refXmlDocument, valXmlParamsExpression, string.Empty);
       }
 
       internal static XElement[] Rows(XmlDocument valDocument) {

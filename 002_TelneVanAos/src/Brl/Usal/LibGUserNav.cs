@@ -41,14 +41,9 @@ namespace TelneVan.Aos.Brl.Usal {
       }
 
       public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
-         string vWhere = ParamValue(valXmlParamsExpression, "SQLWhere");
-         string vOrderBy = ParamValue(valXmlParamsExpression, "SQLOrderBy");
-         string vSql = "SELECT " + (LibConvert.SNToBool(ParamValue(valXmlParamsExpression, "UseTopClausule")) ? "TOP 500 " : "") +
-            "UserName, FirstAndLastName, Cargo, EMail, Status, IsSuperviser, NameLastUsedCompany FROM " + UserTable() +
-            (LibString.IsNullOrEmpty(vWhere, true) ? "" : " WHERE " + vWhere) +
-            (LibString.IsNullOrEmpty(vOrderBy, true) ? "" : " ORDER BY " + vOrderBy);
-         refXmlDocument = LibDbCommand.ExecuteSelect(vSql, null, string.Empty, 0);
-         return refXmlDocument.DocumentElement.HasChildNodes;
+         string vSelect = "SELECT " + (LibConvert.SNToBool(LibDbCommand.ParamValue(valXmlParamsExpression, "UseTopClausule")) ? "TOP 500 " : "") +
+            "UserName, FirstAndLastName, Cargo, EMail, Status, IsSuperviser, NameLastUsedCompany FROM " + UserTable();
+         return LibDbCommand.SelectWithCriteria(vSelect, ref refXmlDocument, valXmlParamsExpression, string.Empty);
       }
 
       XElement ILibGUserPdn.FindUserForLogin(string valUserName) {
@@ -322,14 +317,6 @@ namespace TelneVan.Aos.Brl.Usal {
             }
          }
          return "EXEC " + valProcedure + (vParams.Count > 0 ? " " + string.Join(", ", vParams) : "");
-      }
-
-      private static string ParamValue(StringBuilder valXmlParamsExpression, string valName) {
-         if (valXmlParamsExpression == null || valXmlParamsExpression.Length == 0) {
-            return string.Empty;
-         }
-         XElement vParam = XElement.Parse(valXmlParamsExpression.ToString()).Descendants("GpParam").FirstOrDefault(p => (string)p.Attribute("Name") == valName);
-         return vParam == null ? string.Empty : vParam.Value;
       }
 
       private GUser ReadUser(string valUserName, bool valUseDetail, bool valDecryptPassword) {
