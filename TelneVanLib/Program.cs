@@ -101,6 +101,9 @@ namespace TelneVan.Lib
         public static int Main()
         {
             Application.EnableVisualStyles();
+            // A C# program: its custom-report security (created with the tables) and its list of users are the
+            // prefixed ones of its own GUser table.
+            LibDefCrp.ProjectType = eAppType.TCS;
             LibProgramMainLib program = new LibProgramMainLib();
             if (!program.InitializeApplication())
             {
@@ -118,8 +121,6 @@ namespace TelneVan.Lib
                 return 1;
             }
             program.ReadCurrentPrinter();
-            // A C# program: its custom-report security lists the users of its own GUser table.
-            LibDefCrp.ProjectType = eAppType.TCS;
             LibFrmMainLib mainForm = new LibFrmMainLib();
             LibDefGen.MainForm = mainForm;
             LibApp.InitFormsCollection();

@@ -15,6 +15,8 @@ namespace TelneVan.Lib.Wpf {
 
       [STAThread]
       public static int Main(string[] args) {
+         // As the WinForms start: the custom-report security created with the tables is the prefixed one.
+         TelneVan.CustomReport.LibDefCrp.ProjectType = TelneVan.CustomReport.eAppType.TCS;
          if (Array.Exists(args, i => LibString.S1IsEqualToS2(i, InteropArgument))) {
             return RunInteropShell();
          }

@@ -218,5 +218,16 @@ namespace TelneVan.Tests
             AssertInOrder(text, "Historico de Restauracion", "REGISTROS NO RECUPERADOS", "Tabla Cliente", "C001 Ferreteria La Llave", "C002 Panaderia El Trigal");
             Assert.DoesNotContain(text, t => t.Contains("»") || t.Contains("«"));
         }
+
+        // A text-mode template line with two variables: each is replaced whole, braces included.
+        [Fact]
+        public void TextTemplateLineReplacesEachVariableWithItsValue()
+        {
+            LibObRepReadFile report = new LibObRepReadFile("Factura", "", "JEFE", "FACTURA");
+            report.LineToWrite = new LibObLineCharacteristic();
+            report.LineToWrite.ClrRecord();
+            report.SearchSpecialVarAndTranslate("De {@Ana} a {@Luis}.");
+            Assert.Equal("De Ana a Luis.", report.LineToWrite.TextToWrite);
+        }
     }
 }

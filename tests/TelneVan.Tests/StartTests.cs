@@ -43,6 +43,8 @@ namespace TelneVan.Tests
             QAdvDb db = DbFixture.Connect("LIBDB");
             Assert.True(db.TableExists("IGLIB_GUser"));
             Assert.True(db.TableExists("IGLIB_VersionLib"));
+            // The custom-report security under the name its navigator reads after login.
+            Assert.True(db.TableExists("IGLIB_UserReportSecurity"));
             Assert.Equal(1, (int)db.ExecuteScalar("SELECT COUNT(*) FROM IGLIB_GUser WHERE UserName = 'JEFE'"));
             Assert.NotEmpty(Directory.GetFiles(backupDir, "*.zip"));
             Assert.Equal(2, (int)db.ExecuteScalar("SELECT COUNT(*) FROM IGLIB_PrinterModel"));

@@ -143,10 +143,11 @@ namespace TelneVan.Base
             return valText.Replace(valOldValue, valNewValue ?? "");
         }
         //-------------------------------------------------------------------------------------
-        // Elimina valCount caracteres a partir de valStartAt.
-        public static string Delete(string valText, int valStartAt, int valCount)
+        // Elimina los caracteres desde valStartAt hasta valLastOffset posiciones más allá (inclusive): los llamadores
+        // pasan la distancia del último carácter a borrar, p. ej. la de la llave que cierra una variable.
+        public static string Delete(string valText, int valStartAt, int valLastOffset)
         {
-            return Left(valText, valStartAt) + Mid(valText, valStartAt + Math.Max(valCount, 0));
+            return Left(valText, valStartAt) + Mid(valText, valStartAt + Math.Max(valLastOffset + 1, 0));
         }
         //-------------------------------------------------------------------------------------
         // Elimina todas las apariciones de valTextToDelete.
@@ -155,7 +156,7 @@ namespace TelneVan.Base
             int pos = InStr(valText, valTextToDelete, 0, valCaseSensitive);
             while (pos >= 0)
             {
-                valText = Delete(valText, pos, Len(valTextToDelete));
+                valText = Delete(valText, pos, Len(valTextToDelete) - 1);
                 pos = InStr(valText, valTextToDelete, pos, valCaseSensitive);
             }
             return valText ?? "";

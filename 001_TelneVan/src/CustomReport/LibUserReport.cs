@@ -78,6 +78,9 @@ namespace TelneVan.CustomReport
                     {
                         case XmlNodeType.Element: // El Nodo es un Elemento
                             strElement = myXmlReader.ReadString();
+                            // ReadString stops on a child's start tag: read that child here, or the next Read skips it.
+                            while (myXmlReader.NodeType == XmlNodeType.Element && !myXmlReader.IsEmptyElement)
+                                strElement = myXmlReader.ReadString();
                             if (strElement != "\r\n    ")
                                 if (LibString.S1IsEqualToS2(myXmlReader.Name, valElementName))
                                 {

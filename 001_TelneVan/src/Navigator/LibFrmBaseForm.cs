@@ -80,6 +80,8 @@ namespace TelneVan.Navigator {
          this.btnExit.Size = new System.Drawing.Size(88, 24);
          this.btnExit.TabIndex = 1;
          this.btnExit.Text = "Salir";
+         // Salir leaves without validating the field it takes the focus from (see btnExit_Click).
+         this.btnExit.CausesValidation = false;
          this.btnExit.Click += new System.EventHandler(this.btnExit_Click);
          // 
          // txtLastModified

@@ -1594,7 +1594,7 @@ namespace TelneVan.Reportes {
 
         private void txtPrinterModel_Validating( object sender, System.ComponentModel.CancelEventArgs e ) {
            try{
-                if (this.mAction != TelneVan.DefGen.eAccionSR.Consultar && this.mAction != TelneVan.DefGen.eAccionSR.Eliminar) {
+                if (!this.FormIsClosing && this.mAction != TelneVan.DefGen.eAccionSR.Consultar && this.mAction != TelneVan.DefGen.eAccionSR.Eliminar) {
                     LibPrinterModelNav insLibPrinterModel = new LibPrinterModelNav(false);
 
                     if (this.txtPrinterModel.Text == "" || this.txtPrinterModel.Text != this.mOriginalPrinterModel) {
