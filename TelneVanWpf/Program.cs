@@ -15,6 +15,9 @@ namespace TelneVan.Lib.Wpf {
 
       [STAThread]
       public static int Main(string[] args) {
+         // The platform the program runs as, which the components read (e.g. the backup module offers backup and restore on Mono).
+         LibSessionParameters.PlatformArchitecture = Type.GetType("Mono.Runtime") != null ? LibSessionParameters.ePlatformArchitecture.Mono
+            : Environment.Is64BitProcess ? LibSessionParameters.ePlatformArchitecture.X64 : LibSessionParameters.ePlatformArchitecture.X86;
          if (Array.Exists(args, i => LibString.S1IsEqualToS2(i, InteropArgument))) {
             return RunInteropShell();
          }

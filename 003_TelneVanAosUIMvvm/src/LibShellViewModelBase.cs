@@ -1345,7 +1345,7 @@ namespace TelneVan.Aos.UI.Mvvm {
 
       private void VFL() {
          try {
-            if (LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X86 &&
+            if (LibSessionParameters.PlatformArchitecture == eCPUArchitecture.CPUArchitecture_32 &&
                !LibDefGen.IsUP() && !LibDefGen.LockAccessToActionsForFailedLicenseRevalidation) {
                if (LibDefGen.SendNotificationForFailedLicenseRevalidation) {
                   LibMessages.MessageBox.Information(this, MessageBySecurityDetection(), string.Concat(LibDefGen.ProgramInfo.ProgramName, " V-", LibDefGen.ProgramInfo.ProgramVersion));

@@ -61,7 +61,7 @@ namespace TelneVan.Aos.Uil.PASOnLine
             viewModel.InitializeViewModel(eAccionSR.RequestSupport, "Enviar");
             LibInputView view = new LibInputView(viewModel);
             view.WindowStartupLocation = WindowStartupLocation.CenterScreen;
-            if(LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X86)
+            if(LibSessionParameters.PlatformArchitecture == eArchitecture.x86)
             {
                view.Owner = Application.Current.MainWindow;
                retVal = view.ShowDialog().Value;
@@ -93,7 +93,7 @@ namespace TelneVan.Aos.Uil.PASOnLine
                   viewModel.InitializeViewModel(eAccionSR.Update);
                   LibInputView view = new LibInputView(viewModel);
                   view.WindowStartupLocation = WindowStartupLocation.CenterScreen;
-                  if(LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X64)
+                  if(LibSessionParameters.PlatformArchitecture == eArchitecture.x64)
                   {
                      view.Owner = Application.Current.MainWindow;
                      view.Show();
@@ -130,7 +130,7 @@ namespace TelneVan.Aos.Uil.PASOnLine
                      viewModel.InitializeViewModel(eAccionSR.None);
                      LibInputView view = new LibInputView(viewModel);
                      view.WindowStartupLocation = WindowStartupLocation.CenterScreen;
-                     if (LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X64)
+                     if (LibSessionParameters.PlatformArchitecture == eArchitecture.x64)
                      {
                         view.Owner = Application.Current.MainWindow;
                         view.Show();

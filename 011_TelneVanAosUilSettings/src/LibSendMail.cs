@@ -608,7 +608,14 @@ namespace TelneVan.Aos.Uil.Settings
         {
             string vlMessage = string.Empty;
 
-            vlMessage = "Para utilizar esta opción primero debe configurar el envío de correo. Diríjase al Menú G -> 'Configuración de Sistema' ->  ‘Configuración para el envío de correo’ y una vez allí presione el botón ‘Modificar’";
+            if (LibSessionParameters.PlatformArchitecture == eAppNameCodePlatform.Web)
+            {
+                vlMessage = "Para utilizar esta opción primero debe configurar el envío de correo. Diríjase al menú 'Configuración de Sistema' ->  ‘Configuración para el envío de correo’ y una vez allí presione el botón ‘Modificar’";
+            }
+            else
+            {
+                vlMessage = "Para utilizar esta opción primero debe configurar el envío de correo. Diríjase al Menú G -> 'Configuración de Sistema' ->  ‘Configuración para el envío de correo’ y una vez allí presione el botón ‘Modificar’";
+            }
             return vlMessage;
         }
 
@@ -616,7 +623,15 @@ namespace TelneVan.Aos.Uil.Settings
         {
             string vlMessage = string.Empty;
             string vlWpfMessage = "Para utilizar esta opción primero debe ir a Menú G y configurar el envío de correo";
-            vlMessage = vlWpfMessage;
+            string vlOtherMessage = "Para utilizar esta opción primero debe dirigirse al menú de 'Configuración de sistema' y configurar el envío de correo";
+            if (LibSessionParameters.PlatformArchitecture == eAppNameCodePlatform.Web)
+            {
+                vlMessage = vlOtherMessage;
+            }
+            else
+            {
+                vlMessage = vlWpfMessage;
+            }
             return vlMessage;
         }
         #endregion Metodos plano

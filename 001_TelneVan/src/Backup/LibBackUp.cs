@@ -128,7 +128,7 @@ namespace TelneVan.Backup {
 			return IsConfiguredBackUpInTheCloud();
 		}
 
-		// mi-BackUp sube a la nube los respaldos automáticos: el último es el más reciente de su carpeta.
+		// mi-BackUp sube a la nube los respaldos automÃ¡ticos: el Ãºltimo es el mÃ¡s reciente de su carpeta.
 		public DateTime DateLastCloudBackUp() {
 			DateTime vResult = DateTime.MinValue;
 			if (LibIO.DirExists(TelneVan.CommonModules.LibParametersLib.PathForAutomaticBackup)) {
@@ -146,8 +146,9 @@ namespace TelneVan.Backup {
 			return LibDate.DateDiff("d", DateLastCloudBackUp(), LibDate.Today());
 		}
 
+		// Sin tabla controladora (como en LIB) el Ãºnico juego de datos es lo que hay que respaldar.
 		public bool ExistMfcToProcess(string valTableName) {
-			return LibDb.Db.RecordCountOfSql("SELECT * FROM " + valTableName) > 0;
+			return LibString.Len(valTableName) == 0 || LibDb.Db.RecordCountOfSql("SELECT * FROM " + valTableName) > 0;
 		}
 
 		public static bool UnZipFiles(string valZipFileName, string valDestinyFolder) {

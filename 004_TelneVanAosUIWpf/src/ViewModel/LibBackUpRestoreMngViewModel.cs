@@ -82,7 +82,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel
         protected override void InitializeRibbon() {
             base.InitializeRibbon();
             RibbonData.AddTabData(CreateModuleRibbonTab());
-            if (RibbonData.TabDataCollection != null && RibbonData.TabDataCollection.Count > 0 && LibSessionParameters.PlatformArchitecture != LibSessionParameters.ePlatformArchitecture.Mono) {
+            if (RibbonData.TabDataCollection != null && RibbonData.TabDataCollection.Count > 0 && LibSessionParameters.PlatformArchitecture != ePlatformArchitecture.Mono) {
                 RibbonData.RemoveRibbonGroup("Respaldar");
                 RibbonData.RemoveRibbonGroup("Restaurar");
                 RibbonData.RemoveRibbonControl("Consultar", "Versión del Respaldo");
@@ -314,7 +314,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel
         }
 
         public void InitializeViewModel() {
-            if (LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.Mono) {
+            if (LibSessionParameters.PlatformArchitecture == ePlatformArchitecture.Mono) {
                 LibGlobalValues.Instance.BackupSettings.Initialize();
                 LibGlobalValues.Instance.RestoreSettings.Initialize();
                 ExistMfcToProcess = new LibBackUp().ExistMfcToProcess(LibGlobalValues.Instance.BackupSettings.Controller.TableName);

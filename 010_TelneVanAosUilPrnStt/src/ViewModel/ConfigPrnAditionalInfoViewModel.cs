@@ -327,7 +327,7 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel
         public static string MsgForLocateOptionChoosePrinter()
         {
             string msg = string.Empty;
-            if (LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X86)
+            if (LibSessionParameters.PlatformArchitecture == PlatformArchitecture.WindowsClassic)
             {
                 msg = "\nPara accesar a la opción de Escoger Impresora, debe dirigirse al menú 'Configuración de Sistema' y seleccionar la opción 'Configuración de Impresión'. Una vez allí presione el botón 'Escoger Impresora'";
             }

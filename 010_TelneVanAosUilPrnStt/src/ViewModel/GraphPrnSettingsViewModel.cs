@@ -271,13 +271,13 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel
         }
 
         /// <summary>
-        /// True only when LibSessionParameters.PlatformArchitecture is X86 (a 32-bit process).
+        /// True only when LibSessionParameters.PlatformArchitecture is PlatformArchitecture32Bits.
         /// Any other architecture value reports the render-mode option as not visible.
         /// </summary>
         public bool IsVisibleUseRenderMode {
             get
             {
-              return LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X86;  
+              return LibSessionParameters.PlatformArchitecture == ePlatformArchitecture.PlatformArchitecture32Bits;  
             }
         }
 

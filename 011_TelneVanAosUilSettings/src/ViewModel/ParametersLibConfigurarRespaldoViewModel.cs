@@ -36,9 +36,9 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
             : base(initModel, initAction) {
             DefaultFocusedPropertyName = UseAutomaticBackupOfDatabasePropertyName;
 
-            // In a 32-bit (X86) process with Vista or later, compression is forced to WinXP.
+            // On the Silent architecture with Vista or later, compression is forced to WinXP.
             // IsEnabledCompressionMode then returns false, so the user cannot change it back.
-            if (LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X86) {
+            if (LibSessionParameters.PlatformArchitecture == ePlatformArchitecture.Silent) {
                 if (LibOSVersion.IsOSVistaOrHigher() && Model.CompressionModeAsEnum != eCompressionType.WinXP) {
                     Model.CompressionModeAsEnum = eCompressionType.WinXP;
                 }
@@ -180,14 +180,14 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
         }
 
         /// <summary>
-        /// The choices depend on the architecture: X64 offers the two zip levels, and every
+        /// The choices depend on the architecture: Window offers the two zip levels, and every
         /// other architecture offers the two Windows-version modes. These strings must match the
         /// cases in OnCompressionModeChanged, or a selection falls back to ZipDefaultComp.
         /// </summary>
         public string[] ArrayCompressionType {
             get {
                 List<string> compTypeList = new List<string>();
-                if (LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X64) {
+                if (LibSessionParameters.PlatformArchitecture == ePlatformArchitecture.Window) {
                     compTypeList.Add(CompressionTypeToString(eCompressionType.ZipDefaultComp));
                     compTypeList.Add(CompressionTypeToString(eCompressionType.ZipMaxComp));
 
@@ -241,12 +241,12 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
         private bool _IsVisibleCompressionMode;
 
         /// <summary>
-        /// Computed on each read: false only on X86 with Vista or later, matching the WinXP
+        /// Computed on each read: false only on Silent with Vista or later, matching the WinXP
         /// value the constructor forces there.
         /// </summary>
         public bool IsEnabledCompressionMode {
             get {
-                if (LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X86) {
+                if (LibSessionParameters.PlatformArchitecture == ePlatformArchitecture.Silent) {
                     return !LibOSVersion.IsOSVistaOrHigher();
                 }
                 else {
@@ -269,10 +269,10 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
         private bool _IsEnabledBackupType;
 
         /// <summary>
-        /// Shown only for the X64 architecture.
+        /// Shown only for the Window architecture.
         /// </summary>
         public bool IsVisibleOverwriteRestoreErrorLog {
-            get { return LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X64; }
+            get { return LibSessionParameters.PlatformArchitecture == ePlatformArchitecture.Window; }
         }
 
         #endregion //propiedades
@@ -367,13 +367,13 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
         #region Public Methods
 
         /// <summary>
-        /// Compression is visible for the X64 and X86 architectures. The backup fields are
+        /// Compression is visible for the Window and Silent architectures. The backup fields are
         /// enabled only when the loaded record has automatic backup on.
         /// </summary>
         protected override void InitializeLookAndFeel(ParametersLib valModel) {
             base.InitializeLookAndFeel(valModel);
-            IsVisibleCompressionMode = LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X64 ||
-                                       LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X86;
+            IsVisibleCompressionMode = LibSessionParameters.PlatformArchitecture == ePlatformArchitecture.Window ||
+                                       LibSessionParameters.PlatformArchitecture == ePlatformArchitecture.Silent;
 
             IsEnabledBackupConfiguration = valModel.UseAutomaticBackupOfDatabaseAsBool;
             // This goes through the CompressionMode setter, so the text is mapped straight back to

@@ -42,7 +42,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
 
 		public bool IsVisibleOverwriteRestoreErrorLog {
 			get {
-				return LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X64;
+				return LibSessionParameters.PlatformArchitecture == LibPlatformArchitecture.SingleUserLocal;
 			}
 		}
 

@@ -39,7 +39,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
 			// The switch goes through the CompressionMode setter, so it marks the screen dirty and
 			// notifies the view. For example, a stored Rar opens showing Zip on a 64-bit machine.
 			// Any other value, and any value on other architectures, is left as loaded.
-			if (LibSessionParameters.PlatformArchitecture == LibSessionParameters.ePlatformArchitecture.X64) {
+			if (LibSessionParameters.PlatformArchitecture == eArchitecture.Bit64) {
 				if (Model.CompressionModeAsEnum == eCompressionType.Rar || Model.CompressionModeAsEnum == eCompressionType.NoCompression) {
 					CompressionMode = eCompressionType.Zip;
 				}
