@@ -37,7 +37,8 @@ namespace DataDynamics.ActiveReports.Document {
             pd.DocumentName = Name;
             pd.PrinterSettings = Printer.PrinterSettings;
             pd.DefaultPageSettings = Printer.DefaultPageSettings;
-            if (Printer.PaperSize != null) { pd.DefaultPageSettings.PaperSize = Printer.PaperSize; }
+            pd.DefaultPageSettings.PaperSize = Printer.PaperSize ?? new PaperSize("Custom", (int)Math.Round(Math.Min(Pages[0].Width, Pages[0].Height) * 100f),
+                                                                                 (int)Math.Round(Math.Max(Pages[0].Width, Pages[0].Height) * 100f));
             pd.DefaultPageSettings.Landscape = Pages[0].Width > Pages[0].Height && Printer.PaperSize == null;
             if (!showPrintProgressDialog) { pd.PrintController = new StandardPrintController(); }
             pd.PrinterSettings.MinimumPage = 1;
@@ -56,8 +57,9 @@ namespace DataDynamics.ActiveReports.Document {
             pd.BeginPrint += (s, e) => next = first;
             pd.PrintPage += (s, e) => {
                Graphics g = e.Graphics;
-               float ppi = g.DpiX;   // the graphics' origin is the printable area's corner (hard margins)
-               PageRenderer.Draw(g, Pages[next], new PointF(-e.PageSettings.HardMarginX / 100f * ppi, -e.PageSettings.HardMarginY / 100f * ppi), ppi);
+               float ppi = 72f;   // in points: Mono's print graphics places text in points whatever its page unit and
+                                  // resolution; the graphics' origin is the printable area's corner (hard margins)
+               PageRenderer.Draw(g, Pages[next], new PointF(-e.PageSettings.HardMarginX / 100f * ppi, -e.PageSettings.HardMarginY / 100f * ppi), ppi, GraphicsUnit.Point);
                next++;
                e.HasMorePages = next <= last;
             };
@@ -274,11 +276,11 @@ namespace DataDynamics.ActiveReports.Document {
       }
    }
 
-   /// <summary>Draws a page's records with GDI+ in device pixels: origin = the page's top-left corner, ppi = pixels per
-   /// inch (pixel units and pixel-sized fonts are used because Mono's GDI+ mishandles text under other page units).</summary>
+   /// <summary>Draws a page's records with GDI+ in device pixels (printing: in points): origin = the page's top-left
+   /// corner, ppi = units per inch (pixel-sized fonts are used because Mono's GDI+ mishandles text in other font units).</summary>
    internal static class PageRenderer {
-      internal static void Draw(Graphics g, Page page, PointF origin, float ppi) {
-         g.PageUnit = GraphicsUnit.Pixel;
+      internal static void Draw(Graphics g, Page page, PointF origin, float ppi, GraphicsUnit unit = GraphicsUnit.Pixel) {
+         g.PageUnit = unit;
          StringFormat format = TextMetrics.Format;
          foreach (PageItem item in page.Items.ToArray()) {
             var text = item as TextItem;

@@ -135,6 +135,21 @@ namespace TelneVan.Tests
         }
 
         [Fact]
+        public void SimpleCustomListShowsTheCompanyAndTitleInItsPageHeader()
+        {
+            DataTable clients = new DataTable("Cliente");
+            clients.Columns.Add("Codigo", typeof(string));
+            clients.Rows.Add("C001");
+            LibCollFieldFormatForGrid formats = new LibCollFieldFormatForGrid();
+            formats.Add("Codigo", "Codigo", 10);
+
+            List<string> text = ShownOnScreenThenExportedToPdf(() => new LibARGenericList(clients, formats, "Lista Simple")
+                .PrintSimpleCustomListReport(false, true, "Compania de Prueba", true, true), "Lista Simple");
+
+            AssertInOrder(text, "Compania de Prueba", "Lista Simple");
+        }
+
+        [Fact]
         public void GenericListWiderThanAPortraitPageIsLaidOutLandscape()
         {
             DataTable table = new DataTable("Ancha");
