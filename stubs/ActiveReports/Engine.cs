@@ -383,6 +383,7 @@ namespace DataDynamics.ActiveReports {
          if (!section.Visible) { return null; }
          var band = new Band();
          var grown = new List<KeyValuePair<float, float>>();   // (original bottom, shift + growth) of grown controls
+         float bottom = 0f;
          foreach (ARControl control in section.Controls.Items.Where(c => c.Visible).OrderBy(c => c.Top).ToList()) {
             float shift = 0f;
             foreach (KeyValuePair<float, float> g in grown) {
@@ -390,9 +391,11 @@ namespace DataDynamics.ActiveReports {
             }
             float growth = RenderControl(control, shift, band);
             if (growth > 0f) { grown.Add(new KeyValuePair<float, float>(control.Top + control.Height, shift + growth)); }
+            bottom = Math.Max(bottom, control.Top + control.Height + shift + growth);
          }
          float extra = grown.Count > 0 ? grown.Max(g => g.Value) : 0f;
-         band.Height = Math.Max(section.Height + extra, 0f);
+         // A section grows to hold its controls (a section of height 0 still shows them).
+         band.Height = Math.Max(Math.Max(section.Height + extra, bottom), 0f);
          return band;
       }
 
