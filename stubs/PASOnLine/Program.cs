@@ -9,7 +9,6 @@
 //   POST contactinformation        a <ContactInformation UserName=...>: stored as contacts/<UserName>.xml
 //   GET  notifications?user=NAME   the notifications in notifications/*.xml for that user or for every user (no
 //                                  UserName): <Notification ID Type SentDateAndTime ExpirationDate UserName>text</...>
-//   POST notifications             a <Notification> to serve from now on (an ID is given when it has none)
 //   POST notificationreceipt       a <Receipt ID UserName Name Phone>: stored as receipts/<ID>-<UserName>.xml
 //   dotnet run --project stubs/PASOnLine -- [--port N (8095)] [--data DIR (pasonline-data)]
 // It prints a "listening" line when ready.
@@ -54,7 +53,6 @@ static class Program {
                ("POST", "requestsupport") => RequestSupport(Body(context)),
                ("POST", "contactinformation") => ContactInformation(Body(context)),
                ("GET", "notifications") => Notifications(context.Request.QueryString["user"] ?? ""),
-               ("POST", "notifications") => AddNotification(Body(context)),
                ("POST", "notificationreceipt") => Receipt(Body(context)),
                _ => null
             };
@@ -122,18 +120,6 @@ static class Program {
          }
       }
       return Accepted(list);
-   }
-
-   static XElement AddNotification(XElement notification) {
-      string folder = Directory.CreateDirectory(Path.Combine(DataDir, "notifications")).FullName;
-      if (string.IsNullOrWhiteSpace((string)notification.Attribute("ID"))) {
-         notification.SetAttributeValue("ID", Guid.NewGuid().ToString());
-      }
-      if (notification.Attribute("SentDateAndTime") == null) {
-         notification.SetAttributeValue("SentDateAndTime", DateTime.Now.ToString("s"));
-      }
-      notification.Save(Path.Combine(folder, SafeName((string)notification.Attribute("ID"), "notificacion") + ".xml"));
-      return Accepted(new XAttribute("ID", (string)notification.Attribute("ID")));
    }
 
    static XElement Receipt(XElement receipt) {

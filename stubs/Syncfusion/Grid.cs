@@ -120,7 +120,6 @@ namespace Syncfusion.Windows.Forms.Grid {
       public event CancelEventHandler CurrentCellValidating;
       public event GridRowEventHandler RowSaved;
       public event GridRowRangeEventHandler RowsDeleting;
-      public event GridQueryNextCurrentCellPositionEventHandler QueryNextCurrentCellPosition;
 
       /// <summary>The current cell became current (raised after the move has finished).</summary>
       protected virtual void OnCurrentCellActivated(EventArgs e) { }
@@ -133,7 +132,6 @@ namespace Syncfusion.Windows.Forms.Grid {
       /// <summary>A changed row has been left (and written to the bound list).</summary>
       protected virtual void OnRowSaved(GridRowEventArgs e) { RowSaved?.Invoke(this, e); }
       protected virtual void OnRowsDeleting(GridRowRangeEventArgs e) { RowsDeleting?.Invoke(this, e); }
-      protected virtual void OnQueryNextCurrentCellPosition(GridQueryNextCurrentCellPositionEventArgs e) { QueryNextCurrentCellPosition?.Invoke(this, e); }
 
       protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); View.Focus(); }
 
@@ -559,13 +557,6 @@ namespace Syncfusion.Windows.Forms.Grid {
          if (View.IsCurrentCellInEditMode && !View.EndEdit()) return true;
          int r = at.Y + 1, c = at.X + 1;
          bool moved = NextCell(dir, ref r, ref c);
-         var args = new GridQueryNextCurrentCellPositionEventArgs(dir, r, c);
-         OnQueryNextCurrentCellPosition(args);
-         if (args.Handled) {
-            if (!args.Result) return true;
-            CurrentCell.MoveTo(args.RowIndex, args.ColIndex);
-            return true;
-         }
          if (!moved) return (key & Keys.KeyCode) != Keys.Tab;   // Tab past the last cell leaves the grid
          CurrentCell.MoveTo(r, c);
          return true;

@@ -309,17 +309,13 @@ namespace Syncfusion.Windows.Forms.Grid {
 
    public enum GridDirectionType { Left, Right, Up, Down }
 
-   /// <summary>Raised when a key moves the current cell. RowIndex/ColIndex hold where it would go; a handler that
-   /// sets Handled decides instead: Result true moves to RowIndex/ColIndex, false keeps the current cell.</summary>
+   /// <summary>Where a key moves the current cell (the type LibGridUnbound.NavigateToNextUnlockedCell takes): RowIndex/ColIndex
+   /// hold where it goes; Handled with Result true moves to RowIndex/ColIndex, false keeps the current cell.</summary>
    public class GridQueryNextCurrentCellPositionEventArgs : EventArgs {
-      internal GridQueryNextCurrentCellPositionEventArgs(GridDirectionType direction, int rowIndex, int colIndex) {
-         Direction = direction; RowIndex = rowIndex; ColIndex = colIndex;
-      }
       public GridDirectionType Direction { get; }
       public int RowIndex { get; set; }
       public int ColIndex { get; set; }
       public bool Handled { get; set; }
       public bool Result { get; set; }
    }
-   public delegate void GridQueryNextCurrentCellPositionEventHandler(object sender, GridQueryNextCurrentCellPositionEventArgs e);
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using TelneVan.Backup;
 using TelneVan.DB;
 using TelneVan.DbAdo;
@@ -9,10 +11,9 @@ using Xunit;
 
 namespace TelneVan.Tests
 {
-    // 001's backup (LibBackUp: every program table saved as <table>.rst and zipped) and restore (LibRestore: the zip
-    // extracted back into .rst files, one per table) against the SQL Server stand-in, with the library's own initials.
-    // The rows of a .rst go back into their table through the program's data adapters, as LibFrmBackUp's restore does
-    // (its RestoreTables is private to the form and is reached only after a Yes/No dialog).
+    // 001's backup (LibBackUp: every program table saved as <table>.rst and zipped) and restore (LibFrmBackUp, as
+    // LibBackUpMenu opens it: the zip read back into .rst files and their rows written into their tables) against the
+    // SQL Server stand-in, with the library's own initials.
     [Collection("Database")]
     public class BackupRestoreTests : IDisposable
     {
@@ -59,8 +60,32 @@ namespace TelneVan.Tests
             return Guid.NewGuid().ToString("N").Substring(0, 8);
         }
 
+        // The restore as a user runs it: the backup file typed in, <Leer Respaldo>, <Restaurar Datos>; its question is
+        // answered Yes and its messages are closed.
+        private static void RestoreWithTheForm(string valZipFileName)
+        {
+            using (LibFrmBackUp form = new LibFrmBackUp())
+            using (Timer answer = new Timer { Interval = 200 })
+            {
+                form.InitLookAndFeelForRestore(null, LibWorkPaths.ProgramDir, LibWorkPaths.LogicUnitDir);
+                form.Show();
+                form.Controls.Find("txtFileName", true)[0].Text = valZipFileName;
+                Button continueButton = (Button)form.Controls.Find("btnContinue", true)[0];
+                continueButton.PerformClick();
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (Form message in Application.OpenForms.Cast<Form>().Where(f => f != form).ToList())
+                    {
+                        message.DialogResult = DialogResult.Yes;
+                    }
+                };
+                answer.Start();
+                continueButton.PerformClick();
+            }
+        }
+
         [Fact]
-        public void TablesBackedUpToAZipRestoreIntoAnEmptyDatabaseWithTheSameRecords()
+        public void TablesBackedUpToAZipAreRestoredOverTheRecordsOfTheDatabase()
         {
             QAdvDb db = ConnectWithClientTable("BackupSource" + Suffix());
             InsertClient(db, new object[] { 1, "Peña", new DateTime(2008, 5, 19), 12.5m });
@@ -70,12 +95,8 @@ namespace TelneVan.Tests
             Assert.True(LibBackUp.ExecuteAutomaticBackup(LibWorkPaths.ProgramDir, LibWorkPaths.AutomaticBackUpDir(false), LibProduct.GetInitialsLibreria(), out zipFileName));
 
             db = ConnectWithClientTable("BackupTarget" + Suffix());
-            LibRestore.UnZipFile(mRoot + "restore/", zipFileName, true, false, false, null);
-            DataSet restored = db.ReadFromXml("IGLIB_Cliente", LibRestore.PathAndFileNameForTable("IGLIB_Cliente"));
-            foreach (DataRow row in restored.Tables[0].Rows)
-            {
-                InsertClient(db, row.ItemArray);
-            }
+            InsertClient(db, new object[] { 1, "Otro", DBNull.Value, 0m });   // replaced by the one of the backup
+            RestoreWithTheForm(zipFileName);
 
             DataTable result = Clients(db);
             Assert.Equal(backedUp.Rows.Count, result.Rows.Count);

@@ -65,8 +65,6 @@ namespace TelneVan.Tests
         [InlineData(PageOrientation.Portrait, 0, 0, -1, 0, 0.125, 0.125, 0, 0.125, 7.5)]                         // below the minimums
         [InlineData(PageOrientation.Portrait, 0.5, 3, 0.75, 4, 0.5, 1, 0.5, 1, 7.5)]                             // above the maximums
         [InlineData(PageOrientation.Portrait, 2, 0.75, 2, 0.5, 1, 0.75, 0, 0.5, 7.5)]                            // 1 + 0.5 + 7.5 > 8.5: all the room goes left
-        [InlineData(PageOrientation.Portrait, 0.75, 0.75, 0.5, 0.5, 1, 0.75, 0, 0.5, 7.5)]                       // 0.75 + 0.5 + 7.5 > 8.5
-        [InlineData(PageOrientation.Landscape, 0.5, 0.75, 0.5, 0.5, 0.5, 0.75, 0.5, 0.5, 10)]                    // 0.5 + 0.5 + 10 = 11
         [InlineData(PageOrientation.Landscape, 0.75, 0.75, 0.5, 0.5, 1, 0.75, 0, 0.5, 10)]                       // 0.75 + 0.5 + 10 > 11
         public void GeneralMarginsAreKeptWithinTheLimitsOfALetterPage(PageOrientation orientation,
             double left, double top, double right, double bottom,

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Windows.Forms;
 using TelneVan.Base;
 using TelneVan.DataTransfering;
 using TelneVan.DB;
@@ -9,15 +10,15 @@ using Xunit;
 
 namespace TelneVan.Tests
 {
-    // 001's export of a table to a delimited text file and its import back (LibImpExp), driven in the order of
-    // LibFrmImpExp's worker, against the SQL Server stand-in.
+    // 001's export of a table to a delimited text file (LibImpExp) and its import back through the import dialog
+    // (LibFrmImpExp, started without waiting for the user's click), against the SQL Server stand-in.
     [Collection("Database")]
     public class ImportExportTests : IDisposable
     {
         private readonly string mRoot = Path.Combine(Path.GetTempPath(), "ImportExportTests" + Guid.NewGuid().ToString("N")) + "/";
 
-        // The application's side of an import/export (ILibImpExp): what it exports, and how a line of the file
-        // becomes a record of its table.
+        // The application's side of an import/export (ILibImpExp, which no class of the program implements): what it
+        // exports, and how a line of the file becomes a record of its table.
         private class TableModule : ILibImpExp
         {
             private IDbDataAdapter mAdapter;
@@ -69,6 +70,7 @@ namespace TelneVan.Tests
             QAdvDb db = DbFixture.Connect(valCatalog + Guid.NewGuid().ToString("N").Substring(0, 8));
             db.Execute(LibDb.Sql.CreateTable(valTableName) + " (" + valColumns + ")");
             db.AddPrimaryKey(valTableName, valPrimaryKey);
+            Assert.True(new LibImportLotNav().CreateTable(false));
             return db;
         }
 
@@ -81,27 +83,20 @@ namespace TelneVan.Tests
             Assert.True(db.InsertRecord(adapter, data, row));
         }
 
-        // Exports the table, empties it and imports the file back, as LibFrmImpExp does; returns the rows before and after.
+        // Exports the table to the file the import dialog suggests (with its first delimiter, tab), empties the table and
+        // imports the file back with the dialog; returns the rows before and after.
         private DataTable[] ExportEmptyAndImport(QAdvDb db, string valTableName)
         {
             string sql = "SELECT * FROM " + valTableName + " ORDER BY Codigo";
             DataTable exported = db.OpenResulsetAsTable(sql);
             TableModule module = new TableModule();
-            string fileName = mRoot + "ImpExp\\" + valTableName + ".txt";
-            Assert.True(new LibImpExp().Export(module, "Clientes", valTableName, fileName, LibEExportDelimiterType.ToDelimiter(eExportDelimiterType.Csv)));
-            db.DeleteAllDataForTable(valTableName);
-
-            LibImpExp import = new LibImpExp();
-            DataTable fileRows = null;
-            Assert.True(import.PrepareMfcImportProcess(module, ref fileRows, "Clientes", valTableName, fileName, LibEExportDelimiterType.ToDelimiter(eExportDelimiterType.Csv), false, -1));
-            DataTable navigator = module.GetDtNavigator(valTableName);
-            for (int i = 0; !import.EofMfc(fileRows); i++)
+            using (LibFrmImpExp import = new LibFrmImpExp("Clientes", valTableName, module, true) { StartProcessWithoutWaitForUserClick = true })
             {
-                string errorLine = "";
-                Assert.True(module.DistributesFields(navigator.NewRow(), fileRows.Rows[i], valTableName, -1, ref errorLine) && module.AddRecord(valTableName));
-                import.NextMfcRecord();
+                string fileName = import.Controls.Find("txtFileName", true)[0].Text;
+                Assert.True(new LibImpExp().Export(module, "Clientes", valTableName, fileName, LibEExportDelimiterType.ToDelimiter(eExportDelimiterType.Tab)));
+                db.DeleteAllDataForTable(valTableName);
+                Assert.Equal(DialogResult.OK, import.ShowDialog());
             }
-            import.EndMfcImportProcess(module, valTableName);
             return new DataTable[] { exported, db.OpenResulsetAsTable(sql) };
         }
 
@@ -131,8 +126,7 @@ namespace TelneVan.Tests
             Insert(db, "IGLIB_Cliente", new object[] { 1, "Uno" });
             Insert(db, "IGLIB_Cliente", new object[] { 2, "Dos" });
             ExportEmptyAndImport(db, "IGLIB_Cliente");
-            string[] result = File.ReadAllLines(LibImportData.PathAndNameOfResultFile(), System.Text.Encoding.Default);
-            Assert.Equal("Se grabaron un total de: 2 registros en la tabla 'IGLIB_Cliente'.", result[result.Length - 1]);
+            Assert.Contains("Se grabaron un total de: 2 registros en la tabla 'IGLIB_Cliente'.", File.ReadAllLines(LibImportData.PathAndNameOfResultFile(), System.Text.Encoding.Default));
         }
 
         [Fact]

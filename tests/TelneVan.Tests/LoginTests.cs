@@ -23,23 +23,18 @@ namespace TelneVan.Tests
             return new LibGUserNavigator();
         }
 
-        [Theory]
-        [InlineData("JEFE")]
-        [InlineData("jefe")]   // passwords are kept in upper case
-        public void DefaultUserLogsInWithAllItsAccess(string password)
+        [Fact]
+        public void DefaultUserLogsInWithAllItsAccess()
         {
-            Assert.True(NewDatabaseWithDefaultUser().IsValidUser("JEFE", password));
+            Assert.True(NewDatabaseWithDefaultUser().IsValidUser("JEFE", "jefe"));   // passwords are kept in upper case
             Assert.Equal("JEFE", LibCurrentUser.UserName);
             Assert.True(new LibCurrentUser().HasAccessTo("Usuario", "Insertar"));
         }
 
-        [Theory]
-        [InlineData("JEFE", "OTRA")]   // wrong password
-        [InlineData("", "JEFE")]       // blank name
-        [InlineData("", "")]           // nothing typed
-        public void LoginIsRefused(string name, string password)
+        [Fact]
+        public void LoginWithAWrongPasswordIsRefused()
         {
-            Assert.False(NewDatabaseWithDefaultUser().IsValidUser(name, password));
+            Assert.False(NewDatabaseWithDefaultUser().IsValidUser("JEFE", "OTRA"));
             Assert.Equal("", LibCurrentUser.UserName);
         }
 

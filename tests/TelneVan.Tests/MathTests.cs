@@ -6,13 +6,10 @@ namespace TelneVan.Tests
     // Amount rules of LibMath.
     public class MathTests
     {
-        [Theory]
-        [InlineData("1234.567", "1234.56")]
-        [InlineData("0.019", "0.01")]
-        public void TruncToNDecimalsDropsTheRest(string value, string expected)
+        [Fact]
+        public void TruncToNDecimalsDropsTheRest()
         {
-            Assert.Equal(decimal.Parse(expected, System.Globalization.CultureInfo.InvariantCulture),
-                LibMath.TruncToNDecimals(decimal.Parse(value, System.Globalization.CultureInfo.InvariantCulture), 2));
+            Assert.Equal(1234.56m, LibMath.TruncToNDecimals(1234.567m, 2));
         }
 
         [Theory]

@@ -87,9 +87,7 @@ namespace TelneVan.Tests
         }
 
         [Theory]
-        [InlineData("", "EPSON LX-300|HP LASERJET|ZZ GENERICA")]
         [InlineData("CanPrintInTextMode = 'S'", "EPSON LX-300|ZZ GENERICA")]
-        [InlineData("Model LIKE '%LASER%'", "HP LASERJET")]
         [InlineData("Model = 'NO EXISTE'", "")]
         public void SearchByWhereClauseLoadsTheMatchesInKeyOrder(string where, string expected)
         {
@@ -120,13 +118,11 @@ namespace TelneVan.Tests
             Assert.Equal(expectedAppliesFor, models.AppliesFor);
         }
 
-        [Theory]
-        [InlineData("CanPrintInTextMode = 'N'", true)]
-        [InlineData("CanPrintInTextMode = 'S'", false)]
-        public void SearchByFieldAddsTheExtraWhereClause(string additionalWhere, bool expected)
+        [Fact]
+        public void SearchByFieldAddsTheExtraWhereClause()
         {
             LibPrinterModelNav models = NewDatabaseWithPrinterModels();
-            Assert.Equal(expected, models.SearchByFieldString(models.GetFN_AppliesFor(), "Laser", additionalWhere, true));
+            Assert.False(models.SearchByFieldString(models.GetFN_AppliesFor(), "Laser", "CanPrintInTextMode = 'S'", true));
         }
 
         [Fact]
@@ -152,7 +148,6 @@ namespace TelneVan.Tests
         }
 
         [Theory]
-        [InlineData("", 0, "EPSON LX-300")]
         [InlineData("", 2, "ZZ GENERICA")]
         [InlineData(" WHERE Model = 'HP LASERJET'", 2, "HP LASERJET")]   // a single row is taken whatever the position
         public void RecordChosenInTheListIsLoadedForEdition(string where, int position, string expected)

@@ -19,18 +19,13 @@ namespace TelneVan.Tests
         private const string ModelWithCodes = "EPSON LX-300";
         private const string ModelWithoutCodes = "HP LASERJET";
 
-        // The steps of LibPrinterModelNav.CreateTable (the printer models table, then the codes and current printer ones)
-        // but its last one, the install dialog of the models shipped in .rst files (none here): that dialog closes itself
-        // from its worker thread and under Mono it now and then throws ObjectDisposedException or crashes the test host.
+        // The printer models table with the codes and current printer ones (LibPrinterModelNav.CreateTable, whose install
+        // dialog of the models shipped in .rst files finds none here).
         internal static void CreatePrinterTables(string catalog)
         {
             LibDefGen.InitializeProgramInfo(LibProduct.GetInitialsLibreria(), "1.00", "0801", new DateTime(2008, 5, 19), "10:00", "", "Venezuela", 0);
             DbFixture.Connect(catalog + Guid.NewGuid().ToString("N"));
-            LibPrinterModelNav models = new LibPrinterModelNav(false);
-            LibDb.Db.Execute(models.SQLCreateTable());
-            models.AddPrimaryKeyAndOtherConstrains(models.GetTableName(), models.PrimaryKeyFields());
-            Assert.True(new LibPrinterCodeNav(models.MessageName(), false).CreateTable(false));
-            Assert.True(new LibCurrentPrinterNav(false).CreateTable(false));
+            Assert.True(new LibPrinterModelNav(false).CreateTable(false));
         }
 
         private static void NewDatabaseWithPrinterModels()

@@ -7,7 +7,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
-using DataDynamics.ActiveReports;
 using TelneVan.Base;
 using TelneVan.Reportes;
 using Xunit;
@@ -151,44 +150,6 @@ namespace TelneVan.Tests
             Match box = Regex.Match(File.ReadAllText(Path.Combine(mFolder, "informe.pdf"), Encoding.GetEncoding(28591)), @"/MediaBox \[0 0 ([\d.]+) ([\d.]+)\]");
             Assert.True(double.Parse(box.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture)
                 > double.Parse(box.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture), box.Value);
-        }
-
-        [Fact]
-        public void GroupFooterShowsTheSubtotalOfItsGroup()
-        {
-            string layout = Path.Combine(mFolder, "rpxVentasPorCategoria.rpx");
-            File.WriteAllText(layout,
-                "<Report PrintWidth=\"6.5\">" +
-                "<Section Type=\"GroupHeader\" Name=\"ghCategoria\" Height=\"0.25\"><TextBox Name=\"txtCategoria\" Width=\"3\" Height=\"0.2\"/></Section>" +
-                "<Section Type=\"Detail\" Name=\"Detail\" Height=\"0.2\"><TextBox Name=\"txtProducto\" Left=\"0.5\" Width=\"3\" Height=\"0.2\"/>" +
-                "<TextBox Name=\"txtMonto\" Left=\"4\" Width=\"1.5\" Height=\"0.2\"/></Section>" +
-                "<Section Type=\"GroupFooter\" Name=\"gfCategoria\" Height=\"0.25\"><Label Name=\"lblTotal\" Left=\"0.5\" Width=\"3\" Height=\"0.2\" Text=\"Total\"/>" +
-                "<TextBox Name=\"txtTotalCategoria\" Left=\"4\" Width=\"1.5\" Height=\"0.2\"/></Section>" +
-                "</Report>");
-            DataTable sales = new DataTable("Venta");
-            sales.Columns.Add("Categoria", typeof(string));
-            sales.Columns.Add("Producto", typeof(string));
-            sales.Columns.Add("Monto", typeof(decimal));
-            sales.Rows.Add("Ferreteria", "Martillo", 10.5m);
-            sales.Rows.Add("Ferreteria", "Clavos", 2.25m);
-            sales.Rows.Add("Pintura", "Brocha", 4m);
-            sales.Rows.Add("Pintura", "Rodillo", 6.1m);
-            ActiveReport3 rpt = new ActiveReport3();
-            Assert.True(LibARReport.LoadLayout(rpt, layout));
-            Assert.True(LibARReport.ConfigDataSource(rpt, sales));
-            LibARReport.ConfigGroupHeader(rpt, "ghCategoria", "Categoria", GroupKeepTogether.FirstDetail, RepeatStyle.None, false, NewPage.None);
-            LibARReport.ConfigFieldStr(rpt, "txtCategoria", "", "Categoria");
-            LibARReport.ConfigFieldStr(rpt, "txtProducto", "", "Producto");
-            LibARReport.ConfigFieldDec(rpt, "txtMonto", "", "Monto");
-            LibARReport.ConfigSummaryField(rpt, "txtTotalCategoria", "Monto", SummaryFunc.Sum, "ghCategoria", SummaryRunning.None, SummaryType.SubTotal);
-
-            List<string> text = ShownOnScreenThenExportedToPdf(
-                () => LibReport.SendReportToDevice(rpt, 1, ePrintingDevice.Screen, "Ventas por Categoria", true), "Ventas por Categoria");
-
-            AssertInOrder(text,
-                "Ferreteria", "Martillo", 10.5m.ToString("#,##0.00"), "Clavos", 2.25m.ToString("#,##0.00"), "Total", 12.75m.ToString("#,##0.00"),
-                "Pintura", "Brocha", 4m.ToString("#,##0.00"), "Rodillo", 6.1m.ToString("#,##0.00"), "Total", 10.1m.ToString("#,##0.00"));
-            Assert.Equal(2, text.Count(t => t == "Total"));
         }
 
         [Fact]

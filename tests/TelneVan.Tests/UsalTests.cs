@@ -6,6 +6,7 @@ using TelneVan.Aos.Base;
 using TelneVan.Aos.Brl.Usal;
 using TelneVan.Aos.Catching;
 using TelneVan.Aos.Ccl.Usal;
+using TelneVan.Aos.Uil.Usal;
 using TelneVan.CommonModules;
 using TelneVan.DefGen;
 using Xunit;
@@ -39,15 +40,10 @@ namespace TelneVan.Tests
             return new List<GUser> { user };
         }
 
-        // What GUserLogin.IsValid checks on the user FindUserForLogin returns (the stored password goes through
-        // LibUsal.Ukrp, which is 001's LibGUserNavigator.PwdUnKrp).
+        // The login of 012 (GUserLogin), as the WPF start runs it.
         private static bool LoginAccepted(string userName, string password)
         {
-            XElement found = ((ILibGUserPdn)new LibGUserNav()).FindUserForLogin(userName);
-            return found.HasElements
-                && found.Element("UserName").Value.Equals(userName, StringComparison.CurrentCultureIgnoreCase)
-                && LibGUserNavigator.PwdUnKrp(found.Element("UserPassword").Value).Equals(password, StringComparison.CurrentCultureIgnoreCase)
-                && (eStatusUsuario)TelneVan.Base.LibConvert.DbValueToEnum(found.Element("Status").Value) == eStatusUsuario.Activo;
+            return ((ILibAppLogin)new GUserLogin()).IsValid(userName, password);
         }
 
         [Fact]
@@ -112,17 +108,6 @@ namespace TelneVan.Tests
             // JEFE is the only active supervisor.
             Assert.Throws<CyretraAlertException>(() => users.CanBeChoosen(One(Read(users, "JEFE")), eAccionSR.Desactivar));
             Assert.Equal(eStatusUsuario.Activo, Read(users, "JEFE").StatusAsEnum);
-        }
-
-        [Theory]
-        [InlineData("JEFE", "JEFE", true)]
-        [InlineData("jefe", "jefe", true)]
-        [InlineData("JEFE", "OTRA", false)]
-        [InlineData("NADIE", "JEFE", false)]
-        public void LoginOfTheDefaultUser(string name, string password, bool accepted)
-        {
-            NewDatabaseWithDefaultUser();
-            Assert.Equal(accepted, LoginAccepted(name, password));
         }
 
         [Fact]

@@ -27,6 +27,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.SqlClient;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
@@ -833,9 +834,20 @@ namespace TelneVan.Backup
         {
             if (LibString.Len(mSettings.ControllerCodeFieldName) > 0)
             {
-                return LibDb.Db.ExistsValue(mSettings.ControllerTableName, mSettings.ControllerCodeFieldName, LibDb.Sql.ToSqlValue(valCompany.Code));
+                return RowsWhere(mSettings.ControllerTableName, mSettings.ControllerCodeFieldName + " = @Valor", new SqlParameter("@Valor", valCompany.Code)).Rows.Count > 0;
             }
-            return LibDb.Db.ExistsValue(mSettings.ControllerTableName, mSettings.ControllerConsecutiveFieldName, LibDb.Sql.ToSqlValue(valCompany.Consecutive));
+            return RowsWhere(mSettings.ControllerTableName, mSettings.ControllerConsecutiveFieldName + " = @Valor", new SqlParameter("@Valor", valCompany.Consecutive)).Rows.Count > 0;
+        }
+        //-------------------------------------------------------------------------------------
+        // Filas de la tabla que cumplen la condición, con sus valores pasados como parámetros.
+        private static DataTable RowsWhere(string valTableName, string valWhereClause, params SqlParameter[] valParameters)
+        {
+            IDbDataAdapter adapter = LibDb.Db.InitDataAdapterOnlyWithSelectCommand("SELECT * FROM " + valTableName + " WHERE " + valWhereClause);
+            foreach (SqlParameter parameter in valParameters)
+            {
+                adapter.SelectCommand.Parameters.Add(parameter);
+            }
+            return LibDb.Db.OpenDataSet(valTableName, adapter, false).Tables[0];
         }
         //-------------------------------------------------------------------------------------
         private eGender GenderOfControllerPrompt()
@@ -1089,13 +1101,15 @@ namespace TelneVan.Backup
                 try
                 {
                     CopyValuesToDestinyRow(sourceRow, newRow);
-                    string whereClause = WhereClauseForKey(newRow, primaryKey);
-                    if (LibString.Len(whereClause) > 0 && LibDb.Db.ExistsAnyWithClause(primaryKey[0].ColumnName, refWork.TableName, whereClause))
+                    List<SqlParameter> keyValues = new List<SqlParameter>();
+                    string whereClause = WhereClauseForKey(newRow, primaryKey, keyValues);
+                    DataTable existingRows = LibString.Len(whereClause) > 0 ? RowsWhere(refWork.TableName, whereClause, keyValues.ToArray()) : null;
+                    if (existingRows != null && existingRows.Rows.Count > 0)
                     {
                         done = true;
                         if (LibRestore.OverwriteTables)
                         {
-                            UpdateExistingRow(refWork.TableName, whereClause, newRow, primaryKey);
+                            UpdateExistingRow(insertAdapter, existingRows, newRow, primaryKey);
                             refWork.RestoredRows++;
                         }
                         else
@@ -1226,8 +1240,8 @@ namespace TelneVan.Backup
             return Convert.ChangeType(0, type, CultureInfo.InvariantCulture);
         }
         //-------------------------------------------------------------------------------------
-        // "campo = valor AND ..." con los valores de la clave escritos por QAdvSql; vacío si no hay clave.
-        private static string WhereClauseForKey(DataRow valRow, DataColumn[] valPrimaryKey)
+        // "campo = @Clave0 AND ..." con los valores de la clave añadidos a refKeyValues; vacío si no hay clave.
+        private static string WhereClauseForKey(DataRow valRow, DataColumn[] valPrimaryKey, List<SqlParameter> refKeyValues)
         {
             string result = "";
             foreach (DataColumn column in valPrimaryKey)
@@ -1240,48 +1254,24 @@ namespace TelneVan.Backup
                 }
                 else
                 {
-                    condition = column.ColumnName + " = " + SqlValue(value);
+                    condition = column.ColumnName + " = @Clave" + LibConvert.ToStr(refKeyValues.Count);
+                    refKeyValues.Add(new SqlParameter("@Clave" + LibConvert.ToStr(refKeyValues.Count), value));
                 }
                 result = LibText.AddElementToList(result, condition, " AND ");
             }
             return result;
         }
         //-------------------------------------------------------------------------------------
-        private static string SqlValue(object valValue)
+        // Sustituye los valores del registro existente (salvo la clave) por los del respaldo, grabándolo con los
+        // comandos del adaptador de la tabla.
+        private static void UpdateExistingRow(IDbDataAdapter valUpdateAdapter, DataTable valExistingRows, DataRow valNewRow, DataColumn[] valPrimaryKey)
         {
-            if (valValue is string)
-            {
-                return LibDb.Sql.ToSqlValue((string)valValue);
-            }
-            if (valValue is int || valValue is short || valValue is byte || valValue is sbyte || valValue is ushort)
-            {
-                return LibDb.Sql.ToSqlValue(Convert.ToInt32(valValue, CultureInfo.InvariantCulture));
-            }
-            if (valValue is long || valValue is uint || valValue is ulong || valValue is decimal || valValue is double || valValue is float)
-            {
-                return LibDb.Sql.ToSqlValue(Convert.ToDecimal(valValue, CultureInfo.InvariantCulture));
-            }
-            if (valValue is DateTime)
-            {
-                return LibDb.Sql.ToSqlValue((DateTime)valValue);
-            }
-            if (valValue is bool)
-            {
-                return LibDb.Sql.ToSqlValue((bool)valValue);
-            }
-            return LibDb.Sql.ToSqlValue(Convert.ToString(valValue, CultureInfo.InvariantCulture));
-        }
-        //-------------------------------------------------------------------------------------
-        // Sustituye los valores del registro existente (salvo la clave) por los del respaldo.
-        private static void UpdateExistingRow(string valTableName, string valWhereClause, DataRow valNewRow, DataColumn[] valPrimaryKey)
-        {
-            IDbDataAdapter updateAdapter = LibDb.Db.InitDataAdapter("SELECT * FROM " + valTableName + " WHERE " + valWhereClause);
-            DataSet updateData = LibDb.Db.OpenDataSet(valTableName, updateAdapter, false);
-            if (updateData == null || updateData.Tables.Count == 0 || updateData.Tables[0].Rows.Count != 1)
+            if (valExistingRows.Rows.Count != 1)
             {
                 throw new InvalidOperationException("No se pudo leer el registro existente para sustituirlo.");
             }
-            DataRow currentRow = updateData.Tables[0].Rows[0];
+            DataSet updateData = valExistingRows.DataSet;
+            DataRow currentRow = valExistingRows.Rows[0];
             List<string> keyNames = new List<string>();
             foreach (DataColumn keyColumn in valPrimaryKey)
             {
@@ -1300,7 +1290,7 @@ namespace TelneVan.Backup
                 }
             }
             bool dataSetHadChanges;
-            LibDb.Db.UpdateRecord(updateAdapter, updateData, out dataSetHadChanges);
+            LibDb.Db.UpdateRecord(valUpdateAdapter, updateData, out dataSetHadChanges);
         }
         //-------------------------------------------------------------------------------------
         // Los primeros valores del registro, para identificarlo en el archivo de registros no recuperados.

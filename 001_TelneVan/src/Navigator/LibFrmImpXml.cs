@@ -2,7 +2,7 @@
  * Loads one data file per data module into that module's table from a modal dialog. It walks two
  * parallel arrays, navigators and file names, on a worker thread, reading each file into a DataSet
  * and inserting only rows whose primary key is not already found. The constructor stores the
- * arrays and the action, and ConfigInputForAction then decides whether work starts on Load and
+ * arrays and the action, and ConfigInputForAction then decides whether work starts once shown and
  * whether closing may cancel it. The worker never touches controls directly: every UI change goes
  * through the delegates built in InitializeEvents and passed to Invoke. The last of these is
  * EndImpExpProcess, which marks the end and closes the form, and FormClosing then aborts the
@@ -46,7 +46,7 @@ namespace TelneVan.Navigator
         /// </summary>
         private Thread mThExecuteProcessAsync;
         /// <summary>
-        /// When true, Load starts the work at once and EndImpExpProcess skips its final message.
+        /// When true, Shown starts the work at once and EndImpExpProcess skips its final message.
         /// </summary>
         private bool mStartInLoad;
         /// <summary>
@@ -315,7 +315,7 @@ namespace TelneVan.Navigator
         /// <summary>
         /// The action text builds the button caption; for example, action text "X" gives "&amp;X
         /// Datos", where &amp; makes the first letter the Alt key shortcut. Instalar starts on
-        /// Load, cannot be cancelled and also disables Exit. ReInstalar and Importar wait for the
+        /// Shown, cannot be cancelled and also disables Exit. ReInstalar and Importar wait for the
         /// user and allow cancelling. Any other action keeps the constructor defaults.
         /// </summary>
         private void ConfigInputForAction(bool valSetProcessTitle)
@@ -412,7 +412,7 @@ namespace TelneVan.Navigator
         }
 
         /// <summary>
-        /// The message is skipped when the work started on Load or when the caller turned it off.
+        /// The message is skipped when the work started on Shown or when the caller turned it off.
         /// The flag is set before Close so FormClosing aborts the finishing thread without asking.
         /// </summary>
         private void EndImpExpProcess()
@@ -665,7 +665,7 @@ namespace TelneVan.Navigator
         /// </summary>
         protected override void InitializeEvents()
         {
-            this.Load += new EventHandler(this.LibFrmImpXml_Load);
+            this.Shown += new EventHandler(this.LibFrmImpXml_Shown);
             this.btnSearchPath.Click += new EventHandler(this.btnSearchPath_Click);
             this.btnSearchPath.KeyDown += new KeyEventHandler(this.CheckForSpecialKeys);
             this.btnContinue.Click += new EventHandler(this.btnContinue_Click);
@@ -779,9 +779,11 @@ namespace TelneVan.Navigator
 
         /// <summary>
         /// With mStartInLoad set, the work starts as if Continue were clicked; the null sender and
-        /// arguments are never read on that path.
+        /// arguments are never read on that path. It starts once the dialog is shown, not on Load:
+        /// under Mono the worker's Invoke calls made while the window is still being shown run on the
+        /// worker's own thread.
         /// </summary>
-        private void LibFrmImpXml_Load(object sender, EventArgs e)
+        private void LibFrmImpXml_Shown(object sender, EventArgs e)
         {
             try
             {

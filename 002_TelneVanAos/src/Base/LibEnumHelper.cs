@@ -11,7 +11,8 @@ using System.Reflection;
 namespace TelneVan.Aos.Base {
    public static class LibEnumHelper {
       public static string GetDescription(this Enum valValue) {
-         FieldInfo vField = valValue.GetType().GetField(valValue.ToString());
+         // The first member declared with the value (a value may have other names after it).
+         FieldInfo vField = Array.Find(valValue.GetType().GetFields(BindingFlags.Public | BindingFlags.Static), f => f.GetValue(null).Equals(valValue));
          if (vField == null) {
             return valValue.ToString();
          }
@@ -35,17 +36,23 @@ namespace TelneVan.Aos.Base {
       /// </summary>
       public static IList GetDescriptions(Type valEnumType) {
          List<string> vResult = new List<string>();
-         foreach (Enum vValue in Enum.GetValues(valEnumType)) {
+         foreach (Enum vValue in GetValuesInEnumeration(valEnumType)) {
             vResult.Add(vValue.GetDescription());
          }
          return vResult;
       }
 
       /// <summary>
-      /// The members of the enum, in declaration order (the items of a combo).
+      /// The members of the enum, in declaration order (the items of a combo); a value with other names is one item.
       /// </summary>
       public static IList GetValuesInEnumeration(Type valEnumType) {
-         return Enum.GetValues(valEnumType);
+         ArrayList vResult = new ArrayList();
+         foreach (Enum vValue in Enum.GetValues(valEnumType)) {
+            if (!vResult.Contains(vValue)) {
+               vResult.Add(vValue);
+            }
+         }
+         return vResult;
       }
 
       /// <summary>

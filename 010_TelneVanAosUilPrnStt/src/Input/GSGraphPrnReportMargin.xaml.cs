@@ -181,22 +181,22 @@ namespace TelneVan.Aos.Uil.PrnStt.Input
 
         private ePageOrientation GetOrientationValue()
         {
-            ePageOrientation result = ePageOrientation.Vertical;
-            // Any state but Horizontal maps to Vertical, including neither radio button checked
+            ePageOrientation result = ePageOrientation.Portrait;
+            // Any state but Landscape maps to Portrait, including neither radio button checked
             // after ClearControl.
-            if (rdbLandscape.IsChecked == true)
+            if (rdbLandscape.IsChecked.Value == true)
             {
-                result = ePageOrientation.Horizontal;
+                result = ePageOrientation.Landscape;
             }
             return result;
         }
         /// <summary>
-        /// Anything but Horizontal selects Vertical, so the radio pair always ends with one choice
+        /// Anything but Landscape selects Portrait, so the radio pair always ends with one choice
         /// checked.
         /// </summary>
         private void SetOrientationValue(ePageOrientation valValue)
         {
-            if (valValue == ePageOrientation.Horizontal)
+            if (valValue == ePageOrientation.Landscape)
             {
                 rdbLandscape.IsChecked = true;
             }

@@ -57,7 +57,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 			cmbDeliveryMethod.Fill(LibEnumHelper.GetValuesInEnumeration(typeof(eMecanismoDeEnvioDeCorreo)));
 			cmbSmtpServer.Fill(LibEnumHelper.GetValuesInEnumeration(typeof(eServidorSmtp)));
 			cmbSenderSource.Fill(LibEnumHelper.GetValuesInEnumeration(typeof(eOrigenRemitenteDeCorreo)));
-			cmbDeliveryMethod.SelectedValue = eMecanismoDeEnvioDeCorreo.Implicito;
+			cmbDeliveryMethod.SelectedValue = eMecanismoDeEnvioDeCorreo.CorreoSalienteSmtp;
 			lneTestStatus.Content = "";
 		}
 
@@ -117,7 +117,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 			_CurrentInstance.Port = this.txtPort.Text;
 			_CurrentInstance.UseSSLTLSAsBool = this.chkUseSSLTLS.IsChecked.Value;
 			_CurrentInstance.SenderSourceAsEnum = (eOrigenRemitenteDeCorreo)this.cmbSenderSource.SelectedItemToInt();
-			if(_CurrentInstance.SenderSourceAsEnum == eOrigenRemitenteDeCorreo.CuentaConfiablePorUsuario || _CurrentInstance.SenderSourceAsEnum == eOrigenRemitenteDeCorreo.PorUsuario) {
+			if(_CurrentInstance.SenderSourceAsEnum == eOrigenRemitenteDeCorreo.CuentaDeConfianza || _CurrentInstance.SenderSourceAsEnum == eOrigenRemitenteDeCorreo.CuentaPersonalActualUsuario) {
 				_CurrentInstance.SenderAddress = this.txtSenderAddress.Text;
 				_CurrentInstance.SenderPtp = this.pswSenderPtp.Password;
 			} else {
@@ -272,7 +272,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 
 		private void SetSMTPRecomendedSettings() {
 			LibSendMailSttIpl senderIpl = new LibSendMailSttIpl();
-			if(cmbSmtpServer.SelectedItemToInt() != (int)eServidorSmtp.Seleccionar && cmbSmtpServer.SelectedItemToInt() != (int)eServidorSmtp.Personalizado) {
+			if(cmbSmtpServer.SelectedItemToInt() != (int)eServidorSmtp.NoEspecificado && cmbSmtpServer.SelectedItemToInt() != (int)eServidorSmtp.SelecciónManual) {
 				string valInForm = LibEnumHelper.GetDescription((eServidorSmtp)cmbSmtpServer.SelectedItemToInt());
 				System.Xml.Linq.XElement xSmtpSettings = senderIpl.DatosDeConfiguracionSMTP(valInForm);
 				if(xSmtpSettings != null) {
@@ -291,12 +291,12 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 		private void SetSenderSourceSettings() {
 			pswSenderPtp.Password = "";
 			SetTextRtbExplicacion();
-			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.PorUsuario || cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaConfiablePorUsuario) {
+			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaPersonalActualUsuario || cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaDeConfianza) {
 				groupCredenciales.Visibility = Visibility.Visible;
 			} else {
 				groupCredenciales.Visibility = Visibility.Hidden;
 			}
-			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaConfiablePorUsuario) {
+			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaDeConfianza) {
 				lblSenderAddress.Content = "Usuario";
 			} else {
 				lblSenderAddress.Content = "Correo";
@@ -322,7 +322,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 							pswSenderPtp.Password,
 							chkUseSSLTLS.IsChecked.Value,
 							LibConvert.ToInt(txtTimeOut.Text),
-							cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaConfiablePorUsuario);
+							cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaDeConfianza);
 					} catch(SmtpException ex) {
 						errorMessage = string.Empty;
 						switch(ex.StatusCode) {
@@ -387,13 +387,13 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 
 		private bool CanDoTest() {
 			bool result = true;
-			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.SeleccionUsuario) {
+			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.NoEspecificado) {
 				return false;
 			}
 			if(LibString.IsNullOrEmpty(txtHost.Text) || LibString.IsNullOrEmpty(txtPort.Text)) {
 				return false;
 			}
-			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.PorUsuario) {
+			if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaPersonalActualUsuario) {
 				return !LibString.IsNullOrEmpty(txtSenderAddress.Text) && !LibString.IsNullOrEmpty(pswSenderPtp.Password);
 			}
 			return result;
@@ -406,7 +406,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 				}
 				DisableStore(false);
 				LibSendMailSttIpl senderIpl = new LibSendMailSttIpl();
-				if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.PorUsuario && !senderIpl.IsValidEmailAddress(txtSenderAddress.Text)) {
+				if(cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaPersonalActualUsuario && !senderIpl.IsValidEmailAddress(txtSenderAddress.Text)) {
 					LibNotifier.ValidationError(LibApiAwp.GetWindow(sender), "Correo con formato inválido ", _CurrentModel.MessageName);
 					e.Cancel = true;
 				}
@@ -449,24 +449,24 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 		private void SetTextRtbExplicacion() {
 			eOrigenRemitenteDeCorreo senderSource = (eOrigenRemitenteDeCorreo)cmbSenderSource.SelectedItemToInt();
 			string value = string.Empty;
-			if(senderSource == eOrigenRemitenteDeCorreo.CuentaConfiablePorUsuario) {
+			if(senderSource == eOrigenRemitenteDeCorreo.CuentaDeConfianza) {
 				value = "Con esta configuración el sistema enviara el correo electrónico a nombre del correo almacenado en la ficha del usuario utilizando las credenciales de la cuenta de confianza";
-			} else if(senderSource == eOrigenRemitenteDeCorreo.CuentaConfiableSeleccionUsuario) {
+			} else if(senderSource == eOrigenRemitenteDeCorreo.CuentaPersonalDeCadaUsuario) {
 				value = "Con esta configuración, a todos los usuarios se les debe asignar en la ficha una cuenta de correo del mismo proveedor que se configure aquí.";
 			}
 			rtbExplicacionUsoCuentaConfiable.Text = value;
 		}
 
 		private void SetSmtpServerFormValueFromNavigator() {
-			eServidorSmtp value = eServidorSmtp.Personalizado;
+			eServidorSmtp value = eServidorSmtp.SelecciónManual;
 			if(LibString.IsNullOrEmpty(_CurrentInstance.Host)) {
-				value = eServidorSmtp.Seleccionar;
+				value = eServidorSmtp.NoEspecificado;
 			} else if(LibString.S1IsInS2("gmail", _CurrentInstance.Host)) {
-				value = eServidorSmtp.Google;
+				value = eServidorSmtp.Gmail;
 			} else if(LibString.S1IsInS2("yahoo", _CurrentInstance.Host)) {
 				value = eServidorSmtp.Yahoo;
 			} else if(LibString.S1IsInS2("live", _CurrentInstance.Host)) {
-				value = eServidorSmtp.Microsoft;
+				value = eServidorSmtp.Outlook;
 			}
 			cmbSmtpServer.SelectItem(value);
 		}

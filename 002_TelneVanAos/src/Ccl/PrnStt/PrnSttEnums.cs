@@ -12,7 +12,10 @@ namespace TelneVan.Aos.Ccl.PrnStt {
       [LibEnumDescription("Horizontal")]
       Horizontal,
       [LibEnumDescription("Por Defecto")]
-      PorDefecto
+      PorDefecto,
+      // Otros nombres de las mismas orientaciones en las vistas.
+      Portrait = Vertical,
+      Landscape = Horizontal
    }
 
    public enum eWhichDocsWithRif {

@@ -7,7 +7,9 @@ using TelneVan.Aos.Base;
 namespace TelneVan.Aos.Ccl.Settings {
    public enum eMecanismoDeEnvioDeCorreo {
       Implicito,
-      Outlook
+      Outlook,
+      // Otros nombres de los mismos valores en las vistas.
+      CorreoSalienteSmtp = Implicito
    }
 
    /// <summary>
@@ -18,7 +20,12 @@ namespace TelneVan.Aos.Ccl.Settings {
       Personalizado,
       Google,
       Yahoo,
-      Microsoft
+      Microsoft,
+      // Otros nombres de los mismos valores en las vistas.
+      NoEspecificado = Seleccionar,
+      SelecciónManual = Personalizado,
+      Gmail = Google,
+      Outlook = Microsoft
    }
 
    /// <summary>
@@ -34,7 +41,12 @@ namespace TelneVan.Aos.Ccl.Settings {
       [LibEnumDescription("Correo en la ficha del usuario")]
       CuentaConfiableSeleccionUsuario,
       [LibEnumDescription("Correo en la ficha de la compañía")]
-      CuentaConfiableSeleccionCompania
+      CuentaConfiableSeleccionCompania,
+      // Otros nombres de los mismos valores en las vistas.
+      NoEspecificado = SeleccionUsuario,
+      CuentaPersonalActualUsuario = PorUsuario,
+      CuentaDeConfianza = CuentaConfiablePorUsuario,
+      CuentaPersonalDeCadaUsuario = CuentaConfiableSeleccionUsuario
    }
 
    public enum eCompressionType {
