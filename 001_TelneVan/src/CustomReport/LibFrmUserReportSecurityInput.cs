@@ -43,6 +43,9 @@ namespace TelneVan.CustomReport
 
 				LibBaseApi.SetVisibleAndEnabledButton(btnSearchFile,mAction == eAccionSR.Insertar, LibColor.ButtonForSpecialActionBackColor());
 				LibBaseApi.SetVisibleAndEnabledButton(btnResyncSql,mAction == eAccionSR.Modificar, LibColor.ButtonForSpecialActionBackColor());
+				// Mono dibuja el texto de un botón sólo si la línea entera cabe en el botón menos 4 px por lado (12 px de
+				// los 20 de éstos); el relleno negativo le devuelve ese espacio sin mover el texto centrado.
+				btnSearchFile.Padding = btnResyncSql.Padding = new Padding(0, -2, 0, -2);
 				LibBaseApi.DisableControl(txtUrpFileName);
 				LibBaseApi.DisableControl(txtUrpSqlSource);
 				LibBaseApi.DisableControl(txtUrpReportTitle);

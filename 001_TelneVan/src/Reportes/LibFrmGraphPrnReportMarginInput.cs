@@ -68,6 +68,8 @@ namespace TelneVan.Reportes
 			try
 			{
 				this.InitializeComponent();
+				// Como en LibFrmPrnSettingsInput: bajo Mono las flechas se acoplan primero, para no tapar el final de los valores.
+				foreach (NumericUpDown vNud in new NumericUpDown[] { this.nudUserTopMargin, this.nudUserLeftMargin, this.nudUserBottomMargin, this.nudUserRightMargin, this.nudUserPaperWidth, this.nudUserPaperHeight }) vNud.Controls[0].SendToBack();
 				this.DisableAllFieldsIfActionIn(new int[]
 				{
 					6,

@@ -61,6 +61,10 @@ namespace TelneVan.Reportes {
             : base( initRecordUserName, initAction ) {
             try {
                 InitializeComponent();
+                // Mono acopla el cuadro de texto de un NumericUpDown (Fill) antes que sus flechas (Right): el cuadro pasa por
+                // debajo de ellas y oculta el final de los valores alineados a la derecha. Las flechas (su primer control)
+                // pasan al final, para acoplarse primero.
+                foreach ( System.Windows.Forms.NumericUpDown vNud in new System.Windows.Forms.NumericUpDown[] { this.nudLeftMargin, this.nudTopMargin, this.nudRightMargin, this.nudBottomMargin } ) vNud.Controls[0].SendToBack();
                 this.DisableAllFieldsIfActionIn( new TelneVan.DefGen.eAccionSR[] { TelneVan.DefGen.eAccionSR.Imprimir, TelneVan.DefGen.eAccionSR.Consultar} );
                 this.WriteFieldEvents();
                 this.DeactivateCalculatedFields();
