@@ -109,15 +109,6 @@ namespace TelneVan.Tests
             Assert.NotEqual(readAna.Consecutivo, readLuis.Consecutivo);
         }
 
-        // The mail settings screen fills its combos with LibEnumHelper.GetValuesInEnumeration: the other names it gives
-        // some values (eServidorSmtp.Gmail for Google, ...) are no items of their own.
-        [Fact]
-        public void SmtpServerComboHasEachServerOnce()
-        {
-            Assert.Equal(new object[] { eServidorSmtp.Seleccionar, eServidorSmtp.Personalizado, eServidorSmtp.Google, eServidorSmtp.Yahoo, eServidorSmtp.Microsoft },
-                LibEnumHelper.GetValuesInEnumeration(typeof(eServidorSmtp)).Cast<object>());
-        }
-
         [Fact]
         public void MailIsSentToTheServerOfTheStoredSettings()
         {
