@@ -8,13 +8,9 @@ using System;
 using System.IO;
 using System.Windows;
 using TelneVan.Aos.Base;
-using TelneVan.Aos.Brl.Settings;
 using TelneVan.Aos.UI.Composition;
 using TelneVan.Aos.UI.Mvvm.Messaging;
-using TelneVan.CommonModules;
 using TelneVan.DB;
-using PASOnLine = TelneVan.Aos.Brl.PASOnLine;
-using PrnStt = TelneVan.Aos.Brl.PrnStt;
 
 namespace TelneVan.Lib.Wpf {
    public partial class Bootstrapper : LibMefBootstrapper {
@@ -74,39 +70,10 @@ namespace TelneVan.Lib.Wpf {
       }
 
       /// <summary>
-      /// As the WinForms start: the library's tables, then the program's own, and the default user (JEFE); then the
-      /// tables and procedures of the Aos modules the screens use (also on a database the WinForms start created).
-      /// True when the tables were created now.
+      /// The program's tables, the Aos modules' and the default user (Program.CreateTablesIfNecesary).
       /// </summary>
       protected override bool CreateTablesIfNecesary() {
-         bool vTablesWereCreated = false;
-         if (LibDb.Db.MustCreateTables()) {
-            ((ILibRestructureDb)new LibControlVersion()).CreateTables(null);
-            new LibRestructureDbLib().CreateTables(null);
-            LibDb.Db.ExecuteProcessAfterCreateDatabaseStructure();
-            vTablesWereCreated = true;
-         }
-         CreateModuleTablesIfNecesary();
-         new LibGUserNavigator().CreateOrReactivateDefaultUserIfNeccesary();
-         return vTablesWereCreated;
-      }
-
-      /// <summary>
-      /// The settings tables, the online support tables and the printer settings procedures (each one is created only
-      /// when it is missing). The printer models go before the current printer, whose table refers to them.
-      /// </summary>
-      private void CreateModuleTablesIfNecesary() {
-         LibSettingsDal.CreateTables();
-         new PASOnLine.LibNotificationNav().CreateTable();
-         new PASOnLine.LibNotificationSynchManagementNav().CreateTable();
-         new PASOnLine.LibContactInformationNav().CreateTable();
-         new PASOnLine.LibRequestSupportNav().CreateTable();
-         new PASOnLine.LibDiagnosticNav().CreateTable();
-         new PrnStt.LibPrinterModelNav().CreateTable();
-         new PrnStt.LibCurrentPrinterNav().CreateTable();
-         new PrnStt.LibGraphPrnSettingsNav().CreateTable();
-         new PrnStt.LibGraphPrnGeneralMarginNav().CreateTable();
-         new PrnStt.LibGraphPrnReportMarginNav().CreateTable();
+         return Program.CreateTablesIfNecesary();
       }
 
       /// <summary>

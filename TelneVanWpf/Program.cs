@@ -1,6 +1,7 @@
 /*
  * Entry point. Without arguments it starts the WPF program (App). With the argument INTEROP it starts the program
- * through the WinForms start (LibProgramMainLib: settings, database, licence, login, current printer) and shows 006's
+ * through the WinForms start (LibProgramMainLib: settings, database, licence, login, current printer), creates the Aos
+ * modules' tables as the WPF start does (CreateTablesIfNecesary, the WPF start's table creation) and shows 006's
  * WPF shell inside a WinForms form (LibFrmInteropShell).
  */
 using System;
@@ -8,6 +9,12 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Windows;
 using TelneVan.Aos.Base;
+using TelneVan.Aos.Brl.Settings;
+using TelneVan.Aos.Dal;
+using TelneVan.CommonModules;
+using TelneVan.DB;
+using PASOnLine = TelneVan.Aos.Brl.PASOnLine;
+using PrnStt = TelneVan.Aos.Brl.PrnStt;
 
 namespace TelneVan.Lib.Wpf {
    public static partial class Program {
@@ -37,12 +44,51 @@ namespace TelneVan.Lib.Wpf {
 
       static partial void RegisterMessageHandlers();
 
+      /// <summary>
+      /// As the WinForms start: the library's tables, then the program's own, and the default user (JEFE); then the
+      /// tables and procedures of the Aos modules the screens use (also on a database the WinForms start created).
+      /// True when the tables were created now. The WPF start's table creation (Bootstrapper.CreateTablesIfNecesary).
+      /// </summary>
+      public static bool CreateTablesIfNecesary() {
+         bool vTablesWereCreated = false;
+         if (LibDb.Db.MustCreateTables()) {
+            ((ILibRestructureDb)new LibControlVersion()).CreateTables(null);
+            new LibRestructureDbLib().CreateTables(null);
+            LibDb.Db.ExecuteProcessAfterCreateDatabaseStructure();
+            vTablesWereCreated = true;
+         }
+         CreateModuleTablesIfNecesary();
+         new LibGUserNavigator().CreateOrReactivateDefaultUserIfNeccesary();
+         return vTablesWereCreated;
+      }
+
+      /// <summary>
+      /// The settings tables, the online support tables, the printer settings procedures (each one is created only
+      /// when it is missing) and the framework's Lib schema and version tables; both starts create them. The printer
+      /// models go before the current printer, whose table refers to them.
+      /// </summary>
+      private static void CreateModuleTablesIfNecesary() {
+         LibSettingsDal.CreateTables();
+         new PASOnLine.LibNotificationNav().CreateTable();
+         new PASOnLine.LibNotificationSynchManagementNav().CreateTable();
+         new PASOnLine.LibContactInformationNav().CreateTable();
+         new PASOnLine.LibRequestSupportNav().CreateTable();
+         new PASOnLine.LibDiagnosticNav().CreateTable();
+         new PrnStt.LibPrinterModelNav().CreateTable();
+         new PrnStt.LibCurrentPrinterNav().CreateTable();
+         new PrnStt.LibGraphPrnSettingsNav().CreateTable();
+         new PrnStt.LibGraphPrnGeneralMarginNav().CreateTable();
+         new PrnStt.LibGraphPrnReportMarginNav().CreateTable();
+         new LibTpvCreator().CreateLibVersionTables();
+      }
+
       private static int RunInteropShell() {
          System.Windows.Forms.Application.EnableVisualStyles();
          LibProgramMainLib vProgram = new LibProgramMainLib();
          if (!vProgram.InitializeApplication() || !vProgram.DoLogin()) {
             return 1;
          }
+         CreateModuleTablesIfNecesary();
          vProgram.ReadCurrentPrinter();
          // The Aos screens read the session user and its permissions from the thread's principal.
          List<CustomRole> vRoles = new List<CustomRole>();

@@ -1,6 +1,7 @@
 // Part of the SQL Server stand-in (SQL Server cannot run here): the side catalog of tables as T-SQL declared
-// them (types, lengths, identity, named constraints), CREATE/ALTER/DROP TABLE, and the SQLite tables built from it;
-// stored procedures (CREATE/ALTER/DROP PROCEDURE), kept as their parameters and body text.
+// them (types, lengths, identity, named constraints), CREATE/ALTER/DROP TABLE, and the SQLite tables built from it
+// (a table of a schema other than dbo is named "Schema.T"); CREATE SCHEMA; stored procedures (CREATE/ALTER/DROP
+// PROCEDURE), kept as their parameters and body text.
 using System.Text.Json;
 
 sealed class ColumnDef {
@@ -39,6 +40,8 @@ static class Ddl {
    static string Q(string n) => "\"" + n.Replace("\"", "\"\"") + "\"";
    static string Names(IEnumerable<string> n) => string.Join(", ", n.Select(Q));
    static bool Eq(string a, string b) => a.Equals(b, StringComparison.OrdinalIgnoreCase);
+   /// <summary>A catalog name's schema and name: "Lib.T" is T of schema Lib, "T" is T of dbo.</summary>
+   public static (string schema, string name) Split(string n) => n.IndexOf('.') is int d && d > 0 ? (n[..d], n[(d + 1)..]) : ("dbo", n);
 
    /// <summary>The SQLite CREATE TABLE for a catalog table.</summary>
    public static string Create(TableDef t, string name) {
@@ -84,9 +87,9 @@ static class Ddl {
       const string w0 = "end of statement";
       public string Name() {
          if (Peek == null || !Peek.IsName) throw Syntax();
-         string n = t[i++].S;
-         while (Accept(".")) n = t[i++].S;   // dbo.T → T
-         return n;
+         string s = null, n = t[i++].S;
+         while (Accept(".")) { s = n; n = t[i++].S; }   // dbo.T → T; another schema stays in the name: Lib.T
+         return s == null || Eq(s, "dbo") ? n : s + "." + n;
       }
       public List<string> NameList() {
          Expect("("); var r = new List<string>();
@@ -200,8 +203,11 @@ static class Ddl {
       var p = new P(toks);
       if (p.Accept("CREATE")) {
          if (p.Accept("PROC") || p.Accept("PROCEDURE")) { Procedure(p, db, false); return; }
+         if (p.Accept("SCHEMA")) { db.AddSchema(p.Name()); if (!p.End) throw p.Syntax(); return; }
          p.Expect("TABLE"); string name = p.Name();
          if (db.FindTable(name) != null || db.ObjectExists(name)) throw new SqlError(2714, $"There is already an object named '{name}' in the database.");
+         string schema = Split(name).schema;
+         if (!db.Schemas.Contains(schema, StringComparer.OrdinalIgnoreCase)) throw new SqlError(2760, $"The specified schema name \"{schema}\" either does not exist or you do not have permission to use it.");
          var t = new TableDef { Name = name, Id = db.NextObjectId(), Created = Conv.Canon(DateTime.Now) };
          p.Expect("(");
          do { if (!TableConstraint(p, t, db)) t.Cols.Add(Column(p, t, db)); } while (p.Accept(","));
@@ -277,6 +283,7 @@ CREATE TABLE sysobjects (name sysname NOT NULL, id int NOT NULL, xtype char(2) N
   deltrig int, instrig int, updtrig int, seltrig int, category int, cache smallint)
 CREATE TABLE sysforeignkeys (constid int NOT NULL, fkeyid int NOT NULL, rkeyid int NOT NULL, fkey smallint, rkey smallint, keyno smallint)
 CREATE TABLE syscolumns (name sysname, id int NOT NULL, xtype tinyint NOT NULL, length smallint NOT NULL, colid smallint, prec smallint, scale int, isnullable int, colorder smallint)
+CREATE TABLE SCHEMATA (CATALOG_NAME nvarchar(128), SCHEMA_NAME nvarchar(128) NOT NULL, SCHEMA_OWNER nvarchar(128))
 CREATE TABLE TABLES (TABLE_CATALOG nvarchar(128), TABLE_SCHEMA nvarchar(128), TABLE_NAME sysname NOT NULL, TABLE_TYPE varchar(10))
 CREATE TABLE COLUMNS (TABLE_CATALOG nvarchar(128), TABLE_SCHEMA nvarchar(128), TABLE_NAME sysname NOT NULL, COLUMN_NAME sysname,
   ORDINAL_POSITION int, COLUMN_DEFAULT nvarchar(4000), IS_NULLABLE varchar(3), DATA_TYPE nvarchar(128), CHARACTER_MAXIMUM_LENGTH int,
@@ -297,13 +304,15 @@ CREATE TABLE REFERENTIAL_CONSTRAINTS (CONSTRAINT_CATALOG nvarchar(128), CONSTRAI
          "decimal" => 106, "numeric" => 108, "datetime" => 61, "smalldatetime" => 58, "char" => 175, "varchar" => 167, "nchar" => 239,
          "nvarchar" => 231, "text" => 35, "ntext" => 99, "binary" => 173, "varbinary" => 165, "image" => 34, "timestamp" => 189, _ => 0 };
       foreach (var d in db.Procs) yield return ("sysobjects", SysObject(d.Name, d.Id, "P ", 0, d.Created));
+      foreach (var sc in db.Schemas) yield return ("SCHEMATA", new object[] { cat, sc, "dbo" });
       foreach (var t in db.Tables) {
-         yield return ("sysobjects", SysObject(t.Name, t.Id, "U ", 0, t.Created));
-         yield return ("TABLES", new object[] { cat, "dbo", t.Name, "BASE TABLE" });
+         var (schema, name) = Split(t.Name);
+         yield return ("sysobjects", SysObject(name, t.Id, "U ", 0, t.Created));
+         yield return ("TABLES", new object[] { cat, schema, name, "BASE TABLE" });
          for (int i = 0; i < t.Cols.Count; i++) {
             var c = t.Cols[i]; var ty = c.T; bool num = ty.IsInt || ty.Name is "decimal" or "numeric" or "money" or "smallmoney" or "float" or "real";
             int? prec = ty.Name switch { "int" => 10, "bigint" => 19, "smallint" => 5, "tinyint" => 3, "money" => 19, "smallmoney" => 10, "float" => 53, "real" => 24, "decimal" or "numeric" => ty.Prec, _ => null };
-            yield return ("COLUMNS", new object[] { cat, "dbo", t.Name, c.Name, i + 1, c.Default, c.Null ? "YES" : "NO", ty.Name,
+            yield return ("COLUMNS", new object[] { cat, schema, name, c.Name, i + 1, c.Default, c.Null ? "YES" : "NO", ty.Name,
                ty.IsChar || ty.IsBinary && ty.Name != "timestamp" ? (ty.IsLong ? (ty.Len < 0 ? -1 : int.MaxValue) : ty.Len) : null,
                ty.IsChar || ty.IsBinary && ty.Name != "timestamp" ? (ty.IsLong ? (ty.Len < 0 ? -1 : int.MaxValue) : ty.Len * (ty.IsUnicode ? 2 : 1)) : null,
                prec, num ? (ty.Name is "float" or "real" ? 2 : 10) : null, num && ty.Name is not ("float" or "real") ? (ty.Name.Contains("money") ? 4 : ty.IsInt ? 0 : ty.Scale) : null,
@@ -313,8 +322,8 @@ CREATE TABLE REFERENTIAL_CONSTRAINTS (CONSTRAINT_CATALOG nvarchar(128), CONSTRAI
          }
          foreach (var k in t.Cons) {
             yield return ("sysobjects", SysObject(k.Name, k.Id, k.Kind == "F" ? "F " : k.Kind + (k.Kind.Length == 1 ? " " : ""), t.Id, t.Created));
-            yield return ("TABLE_CONSTRAINTS", new object[] { cat, "dbo", k.Name, cat, "dbo", t.Name, k.Kind switch { "PK" => "PRIMARY KEY", "UQ" => "UNIQUE", _ => "FOREIGN KEY" }, "NO", "NO" });
-            for (int i = 0; i < k.Cols.Count; i++) yield return ("KEY_COLUMN_USAGE", new object[] { cat, "dbo", k.Name, cat, "dbo", t.Name, t.Col(k.Cols[i])?.Name ?? k.Cols[i], i + 1 });
+            yield return ("TABLE_CONSTRAINTS", new object[] { cat, schema, k.Name, cat, schema, name, k.Kind switch { "PK" => "PRIMARY KEY", "UQ" => "UNIQUE", _ => "FOREIGN KEY" }, "NO", "NO" });
+            for (int i = 0; i < k.Cols.Count; i++) yield return ("KEY_COLUMN_USAGE", new object[] { cat, schema, k.Name, cat, schema, name, t.Col(k.Cols[i])?.Name ?? k.Cols[i], i + 1 });
             if (k.Kind != "F") continue;
             var r = db.FindTable(k.RefTable);
             var u = r?.Cons.Find(x => x.Kind != "F" && x.Cols.Count == k.RefCols.Count && x.Cols.All(a => k.RefCols.Any(b => Eq(a, b))));

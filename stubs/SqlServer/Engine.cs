@@ -38,7 +38,7 @@ static class Conv {
 
 sealed class Database {
    public readonly string Name; readonly SqliteConnection cn; public readonly object Lock = new();
-   public readonly List<TableDef> Tables = new(); public readonly List<ProcDef> Procs = new();
+   public readonly List<TableDef> Tables = new(); public readonly List<ProcDef> Procs = new(); public readonly List<string> Schemas = new() { "dbo" };
    readonly Dictionary<string, TableDef> sys = new(StringComparer.OrdinalIgnoreCase);
    public string DateFormat = "mdy";   // of the statement running now (read by CAST/CONVERT)
 
@@ -63,6 +63,8 @@ sealed class Database {
          while (r.Read()) Tables.Add(JsonSerializer.Deserialize<TableDef>(r.GetString(0)));
       using (var c = Cmd("SELECT def FROM __procs")) using (var r = c.ExecuteReader())
          while (r.Read()) Procs.Add(JsonSerializer.Deserialize<ProcDef>(r.GetString(0)));
+      using (var c = Cmd("SELECT substr(k, 8) FROM __meta WHERE substr(k, 1, 7) = 'schema:'")) using (var r = c.ExecuteReader())
+         while (r.Read()) Schemas.Add(r.GetString(0));
       sysLoading = true;
       foreach (var stmt in TSql.Split(TSql.Lex(Ddl.SystemTables))) Ddl.Execute(stmt, this);
       sysLoading = false;
@@ -125,6 +127,10 @@ sealed class Database {
       Exec("INSERT OR REPLACE INTO __procs VALUES ($1, $2)", p.Name, JsonSerializer.Serialize(p));
       if (old != null) Procs.Remove(old);
       Procs.Add(p); RefreshSystem();
+   }
+   public void AddSchema(string name) {
+      if (Schemas.Contains(name, StringComparer.OrdinalIgnoreCase)) throw new SqlError(2714, $"There is already an object named '{name}' in the database.");
+      Exec("INSERT INTO __meta VALUES ($1, 0)", "schema:" + name); Schemas.Add(name); RefreshSystem();
    }
    public void DropProc(ProcDef p) { Exec("DELETE FROM __procs WHERE name = $1", p.Name); Procs.Remove(p); RefreshSystem(); }
    void RefreshSystem() {

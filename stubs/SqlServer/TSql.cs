@@ -223,7 +223,8 @@ sealed class Translator {
 
    public string Translate(List<Tok> toks) {
       var t = new List<Tok>();
-      for (int i = 0; i < toks.Count; i++) {   // "dbo.T" → T; "INSERT T" → "INSERT INTO T"; "DELETE T" → "DELETE FROM T"
+      for (int i = 0; i < toks.Count; i++) {   // "dbo.T" → T; "Lib.T" → the table "Lib.T"; "INSERT T" → "INSERT INTO T"; "DELETE T" → "DELETE FROM T"
+         if (toks[i].IsName && i + 2 < toks.Count && toks[i + 1].IsOp(".") && db.FindTable(toks[i].S + "." + toks[i + 2].S) is TableDef st) { t.Add(new Tok(K.QId, st.Name)); i += 2; continue; }
          if (toks[i].IsName && toks[i].S.Equals("dbo", StringComparison.OrdinalIgnoreCase) && i + 1 < toks.Count && toks[i + 1].IsOp(".")) { i++; continue; }
          t.Add(toks[i]);
          if (t.Count == 1 && i + 1 < toks.Count && toks[i + 1].IsName && (toks[i].Is("INSERT") && !toks[i + 1].Is("INTO") || toks[i].Is("DELETE") && !toks[i + 1].Is("FROM")))
