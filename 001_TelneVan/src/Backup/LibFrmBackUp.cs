@@ -6,9 +6,10 @@
  *  - ForBackUpSpecial: the same, with the kind fixed by the text of the menu option.
  *  - ForAutomaticBackUp: no input; StartBackupProcess runs the backup at once (showing only the
  *    progress) and leaves BackupResult and AutomaticBackUpFileName for the caller.
- *  - ForRestore: the user picks a backup zip; Continue first reads it (unzips it into a temporary
- *    folder, checks program initials, database version and time zone through LibRestore, and lists
- *    the companies it holds), and a second Continue restores the checked companies.
+ *  - ForRestore: the user picks a backup zip (or the caller gives one, which cannot be changed);
+ *    Continue first reads it (unzips it into a temporary folder, checks program initials, database
+ *    version and time zone through LibRestore, and lists the companies it holds), and a second
+ *    Continue restores the checked companies.
  * A backup is LibBackUp's work: every program table is saved as <table>.rst (DataSet XML with
  * schema) in a temporary folder, filtered by the company for a one-company backup, and the folder
  * is zipped. A restore reads every .rst back and inserts its rows into the table of the same name
@@ -191,7 +192,7 @@ namespace TelneVan.Backup
             LibBaseApi.DisableControl(grpBackUpType);
         }
         //-------------------------------------------------------------------------------------
-        public void InitLookAndFeelForRestore(ILibBackupRestore refZipInterface, string valProgramDir, string valLogicUnitDir)
+        public void InitLookAndFeelForRestore(ILibBackupRestore refZipInterface, string valProgramDir, string valLogicUnitDir, string valBackUpFileName = "")
         {
             mMode = eFormMode.Restore;
             mInsBackupRestore = refZipInterface;
@@ -207,13 +208,14 @@ namespace TelneVan.Backup
             Text = "Restauración de Datos";
             lblTitProcessTitle.Text = "Restauración de Datos";
             lblFileName.Text = "Archivo de Respaldo";
-            txtFileName.Text = "";
+            txtFileName.Text = valBackUpFileName;
+            txtFileName.ReadOnly = LibString.Len(valBackUpFileName) > 0;
             chkOverwriteTables.Checked = true;
             chkOverwriteParameters.Checked = true;
             chkOverwriteNoAsk.Checked = false;
             lblCompanies.Text = LibString.Len(mSettings.ControllerPromptForMessages) > 0 ? "Información contenida en el respaldo (" + mSettings.ControllerPromptForMessages + ")" : "Información contenida en el respaldo";
             btnContinue.Text = "&Leer Respaldo";
-            btnSearchFile.Visible = true;
+            btnSearchFile.Visible = !txtFileName.ReadOnly;
             SetLayout(pnlFileName, pnlCompanies, pnlRestoreOptions, pnlProcessState);
             EnableRestoreSelection(false);
         }

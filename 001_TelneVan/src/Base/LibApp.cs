@@ -39,9 +39,9 @@ namespace TelneVan.Base {
 			return Environment.SystemDirectory;
 		}
 
-		// Carpeta de descargas del usuario.
+		// Carpeta base de los datos del usuario: la de LibDefGen.DataPathUser sin sus dos últimas carpetas.
 		public static string DownLoadPath() {
-			return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "Downloads");
+			return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 		}
 
 		public static string MachineName() {

@@ -1,6 +1,6 @@
 /*
- * Sorts exceptions into controlled errors (the program's own, shown with a friendly message) and
- * faults, and keeps the error log of the program.
+ * Sorts exceptions into controlled errors (as 001's LibError: a concurrency error, shown with a
+ * friendly message) and the rest, and keeps the error log of the program.
  */
 using System;
 using System.IO;
@@ -15,7 +15,7 @@ namespace TelneVan.Aos.Catching {
       public static string LastSql { get; set; }
 
       public static bool IsControlledError(Exception valException) {
-         return valException is CyretraException;
+         return valException is System.Data.DBConcurrencyException;
       }
 
       /// <summary>

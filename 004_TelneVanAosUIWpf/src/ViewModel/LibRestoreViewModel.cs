@@ -178,7 +178,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel
         private void ExecuteRestoreCommand() {
             try {
                 TelneVan.Backup.LibFrmBackUp __Form = new TelneVan.Backup.LibFrmBackUp();
-                __Form.InitLookAndFeelForRestore(null, LibWorkPaths.ProgramDir, LibWorkPaths.LogicUnitDir);
+                __Form.InitLookAndFeelForRestore(null, LibWorkPaths.ProgramDir, LibWorkPaths.LogicUnitDir, BackUpPath);
                 __Form.ShowDialog();
                 DialogResult = __Form.CompaniesCheckedIndicesCount > 0;
                 __Form.Dispose();

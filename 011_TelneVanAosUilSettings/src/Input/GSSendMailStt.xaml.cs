@@ -13,7 +13,7 @@ using TelneVan.Aos.UI.WpfControls;
 using Media = System.Windows.Media;
 
 namespace TelneVan.Aos.Uil.Settings.Input {
-	internal partial class GSSendMailStt : System.Windows.Controls.UserControl, System.ComponentModel.INotifyPropertyChanged {
+	public partial class GSSendMailStt : System.Windows.Controls.UserControl, System.ComponentModel.INotifyPropertyChanged {
 
 		private bool _CancelValidations;
 		internal bool CancelValidations {
