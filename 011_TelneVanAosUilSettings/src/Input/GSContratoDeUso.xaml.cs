@@ -16,6 +16,8 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 
         public GSContratoDeUso() {
             InitializeComponent();
+            // As the view of the usage agreement's view model (its DataTemplate), the control loads the agreement itself.
+            DataContextChanged += (sender, e) => { if (e.NewValue is ViewModel.SendMailSttContratoDeUsoViewModel) { InitializeControl(); } };
         }
 
         string RequiredFields() {
