@@ -98,7 +98,7 @@ namespace TelneVan.Lib
     public static class Program
     {
         [STAThread]
-        public static int Main()
+        public static int Main(string[] args)
         {
             Application.EnableVisualStyles();
             // A C# program: its custom-report security (created with the tables) and its list of users are the
@@ -110,7 +110,8 @@ namespace TelneVan.Lib
                 return 1;
             }
             LibSpecialSession session = new LibSpecialSession();
-            session.CurrentCmdLineArgs = Environment.CommandLine;
+            // The arguments as the user typed them, one parameter each, joined by the ';' that LibSpecialSession splits on.
+            session.CurrentCmdLineArgs = string.Join(";", args);
             if (session.IsActiveParameterOnlyBackup())
             {
                 return LibBackUp.ExecuteProgrammedBackup(LibWorkPaths.ProgramDir, session.ProgrammedBackupZipDir(),

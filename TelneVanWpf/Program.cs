@@ -17,9 +17,9 @@ namespace TelneVan.Lib.Wpf {
       public static int Main(string[] args) {
          // As the WinForms start: the custom-report security created with the tables is the prefixed one.
          TelneVan.CustomReport.LibDefCrp.ProjectType = TelneVan.CustomReport.eAppType.TCS;
-         // The platform the program runs as, which the components read (e.g. the backup module offers backup and restore on Mono).
-         LibSessionParameters.PlatformArchitecture = Type.GetType("Mono.Runtime") != null ? LibSessionParameters.ePlatformArchitecture.Mono
-            : Environment.Is64BitProcess ? LibSessionParameters.ePlatformArchitecture.X64 : LibSessionParameters.ePlatformArchitecture.X86;
+         // The platform the program runs as, which the components read: the single-user local program (Mono) on every
+         // runtime, whose backup module offers backup and restore.
+         LibSessionParameters.PlatformArchitecture = LibSessionParameters.ePlatformArchitecture.Mono;
          if (Array.Exists(args, i => LibString.S1IsEqualToS2(i, InteropArgument))) {
             return RunInteropShell();
          }

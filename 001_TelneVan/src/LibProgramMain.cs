@@ -180,7 +180,8 @@ namespace TelneVan
 		}
 
 		/// <summary>
-		/// The database path is passed as both of the first two work-path arguments.
+		/// The database path is passed as both of the first two work-path arguments. The program folder goes
+		/// without the "/" it ends in under Mono, so that InitializeWorkPaths ends it in one "\".
 		/// </summary>
 		private void InitializeConnectionDependentGlobalValues(LibDbConnect insDbConnect)
 		{
@@ -188,7 +189,7 @@ namespace TelneVan
 			insInitialReadings.AddProcess("Inicializando valores globales.");
 			LibDefGen.InitializeDataBaseInfo(insDbConnect.GetDataBaseName(), insDbConnect.GetServerName(),LibDb.Db.CurrentDataBaseType());
 			LibDefGen.InitializeWorkPaths(insDbConnect.GetDataBasePath(), insDbConnect.GetDataBasePath(),
-				insDbConnect.GetApplicationPath(), LibDefGen.ProgramInfo.ProgramInitials);
+				insDbConnect.GetApplicationPath().TrimEnd('/'), LibDefGen.ProgramInfo.ProgramInitials);
 		}
 
 		#region Impresora Actual

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using TelneVan.Base;
 using TelneVan.DefGen;
+using TelneVan.Navigator;
 using TelneVan.Reportes;
 using Xunit;
 
@@ -196,6 +197,33 @@ namespace TelneVan.Tests
             LibPrinterModelNav models = new LibPrinterModelNav(false);
             Assert.True(models.SearchByModel(model, true, false));
             Assert.Equal(expected, models.CanBeChoosen(action, false));
+        }
+
+        // Re-installing the printer models (the printer settings' button, its dialog continued) deletes the stored ones and
+        // installs those of the .rst files shipped with the program again.
+        [Fact]
+        public void ReinstallOfThePrinterModelsGivesAChangedCodeItsInstalledValueBack()
+        {
+            LibDefGen.InitializeWorkPaths(LibApp.AppPath(), LibApp.AppPath(), LibApp.AppPath(), LibProduct.GetInitialsLibreria());
+            CreatePrinterTables("Reinst");
+            string formFeed = " WHERE PrinterModel = 'GENERICA MATRIZ DE PUNTOS' AND Characteristic = 'Form Feed'";
+            LibDb.Db.Execute("UPDATE " + new LibPrinterCodeNav("").GetTableName() + " SET Code1 = '99'" + formFeed);
+            using (Timer answer = new Timer { Interval = 200 })
+            {
+                answer.Tick += (sender, e) =>
+                {
+                    foreach (Form form in Application.OpenForms.Cast<Form>().ToList())
+                    {
+                        if (form is LibFrmImpXml)
+                            ((Button)form.Controls.Find("btnContinue", true)[0]).PerformClick();
+                        else
+                            form.Close();
+                    }
+                };
+                answer.Start();
+                new LibPrinterModelNav(false).InstallPrinters();
+            }
+            Assert.Equal("12", LibDb.Db.ExecuteScalar("SELECT Code1 FROM " + new LibPrinterCodeNav("").GetTableName() + formFeed));
         }
 
         [Fact]

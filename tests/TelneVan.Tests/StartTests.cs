@@ -6,20 +6,21 @@ using System.Text.RegularExpressions;
 using TelneVan.CommonModules;
 using TelneVan.DB;
 using TelneVan.DefGen;
+using TelneVan.Lib;
 using Xunit;
 
 namespace TelneVan.Tests
 {
     // The WinForms start (TelneVanLib) against the SQL Server stand-in, run as a user would run the scheduled backup:
     // InitializeApplication creates the database's tables (the printer models from the .rst files shipped with the program)
-    // and the default user JEFE, then the backup is written.
+    // and the default user JEFE, then the backup is written into the folder typed (its name has a space).
     [Collection("Database")]
     public class StartTests
     {
         [Fact]
         public void ScheduledBackupStartCreatesTablesJefeAndTheBackup()
         {
-            string backupDir = Path.Combine(Path.GetTempPath(), "TelneVanStartTest");
+            string backupDir = Path.Combine(Path.GetTempPath(), "TelneVanStartTest", "mis respaldos");
             if (Directory.Exists(backupDir))
             {
                 Directory.Delete(backupDir, true);
@@ -28,7 +29,7 @@ namespace TelneVan.Tests
             string exe = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "TelneVanLib.exe");
             string ini = Path.Combine(Path.GetDirectoryName(exe), "LIBDB.INI");
             File.WriteAllText(ini, Regex.Replace(File.ReadAllText(ini), "(?m)^SERVIDOR=[^\r\n]*", "SERVIDOR=" + DbFixture.Server));
-            using (Process start = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" RESPALDARENELDIRECTORIO=" + backupDir)
+            using (Process start = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" \"RESPALDARENELDIRECTORIO=" + backupDir + "\"")
             {
                 UseShellExecute = false,
                 RedirectStandardError = true,
@@ -72,6 +73,52 @@ namespace TelneVan.Tests
                 File.Delete(older);
                 File.Delete(current);
             }
+        }
+
+        // The library numbers its versions as its steps do (LibControlVersion, the latest UpgradeTo0801): the start
+        // restructures a database whose library is older, and neither restructures nor refuses one at the latest step.
+        [Theory]
+        [InlineData("0700", true)]
+        [InlineData("0801", false)]
+        public void LibraryVersionOfTheDatabaseIsComparedWithTheLatestStep(string versionInDb, bool mustRestructure)
+        {
+            LibDefGen.InitializeProgramInfo(LibProduct.GetInitialsLibreria(), "1.0", "0801", new DateTime(2008, 5, 19), "08:00", "", "Venezuela", 0);
+            DbFixture.Connect("VersionLib" + Guid.NewGuid().ToString("N"));
+            LibVersionLibNav versionLib = new LibVersionLibNav();
+            Assert.True(versionLib.CreateTable(false));
+            LibDb.Db.Execute("UPDATE " + versionLib.GetTableName() + " SET CurrentVersion = '" + versionInDb + "'");
+            bool exitApp = false;
+            Assert.Empty(PrinterSettingsTests.MessagesShownWhile(() => Assert.True(versionLib.ReadVersionAndSetVarsToCheckIfItsUpToDate(ref exitApp, false))));
+            Assert.Equal(mustRestructure, versionLib.MustReestDb);
+            Assert.False(exitApp);
+        }
+
+        // After the start's path setup (LibProgramMain, private) each work path names the program folder once, and the
+        // restructure's copy of the installation tables (LibVersionNav.CopyFolderOfTables, private) leaves them whole. Both
+        // run where the program folder ends in "/", as the program's does under Mono.
+        [Fact]
+        public void CopyOfTheInstallationTablesAfterTheStartsPathSetupLeavesThemWhole()
+        {
+            string rst = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Tablas", "RST", "PrinterCode.rst");
+            long size = new FileInfo(rst).Length;
+            AppDomain start = AppDomain.CreateDomain("Start", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/" });
+            start.DoCallBack(CopyTheInstallationTablesAfterTheStartsPathSetup);
+            string tablesDir = (string)start.GetData("TablesDir");
+            AppDomain.Unload(start);
+            Assert.DoesNotContain("/\\", tablesDir);
+            Assert.Equal(size, new FileInfo(rst).Length);
+        }
+
+        private static void CopyTheInstallationTablesAfterTheStartsPathSetup()
+        {
+            LibDefGen.InitializeProgramInfo(LibProduct.GetInitialsLibreria(), "1.0", "0801", new DateTime(2008, 5, 19), "08:00", "", "Venezuela", 0);
+            DbFixture.Connect("Paths" + Guid.NewGuid().ToString("N"));
+            LibProgramMainLib program = new LibProgramMainLib();
+            typeof(LibProgramMain).GetField("insInitialReadings", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(program, new LibFrmInitialReadings());
+            typeof(LibProgramMain).GetMethod("InitializeConnectionDependentGlobalValues", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(program, new object[] { new LibDbConnect(LibProduct.GetInitialsLibreria()) });
+            AppDomain.CurrentDomain.SetData("TablesDir", LibWorkPaths.TablesDir);
+            typeof(LibVersionNav).GetMethod("CopyFolderOfTables", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(new LibVersionNav(), new object[] { true });
         }
     }
 }

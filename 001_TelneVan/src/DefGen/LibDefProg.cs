@@ -32,10 +32,11 @@ namespace TelneVan.DefGen
             get { return LibProduct.GetProgramName(ProgramInitials); }
         }
         //-------------------------------------------------------------------------------------
-        // Versión de esta librería (la del ensamblado TelneVan).
+        // Versión de esta librería en su propia numeración: la de su último paso de actualización
+        // (LibControlVersion.UpgradeTo0801), con la que se compara la versión guardada en la base de datos.
         public string TelneVanVersion
         {
-            get { return typeof(LibDefProg).Assembly.GetName().Version.ToString(3); }
+            get { return "0801"; }
         }
         //-------------------------------------------------------------------------------------
         public System.DateTime TelneVanDateOfVersion

@@ -22,18 +22,27 @@ namespace TelneVan.IOMng
                 {
                     foreach (string file in Directory.GetFiles(LibIO.DirectoryName(valSource), fileName))
                     {
-                        File.Copy(file, LibIO.AddSlashCharToEndOfPathIfRequired(valDestiny) + Path.GetFileName(file), valOverwrite);
+                        CopyIfNotTheSameFile(file, LibIO.AddSlashCharToEndOfPathIfRequired(valDestiny) + Path.GetFileName(file), valOverwrite);
                     }
                 }
                 else
                 {
-                    File.Copy(valSource, valDestiny, valOverwrite);
+                    CopyIfNotTheSameFile(valSource, valDestiny, valOverwrite);
                 }
                 return true;
             }
             catch (Exception)
             {
                 return false;
+            }
+        }
+        //-------------------------------------------------------------------------------------
+        // Mono vacía un archivo copiado sobre sí mismo antes de fallar: esa copia no se hace.
+        private static void CopyIfNotTheSameFile(string valSource, string valDestiny, bool valOverwrite)
+        {
+            if (!LibString.S1IsEqualToS2(Path.GetFullPath(valSource), Path.GetFullPath(valDestiny)))
+            {
+                File.Copy(valSource, valDestiny, valOverwrite);
             }
         }
         //-------------------------------------------------------------------------------------

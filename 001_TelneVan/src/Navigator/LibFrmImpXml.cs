@@ -459,6 +459,11 @@ namespace TelneVan.Navigator
                     // A null DataSet skips this file and the loop goes on to the next pair.
                     if ((dtsData != null))
                     {
+                        // Re-Instalar first deletes the stored records through the navigator's hook.
+                        if ((this.mAction == TelneVan.DefGen.eAccionSR.ReInstalar))
+                        {
+                            this.insNavigator.ExecuteProcessBeforeReinstall();
+                        }
                         this.InsertDataFromXML(dtsData);
                     }
                 }

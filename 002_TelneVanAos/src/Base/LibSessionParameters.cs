@@ -8,7 +8,7 @@ namespace TelneVan.Aos.Base {
    public static class LibSessionParameters {
       /// <summary>
       /// The platforms a program runs as. The components name them in the words of several versions: the names of one
-      /// platform are one value (X86 is 1).
+      /// platform are one value (X86 is 1). Mono is the single-user local program, which keeps its own backups.
       /// </summary>
       public enum ePlatformArchitecture {
          X86 = 1,
@@ -22,7 +22,7 @@ namespace TelneVan.Aos.Base {
          Window = 4,
          Silent = 5,
          WindowsClassic = 6,
-         SingleUserLocal = 7,
+         SingleUserLocal = Mono,
          Web = 8
       }
 
