@@ -34,14 +34,14 @@ namespace TelneVan.Lib
                 Item(LibMenuG.OptionManageLicense, s => LibMenuG.ExecuteManageLicense()),
                 Item(LibMenuG.OptionExit, s => Close())));
             menu.Items.Add(Menu(LibMenuSecurity.BarMenuSecurity,
-                Actions(LibMenuSecurity.ExecuteActionUserMenu, eAccionSR.Insertar, eAccionSR.Consultar, eAccionSR.Modificar, eAccionSR.Eliminar),
+                Actions("Usuario", LibMenuSecurity.ExecuteActionUserMenu, eAccionSR.Insertar, eAccionSR.Consultar, eAccionSR.Modificar, eAccionSR.Eliminar),
                 Item("Cambiar Password", LibMenuSecurity.ExecuteActionUserMenu),
-                Item(LibEAccionSR.ToString(eAccionSR.ReIniciarPassword), LibMenuSecurity.ExecuteActionUserMenu)));
+                Item(LibEAccionSR.ToString(eAccionSR.ReIniciarPassword), LibMenuSecurity.ExecuteActionUserMenu, "Usuario", "Reasignar Password")));
             menu.Items.Add(Menu("Respaldo",
-                Actions(s => LibBackUpMenu.Execute(new LibBackupRestoreLib(), s), eAccionSR.Respaldar, eAccionSR.Restaurar),
+                Actions("Respaldo", s => LibBackUpMenu.Execute(new LibBackupRestoreLib(), s), eAccionSR.Respaldar, eAccionSR.Restaurar),
                 Item("Histórico de Restauración", s => LibBackUpMenu.Execute(new LibBackupRestoreLib(), s))));
             menu.Items.Add(Menu("Lotes de Importación",
-                Actions(s => LibImportLotMenu.Execute(s, null), eAccionSR.Insertar, eAccionSR.Consultar)));
+                Actions(null, s => LibImportLotMenu.Execute(s, null), eAccionSR.Insertar, eAccionSR.Consultar)));
             menu.Items.Add(Menu("Impresión",
                 Item(LibMenuG.OptionPrinterSettings, s => OpenPrinterSettings()),
                 Item("Modelos de Impresoras", s => OpenSearch("Modelos de Impresoras", new LibPrinterModelNav())),
@@ -73,14 +73,15 @@ namespace TelneVan.Lib
             return result;
         }
         //-------------------------------------------------------------------------------------
-        private static ToolStripItem[] Actions(Action<string> valExecute, params eAccionSR[] valActions)
+        private static ToolStripItem[] Actions(string valModule, Action<string> valExecute, params eAccionSR[] valActions)
         {
-            return Array.ConvertAll(valActions, a => (ToolStripItem)Item(LibEAccionSR.ToString(a), valExecute));
+            return Array.ConvertAll(valActions, a => (ToolStripItem)Item(LibEAccionSR.ToString(a), valExecute, valModule, LibEAccionSR.ToString(a)));
         }
         //-------------------------------------------------------------------------------------
-        private static ToolStripMenuItem Item(string valText, Action<string> valExecute)
+        // An item of a module of the security levels is offered only if the current user has the right to its action.
+        private static ToolStripMenuItem Item(string valText, Action<string> valExecute, string valModule = null, string valAction = null)
         {
-            return new ToolStripMenuItem(valText, null, (sender, e) =>
+            ToolStripMenuItem result = new ToolStripMenuItem(valText, null, (sender, e) =>
             {
                 try
                 {
@@ -91,6 +92,8 @@ namespace TelneVan.Lib
                     LibError.Show(ex);
                 }
             });
+            result.Available = valModule == null || new LibCurrentUser().HasAccessTo(valModule, valAction);
+            return result;
         }
         //-------------------------------------------------------------------------------------
         private void OpenSearch(string valTitle, LibBaseNavigator valNavigator)

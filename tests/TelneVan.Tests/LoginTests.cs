@@ -1,7 +1,10 @@
 using System;
 using System.Data;
+using System.Linq;
+using System.Windows.Forms;
 using TelneVan.CommonModules;
 using TelneVan.DefGen;
+using TelneVan.Lib;
 using Xunit;
 
 namespace TelneVan.Tests
@@ -29,6 +32,30 @@ namespace TelneVan.Tests
             Assert.True(NewDatabaseWithDefaultUser().IsValidUser("JEFE", "jefe"));   // passwords are kept in upper case
             Assert.Equal("JEFE", LibCurrentUser.UserName);
             Assert.True(new LibCurrentUser().HasAccessTo("Usuario", "Insertar"));
+        }
+
+        // A user JEFE inserted as the user form does, whose only right is Usuario/Consultar, logs in: the main window
+        // does not offer her Seguridad > Insertar.
+        [Fact]
+        public void MainWindowDoesNotOfferAnActionTheUserHasNoRightTo()
+        {
+            LibGUserNavigator users = NewDatabaseWithDefaultUser();
+            LibCollGUserSecurityLevels rights = new LibCollGUserSecurityLevels();
+            rights.Add("Usuario", "Consultar", true);
+            users.InitDetailDataSetForInsert();
+            users.UserName = "ANA";
+            users.UserPassword = "CLAVE1";
+            users.StatusAsEnum = eUserStatus.UsrActivo;
+            users.FillDetailNavigatorWithSecurityLevels(rights);
+            Assert.True(users.InsertMasterDetailRecord(true, out string message), message);
+
+            Assert.True(new LibGUserNavigator().IsValidUser("ANA", "CLAVE1"));
+            using (LibFrmMainLib main = new LibFrmMainLib())
+            {
+                ToolStripItem[] security = ((ToolStripMenuItem)main.MainMenuStrip.Items[1]).DropDownItems.Cast<ToolStripItem>().ToArray();
+                Assert.True(security.Single(i => i.Text == "Consultar").Available);
+                Assert.False(security.Single(i => i.Text == "Insertar").Available);
+            }
         }
 
         [Fact]

@@ -1010,14 +1010,14 @@ namespace TelneVan.CommonModules
 
 		/// <summary>
 		/// Cancelling keeps focus in the login box until the navigator accepts the name for the
-		/// current action.
+		/// current action; not while the form opens or closes (Salir, close box).
 		/// </summary>
 		private void txtUserName_Validating(object sender, CancelEventArgs e)
 		{
 			string vMessage = "";
 			try
 			{
-				if (!insGUser.IsValidUserName(mAction, txtUserName.Text, ref vMessage))
+				if (FormIsShown && !FormIsClosing && !insGUser.IsValidUserName(mAction, txtUserName.Text, ref vMessage))
 				{
 					e.Cancel = true;
 					LibMsg.ValidationError(this, vMessage, insGUser.MessageName());

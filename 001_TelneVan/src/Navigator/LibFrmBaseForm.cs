@@ -344,6 +344,17 @@ namespace TelneVan.Navigator {
          }
       }
 
+      /// <summary>
+      /// False until Shown. Under Mono an MDI child is activated once more while it is shown, which
+      /// validates the field that already has the focus before anything is typed.
+      /// </summary>
+      protected bool FormIsShown { get; private set; }
+
+      protected override void OnShown(EventArgs e) {
+         FormIsShown = true;
+         base.OnShown(e);
+      }
+
       protected override void WndProc(ref System.Windows.Forms.Message m) {
          LibRM.IsRestartMessage(m);
          // The flag is set before base.WndProc handles the message, so code that runs while the
