@@ -78,7 +78,7 @@ namespace TelneVan.Lib.Wpf {
 
       /// <summary>
       /// Reads LIBDB.INI from the program folder and connects, as the WinForms start; the work paths follow the ini's
-      /// logic unit.
+      /// logic unit, and the configuration's "Datos" connection names the server and database connected to.
       /// </summary>
       protected override bool ReadConfigAndConnectDataBase() {
          bool vResult = false;
@@ -90,6 +90,15 @@ namespace TelneVan.Lib.Wpf {
                LibDb.InitializeSql();
                LibDefGen.InitializeWorkPaths(vDbConnect.GetDataBasePath(), vDbConnect.GetDataBasePath(),
                   vDbConnect.GetApplicationPath(), LibDefGen.ProgramInfo.ProgramInitials);
+               // The framework reads the server and database of the configuration's "Datos" connection (About, the error
+               // report) and clones it for the backup history: it is the connection made here.
+               LibAppConfig vAppConfig = new LibAppConfig();
+               if (vDbConnect.GetSqlAuthenticationMode() == eAuthenticationMode.WinAuthenticacion) {
+                  vAppConfig.CreateAppConfig("<root />", "Datos", vDbConnect.GetServerName(), vDbConnect.GetDataBaseName(), false);
+               } else {
+                  vAppConfig.CreateAppConfig("<root />", "Datos", vDbConnect.GetServerName(), vDbConnect.GetDataBaseName(),
+                     vDbConnect.GetSqlUserId(), vDbConnect.GetSqlUserPassword(), false);
+               }
             }
          } catch (LibDbExitProgramException vEx) {
             LibMessages.MessageBox.Error(this, vEx.Message, "CONEXION");

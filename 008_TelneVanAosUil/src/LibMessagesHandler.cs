@@ -53,6 +53,7 @@ namespace TelneVan.Aos.Uil
          LibMessages.BackgroundWorker.RegisterReportProgressCompleted( _Default, OnReportProgressCompleted );
          LibMessages.ReportsView.RegisterShowSendReportsToWhatsAppView( _Default, OnSendReportsToWhatsAppView );
          LibMessages.AboutCyretraView.RegisterShowAboutCyretraView( _Default, OnShowAboutCyretraView );
+         LibMessages.SqlBrowseServices.Register( _Default, OnSqlBrowseServices );
       }
 
 
@@ -341,6 +342,13 @@ namespace TelneVan.Aos.Uil
       {
          LibAboutCyretraView aboutCyretraView = new LibAboutCyretraView();
          aboutCyretraView.ShowDialog();
+      }
+
+      private static void OnSqlBrowseServices( SqlBrowseServicesMessage valMessage )
+      {
+         LibSqlBrowseServicesView browseView = new LibSqlBrowseServicesView();
+         browseView.ShowDialog();
+         valMessage.InstanceName = browseView.ViewModel.SelectedInstance;
       }
 
         private static void OnReportProgress( LibReportProgressEventArgs valArgs )

@@ -342,7 +342,11 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
 		}
 		private void ExecuteSearchServerCommand() {
 			try {
-				this.ServerName = LibMessages.SqlBrowseServices.Send();
+				// As the older login window: with no instance chosen, the server typed stays.
+				string vInstanceName = LibMessages.SqlBrowseServices.Send();
+				if (!LibString.IsNullOrEmpty(vInstanceName, true)) {
+					this.ServerName = vInstanceName;
+				}
 			} catch (AccessViolationException) { throw; } catch (Exception exc) {
 				TelneVan.Aos.UI.Mvvm.Messaging.LibMessages.RaiseError.ShowError(exc, this.ModuleName);
 			}

@@ -7,7 +7,7 @@ using TelneVan.Aos.UI.Wpf;
 using TelneVan.Aos.DefGen;
 
 namespace TelneVan.Aos.Uil.PrnStt.Input {
-	partial class GSGraphPrnGeneralMargin : System.Windows.Controls.UserControl {
+	public partial class GSGraphPrnGeneralMargin : System.Windows.Controls.UserControl {
 
 		#region Variables
 		private bool _CancelValidations = false;

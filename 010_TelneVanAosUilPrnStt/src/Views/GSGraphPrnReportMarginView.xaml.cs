@@ -1,6 +1,6 @@
 /*
- * Loads from markup the report picker, an empty margins group box and two paper orientation radio
- * buttons.
+ * Loads from markup the report picker, the margins (a flag and a value for each side) and the paper
+ * (orientation flag and radio buttons, letter size, width and height).
  */
 namespace TelneVan.Aos.Uil.PrnStt.Views {
 
