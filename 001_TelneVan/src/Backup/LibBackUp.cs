@@ -183,9 +183,16 @@ namespace TelneVan.Backup {
 			//Open stream for the file to write to
 			System.IO.FileStream xmlSent=new System.IO.FileStream(pathtoWrite, System.IO.FileMode.Create);
 			//Create an XmlTextWriter to write out the file
-			System.Xml.XmlTextWriter writeOut=new System.Xml.XmlTextWriter(xmlSent, System.Text.Encoding.Unicode); 
-			thisDataSet.WriteXml(writeOut,XmlWriteMode.WriteSchema);
-			writeOut.Close();
+			System.Xml.XmlTextWriter writeOut=null;
+			try {
+				writeOut=new System.Xml.XmlTextWriter(xmlSent, System.Text.Encoding.Unicode); 
+				thisDataSet.WriteXml(writeOut,XmlWriteMode.WriteSchema);
+			} finally {
+				if (writeOut!=null) {
+					writeOut.Close();
+				}
+				xmlSent.Close();
+			}
 		}
 		private DataSet GetData(string valTableName, string valSql){
 			IDbDataAdapter dataAdapter=null;
@@ -227,9 +234,9 @@ namespace TelneVan.Backup {
 			string tableType;
 			int indexTableName;
 			int indexTableType;
-			indexTableName=schema.Columns["TABLE_NAME"].Ordinal;
-			indexTableType=schema.Columns["TABLE_TYPE"].Ordinal;
 			if (schema!=null) {
+				indexTableName=schema.Columns["TABLE_NAME"].Ordinal;
+				indexTableType=schema.Columns["TABLE_TYPE"].Ordinal;
 				for (int i=0;i<schema.Rows.Count; i++ ){
 					tableName= schema.Rows[i][indexTableName].ToString();
 					tableType= schema.Rows[i][indexTableType].ToString();
@@ -243,9 +250,9 @@ namespace TelneVan.Backup {
 			string tableType;
 			int indexTableName;
 			int indexTableType;
-			indexTableName=schema.Columns["TABLE_NAME"].Ordinal;
-			indexTableType=schema.Columns["TABLE_TYPE"].Ordinal;
 			if (schema!=null) {
+				indexTableName=schema.Columns["TABLE_NAME"].Ordinal;
+				indexTableType=schema.Columns["TABLE_TYPE"].Ordinal;
 				if(schema.Rows.Count > 0) {
 					refPgbProcess.Maximum=schema.Rows.Count;
 					if (!refPgbProcess.Visible) {
@@ -432,8 +439,8 @@ namespace TelneVan.Backup {
 			if (!diskFile.Exists) {
 				if (valShowMsgIfFileNotExists) {
 					LibMsg.Warning("El archivo especificado: '"+valZipFileName+"' no existe.\n"+valAdditionalInfoForFileNotFoundMsg);
-					return false;
 				}
+				return false;
 			}
 			ZipArchive zipArchive = new ZipArchive(diskFile);
 			zipArchive.DefaultDecryptionPassword = FilePassword;
