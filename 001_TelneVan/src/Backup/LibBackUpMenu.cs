@@ -36,6 +36,7 @@ namespace TelneVan.Backup
                insBackupFrm.InitLookAndFeelForBackUp(refZipInterface, LibWorkPaths.ProgramDir);
                LibDefGen.MainForm.Enabled = false;
                insBackupFrm.ShowDialog(LibDefGen.MainForm);
+               insBackupFrm.Dispose();
                LibDefGen.MainForm.Enabled = true;
             }
             else
@@ -49,6 +50,7 @@ namespace TelneVan.Backup
                insBackupFrm.InitLookAndFeelForBackUpSpecial(refZipInterface, LibWorkPaths.ProgramDir, valTextActualMenu);
                LibDefGen.MainForm.Enabled = false;
                insBackupFrm.ShowDialog(LibDefGen.MainForm);
+               insBackupFrm.Dispose();
                LibDefGen.MainForm.Enabled = true;
             }
             else
@@ -65,6 +67,7 @@ namespace TelneVan.Backup
                TelneVan.LibLibraryRpt.PrintGenericTextFile(TelneVan.Reportes.ePrintingDevice.Screen, "REGISTROS NO RECUPERADOS",
                  LibRestore.LogPathAndFileName, false, false);
             }
+            insBackupFrm.Dispose();
 
             LibDefGen.MainForm.Enabled = true;
          }
