@@ -667,7 +667,7 @@ namespace TelneVan.Base {
 
       private static string PathWithUserName(string valUserName) {
          string vNewPath;
-         LibString.EraseInvalidCharsFromText(valUserName, Path.GetInvalidPathChars());
+         valUserName = LibString.EraseInvalidCharsFromText(valUserName, Path.GetInvalidPathChars());
          vNewPath = LibARReport.OutPutPath + "_" + valUserName + "\\";
          return (LibIO.CreateDir(vNewPath)) ? vNewPath : "";
       }
@@ -738,16 +738,24 @@ namespace TelneVan.Base {
          XlsExport vExport = new XlsExport();
 
          vExport.FileFormat = DataDynamics.ActiveReports.Export.Xls.FileFormat.Xls97Plus;
-         vExport.Export(valDocument, valPathAndFileNameForExport);
-         vDone = true;
+         try {
+            vExport.Export(valDocument, valPathAndFileNameForExport);
+            vDone = true;
+         } catch (Exception) {
+            vDone = false;
+         }
          return vDone;
       }
 
       internal static bool ExportToPdf(Document valDocument, string valPathAndFileNameForExport) {
          bool vDone = false;
          PdfExport vExport = new PdfExport();
-         vExport.Export(valDocument, valPathAndFileNameForExport);
-         vDone = true;
+         try {
+            vExport.Export(valDocument, valPathAndFileNameForExport);
+            vDone = true;
+         } catch (Exception) {
+            vDone = false;
+         }
          return vDone;
       }
 
