@@ -96,14 +96,15 @@ namespace TelneVan.Base
 
          if (valArray != null)
          {
-            retVal = Array.IndexOf(valArray, valValue, lastIndex);
+            retVal = Array.LastIndexOf(valArray, valValue, Math.Min(lastIndex, valArray.Length - 1));
             if (retVal < 0)
             {
-               for (int i = lastIndex; i < valArray.Length; i++)
+               for (int i = Math.Min(lastIndex, valArray.Length - 1); i >= 0; i--)
                {
                   if (LibString.S1IsEqualToS2(valArray[i], valValue))
                   {
                      retVal = i;
+                     break;
                   }
                }
             }
