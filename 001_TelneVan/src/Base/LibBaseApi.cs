@@ -465,9 +465,11 @@ namespace TelneVan.Base
 			try 
 			{
 				objNewImage = new Bitmap( valNewWidth, valNewHeight, PixelFormat.Format24bppRgb );
-				Graphics objGraphics = System.Drawing.Graphics.FromImage( objNewImage );
-				objGraphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
-				objGraphics.DrawImage( objOriginalImage, 0, 0, objNewImage.Width, objNewImage.Height );
+				using( Graphics objGraphics = System.Drawing.Graphics.FromImage( objNewImage ) )
+				{
+					objGraphics.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+					objGraphics.DrawImage( objOriginalImage, 0, 0, objNewImage.Width, objNewImage.Height );
+				}
 			}
 			catch( Exception Exc ) 
 			{
@@ -479,9 +481,10 @@ namespace TelneVan.Base
 
 		private static Image StretchedImage( String valCompletePathAndFileNameOfImage, int valNewWidth, int valNewHeight ) 
 		{
-			Bitmap objOldOriginalImage = new Bitmap(valCompletePathAndFileNameOfImage);
-
-			return StretchedImage(objOldOriginalImage,valNewWidth,valNewHeight); 
+			using( Bitmap objOldOriginalImage = new Bitmap(valCompletePathAndFileNameOfImage) )
+			{
+				return StretchedImage(objOldOriginalImage,valNewWidth,valNewHeight); 
+			}
 		}
 
 		public static void LoadStretchedBackgroundImageForForm(Form refForm, string valFileNameOfTheImage, int valHeigthOfStatusBarIfHasOne, bool valShowMsgIfFileNotExists )
