@@ -48,7 +48,7 @@ namespace TelneVan.Base {
 
 			public object Current {
 				get {
-					if ( mLocation < 0 || mLocation > mCollForm.mMyAppForms.Count )
+					if ( mLocation < 0 || mLocation >= mCollForm.mMyAppForms.Count )
 						return null;
 					else
 						return mCollForm.mMyAppForms[mLocation];
