@@ -28,8 +28,8 @@ namespace TelneVan.Base
          refDialog.Multiselect = false;
          refDialog.Filter = valFilter;
 
-         refDialog.ShowDialog(refOwner);
-         result = refDialog.FileName;
+         if (refDialog.ShowDialog(refOwner) == DialogResult.OK)
+            result = refDialog.FileName;
          return result;
       }
    }
