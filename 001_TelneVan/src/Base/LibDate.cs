@@ -12,7 +12,7 @@ namespace TelneVan.Base {
 		}
 
 		public static DateTime Today() {
-			if ( F1IsEqualToF2( mCurrentDate, new DateTime( 1900, 1, 1 ) ) ) {
+			if ( !F1IsEqualToF2( mCurrentDate, DateTime.Today ) ) {
 				mCurrentDate = DateTime.Today;
 			}
 			return mCurrentDate;
@@ -22,6 +22,14 @@ namespace TelneVan.Base {
 			get {
 				return DateTime.Now.ToShortTimeString();
 			}
+		}
+
+		private static int MonthsBetween( DateTime valLower, DateTime valHigher ) {
+			int Months = ( valHigher.Year - valLower.Year ) * 12 + valHigher.Month - valLower.Month;
+			if ( Months > 0 && valLower.AddMonths( Months ) > valHigher ) {
+				Months--;
+			}
+			return Months;
 		}
 
 		private static DateTime ToDateWithoutHour( DateTime valDate ) {
@@ -180,10 +188,10 @@ namespace TelneVan.Base {
 			}
 			switch ( valHowToCompare.ToLower() ) {
 				case "y":
-					Result = LibConvert.ToInt( TSpanDates.TotalDays / 365 );
+					Result = F1IsGreaterThanF2( valEndDate, valStartDate ) ? MonthsBetween( valStartDate, valEndDate ) / 12 : MonthsBetween( valEndDate, valStartDate ) / 12;
 					break;
 				case "m":
-					Result = LibConvert.ToInt( ( ( TSpanDates.TotalDays / 365 ) * 12 ) );
+					Result = F1IsGreaterThanF2( valEndDate, valStartDate ) ? MonthsBetween( valStartDate, valEndDate ) : MonthsBetween( valEndDate, valStartDate );
 					break;
 				case "d":
 					Result = LibConvert.ToInt( TSpanDates.TotalDays );
