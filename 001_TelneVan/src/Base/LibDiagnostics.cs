@@ -9,9 +9,9 @@ namespace TelneVan.Base {
 		}
 
 		public static void MailTo(string valMailTo, string valSubject, string valBody) {
-			string mailTo = "mailto:" + valMailTo + "?subject=" + valSubject;
+			string mailTo = "mailto:" + valMailTo + "?subject=" + Uri.EscapeDataString(valSubject);
 			if (valBody.Length > 0) {
-				mailTo = mailTo + "&body=" + LibString.Replace(valBody, LibString.CRLF(), "%0D%0A");
+				mailTo = mailTo + "&body=" + Uri.EscapeDataString(valBody);
 			}
 			System.Diagnostics.Process p = new System.Diagnostics.Process();
 			p.StartInfo.FileName = mailTo; 
@@ -44,6 +44,7 @@ namespace TelneVan.Base {
 				if (valWaitForExit) {
 					shellAppProcess.WaitForExit(valMillisecondsToWait);
 				}
+				shellAppProcess.Dispose();
 			} 
 		}
 
@@ -76,7 +77,7 @@ namespace TelneVan.Base {
 				LibIO.DeleteFile(retFileName);
 			}
 			LibIO.WriteLineInFile(retFileName, "@ECHO Off", true);
-			LibIO.WriteLineInFile(retFileName, valFileName + " " + valCommandLineArgs, true);			
+			LibIO.WriteLineInFile(retFileName, "\"" + valFileName + "\" " + valCommandLineArgs, true);			
 			return retFileName;
 		}
 
