@@ -149,6 +149,7 @@ namespace TelneVan.Base
                 mError.BackColor = Color.Salmon;
             }
             if (!LibRM.PendingRequest) mError.ShowDialog();
+            mError.Dispose();
             mError = null;
         }
 
@@ -168,6 +169,7 @@ namespace TelneVan.Base
                 mError.InitLookAndFeelForControledError(valFriendlyMessage, Color.AliceBlue);
             }
             mError.ShowDialog();
+            mError.Dispose();
             mError = null;
         }
 
@@ -215,7 +217,8 @@ namespace TelneVan.Base
             string mMessage = valException.Message;
             if (IsConcurrencyException(valException))
             {
-                string mTableName = ((DBConcurrencyException)valException).Row.Table.DataSet.DataSetName;
+                DataRow mRow = ((DBConcurrencyException)valException).Row;
+                string mTableName = (mRow != null && mRow.Table != null && mRow.Table.DataSet != null) ? mRow.Table.DataSet.DataSetName : "";
                 mMessage = "El registro actual de la tabla " + mTableName + " ha sido MODIFICADO o ELIMINADO por otro usuario."
                        + LibString.CRLF() + "La actualización será cancelada, para ver los cambios vuelva a escoger.";
             }
