@@ -37,7 +37,8 @@ namespace TelneVan.Base
             }
             else
             {
-                mRetTxt = LibConvert.ToStr(valValue, valNDecimals + 1);
+                decimal mUnit = LibConvert.ToDec(Math.Pow(10, valNDecimals));
+                mRetTxt = LibConvert.ToStr(Math.Truncate(valValue * mUnit) / mUnit, valNDecimals + 1);
                 mRetTxt = LibString.Delete(mRetTxt, mRetTxt.Length - 1, 1);
                 ret = LibConvert.ToDec((mRetTxt), valNDecimals);
             }
@@ -104,7 +105,8 @@ namespace TelneVan.Base
             intPoint = 0;
             string strDecSep = LibConvert.CurrentDecimalSeparator();
 
-            valMonto = LibMath.TruncToNDecimals(valMonto, 2);
+            decimal decSign = valMonto < 0 ? -1 : 1;
+            valMonto = LibMath.TruncToNDecimals(Math.Abs(valMonto), 2);
             strDecimals = LibConvert.NumToString(valMonto, 2);
             strDecimals = LibString.Mid(strDecimals, LibString.Len(strDecimals) - 2, 2);
             intNum = LibConvert.ToInt(LibString.Mid(strDecimals, 0, 1));
@@ -151,7 +153,7 @@ namespace TelneVan.Base
             decNumberReteurn = decNumberReteurn + decAmountCents;
             decNumberReteurn = LibMath.TruncToNDecimals(decNumberReteurn, 2);
 
-            return decNumberReteurn;
+            return decNumberReteurn * decSign;
         }
         //------------------------------------------------------------
         public static decimal PowNDecimalsAndTruncValue(decimal valValue, int valDecimals, bool valPowUp)
