@@ -83,7 +83,7 @@ namespace TelneVan.Base
       private static bool ProcessorArchitectureIsx64()
       {
          bool bResult = false;
-         string sProcessorArchitecture = System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE");
+         string sProcessorArchitecture = System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITECTURE") + System.Environment.GetEnvironmentVariable("PROCESSOR_ARCHITEW6432");
 
          if (sProcessorArchitecture != null && sProcessorArchitecture.Length > 0 && sProcessorArchitecture.Contains("64"))
          {
