@@ -29,8 +29,7 @@ namespace TelneVan.Base
 			refOfd.Filter            = valFilter;
 			if( LibString.Len( valSuggestedFileName ) > 0 ) refOfd.FileName = valSuggestedFileName;
 
-			refOfd.ShowDialog(refOwner);
-			wResult = refOfd.FileName;
+			if( refOfd.ShowDialog(refOwner) == DialogResult.OK ) wResult = refOfd.FileName;
 
 			return wResult ;
 		}
