@@ -612,10 +612,16 @@ namespace TelneVan.CommonModules
 					if ( LibMsg.YesNoMsg ( "Está seguro de que desea activar al usuario '" + txtUserName.Text + "'", "Usuario" ) )
 					{
 						insGUser.StatusAsEnum = eUserStatus.UsrActivo ;
-						// The message returned by UpdateRecord is not shown.
-						insGUser.UpdateRecord ( mAction, out vMessage ) ;
-						mAction = eAccionSR.Salir ;
-						this.Close () ;
+						// The message returned by UpdateRecord is shown when the update fails.
+						if ( insGUser.UpdateRecord ( mAction, out vMessage ) )
+						{
+							mAction = eAccionSR.Salir ;
+							this.Close () ;
+						}
+						else
+						{
+							LibMsg.ValidationError ( this, vMessage, insGUser.MessageName () ) ;
+						}
 					}
 					break ;
 
@@ -623,9 +629,15 @@ namespace TelneVan.CommonModules
 					if ( LibMsg.YesNoMsg ( "Está seguro de que desea desactivar al usuario '" + txtUserName.Text + "'", "Usuario" ) )
 					{
 						insGUser.StatusAsEnum = eUserStatus.UsrInactivo ;
-						insGUser.UpdateRecord ( mAction, out vMessage ) ;
-						mAction = eAccionSR.Salir ;
-						this.Close () ;
+						if ( insGUser.UpdateRecord ( mAction, out vMessage ) )
+						{
+							mAction = eAccionSR.Salir ;
+							this.Close () ;
+						}
+						else
+						{
+							LibMsg.ValidationError ( this, vMessage, insGUser.MessageName () ) ;
+						}
 					}
 					break ;
 				
