@@ -233,7 +233,7 @@ namespace TelneVan.CommonModules {
       /// </summary>
       public override bool CanBeInserted() {
          bool toReturn = false;
-         if (UserName == "" && UserPassword == "") {
+         if (UserName == "" || UserPassword == "") {
             LibMsg.Warning("No puede insertarse el registro porque o el Nombre(login) o el Password están en blanco.");
          } else if (LibString.S1IsEqualToS2(UserName, "JEFE")) {
             LibMsg.Warning("No puede insertarse el registro porque el nombre de usuario 'JEFE' está reservado por el sistema.");
