@@ -68,6 +68,7 @@ namespace TelneVan.CommonModules {
 
                 LibLockFile lockFile = new LibLockFile(LibWorkPaths.LogicUnitDir);
                 lockFile.CreateLockFileOfBackupDB();
+                try {
                 if (LibBackUp.ExecuteAutomaticBackupWithProgress(LibWorkPaths.ProgramDir,
                     PathForAutomaticBackup, LibDefGen.ProgramInfo.ProgramInitials, out nameOfZipFile)) {
                     if (valShowSuccess) {
@@ -75,7 +76,9 @@ namespace TelneVan.CommonModules {
                             + "creado fue: " + nameOfZipFile, "PROCESO DE RESPALDO FINALIZADO");
                     }
                 }
-                lockFile.DeleteLockFileOfBackupDB();
+                } finally {
+                    lockFile.DeleteLockFileOfBackupDB();
+                }
             } catch (Exception ex) {
                 LibError.Show(ex);
             }
