@@ -310,7 +310,7 @@ namespace TelneVan.CustomReport {
 		public string GetUsersWithAccess() {
 			string Result = UsersWithAccess1;
 			if ( LibString.Len( UsersWithAccess2 ) > 0 ) {
-				Result += "," + UsersWithAccess2;
+				Result += UsersWithAccess2;
 			}
 			return Result;
 		}
