@@ -515,7 +515,7 @@ namespace TelneVan.CustomReport
                     }
                 }
                 MatchCollection vMatches;
-                vMatches = Regex.Matches(valValue, vRegExPattern);
+                vMatches = Regex.Matches(valValue, "^" + vRegExPattern + "$");
                 if (vMatches != null)
                 {
                     if (vMatches.Count == 1)
