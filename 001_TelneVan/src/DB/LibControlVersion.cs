@@ -55,8 +55,8 @@ namespace TelneVan.DB
       void ILibRestructureDb.UpgradeToCurrentVersion(string valDatabaseCurrentVersionInDB)
       {
          mLibCurrentVersionInDB = valDatabaseCurrentVersionInDB;
-         // Widens the caller's progress range by 3 before the steps below add their units.
-         mReestPgbProc.Maximum = mReestPgbProc.Maximum + 3;
+         // Widens the caller's progress range by 4 before the steps below add their units.
+         mReestPgbProc.Maximum = mReestPgbProc.Maximum + 4;
          // Each step decides for itself from the stored version, so all of them are called on
          // every run.
          UpgradeTo0603();
