@@ -647,13 +647,14 @@ namespace TelneVan.DB {
 		/// boxes and maps the checked date radio button back to a pattern, with dmy as the
 		/// fallback. It then validates, showing alerts only when invalid changes cannot be ignored.
 		/// Example: with a server name supplied and the database box cleared, validation fails, one
-		/// error is shown, the flag is cleared, and true is returned. The fields keep the invalid
-		/// values just copied.
+		/// error is shown, the flag is cleared, and true is returned. The fields get back the
+		/// values they held before the copy.
 		/// </summary>
 		private bool SetFormValuesOfBaseIniInfoForConnect(){
 			bool retValue = true;
 			if(mBaseInfoOfIniFileIsSet){
 				retValue   = false;
+				string prevServerName = mServerName, prevDbName = mDbName, prevLogicUnitName = mLogicUnitName, prevDateFormatInServer = mDateFormatInServer;
 				mServerName= txtServerName.Text;
 				mDbName    = txtDbName.Text;
 				mLogicUnitName = txtLogicUnitName.Text;
@@ -668,6 +669,10 @@ namespace TelneVan.DB {
 				if(!retValue && mCanIgnoreInvalidChangesOfBaseInfoForConnect){
 					LibMsg.Error("Los datos proporcionados en la sección de información base para la conexión están incompletos o incorrectos, por lo cual no serán guardados en el archivo de inicio."
 								, "Información Base para la Coneción Incompleta");
+					mServerName = prevServerName;
+					mDbName = prevDbName;
+					mLogicUnitName = prevLogicUnitName;
+					mDateFormatInServer = prevDateFormatInServer;
 					mBaseInfoOfIniFileIsSet = false;
 					retValue = true;
 				}
