@@ -109,6 +109,10 @@ namespace TelneVan.DB
             string LocalLockingName = LockingFileNameWithPath(valLockFileType);
 
             LibFile.WriteLineInFile(LocalLockingName, DescriptiveLineForLockFile(valLockFileType));
+            if (mCurrentLockFile != null)
+            {
+                mCurrentLockFile.Close();
+            }
             mCurrentLockFile = System.IO.File.Open(LocalLockingName, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.None);
             return true;// NOTA: siempre lo crea.
         }
@@ -121,8 +125,12 @@ namespace TelneVan.DB
             LocalLockingName = LockingFileNameWithPath(valLockFileType);
             if (LibIO.FileExists(LocalLockingName))
             {
-                mCurrentLockFile.Flush();
-                mCurrentLockFile.Close();
+                if (mCurrentLockFile != null)
+                {
+                    mCurrentLockFile.Flush();
+                    mCurrentLockFile.Close();
+                    mCurrentLockFile = null;
+                }
                 Result = LibIO.DeleteFile(LocalLockingName);
             }
             return Result;
