@@ -213,8 +213,14 @@ namespace TelneVan.DB
 			{
 				if (OpenConnection())
 				{
-					vDataSet = LibConnection.OpenDataSet(valDataSetName, valDataAdapter, valIsForInsert);
-					CloseConnection();
+					try
+					{
+						vDataSet = LibConnection.OpenDataSet(valDataSetName, valDataAdapter, valIsForInsert);
+					}
+					finally
+					{
+						CloseConnection();
+					}
 				}
 			}
 			else
@@ -397,6 +403,14 @@ namespace TelneVan.DB
 				else if (vPrimaryKey[vCounter].DataType.ToString() == "System.DateTime")
 				{
 					vSqlStatement = vPrimaryKey[vCounter].ColumnName + " = " + vQAdvSql.ToSqlValue((DateTime)valDataRow.ItemArray.GetValue(vPrimaryKey[vCounter].Ordinal));
+				}
+				else if (vPrimaryKey[vCounter].DataType.ToString() == "System.Decimal")
+				{
+					vSqlStatement = vPrimaryKey[vCounter].ColumnName + " = " + vQAdvSql.ToSqlValue((decimal)valDataRow.ItemArray.GetValue(vPrimaryKey[vCounter].Ordinal));
+				}
+				else
+				{
+					vSqlStatement = vPrimaryKey[vCounter].ColumnName + " = " + vQAdvSql.ToSqlValue(valDataRow.ItemArray.GetValue(vPrimaryKey[vCounter].Ordinal).ToString());
 				}
 				vWhereClause += vSqlStatement;
 				if (vCounter + 1 < vPrimaryKey.Length)
@@ -1170,7 +1184,7 @@ namespace TelneVan.DB
 				string vValue;
 				foreach (DataRow vCurrentDataRow in vDataTable.Rows)
 				{
-					if (vCurrentDataRow[0] != null)
+					if (vCurrentDataRow[0] != null && vCurrentDataRow[0] != DBNull.Value)
 					{
 						if (LibString.Len(vResulSetAsString) > 0)
 						{
