@@ -129,7 +129,7 @@ namespace TelneVan.DataTransfering
                     //
                     if (valAddDetailInfoToHeader)
                     {
-                        string detailHeader = BuildDetailHeaderForMasterBaseModule(refInsImpExp, valBaseModule);
+                        string detailHeader = BuildDetailHeaderForMasterBaseModule(refInsImpExp, valBaseTableName);
                         LibIO.WriteLineInFile(valPathAndFileName, detailHeader, true);
                     }
                     
