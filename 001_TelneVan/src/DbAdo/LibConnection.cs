@@ -3,6 +3,7 @@ using System.Data.SqlClient;
 using System.Data.Odbc;
 using System.Data.OleDb;
 using System.Data;
+using System.Data.Common;
 using TelneVan.Base;
 
 namespace TelneVan.DbAdo  {
@@ -25,18 +26,25 @@ namespace TelneVan.DbAdo  {
          return resConnectionString;
       }
 
+      private static string AppendConnectionValue(string valConnectionString, string valKey, string valValue, bool valUseOdbcRules) {
+         System.Text.StringBuilder sb = new System.Text.StringBuilder(valConnectionString);
+         DbConnectionStringBuilder.AppendKeyValuePair(sb, valKey, valValue ?? "", valUseOdbcRules);
+         return sb.ToString();
+      }
+
       private static string ConnectionStringForSqlServerDb(string valDataSource, string valSQLServerDSN, string valInitialCatalog, bool valUseIntegratedSecurity, string valUserID, string valUserPwd) {
          string resConnectionString = "";
          if(valSQLServerDSN != ""){
             resConnectionString = "DSN=" + valSQLServerDSN;
             if(!valUseIntegratedSecurity){
-               resConnectionString = resConnectionString + ";UID=" + valUserID + ";PWD=" + valUserPwd;
+               resConnectionString = AppendConnectionValue(resConnectionString, "UID", valUserID, true);
+               resConnectionString = AppendConnectionValue(resConnectionString, "PWD", valUserPwd, true);
             }
          } else {
             resConnectionString = "Data Source=" + valDataSource + ";Initial Catalog=" + valInitialCatalog;
             if (!valUseIntegratedSecurity) {
-               resConnectionString = resConnectionString +
-                                     ";User ID=" + valUserID + ";Password=" + valUserPwd;
+               resConnectionString = AppendConnectionValue(resConnectionString, "User ID", valUserID, false);
+               resConnectionString = AppendConnectionValue(resConnectionString, "Password", valUserPwd, false);
             }
             else {
                resConnectionString = resConnectionString + ";Integrated Security=SSPI";
@@ -434,8 +442,12 @@ namespace TelneVan.DbAdo  {
          cmd.CommandText = valSql;
          if (valCommandTimeOut > 30)
             cmd.CommandTimeout = valCommandTimeOut;
-         resAffected = cmd.ExecuteNonQuery();
-         LibConnection.Close(ref valConnection);
+         try {
+            resAffected = cmd.ExecuteNonQuery();
+         } finally {
+            LibConnection.Close(ref valConnection);
+            cmd.Dispose();
+         }
          return resAffected;
       }
 
@@ -448,8 +460,12 @@ namespace TelneVan.DbAdo  {
          cmd.CommandText = valSql;
          if (valCommandTimeOut > 30)
             cmd.CommandTimeout = valCommandTimeOut;
-         resAffected = cmd.ExecuteNonQuery();
-         LibConnection.Close(ref valConnection);
+         try {
+            resAffected = cmd.ExecuteNonQuery();
+         } finally {
+            LibConnection.Close(ref valConnection);
+            cmd.Dispose();
+         }
          return resAffected;
       }
 
@@ -460,8 +476,12 @@ namespace TelneVan.DbAdo  {
             valConnection.Open();
          cmd.Connection = valConnection;
          cmd.CommandText = valSql;
-         resScalarValue = cmd.ExecuteScalar();
-         LibConnection.Close(ref valConnection);
+         try {
+            resScalarValue = cmd.ExecuteScalar();
+         } finally {
+            LibConnection.Close(ref valConnection);
+            cmd.Dispose();
+         }
          return resScalarValue;
       }
 
@@ -472,8 +492,12 @@ namespace TelneVan.DbAdo  {
             valConnection.Open();
          cmd.Connection = valConnection;
          cmd.CommandText = valSql;
-         resScalarValue = cmd.ExecuteScalar();
-         LibConnection.Close(ref valConnection);
+         try {
+            resScalarValue = cmd.ExecuteScalar();
+         } finally {
+            LibConnection.Close(ref valConnection);
+            cmd.Dispose();
+         }
          return resScalarValue;
       }
 
