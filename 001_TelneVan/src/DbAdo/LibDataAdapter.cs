@@ -14,12 +14,15 @@ namespace TelneVan.DbAdo {
 				valConnection.Open();
 			}
 			OleDbDataAdapter tmpDataAdapter = new OleDbDataAdapter(valSQL, valConnection);
-			OleDbCommandBuilder tmpCommandBuilder = new OleDbCommandBuilder(tmpDataAdapter);
-			tmpDataAdapter.InsertCommand = tmpCommandBuilder.GetInsertCommand();
-			tmpDataAdapter.DeleteCommand = tmpCommandBuilder.GetDeleteCommand();
-			tmpDataAdapter.UpdateCommand = tmpCommandBuilder.GetUpdateCommand();
-			if (LibConnection.IsOpened(valConnection)) { 
-				LibConnection.Close(ref valConnection);
+			try {
+				OleDbCommandBuilder tmpCommandBuilder = new OleDbCommandBuilder(tmpDataAdapter);
+				tmpDataAdapter.InsertCommand = tmpCommandBuilder.GetInsertCommand();
+				tmpDataAdapter.DeleteCommand = tmpCommandBuilder.GetDeleteCommand();
+				tmpDataAdapter.UpdateCommand = tmpCommandBuilder.GetUpdateCommand();
+			} finally {
+				if (LibConnection.IsOpened(valConnection)) { 
+					LibConnection.Close(ref valConnection);
+				}
 			}
 			return tmpDataAdapter;
 		}
@@ -154,7 +157,6 @@ namespace TelneVan.DbAdo {
 
 		//OleDb
 		public int Update(OleDbDataAdapter valDataAdapter, DataTable valDataTable) {
-			TelneVan.Base.LibMsg.Warning(valDataAdapter.UpdateCommand.CommandText.ToString());
 			int rowsAffected =  valDataAdapter.Update(valDataTable);
 			return rowsAffected;
 		}
@@ -180,7 +182,6 @@ namespace TelneVan.DbAdo {
 
 		//SQL
 		public int Update(SqlDataAdapter valDataAdapter, DataTable valDataTable) {
-			TelneVan.Base.LibMsg.Warning(valDataAdapter.UpdateCommand.CommandText.ToString());
 			int rowsAffected = -1;
 			try {
 				rowsAffected =  valDataAdapter.Update(valDataTable);
@@ -237,11 +238,11 @@ namespace TelneVan.DbAdo {
 						if (firstBaseTableName.Length == 0) {
 							firstBaseTableName = baseTableName;
 						}
-						if ((firstBaseTableName != baseTableName) && (dataRow["IsExpression"]!=null) && ((bool)dataRow["IsExpression"]==false)) {
+						if ((firstBaseTableName != baseTableName) && !dataRow.IsNull("IsExpression") && ((bool)dataRow["IsExpression"]==false)) {
 							outHasMultipleBaseTable = true;
 							break;
 						}
-						if ((dataRow["IsKey"] != null) && (bool)dataRow["IsKey"]) {
+						if (!dataRow.IsNull("IsKey") && (bool)dataRow["IsKey"]) {
 							outHasPrimaryKey = true;
 						}
 					}
