@@ -89,11 +89,18 @@ namespace TelneVan.DbAdo
 
             FS = new FileStream(FullPath, FileMode.Create);
 
-            XmlW = new XmlTextWriter(FS, Encoding.Unicode);
+            try
+            {
+               XmlW = new XmlTextWriter(FS, Encoding.Unicode);
 
-            refDataSet.WriteXml(XmlW, valWriteMode);
-            XmlW.Close();
-            mResult = true;
+               refDataSet.WriteXml(XmlW, valWriteMode);
+               XmlW.Close();
+               mResult = true;
+            }
+            finally
+            {
+               FS.Close();
+            }
          }
          return mResult;
       }
