@@ -108,7 +108,7 @@ namespace TelneVan.DbAdo {
 			}
 			for (int i=0; i < refSourceRow.Table.Columns.Count; i++ ) {
 				columnName = refSourceRow.Table.Columns[i].ColumnName;
-				if ( (ColumnInTable(refDataTable, columnName)) && (row[columnName] != refSourceRow[i]) ) {
+				if ( (ColumnInTable(refDataTable, columnName)) && (!object.Equals(row[columnName], refSourceRow[i])) ) {
 					row[columnName] = refSourceRow[i];
 				}				
 			}
@@ -193,7 +193,7 @@ namespace TelneVan.DbAdo {
 			if ((refRow1 != null) && (refRow2 != null)) {				
 				for (int i=0; i < refRow1.Table.Columns.Count; i++ ) {
 					columnName = refRow1.Table.Columns[i].ColumnName;
-					if ( (ColumnInTable(refRow2, columnName)) && (refRow2[columnName] != refRow1[i]) ) {
+					if ( (ColumnInTable(refRow2, columnName)) && (!object.Equals(refRow2[columnName], refRow1[i])) ) {
 						refRow2[columnName] = refRow1[i];
 					}				
 				}
