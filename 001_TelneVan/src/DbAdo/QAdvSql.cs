@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Globalization;
 using TelneVan.Base;
 using System.Diagnostics;
 
@@ -75,7 +76,7 @@ namespace TelneVan.DbAdo {
                      vL = 255;
                   return " char (" + vL + ") ";
                }
-            case (int)eDataBaseType.DbSqlServer: return " char (" + valLength + ") ";
+            case (int)eDataBaseType.DbSqlServer: return " char (" + vL + ") ";
             default: ProgrammerSintaxMissing(valDbType); return "";
          }
       }
@@ -90,7 +91,7 @@ namespace TelneVan.DbAdo {
                      vL = 255;
                   return " varchar (" + vL + ") ";
                }
-            case (int)eDataBaseType.DbSqlServer: return " varchar (" + valLength + ") ";
+            case (int)eDataBaseType.DbSqlServer: return " varchar (" + vL + ") ";
             default: ProgrammerSintaxMissing(valDbType); return "";
          }
       }
@@ -230,7 +231,7 @@ namespace TelneVan.DbAdo {
          DateTime vValue;
          vValue = LibConvert.DateToDbValue(valValue);
          if (valDbType == eDataBaseType.DbAccess) {
-            vDate = vValue.ToString("MM/dd/yyyy");
+            vDate = vValue.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture);
             vDateValue = "#" + vDate + "#";
          }
          else if (valDbType == eDataBaseType.DbSqlServer) {
@@ -427,7 +428,7 @@ namespace TelneVan.DbAdo {
 
       protected string Year(eDataBaseType valDbType,string valDateExpression,string valAlias) {
          string vValue = "";
-         Alias(valAlias);
+         valAlias = Alias(valAlias);
          switch ((int)valDbType) {
             case (int)eDataBaseType.DbAccess: vValue = " YEAR(" + valDateExpression + ") " + valAlias; break;
             case (int)eDataBaseType.DbSqlServer: vValue = " YEAR(" + valDateExpression + ") " + valAlias; break;
@@ -438,7 +439,7 @@ namespace TelneVan.DbAdo {
       public string Year(string valDateExpression,string valAlias) { return Year(CurrentDbType,valDateExpression,valAlias); }
 
       protected string Month(eDataBaseType valDbType,string valDateExpression,string valAlias) {
-         Alias(valAlias);
+         valAlias = Alias(valAlias);
          string vValue = "";
          switch ((int)valDbType) {
             case (int)eDataBaseType.DbAccess: vValue = " MONTH(" + valDateExpression + ") " + valAlias; break;
@@ -450,7 +451,7 @@ namespace TelneVan.DbAdo {
       public string Month(string valDateExpression,string valAlias) { return Month(CurrentDbType,valDateExpression,valAlias); }
 
       protected string Day(eDataBaseType valDbType,string valDateExpression,string valAlias) {
-         Alias(valAlias);
+         valAlias = Alias(valAlias);
          string vValue = "";
          switch ((int)valDbType) {
             case (int)eDataBaseType.DbAccess: vValue = " DAY(" + valDateExpression + ") " + valAlias; break;
@@ -470,7 +471,7 @@ namespace TelneVan.DbAdo {
          else if (LibString.InStr(valFormat, "dd/MM/yy") >= 0)
             vFrm = "CONVERT(VARCHAR(8)," + valExpression + ", 3) " + valAlias;
          else if (LibString.InStr(valFormat, "#,##0.00") >= 0)
-            vFrm = "CONVERT(VARCHAR," + valExpression + ", 3) " + valAlias;
+            vFrm = "CONVERT(VARCHAR, CAST(" + valExpression + " AS money), 1) " + valAlias;
          else if (LibString.InStr(valFormat, "#0.00") >= 0)
             vFrm = "CAST(" + valExpression + " AS VARCHAR(30)) " + valAlias;
          else if (LibString.InStr(valFormat, "yyyyMMdd") >= 0)
@@ -618,7 +619,7 @@ namespace TelneVan.DbAdo {
          if (CurrentDbType == eDataBaseType.DbSqlServer)
             return vIniPar + ConditionalPrefix() + " " + valExpression + " THEN " + valTrueValue + " ELSE " + valFalseValue + " END " + vEndPar;
 
-         return vIniPar + ConditionalPrefix() + " " + valExpression + ", " + valTrueValue + ", " + valFalseValue + ") " + vEndPar;
+         return vIniPar + ConditionalPrefix() + "(" + valExpression + ", " + valTrueValue + ", " + valFalseValue + ") " + vEndPar;
       }
 
       public string DbValueToEnum(string valExpression) {
