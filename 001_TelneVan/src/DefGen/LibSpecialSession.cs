@@ -60,7 +60,7 @@ namespace TelneVan.DefGen {
 			}
 			
 			public override int LastEnum() {
-				return 1;
+				return 4;
 			}
 
 			public static string ToString(eIniParameter IniParameter) {
