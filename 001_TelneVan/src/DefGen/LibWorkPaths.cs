@@ -331,18 +331,18 @@ namespace TelneVan.DefGen
             {
                 if (MustInstallPath(LibWorkPaths.PrintingFormatDir, "id"))
                 {
-                    CopyInstallationFolder(LibWorkPaths.ProgramDir, LibWorkPaths.FolderNamePrintingFormat);
-                    InstalledDir = LibWorkPaths.FolderNamePrintingFormat;
+                    if (CopyInstallationFolder(LibWorkPaths.ProgramDir, LibWorkPaths.FolderNamePrintingFormat))
+                        InstalledDir = LibWorkPaths.FolderNamePrintingFormat;
                 }
                 if (MustInstallPath(LibWorkPaths.TablesDir, "txt"))
                 {
-                    CopyInstallationFolder(LibWorkPaths.ProgramDir, LibWorkPaths.FolderNameTables);
-                    InstalledDir = LibText.AddElementToList(InstalledDir, LibWorkPaths.FolderNameTables, ", ");
+                    if (CopyInstallationFolder(LibWorkPaths.ProgramDir, LibWorkPaths.FolderNameTables))
+                        InstalledDir = LibText.AddElementToList(InstalledDir, LibWorkPaths.FolderNameTables, ", ");
                 }
                 else if (MustInstallPath(LibWorkPaths.PathOfTablesRst(false), "rst"))
                 {
-                    CopyInstallationFolder(LibWorkPaths.ProgramDir , "Tablas\\" + LibWorkPaths.FolderNameTablesRST());
-                    InstalledDir = LibText.AddElementToList(InstalledDir, "Tablas\\"+LibWorkPaths.FolderNameTablesRST(), ", ");
+                    if (CopyInstallationFolder(LibWorkPaths.ProgramDir , "Tablas\\" + LibWorkPaths.FolderNameTablesRST()))
+                        InstalledDir = LibText.AddElementToList(InstalledDir, "Tablas\\"+LibWorkPaths.FolderNameTablesRST(), ", ");
                 }
                 if (LibString.Len(InstalledDir) > 0)
                 {
