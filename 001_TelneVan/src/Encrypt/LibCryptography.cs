@@ -77,7 +77,12 @@ namespace TelneVan.Encrypt
 
 		private static void WriteCryptoTransformedBytesToMemory(string valText, CryptoStream refCryptoStream)
 		{
-			byte[] valBytes = System.Text.Encoding.Unicode.GetBytes(valText);
+			byte[] valBytes = new byte[valText.Length * 2];
+			for (int i = 0; i < valText.Length; i++)
+			{
+				valBytes[2 * i] = (byte)valText[i];
+				valBytes[2 * i + 1] = (byte)(valText[i] >> 8);
+			}
 			// Encrypted into memory fieldName.
 			refCryptoStream.Write(valBytes, 0, valBytes.Length);
 			refCryptoStream.Close();
@@ -94,7 +99,12 @@ namespace TelneVan.Encrypt
 
 		private static string EConvert8BitUnsignedIntegersToUnicodeString(byte[] valBytes)
 		{
-			string ret = Encoding.Unicode.GetString(valBytes);
+			char[] chars = new char[valBytes.Length / 2];
+			for (int i = 0; i < chars.Length; i++)
+			{
+				chars[i] = (char)(valBytes[2 * i] | (valBytes[2 * i + 1] << 8));
+			}
+			string ret = new string(chars);
 			return ret;
 		}
 
