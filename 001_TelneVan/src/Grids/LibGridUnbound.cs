@@ -147,7 +147,7 @@ namespace TelneVan.Grids {
 		public static void SetFormatFormula( GridControl refGrid, int valRowIndex, int valColIndex, string valFormula, string valOutPutFormat ) {
 			refGrid[valRowIndex, valColIndex].CellType = "FormulaCell";
 			refGrid[valRowIndex, valColIndex].CellValue = ( object )( "= " + valFormula );
-			refGrid[valRowIndex, valColIndex].Format = "#" + LibConvert.CurrentGroupSeparator() + "##0" + LibConvert.CurrentDecimalSeparator() + "00";
+			refGrid[valRowIndex, valColIndex].Format = string.IsNullOrEmpty( valOutPutFormat ) ? "#,##0.00" : valOutPutFormat;
 		}
 
 		public static void SetCellFormatString( GridControl refGrid, int valRowIndex, int valColIndex ) {
@@ -210,6 +210,7 @@ namespace TelneVan.Grids {
 
 		private static int NextFocusableRowPosition( GridControl refGrid, int valColumn, int valInitRow, bool valGoDown, bool valMakeCyclicalNavigation ) {
 			int valRow;
+			bool wrapped = false;
 			if( valInitRow == -1 )
 				valRow = 1;
 			else {
@@ -225,6 +226,12 @@ namespace TelneVan.Grids {
 							valRow = -1;
 							continue;
 						}
+						if( wrapped ) {
+							flag = false;
+							valRow = -1;
+							continue;
+						}
+						wrapped = true;
 						if( valGoDown )
 							valRow = 1;
 						else
@@ -240,9 +247,10 @@ namespace TelneVan.Grids {
 						valRow++;
 					} else {
 						valRow--;
-						if( valRow == 0 && valMakeCyclicalNavigation != false )
+						if( valRow == 0 && valMakeCyclicalNavigation != false && !wrapped ) {
 							valRow = refGrid.RowCount;
-						else if( valRow <= 0 && !valMakeCyclicalNavigation ) {
+							wrapped = true;
+						} else if( valRow <= 0 ) {
 							flag = false;
 							valRow = -1;
 						}
@@ -369,7 +377,7 @@ namespace TelneVan.Grids {
 			if( outCol > 0 && outRow > 0 ) {
 				e.ColIndex = outCol;
 				e.RowIndex = outRow;
-				LibGridUnbound.SetRelativeTopRow( refGrid, e.RowIndex, outRow, outCol );
+				LibGridUnbound.SetRelativeTopRow( refGrid, refGrid.CurrentCell.RowIndex, outRow, outCol );
 				e.Handled = true;
 				e.Result = true;
 			}
@@ -378,7 +386,7 @@ namespace TelneVan.Grids {
 		private static int RowIndexOfNextVisibleCell( GridControl refGrid, int valRow, int valCol, bool valGoDown ) {
 			int num = -1;
 			if( valGoDown ) {
-				for( int index = valRow; index < refGrid.RowCount; ++index ) {
+				for( int index = valRow; index <= refGrid.RowCount; ++index ) {
 					if( refGrid.IsVisibleCell( index, valCol ) ) {
 						num = index;
 						break;
