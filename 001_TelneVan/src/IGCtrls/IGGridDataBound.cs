@@ -82,7 +82,7 @@ namespace TelneVan.IGCtrls {
          resResult = 0;
          string valColName = ColIndexToName(valColIndex);
          if (valColName.Length > 0){
-            resResult = DB.Compute("Sum(" + valColName + ")", valFilterExpression);
+            resResult = DB.Compute("Sum([" + valColName + "])", valFilterExpression);
          }
          return resResult;
       }
