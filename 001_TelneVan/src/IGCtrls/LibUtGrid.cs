@@ -201,6 +201,10 @@ namespace TelneVan.IGCtrls
                 refDt.Rows.Add(refDt.NewRow());
                 LibUtGrid.CopyRowsFromDt1ToDt2(dt, refDt, (valAtPos - 1), dt.Rows.Count);
             }
+            else
+            {
+                refDt.Rows.Add(refDt.NewRow());
+            }
             return true;
         }
 
@@ -231,7 +235,7 @@ namespace TelneVan.IGCtrls
             decimal num = 0;
             if ((valValue != null) && (!Convert.IsDBNull(valValue)))
             {
-                num = (decimal)valValue;
+                num = Convert.ToDecimal(valValue);
             }
             CultureInfo info = NumericCulture(valDecimalDigits);
             result = num.ToString("N", info);
