@@ -32,7 +32,7 @@ namespace TelneVan.IOMng
             foreach (string vDir in vDirList)
             {
                 vDirInfo = new DirectoryInfo(vDir);
-                if (vDirInfo.Attributes == FileAttributes.Directory)
+                if (vDirInfo.Exists)
                 {
                     vSubDirList = System.IO.Directory.GetDirectories(vDir, valPattern);
                     vTmpSubDirList = string.Join(valDelimiter, vSubDirList);
@@ -123,7 +123,7 @@ namespace TelneVan.IOMng
         public static bool CopyFolder(string valSourceDir, string valDestinyDir, bool valOverwriteFiles)
         {
             bool result = false;
-            if (!TelneVan.Base.LibString.S1IsEqualToS2(valSourceDir, valDestinyDir))
+            if (!TelneVan.Base.LibString.S1IsEqualToS2(valSourceDir, valDestinyDir) && !TelneVan.Base.LibIO.AddSlashCharToEndOfPathIfRequired(valDestinyDir).StartsWith(TelneVan.Base.LibIO.AddSlashCharToEndOfPathIfRequired(valSourceDir), StringComparison.OrdinalIgnoreCase))
             {
                 if (TelneVan.Base.LibIO.DirExists(valSourceDir))
                 {
@@ -142,7 +142,7 @@ namespace TelneVan.IOMng
                         if (!TelneVan.Base.LibString.S1IsEqualToS2(valSourceDir, valDestinyDir))
                         {
                             LibFile.CopyFile(valSourceDir + "*.*", valDestinyDir, valOverwriteFiles);
-                            CopySubDirectories(valSourceDir, valDestinyDir);
+                            CopySubDirectories(valSourceDir, valDestinyDir, valOverwriteFiles);
                         }
                     }
                 }
@@ -180,7 +180,7 @@ namespace TelneVan.IOMng
             return vRes;
         }
 
-        static private bool CopySubDirectories(string valSourceBaseDir, string valDestinyDir)
+        static private bool CopySubDirectories(string valSourceBaseDir, string valDestinyDir, bool valOverwriteFiles)
         {
             string[] vListOfSubDir;
             string vNombreDirectorio;
@@ -193,7 +193,7 @@ namespace TelneVan.IOMng
                     foreach (string vSubDir in vListOfSubDir)
                     {
                         vNombreDirectorio = new DirectoryInfo(vSubDir).Name;
-                        CopyFolder(vSubDir, valDestinyDir + vNombreDirectorio, true);
+                        CopyFolder(vSubDir, valDestinyDir + vNombreDirectorio, valOverwriteFiles);
                     }
                 }
             }
