@@ -160,6 +160,7 @@ public class LibObRepReadFileWithHeaderAndFoot : LibObRepReadFile {
         bool terminarDeLeer = false;
         if (File.Exists(FileName())) {
             mFileTexto = new StreamReader(FileName(), System.Text.Encoding.Default);
+            try {
             if (ReadFileUntilLineFrom(lineaDesde, ref lineaLeida)) {
                 while (!terminarDeLeer && ContinuePrinting && (lineaLeida = mFileTexto.ReadLine()) != null) {
                     LineToWrite.ClrRecord();
@@ -169,7 +170,9 @@ public class LibObRepReadFileWithHeaderAndFoot : LibObRepReadFile {
                         ProcessLineToWriteAndPrint(lineaLeida);
                 }
             }
-            mFileTexto.Close();
+            } finally {
+                mFileTexto.Close();
+            }
         } else
             LibMsg.Alert("La plantilla de impresión " + FileName() + " no fue encontrada chequee su disco de instalación a ver si encuentra el archivo de nombre: " + ReaderFileName + ".ID", "Archivo no encontrado");
     }
@@ -246,6 +249,11 @@ public class LibObRepReadFileWithHeaderAndFoot : LibObRepReadFile {
                 if (lineaLeida != "" && LibString.IsATextTheStartOfTheOtherOne(lineaHasta, LibString.UCase(lineaLeida)))
                     terminarDeLeer = true;
                 else {
+                    if (RenglonTemp >= Cuerpo.LinesArray.Length) {
+                        string[] lineasAmpliadas = Cuerpo.LinesArray;
+                        Array.Resize(ref lineasAmpliadas, lineasAmpliadas.Length * 2);
+                        Cuerpo.LinesArray = lineasAmpliadas;
+                    }
                     Cuerpo.LinesArray[RenglonTemp] = lineaLeida;
                     RenglonTemp++;
                 }
@@ -307,6 +315,7 @@ public class LibObRepReadFileWithHeaderAndFoot : LibObRepReadFile {
         Cuerpo.NumberOfFirstLineOfBody = NumLine;
         if (File.Exists(FileName())) {
             mFileTexto = new StreamReader(FileName(), System.Text.Encoding.Default);
+            try {
             if (ReadFileUntilLineFrom("{CUERPO=", ref lineaLeida) && ExtractNumberOfLinesToReadFromLine(lineaLeida)) {
                 ReadAllBodyAndFillLinesArray("{FINCUERPO}");
                 mFileTexto.Close();
@@ -330,7 +339,9 @@ public class LibObRepReadFileWithHeaderAndFoot : LibObRepReadFile {
                     }
                 }
             }
-            mFileTexto.Close();
+            } finally {
+                mFileTexto.Close();
+            }
         } else
             LibMsg.Alert("La plantilla de impresión " + FileName() + " no fue encontrada chequee su disco de instalación a ver si encuentra el archivo de nombre: " + ReaderFileName + ".ID", "Archivo no encontrado");
     }
@@ -476,7 +487,7 @@ public class LibObRepReadFileWithHeaderAndFoot : LibObRepReadFile {
         CleanAndExtractVariableAndContent(ref lineaLeida, ref ExpresionHastaElSigno, ref VariableContenido);
         if (lineaLeida == "MEDIACARTA") {
             IsHalfLetterPaper = true;
-        } else if (ExpresionHastaElSigno == "NUMERODELinesPORPAGINA" || ExpresionHastaElSigno == "NMAXLINPAGINA") {
+        } else if (ExpresionHastaElSigno == "NUMERODELINESPORPAGINA" || ExpresionHastaElSigno == "NMAXLINPAGINA") {
             NumberOfLinesForHalfLetter = LibConvert.ToByte(VariableContenido);
             LibImp.MaxLinPage = NumberOfLinesForHalfLetter;
         }
