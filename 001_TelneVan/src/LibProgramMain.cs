@@ -130,6 +130,10 @@ namespace TelneVan
 			{
 				LibError.Show(mExc);
 			}
+			finally
+			{
+				mLibFrmSessionLogin.Dispose();
+			}
 			return result;
 		}
 
