@@ -95,7 +95,7 @@ namespace TelneVan.Navigator {
 
       protected virtual void SetNavigatorWithGridDataTable(DataTable refGridDataTable) {
          if (mDataSet.Tables[0].Rows.Count > refGridDataTable.Rows.Count) {
-            for (int i = refGridDataTable.Rows.Count; i < mDataSet.Tables[0].Rows.Count; i++) { // Marcar las filas sobrantes como borradas
+            for (int i = mDataSet.Tables[0].Rows.Count - 1; i >= refGridDataTable.Rows.Count; i--) { // Marcar las filas sobrantes como borradas
                mDataSet.Tables[0].Rows[i].Delete();
             }
          }
