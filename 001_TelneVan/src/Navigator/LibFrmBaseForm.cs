@@ -22,7 +22,8 @@ namespace TelneVan.Navigator {
       protected DefGen.eAccionSR mAction;
       private const int WM_CLOSE = 0x10;
       /// <summary>
-      /// Set once WM_CLOSE is seen and never cleared; read through FormIsClosing.
+      /// Set when WM_CLOSE is seen and cleared again when the close is cancelled; read through
+      /// FormIsClosing.
       /// </summary>
       private bool mFormIsClosing = false;
       protected System.Windows.Forms.ToolTip ttpInfo;
@@ -363,6 +364,10 @@ namespace TelneVan.Navigator {
             mFormIsClosing = true;
          }
          base.WndProc(ref m);
+         if (m.Msg == WM_CLOSE && !IsDisposed && Visible &&
+             (!Modal || DialogResult == DialogResult.None)) {
+            mFormIsClosing = false;
+         }
       }
 
       virtual protected void LibFrmBaseForm_Load(object sender, System.EventArgs e) {
