@@ -741,6 +741,10 @@ namespace TelneVan.Navigator
                     if ((this.insNavigator.SearchBySqlWhereClause(sqlWhereClause, false) == false))
                     {
                         this.insNavigator.InsertFromExternalDataRow(dr, out strError);
+                        if ((TelneVan.Base.LibString.Len(strError) > 0))
+                        {
+                            throw new Exception(strError);
+                        }
                     }
                     this.Invoke(this.dLongTaskAddProgress, null);
                 }
