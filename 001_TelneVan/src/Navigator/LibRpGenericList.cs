@@ -62,7 +62,7 @@ namespace TelneVan.Navigator {
             mCurrentRowIndex ++;
             for (int mGridColIndex = 0; mGridColIndex < mCurrentDataView.Table.Columns.Count; mGridColIndex++) {
                TelneVan.Base.LibItemFieldFormatForGrid xFieldFormatForGrid = mFieldFormatCollection[mCurrentDataView.Table.Columns[mGridColIndex].ColumnName];
-               if (xFieldFormatForGrid != null) {
+               if (xFieldFormatForGrid != null && xFieldFormatForGrid.ColumnLengthForPrinting > 0) {
                   mColumnValue = "";
                   mOutPutFormat = StdOutputFormat(mCurrentDataRowView[mGridColIndex].GetType().ToString(), xFieldFormatForGrid.OutPutFormat);
                   if (xFieldFormatForGrid.EnumValues == null) {
