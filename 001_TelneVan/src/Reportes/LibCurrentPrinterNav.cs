@@ -281,13 +281,16 @@ namespace TelneVan.Reportes {
 				}
 				if (LibMsg.YesNoMsg("Se procederá a imprimir las Reglas (Horizontal y Vertical) en la impresora "+ LibImp.PrinterName +".\nDesea Continuar?", "Impresión de Reglas")) {					
 					LibImp.InitializePrinterFileHandle(LibImp.PrinterName, "Reglas");											
-					LibImp.PrintHorizontalRule(false);
-					if (LibMsg.YesNoMsg("Desea imprimir la Regla Vertical?", "Impresión de Reglas")) {
-						LibImp.WriteLn("");
-						LibImp.WriteLn("");
-						LibImp.PrintVerticalRule();
+					try {
+						LibImp.PrintHorizontalRule(false);
+						if (LibMsg.YesNoMsg("Desea imprimir la Regla Vertical?", "Impresión de Reglas")) {
+							LibImp.WriteLn("");
+							LibImp.WriteLn("");
+							LibImp.PrintVerticalRule();
+						}
+					} finally {
+						LibImp.ClosePrinterFileHandle();
 					}
-					LibImp.ClosePrinterFileHandle();
 				}
 			} else {
 				LibMsg.Error("Aún no ha sido escogida la impresora.\n" + MsgForLocateOptionChoosePrinter + "\n\nEste proceso será cancelado.", "Imprimir Reglas");
@@ -353,8 +356,11 @@ namespace TelneVan.Reportes {
 				}
 				if (LibMsg.YesNoMsg("Se procederá a imprimir la Página de Prueba en la impresora "+ LibImp.PrinterName +".\nDesea Continuar?", "Impresión de Página de Prueba")) {
 					LibImp.InitializePrinterFileHandle(LibImp.PrinterName, "Pagina de Prueba");
-					LibImp.PrintTestPage();
-					LibImp.ClosePrinterFileHandle();
+					try {
+						LibImp.PrintTestPage();
+					} finally {
+						LibImp.ClosePrinterFileHandle();
+					}
 				}
 			} else {
 				LibMsg.Error("Aún no ha sido escogida la impresora.\n" + MsgForLocateOptionChoosePrinter + "\n\nEste proceso será cancelado.", "Imprimir Página de Prueba");
