@@ -32,7 +32,7 @@ namespace TelneVan.Reportes {
          switch (DateOutputFormat) {
             case eDateOutputFormat.DateLong: return "dd/MM/yyyy";
             case eDateOutputFormat.DateShort: return "dd/MM/yy";
-            case eDateOutputFormat.HourLong: return "hh:mm AM/PM";
+            case eDateOutputFormat.HourLong: return "hh:mm tt";
             case eDateOutputFormat.DateLongWithMonthName: return "dd 'de' MMMM 'de' yyyy";
             case eDateOutputFormat.DateLongWithDayAndMonthName: return "dddd dd 'de' MMMM 'de' yyyy";
             default: return "dd/MM/yyyy";
