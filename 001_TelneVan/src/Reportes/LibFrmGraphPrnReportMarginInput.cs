@@ -667,8 +667,8 @@ namespace TelneVan.Reportes
 				{
 					LibBaseApi.DisableAllControls(this.pnlPaperOrientation.Controls);
 				}
-				LibBaseApi.EnableControl(this.nudUserPaperHeight, this.chkUserSetPaperHeight.Checked);
-				LibBaseApi.EnableControl(this.nudUserPaperWidth, this.chkUserSetPaperWidth.Checked);
+				LibBaseApi.EnableControl(this.nudUserPaperHeight, this.chkUserSetPaperHeight.Checked && !this.chkUserUseLetterPaperSize.Checked);
+				LibBaseApi.EnableControl(this.nudUserPaperWidth, this.chkUserSetPaperWidth.Checked && !this.chkUserUseLetterPaperSize.Checked);
 			}
 		}
 
