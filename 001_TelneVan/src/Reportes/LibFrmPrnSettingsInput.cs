@@ -1390,14 +1390,24 @@ namespace TelneVan.Reportes {
             switch (this.mAction) {
                 case TelneVan.DefGen.eAccionSR.Modificar: {
                         this.SetNavigatorValuesFromForm();
+                        string stepError = "";
                         result = this.insGraphPrnSettings.UpdateRecord( TelneVan.DefGen.eAccionSR.Modificar, out messageError );
-                        result = this.insGraphPrnGeneralMargin.UpdateRecord( TelneVan.DefGen.eAccionSR.Modificar, out messageError ) ? result : false;
+                        if (!this.insGraphPrnGeneralMargin.UpdateRecord( TelneVan.DefGen.eAccionSR.Modificar, out stepError ) && result) {
+                            result = false;
+                            messageError = stepError;
+                        }
                         if (this.insCurrentPrinter.CurrentRowIndex( false ) == -1) {
-                            if (this.insCurrentPrinter.IsValidPrinterModelName( TelneVan.DefGen.eAccionSR.Insertar, this.insCurrentPrinter.PrinterModel, ref messageError )) {
-                                result = this.insCurrentPrinter.InsertRecord( out messageError ) ? result : false;
+                            if (this.insCurrentPrinter.IsValidPrinterModelName( TelneVan.DefGen.eAccionSR.Insertar, this.insCurrentPrinter.PrinterModel, ref stepError )) {
+                                if (!this.insCurrentPrinter.InsertRecord( out stepError ) && result) {
+                                    result = false;
+                                    messageError = stepError;
+                                }
                             }
                         } else {
-                            result = this.insCurrentPrinter.UpdateRecord( TelneVan.DefGen.eAccionSR.Modificar, out messageError ) ? result : false;
+                            if (!this.insCurrentPrinter.UpdateRecord( TelneVan.DefGen.eAccionSR.Modificar, out stepError ) && result) {
+                                result = false;
+                                messageError = stepError;
+                            }
                         }
 
                         if (result) {
@@ -1721,12 +1731,14 @@ namespace TelneVan.Reportes {
                 LibFrmPrinterModelInput frmPrinterModelNewInput = new LibFrmPrinterModelInput( "Modelos de Impresoras", TelneVan.DefGen.eAccionSR.Insertar );
                 frmPrinterModelNewInput.InitLookAndFeelAndSetValues( null, this );
                 frmPrinterModelNewInput.ShowDialog();
+                frmPrinterModelNewInput.Dispose();
             } else {
                 insLibPrinterModel = new LibPrinterModelNav(false);
                 TelneVan.Navigator.LibFrmSearch insSearch = new Navigator.LibFrmSearch();
                 insSearch.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
                 insSearch.InitLookAndFeel( valAction, "Modelos de Impresoras", insLibPrinterModel.GetTableName(), insLibPrinterModel );
                 insSearch.ShowDialog();
+                insSearch.Dispose();
             }
         }
 
@@ -1975,8 +1987,8 @@ namespace TelneVan.Reportes {
                 frmGraphPrnReportMarginInput = new TelneVan.Reportes.LibFrmGraphPrnReportMarginInput("Márgenes Especiales", TelneVan.DefGen.eAccionSR.Modificar);
                 if (frmGraphPrnReportMarginInput.InitLookAndFeelAndSetValues(graphPrnReportMarginNav, this)) {
                     frmGraphPrnReportMarginInput.ShowDialog(this);
-                    frmGraphPrnReportMarginInput.Dispose();
                 }
+                frmGraphPrnReportMarginInput.Dispose();
             }
         }
 
