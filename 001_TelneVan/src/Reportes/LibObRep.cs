@@ -68,7 +68,7 @@ namespace TelneVan.Reportes
             ContinuePrinting = true;
             
             ReportTitle = initReportTitle;
-            EmitHour = LibDate.Today();
+            EmitHour = DateTime.Now;
             PaperHeight = 66;
             PaperWidth = ePaperWidth.a80;
             ReportWidth = ReportWidthAccordingToTitleColumns();
@@ -193,7 +193,7 @@ namespace TelneVan.Reportes
             {
                 // aquí me encargo de no imprimir si no se ha llegado a la página 
                 // de la que quieren imprimir o ya se superó
-                if (((this.NumPag < PageFrom) && (this.NumPag > PageUntil)))
+                if (((this.NumPag < PageFrom) || (this.NumPag > PageUntil)))
                 {
                     CorriendoProceso();
                     // Llamo al corriendo proceso
