@@ -62,16 +62,22 @@ namespace TelneVan.Reportes
             if (File.Exists(FileName()))
             {
                 StreamReader goFile = new StreamReader(FileName(), System.Text.Encoding.Default);
-                while ((LineOfText = goFile.ReadLine()) != null)
+                try
                 {
-                    if (LineToWrite == null)
+                    while ((LineOfText = goFile.ReadLine()) != null)
                     {
-                        LineToWrite = new LibObLineCharacteristic();
+                        if (LineToWrite == null)
+                        {
+                            LineToWrite = new LibObLineCharacteristic();
+                        }
+                        LineToWrite.ClrRecord();
+                        DoSearchSpecialVarAndPrintTilEndRepeatPrintLine(ref LineOfText);
                     }
-                    LineToWrite.ClrRecord();
-                    DoSearchSpecialVarAndPrintTilEndRepeatPrintLine(ref LineOfText);
                 }
-                goFile.Close();
+                finally
+                {
+                    goFile.Close();
+                }
             }
             else
             {
