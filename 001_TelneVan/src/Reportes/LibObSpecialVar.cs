@@ -770,7 +770,11 @@ namespace TelneVan.Reportes
         void FormatEnum()
         {
             string condWithComillas = "\"" + ContentEnum + "\"";
-            if (LibString.InStr(ConditionalFunction, condWithComillas) >= 0)
+            if (IifPossibleValues == null)
+            {
+                TextToWrite = ContentEnum;
+            }
+            else if (LibString.InStr(ConditionalFunction, condWithComillas) >= 0)
             {
                 TextToWrite = LibString.Replace(IifPossibleValues[0], "\"", "");
             }
@@ -877,6 +881,12 @@ namespace TelneVan.Reportes
                         ExtractSpacesToLeftAndRigth(ref strForExtract);
                         ConcatNextValueWithLeftAndRigthSpacesToDestiny(ref strResult, ref strForExtract);
                     }
+                    else
+                    {
+                        SpacesToLeft = 0;
+                        SpacesToRight = 0;
+                        ConcatNextValueWithLeftAndRigthSpacesToDestiny(ref strResult, ref strForExtract);
+                    }
                 }
                 else
                 {
@@ -919,6 +929,8 @@ namespace TelneVan.Reportes
                 {
                     curBlockPatter = LibString.Replace(curBlockPatter, "c", "c.");
                     curBlockPatter = LibString.Replace(curBlockPatter, "b", "b.");
+                    curBlockPatter = LibString.Replace(curBlockPatter, "C", "C.");
+                    curBlockPatter = LibString.Replace(curBlockPatter, "B", "B.");
                     if (!curBlockPatter.EndsWith("."))
                     {
                         curBlockPatter += ".";
