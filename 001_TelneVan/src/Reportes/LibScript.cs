@@ -45,7 +45,7 @@ namespace TelneVan.Reportes
             {
                LibMsg.Programmer("El subreporte " + refSubRpt.Name + " no tiene un reporte configurado.");
             }
-            result = true;
+            result = refSubRpt.Report != null;
          }
          catch( Exception sError )
          {
