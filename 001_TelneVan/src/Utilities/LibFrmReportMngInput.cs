@@ -339,14 +339,14 @@ namespace TelneVan.Utilities
 		}
 
 		/// <summary>
-		/// Copies the selected initials into the program label; the Leave handler does the same
-		/// when focus moves away.
+		/// Shows the name of the selected program in the program label; the Leave handler does the
+		/// same when focus moves away.
 		/// </summary>
 		private void cmbProgramInitials_Click(object sender, System.EventArgs e)
 		{
 			try
 			{
-				lneProgramName.Text = LibBaseApi.SelectedElementInComboToStr(cmbProgramInitials);
+				lneProgramName.Text = LibProduct.GetProgramName(LibBaseApi.SelectedElementInComboToStr(cmbProgramInitials));
 			}
 			catch(Exception IException)
 			{
@@ -392,7 +392,7 @@ namespace TelneVan.Utilities
 		{
 			try
 			{
-				this.lneProgramName.Text = LibBaseApi.SelectedElementInComboToStr(cmbProgramInitials);
+				this.lneProgramName.Text = LibProduct.GetProgramName(LibBaseApi.SelectedElementInComboToStr(cmbProgramInitials));
 			}
 			catch(Exception IException)
 			{
