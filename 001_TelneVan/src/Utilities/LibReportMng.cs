@@ -229,6 +229,10 @@ namespace TelneVan.Utilities
                         initialsStr = LibString.Replace(temp, ", ", "', '");
                         initialsStr = "'" + initialsStr + "'";
                     }
+                    else
+                    {
+                        initialsStr = temp;
+                    }
                 }
                 else
                 {
@@ -385,7 +389,7 @@ namespace TelneVan.Utilities
             }
             else if (valCvsDriveAndFolderName != "")
             {
-                pathFoundAsStr = valCvsDriveAndFolderName + "\\" + librariesCvsModule;
+                pathFoundAsStr = valCvsDriveAndFolderName + "\\" + librariesCvsModule + "\\";
             }
 
             if (pathFoundAsStr == "")
@@ -410,8 +414,8 @@ namespace TelneVan.Utilities
 
             if (!valReturnPathWithOutCheck)
             {
-                if (LibFile.ExistFilesWithPatternInPath(currentPath + FolderOfProgram(valProgramInitials)
-                    + "\\Reportes\\" + folderNameOriginalOrUser + "\\", "*.rpx"))
+                if (LibFile.ExistFilesWithPatternInPath(currentPath
+                    + "Reportes\\" + folderNameOriginalOrUser + "\\", "*.rpx"))
                 {
                     reportPath = currentPath + "Reportes\\" + folderNameOriginalOrUser + "\\";
                 }
