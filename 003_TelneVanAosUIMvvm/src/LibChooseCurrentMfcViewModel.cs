@@ -148,6 +148,10 @@ namespace TelneVan.Aos.UI.Mvvm
             {
                 DialogResult = true;
                 RaiseRequestCloseEvent();
+                foreach (LibMfcViewModelBase vViewModel in ChooseMfcComponents)
+                {
+                    vViewModel.PropertyChanged -= OnComponentsPropertyChanged;
+                }
             }
             catch (AccessViolationException)
             {
