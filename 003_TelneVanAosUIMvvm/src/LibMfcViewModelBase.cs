@@ -224,6 +224,7 @@ namespace TelneVan.Aos.UI.Mvvm
         {
             TRecord resultItem = null;
             XElement gpResult = null;
+            bool chooserShown = false;
 
             string WindowTitle = string.Format("Escoger {0}", valModuleName);
             System.Xml.XmlDocument doc = null;
@@ -240,6 +241,7 @@ namespace TelneVan.Aos.UI.Mvvm
                 int cnt = resultList.Count();
                 if (cnt > 1)
                 {
+                    chooserShown = true;
                     resultItem = (TRecord)LibMessages.FKRetrivalWindow.ChooseValue<TRecord>(valModuleName, columsModel, WindowTitle,
                         GetListFromModule, valDefaultCriteria, valFixedCriteria, valOrderByMember);
                 }
@@ -253,7 +255,7 @@ namespace TelneVan.Aos.UI.Mvvm
                 }
             }
 
-            if (resultItem == null && vlShowMessages)
+            if (resultItem == null && vlShowMessages && !chooserShown)
             {
                 LibMessages.MessageBox.Information(this, "No se encontraron registros con estas características.", "Buscar " + valModuleName);
             }
