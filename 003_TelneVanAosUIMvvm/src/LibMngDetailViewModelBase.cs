@@ -222,7 +222,7 @@ namespace TelneVan.Aos.UI.Mvvm {
 						SelectedItem = vItem;
 					}
 				} else {
-					Add(vItem);
+					Items.Add(vItem);
 					SelectedItem = vItem;
 				}
 			} catch (AccessViolationException) {
