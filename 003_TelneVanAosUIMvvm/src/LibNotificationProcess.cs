@@ -53,6 +53,7 @@ namespace TelneVan.Aos.UI.Mvvm
         private void DisplaysNotifications()
         {
             this.DisplaysNotificationsTypeReadRequired();
+            _CanShowNotifications = ICanNotificationsCanTypeBallon();
             _IsEnableEmergingNotifications = _CanShowNotifications;
             SearchNotificationsTypeBallon();
             this.DisplaysNotificationsTypeBallon();
@@ -167,7 +168,7 @@ namespace TelneVan.Aos.UI.Mvvm
                 _LastMinuteSearch = DateTime.Now;
                 _CanShowNotifications = ICanNotificationsCanTypeBallon();
             }
-            else
+            else if (_NotificationsInfoList == null)
             {
                 _NotificationsInfoList = new List<NotificationsInfo>();
             }
