@@ -32,6 +32,7 @@ namespace TelneVan.Aos.UI.Composition {
       protected Dictionary<string, string> _PathOfCatalogsForMefFromIDE = new Dictionary<string, string>();
       static Window _CurrentMainWindow;
       bool _IsModeDoOnlyBackupAndExit;
+      bool _BackupWorkerStarted;
       #endregion
       protected abstract DependencyObject CreateShell();
 
@@ -110,7 +111,7 @@ namespace TelneVan.Aos.UI.Composition {
             LibMessages.BackgroundWorker.ReportProgressCompleted(LibProgressCompletedEventArgs.eReason.Success, true);
             LibMessages.Notification.Send(this, "RunComplete");
          } else {
-            if (Application.Current != null && !_IsModeDoOnlyBackupAndExit) {
+            if (Application.Current != null && (!_IsModeDoOnlyBackupAndExit || !_BackupWorkerStarted)) {
                Application.Current.Shutdown();
             }
          }
@@ -259,6 +260,7 @@ namespace TelneVan.Aos.UI.Composition {
          LibMessages.BackgroundWorker.ReportProgress("Iniciando acceso a la base de datos....", true);
          bool vSucceed = InitializeAccessToDataBase();
          if (vSucceed) {
+            LibMessages.BackgroundWorker.ReportProgress("Creando estructura de la base de datos", true);
             System.Windows.Threading.DispatcherOperation vAction = System.Windows.Application.Current.Dispatcher.BeginInvoke(DispatcherPriority.Background, (Action)delegate () {
                LibMessages.BackgroundWorker.ReportProgress("Creando estructura de la base de datos", true);
             });
@@ -322,6 +324,7 @@ namespace TelneVan.Aos.UI.Composition {
 
          catch (AccessViolationException) { throw; } catch (Exception ex) {
             LibMessages.RaiseError.ShowError(ex, "Error");
+            vSucceed = false;
             Application.Current.Shutdown();
          }
 
@@ -644,7 +647,7 @@ namespace TelneVan.Aos.UI.Composition {
             StringBuilder vCommentLines = new StringBuilder();
             vCommentLines.AppendLine(LibDefGen.ProgramInfo.ProgramInitials);
             vCommentLines.AppendFormat("V-{0}({1}){2}", LibDefGen.ProgramInfo.ProgramVersion, LibDefGen.ProgramInfo.DataBaseVersion, Environment.NewLine);
-            vCommentLines.AppendFormat("Creado el dia {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("hh:mm:ss"));
+            vCommentLines.AppendFormat("Creado el dia {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("HH:mm:ss"));
 
             e.Result = LibAutomaticBackUp.ExecuteProgrammedBackup(LibDefGen.DataPath(LibDefGen.ProgramInfo.ProgramInitials), vSPSession.ProgrammedBackupZipDir(),
                LibCurrentSettings.BackupType, LibGlobalValues.Instance.BackupSettings, vCommentLines.ToString(), ref vZipName, vWorker);
@@ -668,6 +671,7 @@ namespace TelneVan.Aos.UI.Composition {
                LibMessages.RaiseError.ShowError(ex);
             }
          });
+         _BackupWorkerStarted = true;
          vWorker.RunWorkerAsync();
       }
 
