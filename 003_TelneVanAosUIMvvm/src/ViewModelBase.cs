@@ -74,7 +74,7 @@ namespace TelneVan.Aos.UI.Mvvm {
         #region Public Methods
         public virtual void Cleanup() {
             // Clean up if needed
-            Messenger.Default.Unregister(this);
+            this.MessengerInstance.Unregister(this);
         }
         #endregion
 
