@@ -97,16 +97,16 @@ namespace TelneVan.Aos.UI.Wpf {
 				if (valException is AccessViolationException) {
 					if (valException.InnerException != null) {
 						// Si el error es un Acces Violation voy al eventLog para saber que ocurrió.
-						LibExceptionMng.AddErrorInEventLog(mProgramName, mProgramVersion, valException.InnerException.Message);
+						LibExceptionMng.AddErrorInEventLog(ProgramName, ProgramVersion, valException.InnerException.Message);
 						throw valException.InnerException;
 					} else {
 						// Si el error es un Acces Violation voy al eventLog para saber que ocurrió.
-						LibExceptionMng.AddErrorInEventLog(mProgramName, mProgramVersion, valException.Message);
+						LibExceptionMng.AddErrorInEventLog(ProgramName, ProgramVersion, valException.Message);
 						throw valException;
 					}
 				} else {
 					if (IsControlledCyretraException(valException)) {
-						Show(valException as CyretraException, valRecordUserName);
+						Show(valException as CyretraException, "");
 					} else {
 						if (valException is ProgrammerException || valException is ProgrammerMissingCodeException) {
 							ShowProgrammer(valException, valRecordUserName);
