@@ -26,7 +26,7 @@ namespace TelneVan.Aos.UI.Wpf
 		{
 			try
 			{
-				if (Application.Current != null && Application.Current.MainWindow.IsActive)
+				if (Application.Current != null && Application.Current.MainWindow != null && Application.Current.MainWindow.IsActive)
 				{
 					Owner = Application.Current.MainWindow;
 					Icon = Application.Current.MainWindow.Icon;
