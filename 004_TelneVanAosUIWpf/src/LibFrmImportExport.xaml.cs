@@ -422,7 +422,11 @@ namespace TelneVan.Aos.UI.Wpf
 		private void ProcessStep(LibProgressManager refManager)
 		{
 			XmlDocument doc = new XmlDocument();
-			ImportAndValidateFile(refManager, doc);
+			StringBuilder vErrors = ImportAndValidateFile(refManager, doc);
+			if (vErrors.Length > 0)
+			{
+				LibNotifier.Error(this, vErrors.ToString(), "Importación de Datos de " + mModuleName);
+			}
 			
 			if (mAction == eActionImpExp.eAIE_Instalar || mAction == eActionImpExp.eAIE_Reinstalar)
 			{
