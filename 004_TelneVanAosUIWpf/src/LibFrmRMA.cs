@@ -212,7 +212,7 @@ namespace TelneVan.Aos.UI.Wpf {
         private void ResizeTop(double verticalChange) {
             if ((this.Height - verticalChange) >= this.MinHeight) {
                 this.Height -= verticalChange;
-                Canvas.SetTop(this, Canvas.GetTop(this) + verticalChange);
+                this.Top += verticalChange;
             }
         }
 
@@ -225,7 +225,7 @@ namespace TelneVan.Aos.UI.Wpf {
         private void ResizeLeft(double horizontalChange) {
             if ((this.Width - horizontalChange) >= this.MinWidth) {
                 this.Width -= horizontalChange;
-                Canvas.SetLeft(this, Canvas.GetLeft(this) + horizontalChange);
+                this.Left += horizontalChange;
             }
         }
 
