@@ -201,7 +201,7 @@ namespace TelneVan.Aos.UI.Wpf {
             bool? isOk = vWindow.ShowDialog();
             if (isOk.HasValue && isOk.Value) {
                 outResponse = retryCancelMessageBoxViewModel.InputText;
-                mRetVal = LibString.S1IsEqualToS2(retryCancelMessageBoxViewModel.SelectedOption, "_Cancelar");
+                mRetVal = !LibString.S1IsEqualToS2(retryCancelMessageBoxViewModel.SelectedOption, "_Cancelar");
             }
             return mRetVal;
         }
@@ -241,7 +241,7 @@ namespace TelneVan.Aos.UI.Wpf {
             LibRequestOptionViewModel requestOptionViewModel = new LibRequestOptionViewModel(valTitle, valTitleMessage, valMessage, Brushes.DarkBlue, WinBackgroundGainsboro(), valArrayOfResponses, valDefaultButton);
             Window vWindow = WindowForMessageBox(null, requestOptionViewModel);
             bool? isOk = vWindow.ShowDialog();
-            if (isOk.HasValue && isOk.Value && string.IsNullOrWhiteSpace(requestOptionViewModel.SelectedOption)) {
+            if (!(isOk.HasValue && isOk.Value) || string.IsNullOrWhiteSpace(requestOptionViewModel.SelectedOption)) {
                 outCancelled = true;
             }
             return requestOptionViewModel.SelectedOption;
