@@ -35,7 +35,14 @@ namespace TelneVan.Aos.UI.Wpf
 						var frameworkElement = child as FrameworkElement;
 
 						if ((frameworkElement == null) || (frameworkElement.Name != valChildName))
+						{
+							childFound = FindVisualChild<T>(child, valChildName);
+
+							if (childFound != null)
+								break;
+
 							continue;
+						}
 
 						childFound = (T)child;
 					}
