@@ -470,7 +470,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
 			sb.Append("(");
 			sb.Append(LibDefGen.ProgramInfo.DataBaseVersion);
 			sb.AppendLine(")");
-			sb.AppendLine(String.Format("Creado el dia {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("hh:mm:ss")));
+			sb.AppendLine(String.Format("Creado el dia {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("HH:mm:ss")));
 			return sb.ToString();
 		}
 
