@@ -368,6 +368,9 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
                  }
              }else if (e.Error != null) {//Hubo un error
                  DialogResult = true; //True para actualizar la lista
+                 IsVisibleProgressPanel = false;
+                 _bWorker = null;
+                 CancelCommand.RaiseCanExecuteChanged();
                  LibMessages.RaiseError.ShowError(e.Error, "Error", ModuleName, "");
              } else { //Termino bien
                  if (ShowMessages) {
