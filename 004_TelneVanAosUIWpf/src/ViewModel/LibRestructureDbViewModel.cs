@@ -488,6 +488,9 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
                     if (BackupDatabase) {
                         this.NotifyProcessState("Creando respaldo de la data...");
                         canContinue = ExecuteAutomaticBackup();
+                        if (!canContinue) {
+                            _LockFile.DeleteLockFileOfRestructureDB();
+                        }
                     }
                 }
                 if (canContinue) {
@@ -501,6 +504,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
                     valProcessArgs.Cancel = true;
                 }
             } catch (Exception ex) {
+                _LockFile.DeleteLockFileOfRestructureDB();
                 this.WriteLog(string.Format("ERROR: [{0}] {1}", Environment.MachineName, ex.GetBaseException().Message));
                 valProcessArgs.Result = ex;
             }
