@@ -104,7 +104,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel
 					string[] vInstances = SqlInstalledInstances();
 					if (vInstances != null && vInstances.Count() > 0) {
 						string vMachineName = string.IsNullOrWhiteSpace(Environment.MachineName) ? "(local)" : Environment.MachineName;
-						vInstances = vInstances.Select(vInstance => vMachineName + "\\" + vInstance).ToArray<string>();
+						vInstances = vInstances.Select(vInstance => (vInstance == "MSSQLSERVER") ? vMachineName : vMachineName + "\\" + vInstance).ToArray<string>();
 						SqlServices = new ObservableCollection<string>(vInstances);
 					}
 				} else {
@@ -113,6 +113,8 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel
 						string[] vInstances = SqlNetworkServices();
 						if (vInstances != null && vInstances.Count() > 0) {
 							SqlServices = new ObservableCollection<string>(vInstances);
+						} else {
+							SqlServices = new ObservableCollection<string>();
 						}
 					}
 				}
