@@ -250,9 +250,9 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
 			UseWindowsAuthentication = true;
 			UseDateFormatDmy = true;
 			IsEditingInfo = LibString.IsNullOrEmpty(ServerName, true);
-			UseDateFormatYmd = false;
-			UseDateFormatMdy = false;
-			UseDateFormatDmy = false;
+			m_UseDateFormatYmd = false;
+			m_UseDateFormatMdy = false;
+			m_UseDateFormatDmy = false;
 			if (LibString.IsNullOrEmpty(DatabaseName, true)) {
 				if (LibString.IsNullOrEmpty(InitialsOfProgram, true)) {
 					this.InitialsOfProgram = LibDefGen.ProgramInfo.ProgramInitials;
@@ -388,7 +388,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
 		}
 		internal void ExecuteExecuteActionCommand() {
 			try {
-				SaveConfigurationInfo(CnnKeyName, ServerName, DatabaseName, UserLogin, UserPassword, this.LogicUnitName, LibAppSettings.FormatoDeFechaEnElServidor, this.UseSqlAuthentication, this.EncryptCS);
+				SaveConfigurationInfo(CnnKeyName, ServerName, DatabaseName, UserLogin, UserPassword, this.LogicUnitName, this.DateFormatInServer, this.UseSqlAuthentication, this.EncryptCS);
 				this.DialogResult = true;
 				RaiseRequestCloseEvent();
 			} catch (AccessViolationException) { throw; } catch (Exception exc) {
