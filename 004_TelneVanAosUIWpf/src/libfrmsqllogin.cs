@@ -96,6 +96,7 @@ namespace TelneVan.Aos.UI.Wpf {
         public LibFrmSqlLogin(string initServerName, string initDbName, string initDateFormatInServer, string initLogicUnitName, string initInitialsOfProgram) {
             InitializeComponent();
             InitializeEvents();
+            this._CanIgnoreInvalidChangesOfBaseInfoForConnect = true;
             this.InitLookAndFeel(initServerName, initDbName, initDateFormatInServer, initLogicUnitName, initInitialsOfProgram);
         }
 
@@ -243,7 +244,7 @@ namespace TelneVan.Aos.UI.Wpf {
         void txtDbName_Validating(object sender, System.ComponentModel.CancelEventArgs e) {
             try {
                 if(this.dpnDb.IsEnabled) {
-                    if(LibString.Len(this.txtDbName.Text, true) > 0 && LibIO.DirExists(this.txtLogicUnitName.Text)) {
+                    if(LibString.Len(this.txtDbName.Text, true) > 0) {
                         this.lneDbNameReq.Visibility = System.Windows.Visibility.Hidden;
                     }
                     else {
