@@ -51,7 +51,7 @@ namespace TelneVan.Aos.UI.WpfControls {
       }
 
       private Geometry GetArcGeometry() {
-         // Taking the smaller angle as the start lets the clockwise sweep work whichever of the
+         // Taking the smaller angle as the start lets the counterclockwise sweep work whichever of the
          // two angles is larger.
          Point vStartPoint = PointAtAngle(Math.Min(StartAngle, EndAngle));
          Point vEndPoint = PointAtAngle(Math.Max(StartAngle, EndAngle));
@@ -64,7 +64,7 @@ namespace TelneVan.Aos.UI.WpfControls {
          StreamGeometry vStream = new StreamGeometry();
          using (StreamGeometryContext ctx = vStream.Open()) {
             ctx.BeginFigure(vStartPoint, false, false);
-            ctx.ArcTo(vEndPoint, vSize, 0, isLargeArc, SweepDirection.Clockwise, true, false);
+            ctx.ArcTo(vEndPoint, vSize, 0, isLargeArc, SweepDirection.Counterclockwise, true, false);
          }
          // Shifting by half the stroke keeps the outer edge of the stroke inside the element.
          vStream.Transform = new TranslateTransform(StrokeThickness / 2, StrokeThickness / 2);
@@ -79,7 +79,7 @@ namespace TelneVan.Aos.UI.WpfControls {
          double vyStart = (RenderSize.Height - StrokeThickness) / 2;
          double x = vxStart + vxStart * Math.Cos(radians);
          double y = vyStart - vyStart * Math.Sin(radians);
-         return new Point(y, x);
+         return new Point(x, y);
       }
    }
 }
