@@ -112,8 +112,9 @@ namespace TelneVan.Aos.UI.WpfControls {
     }
 
     private void SetIsCheckedPropertyInCheckBoxsItems(ItemCollection valItems, bool valIsChecked, string[] valListOfItemsToExclude) {
-      foreach (TreeViewItem tviChild in valItems) {
-        foreach (var item in tviChild.Items) {
+      foreach (object child in valItems) {
+        System.Collections.IEnumerable childItems = child is TreeViewItem ? (System.Collections.IEnumerable)((TreeViewItem)child).Items : new object[] { child };
+        foreach (var item in childItems) {
           bool continueSetIsChedckedProperty = true;
           if (item.GetType() == typeof(CheckBox)) {
             CheckBox chkItem = (CheckBox)item;
@@ -274,7 +275,7 @@ namespace TelneVan.Aos.UI.WpfControls {
     }
 
     private void AddNode(ItemCollection refItems, string valName, string valPrompt, bool valIsRoot) {
-      if (!RootExists(valPrompt)) {
+      if (!valIsRoot || !RootExists(valPrompt)) {
         TreeViewItem tviNew = new TreeViewItem();
         tviNew.Name = "tvi" + valName.Replace(".", "");
         tviNew.Header = valPrompt;
