@@ -79,7 +79,7 @@ namespace TelneVan.Aos.UI.WpfControls {
         throw new ArgumentNullException("valDisplayMemberPath");
       }
 
-      if (string.IsNullOrEmpty(valDisplayMemberPath)) {
+      if (string.IsNullOrEmpty(valDbMemberPath)) {
         throw new ArgumentNullException("valDbValuePath");
       }
 
@@ -227,7 +227,7 @@ namespace TelneVan.Aos.UI.WpfControls {
     }
 
     public bool SelectedItemIsEntity() {
-      return SelectedItem != null && SelectedItem.GetType().IsClass;
+      return SelectedItem != null && SelectedItem.GetType().IsClass && !(SelectedItem is string);
     }
 
     public bool SelectedItemIsXElement() {
@@ -240,18 +240,19 @@ namespace TelneVan.Aos.UI.WpfControls {
 
     protected virtual int IndexOf(object valValue, bool valSearchByDbMemberPath) {
       int result = -1;
-      if (SelectedItemIsComboBoxItem()) {
+      object sample = SelectedItem ?? (Items.Count > 0 ? Items[0] : null);
+      if (sample is ComboBoxItem) {
         result = GetIndexOfFromComboBoxItem(valValue);
-      } else if (SelectedItemIsEnum()) {
+      } else if (sample != null && sample.GetType().IsEnum) {
         result = GetIndexOfFromEnum(valValue);
-      } else if (SelectedItemIsXElement()) {
+      } else if (sample != null && object.Equals(sample.GetType(), typeof(XElement))) {
         string itemMemberPath = _XmlPath;
         if (valSearchByDbMemberPath) {
           itemMemberPath = DbMemberPath;
         }
 
         result = GetIndexOfFromXElement(valValue, itemMemberPath);
-      } else if (SelectedItemIsEntity()) {
+      } else if (sample != null && sample.GetType().IsClass) {
         string itemMemberPath = DisplayMemberPath;
         if (valSearchByDbMemberPath) {
           itemMemberPath = DbMemberPath;
