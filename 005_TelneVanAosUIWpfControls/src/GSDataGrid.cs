@@ -381,7 +381,7 @@ namespace TelneVan.Aos.UI.WpfControls
 				if (UseEnterKeyLikeTab)
 				{
 					FrameworkElement sender = e.OriginalSource as FrameworkElement;
-					if (sender != null )
+					if (sender != null && CurrentColumn != null)
 					{
 						// Marking the key handled blocks the DataGrid's default Enter action; it
 						// is left unhandled only on the last display column.
@@ -467,6 +467,7 @@ namespace TelneVan.Aos.UI.WpfControls
 		/// </summary>
 		private void OnColumnsMapChanged(ObservableCollection<LibGridColumModel> newColumnsMap, ObservableCollection<LibGridColumModel> oldColumnsMap)
 		{
+			RemoveColumnWidthChangedListeners();
 			// Clearing also drops the shared edit button column, which is why it is added again at
 			// the end of the rebuild.
 			Columns.Clear();
@@ -1113,18 +1114,22 @@ namespace TelneVan.Aos.UI.WpfControls
 		}
 
 		/// <summary>
-		/// Maps the current column's display position straight into ColumnsMap. Example:
-		/// DisplayIndex 2 with five entries returns entry 2; DisplayIndex 5 with five entries, such
-		/// as the edit button column, returns null.
+		/// Maps the current column's position in Columns to the ColumnsMap entries shown in the list.
+		/// Example: position 2 with five listed entries returns listed entry 2; position 5 with five
+		/// listed entries, such as the edit button column, returns null.
 		/// </summary>
 		private LibGridColumModel GetCurrentColumnModel()
 		{
 			LibGridColumModel currentColumn = null;
 
-			if (ColumnsMap != null && ColumnsMap.Count > 0 && Columns.Count > 0 && CurrentColumn != null && CurrentColumn.DisplayIndex > -1
-				&& CurrentColumn.DisplayIndex < ColumnsMap.Count)
+			if (ColumnsMap != null && ColumnsMap.Count > 0 && Columns.Count > 0 && CurrentColumn != null)
 			{
-				currentColumn = ColumnsMap[CurrentColumn.DisplayIndex];
+				int index = Columns.IndexOf(CurrentColumn);
+				List<LibGridColumModel> listed = ColumnsMap.Where(c => c.IsForList).ToList();
+				if (index > -1 && index < listed.Count)
+				{
+					currentColumn = listed[index];
+				}
 			}
 			return currentColumn;
 		}
@@ -1240,6 +1245,19 @@ namespace TelneVan.Aos.UI.WpfControls
 					{
 						actualWidthPropertyDescriptor.AddValueChanged(currColumn, ColumnWidthPropertyChanged);
 					}
+				}
+			}
+		}
+
+		private void RemoveColumnWidthChangedListeners()
+		{
+			PropertyDescriptor actualWidthPropertyDescriptor = DependencyPropertyDescriptor.FromProperty(DataGridColumn.ActualWidthProperty, typeof(DataGridColumn));
+
+			foreach (DataGridColumn currColumn in Columns)
+			{
+				if (currColumn is DataGridTemplateColumn)
+				{
+					actualWidthPropertyDescriptor.RemoveValueChanged(currColumn, ColumnWidthPropertyChanged);
 				}
 			}
 		}
