@@ -397,9 +397,9 @@ namespace TelneVan.Aos.UI.WpfControls
         private string ApplyMonthFormat(string valText)
         {
             string result = this.ApplyIntFormat(valText);
-            result = valText.Replace(_groupSeparator, string.Empty);
-            result = valText.Replace(_decimalSeparator, string.Empty);
-            result = valText.Replace(_negativeSing, string.Empty);
+            result = result.Replace(_groupSeparator, string.Empty);
+            result = result.Replace(_decimalSeparator, string.Empty);
+            result = result.Replace(_negativeSing, string.Empty);
             if (!IsValidMonth(result, RegexMonthPattern))
                 result = this.DefaulValue;
             return result;
@@ -469,7 +469,7 @@ namespace TelneVan.Aos.UI.WpfControls
             int result = 0;
             foreach (char c in valText)
             {
-                if (!Char.IsDigit(c))
+                if (_decimalSeparator.IndexOf(c) >= 0 || _groupSeparator.IndexOf(c) >= 0)
                     result++;
             }
             return result;
@@ -528,7 +528,7 @@ namespace TelneVan.Aos.UI.WpfControls
         protected override void OnTextChanged(TextChangedEventArgs e)
         {
             base.OnTextChanged(e);
-            if (!Text.Contains(_decimalSeparator))
+            if (!Text.Contains(_decimalSeparator) && InputDataType != eInputDataType.Month && InputDataType != eInputDataType.Year)
                 this.MaxLength = UnitDigits;
 
             _isTextChanging = true;
@@ -561,7 +561,11 @@ namespace TelneVan.Aos.UI.WpfControls
             if (!string.IsNullOrEmpty(this.SelectedText))
             {
                 if (this.InputDataType == eInputDataType.Year || this.InputDataType == eInputDataType.Month)
-                    this.Text = this.Text.Replace(this.SelectedText, string.Empty);
+                {
+                    int selectionStart = this.SelectionStart;
+                    this.Text = this.Text.Remove(selectionStart, this.SelectionLength);
+                    this.CaretIndex = selectionStart;
+                }
             }
             base.OnPreviewTextInput(e);
         }
@@ -592,10 +596,11 @@ namespace TelneVan.Aos.UI.WpfControls
             int indexOfLastSeparator = IndexOfLastSeparator(valText);
             if (indexOfLastSeparator > 0)
             {
+                bool isLastDecimalSeparator = valText[indexOfLastSeparator].ToString() == _decimalSeparator;
                 int countSeparator = GetSeparatorCount(valText);
                 valText = valText.Replace(_decimalSeparator, String.Empty);
                 valText = valText.Replace(_groupSeparator, String.Empty);
-                if (indexOfLastSeparator > 1)
+                if (isLastDecimalSeparator)
                 {
                     int adjust = countSeparator - 1;
                     valText = valText.Insert(indexOfLastSeparator - adjust, _decimalSeparator);
@@ -652,6 +657,8 @@ namespace TelneVan.Aos.UI.WpfControls
         protected virtual void OnValueChanged(Decimal oldValue, Decimal newValue)
         {
             ValidateValue(newValue);
+            if (Value != newValue)
+                return;
             if (!_isTextChanging)
                 SyncTextAndValueProperties(ValueProperty, String.Empty);
             RoutedPropertyChangedEventArgs<Decimal> e = new RoutedPropertyChangedEventArgs<Decimal>(oldValue, newValue);
