@@ -233,7 +233,15 @@ namespace TelneVan.Aos.UI.WpfControls {
       private void OnDoWork() {
          if (DoWork != null) {
             _ShowMessage = true;
-            DoWork(this, Manager);
+            try {
+               DoWork(this, Manager);
+            } catch (Exception vEx) {
+               OnProcessCompleted(new LibProgressCompletedEventArgs(LibProgressCompletedEventArgs.eReason.ProcessWithError,
+                  Manager.Result, vEx));
+               if (vEx is AccessViolationException) {
+                  throw;
+               }
+            }
             // Runs even if DoWork already ended the run through CancelProcess or EndProcess;
             // OnProcessCompleted then ignores this call because IsBusy is false.
             ReportProgressCompeted(_ShowMessage);
