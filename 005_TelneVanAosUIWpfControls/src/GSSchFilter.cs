@@ -276,6 +276,7 @@ namespace TelneVan.Aos.UI.WpfControls {
          StringBuilder sb = new StringBuilder();
          string value = string.Empty;
          foreach ( object exp in valSearchCriteria ) {
+            value = string.Empty;
             LibSearchCriteria senCriteria = exp as LibSearchCriteria;
             LibBinaryOperatorExpression opExp = exp as LibBinaryOperatorExpression;
             
