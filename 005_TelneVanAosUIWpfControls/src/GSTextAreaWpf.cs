@@ -56,6 +56,7 @@ namespace TelneVan.Aos.UI.WpfControls
 
         protected override void OnGotFocus(RoutedEventArgs e)
         {
+            base.OnGotFocus(e);
             if (this.SelectAllOnGotFocus)
                 this.SelectAll();
         }
