@@ -41,7 +41,7 @@ namespace TelneVan.Aos.UI.WpfControls {
 		}
 
         void GSTextBoxWpf_IsEnabledChanged(object sender, DependencyPropertyChangedEventArgs e) {
-            if (IsReadOnly) {
+            if (!IsEnabled) {
                 Background = _DisableBackgroundColor; 
             } else {
                 Background = _OriginalBackgroundColor;
