@@ -15,7 +15,7 @@ namespace TelneVan.Aos.UI.WpfControls {
       public object Convert(object[] values, Type targetType, object parameter, CultureInfo culture) {
          double vValue = (double)values[0];
          var vProgressBar = values[1] as ProgressBar;
-         return 359.999 * (vValue / (vProgressBar.Maximum - vProgressBar.Minimum));
+         return 359.999 * ((vValue - vProgressBar.Minimum) / (vProgressBar.Maximum - vProgressBar.Minimum));
       }
 
       public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture) {
