@@ -653,8 +653,8 @@ namespace TelneVan.Aos.UI.WpfMainInterop.ViewModel
 			}
 			foreach (LibComponentViewModel vAdmitted in _AdmittedComponents)
 			{
-				vAdmitted.Component = Components.FirstOrDefault(i => i.Metadata.Name == vAdmitted.Name);
-				if (string.IsNullOrWhiteSpace(vAdmitted.Module) && vAdmitted.Component != null)
+				vAdmitted.Component = Components.FirstOrDefault(i => i.Metadata.Name.Equals(vAdmitted.Name, StringComparison.CurrentCultureIgnoreCase));
+				if (vAdmitted.Component != null)
 				{
 					if (string.IsNullOrWhiteSpace(vAdmitted.Module))
 						vAdmitted.Module = vAdmitted.Component.Metadata.Module;
