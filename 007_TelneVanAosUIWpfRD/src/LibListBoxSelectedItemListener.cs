@@ -30,12 +30,15 @@ namespace TelneVan.Aos.UI.WpfRD {
 		}
 
 		/// <summary>
-		/// Only a ListBox receiving true is hooked; any other element, or a value of false, changes
-		/// nothing.
+		/// Only a ListBox is affected: true hooks it once and false unhooks it; any other element
+		/// changes nothing.
 		/// </summary>
 		private static void OnHighlightGroupHeaderOnItemSelectedPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e) {
-			if ((d is ListBox vListBox) && ((bool)e.NewValue == true)) {
-				vListBox.SelectionChanged += OnListBoxSelectionChanged;
+			if (d is ListBox vListBox) {
+				vListBox.SelectionChanged -= OnListBoxSelectionChanged;
+				if ((bool)e.NewValue == true) {
+					vListBox.SelectionChanged += OnListBoxSelectionChanged;
+				}
 			}
 		}
 
