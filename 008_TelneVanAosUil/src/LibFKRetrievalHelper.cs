@@ -136,12 +136,13 @@ namespace TelneVan.Aos.Uil
 
             LibGpParams gpparams = GetParameters(criteriaToSearch, string.Empty);
 
+            int resultsCount = 0;
             bool successOperation = GetDataFromModule(valModuleName, ref resulset, gpparams.Get());
             if (successOperation == true)
             {
                 XDocument xmlResultDoc = LibXml.LoadXDoc(resulset);
                 IEnumerable<XElement> results = xmlResultDoc.Descendants("GpResult");
-                int resultsCount = results.Count();
+                resultsCount = results.Count();
                 if (resultsCount > 1)
                 {
                     record = (TRecord)LibMessages.FKRetrivalWindow.ChooseValue<TRecord>(valModuleName, columns, title, GetListFromModule, valDefaultCriteria, valFixedCriteria, valOrderbyMember);
@@ -158,7 +159,7 @@ namespace TelneVan.Aos.Uil
                     }
                 }
             }
-            if (record == null)
+            if (record == null && resultsCount == 0)
             {
                 LibMessages.MessageBox.Information(null, "No se encontraron registros con estas características.", "Buscar " + valModuleName);
             }
