@@ -862,8 +862,10 @@ namespace TelneVan.Aos.Uil
 						// null; list columns then come from the result itself.
 						if (LibIO.FileExists(_PathTemplate))
 						{
-							vFileStream = new FileStream(_PathTemplate, FileMode.Open, FileAccess.Read);
-							_CriteriaControls = (ResourceDictionary)XamlReader.Load(vFileStream);
+							using (vFileStream = new FileStream(_PathTemplate, FileMode.Open, FileAccess.Read))
+							{
+								_CriteriaControls = (ResourceDictionary)XamlReader.Load(vFileStream);
+							}
 						}
 					}
 					else
