@@ -358,6 +358,7 @@ namespace TelneVan.Aos.Uil
             if( _ProgressView == null )
             {
                _ProgressView = new LibAutomaticBackupProgressView();
+               _ProgressView.ReportProgress( valArgs.PercentProgress, valArgs.PrimaryMessage, valArgs.SecondaryMessage );
                _ProgressView.ShowDialog();
             }
             else
