@@ -121,6 +121,7 @@ namespace TelneVan.Aos.Uil {
 					FrmSearch = new LibFrmSearch(valModulePrompt, "", "");
 				}
 				FrmSearch.FixedCriteria = valFixedCriteria;
+				FrmSearch.FixedExpresion = valFixedExpresion;
 				FrmSearch.SearchCriteria = valDefaultCriteria;
 				FrmSearch.EntityFK = valDbConnectFk;
 				FrmSearch.LeaveOpenOnSelect = valLeaveOpenOnSelect;
@@ -259,7 +260,7 @@ namespace TelneVan.Aos.Uil {
 
 				foreach (string line in listLine) {
 					string[] item = LibString.Split(line, "=");
-					if (item != null && !string.IsNullOrEmpty(item[1]) ) {
+					if (item != null && item.Length > 1 && !string.IsNullOrEmpty(item[1]) ) {
 						toReturn.Add(new LibSearchDefaultValues(item[0], item[1], false, typeof(string)));
 					}
 				}
