@@ -165,7 +165,6 @@ namespace TelneVan.Aos.Uil.PASOnLine.ViewModel
             }
             else
             {
-                valModel = new ContactInformation();
                 return valModel;
             }
         }
