@@ -390,9 +390,8 @@ namespace TelneVan.Aos.Uil.PASOnLine.ViewModel
 		{
 			try
 			{
-				// IsDirty takes the child's flag as it is, so it can turn false here as well as
-				// true.
-				IsDirty = e.ViewModel.IsDirty;
+				// IsDirty is set when the child's flag is set, and is never turned false here.
+				IsDirty = IsDirty || e.ViewModel.IsDirty;
 			}
 			catch ( AccessViolationException )
 			{
