@@ -146,8 +146,8 @@ namespace TelneVan.Aos.Uil.PASOnLine.ViewModel
 
         /// <summary>
         /// Saves through a new LibNotificationNav instead of BusinessComponent, passing the model
-        /// plus the two contact fields. It returns true unless an AccessViolationException is
-        /// rethrown.
+        /// plus the two contact fields. It returns false when the update fails, and an
+        /// AccessViolationException is rethrown.
         /// </summary>
         protected override Boolean UpdateRecord()
         {
@@ -163,6 +163,7 @@ namespace TelneVan.Aos.Uil.PASOnLine.ViewModel
             }
             catch (Exception)
             {
+                result = false;
             }
             return result;
         }
