@@ -98,19 +98,22 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 				if (LibImp.CanPrintInTextMode) {
 					if (LibNotifier.Confirm(null, "Se procederá a imprimir las Reglas (Horizontal y Vertical) en la impresora " +
 												currentPrinter + ".\n\nDesea Continuar?", "Impresión de Reglas")) {
-						// The handle opened here is closed only on the normal path; an exception
-						// raised while writing skips ClosePrinterFileHandle.
+						// The handle opened here is closed even when an exception is raised
+						// while writing.
 						LibImp.InitializePrinterFileHandle(currentPrinter, "Reglas");
-						LibImp.PrintHorizontalRule(false);
+						try {
+							LibImp.PrintHorizontalRule(false);
 
-						if (LibNotifier.Confirm(null, "Desea imprimir la Regla Vertical?", "Impresión de Reglas")) {
-							// Two blank lines separate the horizontal rule from the vertical one
-							// on the same print job.
-							LibImp.WriteLn(string.Empty);
-							LibImp.WriteLn(string.Empty);
-							LibImp.PrintVerticalRule();
+							if (LibNotifier.Confirm(null, "Desea imprimir la Regla Vertical?", "Impresión de Reglas")) {
+								// Two blank lines separate the horizontal rule from the vertical one
+								// on the same print job.
+								LibImp.WriteLn(string.Empty);
+								LibImp.WriteLn(string.Empty);
+								LibImp.PrintVerticalRule();
+							}
+						} finally {
+							LibImp.ClosePrinterFileHandle();
 						}
-						LibImp.ClosePrinterFileHandle();
 					}
 				} else {
 					LibNotifier.Alert(null, "La impresora '" + currentPrinter + "' no admite impresión en Modo Texto.","Impresión de Reglas");
@@ -133,8 +136,11 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 					if (LibNotifier.Confirm(null, "Se procederá a imprimir la Página de Prueba en la impresora " +
 												currentPrinter + ".\n\nDesea Continuar?", "Impresión de Página de Prueba")) {
 						LibImp.InitializePrinterFileHandle(currentPrinter, "Pagina de Prueba");
-						LibImp.PrintTestPage();
-						LibImp.ClosePrinterFileHandle();
+						try {
+							LibImp.PrintTestPage();
+						} finally {
+							LibImp.ClosePrinterFileHandle();
+						}
 					}
 				} else {
 					LibNotifier.Alert(null, "La impresora '" + currentPrinter + "' no admite impresión en Modo Texto.","Impresión de Página de Prueba");
