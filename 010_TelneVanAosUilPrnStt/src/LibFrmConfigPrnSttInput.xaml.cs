@@ -261,7 +261,7 @@ namespace TelneVan.Aos.Uil.PrnStt
                // to the models.
                SetNavigatorValuesFromForm();
                // The current-printer record is updated when this computer already has one, and
-               // inserted otherwise, so the first save on a new computer creates it.
+               // inserted otherwise once it has a model; a new one without a model is skipped.
                if (LibCurrentPrinterIpl.CurrentPrinterExist())
                {
                   store = insCurrentPrinterModel.UpdateRecord(gucCurrentPrinter.CurrentInstance, eAccionSR.GuardarUpdate, out resultForInsert);
@@ -269,15 +269,15 @@ namespace TelneVan.Aos.Uil.PrnStt
                }
                else
                {
-                  store = insCurrentPrinterModel.InsertRecord(gucCurrentPrinter.CurrentInstance, out resultForInsert);
+                  store = LibString.IsNullOrEmpty(gucCurrentPrinter.CurrentInstance.PrinterModel, true) || insCurrentPrinterModel.InsertRecord(gucCurrentPrinter.CurrentInstance, out resultForInsert);
                   result.AppendLine(resultForInsert);
                }
-               // Each call overwrites store, so only the last call, for the graphic settings,
-               // decides success. The messages from all calls are still gathered in result for the
+               // Every call has to succeed for the save to count as a success. The messages from
+               // all calls are still gathered in result for the
                // error dialog.
-               store = insGraphPrnGeneralMarginModel.UpdateRecord(gucGraphPrnGeneralMargin.CurrentInstance, eAccionSR.GuardarUpdate, out resultForInsert);
+               store &= insGraphPrnGeneralMarginModel.UpdateRecord(gucGraphPrnGeneralMargin.CurrentInstance, eAccionSR.GuardarUpdate, out resultForInsert);
                result.AppendLine(resultForInsert);
-               store = insGraphPrnSettingsModel.UpdateRecord(gucGraphPrnSettings.CurrentInstance, eAccionSR.GuardarUpdate, out resultForInsert);
+               store &= insGraphPrnSettingsModel.UpdateRecord(gucGraphPrnSettings.CurrentInstance, eAccionSR.GuardarUpdate, out resultForInsert);
                result.AppendLine(resultForInsert);
                
                
