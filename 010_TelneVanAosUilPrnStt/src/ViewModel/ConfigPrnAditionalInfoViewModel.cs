@@ -279,14 +279,20 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel
                 if (LibMessages.MessageBox.YesNo(this, "Se procederá a imprimir las Reglas (Horizontal y Vertical) en la impresora " + printerName + ".\n\nDesea Continuar?", "Impresión de Reglas"))
                 {
                     LibImp.InitializePrinterFileHandle(printerName, "Reglas");
-                    LibImp.PrintHorizontalRule(false);
-                    if (LibMessages.MessageBox.YesNo(this, "Desea imprimir la Regla Vertical?", "Impresión de Reglas"))
+                    try
                     {
-                        LibImp.WriteLn(string.Empty);
-                        LibImp.WriteLn(string.Empty);
-                        LibImp.PrintVerticalRule();
+                        LibImp.PrintHorizontalRule(false);
+                        if (LibMessages.MessageBox.YesNo(this, "Desea imprimir la Regla Vertical?", "Impresión de Reglas"))
+                        {
+                            LibImp.WriteLn(string.Empty);
+                            LibImp.WriteLn(string.Empty);
+                            LibImp.PrintVerticalRule();
+                        }
                     }
-                    LibImp.ClosePrinterFileHandle();
+                    finally
+                    {
+                        LibImp.ClosePrinterFileHandle();
+                    }
                 }
             }
             else
@@ -311,8 +317,14 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel
                 if (LibMessages.MessageBox.YesNo(null, "Se procederá a imprimir la Página de Prueba en la impresora " + printerName + ".\n\nDesea Continuar?", "Impresión de Página de Prueba"))
                 {
                     LibImp.InitializePrinterFileHandle(printerName, "Página de Prueba");
-                    LibImp.PrintTestPage();
-                    LibImp.ClosePrinterFileHandle();
+                    try
+                    {
+                        LibImp.PrintTestPage();
+                    }
+                    finally
+                    {
+                        LibImp.ClosePrinterFileHandle();
+                    }
                 }
             }
             else
