@@ -434,24 +434,27 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel {
 
       public const string UserOrientationVerticalPropertyName = "UserOrientationVertical";
       /// <summary>
-      /// Assigning any value sets the orientation to Vertical. It then raises all three orientation
-      /// notifications so the text form and the other flag follow.
+      /// Assigning true sets the orientation to Vertical and marks the record dirty; false is ignored.
+      /// It then raises all three orientation notifications so the text form and the other flag follow.
       /// </summary>
       public bool UserOrientationVertical {
          get {
             return Model.UserOrientationAsEnum == ePageOrientation.Vertical;
          }
          set {
-           Model.UserOrientationAsEnum = ePageOrientation.Vertical;
-            RaisePropertyChanged(UserOrientationPropertyName);
-            RaisePropertyChanged(UserOrientationVerticalPropertyName);
-            RaisePropertyChanged(UserOrientationHorizontalPropertyName);
+            if (value && Model.UserOrientationAsEnum != ePageOrientation.Vertical) {
+               Model.UserOrientationAsEnum = ePageOrientation.Vertical;
+               IsDirty = true;
+               RaisePropertyChanged(UserOrientationPropertyName);
+               RaisePropertyChanged(UserOrientationVerticalPropertyName);
+               RaisePropertyChanged(UserOrientationHorizontalPropertyName);
+            }
          }
       }
 
       public const string UserOrientationHorizontalPropertyName = "UserOrientationHorizontal";
       /// <summary>
-      /// Mirrors UserOrientationVertical: any assignment sets Horizontal and refreshes all three
+      /// Mirrors UserOrientationVertical: assigning true sets Horizontal and refreshes all three
       /// orientation properties.
       /// </summary>
       public bool UserOrientationHorizontal {
@@ -459,10 +462,13 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel {
             return Model.UserOrientationAsEnum == ePageOrientation.Horizontal;
          }
          set {
-           Model.UserOrientationAsEnum = ePageOrientation.Horizontal;
-            RaisePropertyChanged(UserOrientationPropertyName);
-            RaisePropertyChanged(UserOrientationVerticalPropertyName);
-            RaisePropertyChanged(UserOrientationHorizontalPropertyName);
+            if (value && Model.UserOrientationAsEnum != ePageOrientation.Horizontal) {
+               Model.UserOrientationAsEnum = ePageOrientation.Horizontal;
+               IsDirty = true;
+               RaisePropertyChanged(UserOrientationPropertyName);
+               RaisePropertyChanged(UserOrientationVerticalPropertyName);
+               RaisePropertyChanged(UserOrientationHorizontalPropertyName);
+            }
          }
       }
 
