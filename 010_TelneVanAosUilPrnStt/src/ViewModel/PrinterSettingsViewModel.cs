@@ -261,13 +261,13 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel {
         }
 
         /// <summary>
-        /// The current printer counts only when its sub-module is selected or it already has a
-        /// non-blank PrinterModel. Report margins, advanced settings and the program mode never
-        /// affect the result.
+        /// The current printer counts only in text-mode programs, and only when its sub-module is
+        /// selected or it already has a non-blank PrinterModel. Report margins and advanced
+        /// settings never affect the result.
         /// </summary>
         public override bool IsValid {
             get {
-                if (IsSelectedCurrentPrinterModule || !LibString.IsNullOrEmpty(CurrentPrinter.PrinterModel, true)) {
+                if (CurrentProgramUseTextMode && (IsSelectedCurrentPrinterModule || !LibString.IsNullOrEmpty(CurrentPrinter.PrinterModel, true))) {
                     return GraphPrnSettings.IsValid && GraphPrnGeneralMargin.IsValid && 
                         CurrentPrinter.IsValid;
                 }
@@ -434,8 +434,8 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel {
         }
         /// <summary>
         /// IsClosing stays true during a save so that ExecuteActionCommand does not raise a second
-        /// close request. On Guardar, StopClosing is taken from IsValid before saving, so an
-        /// invalid form shows its errors and stays open. Cancelar keeps the window open and clears
+        /// close request. On Guardar, StopClosing is taken from IsDirty after saving, so a form
+        /// that was not saved shows its errors, stays open and clears IsClosing. Cancelar keeps the window open and clears
         /// IsClosing. Any other answer, or no answer, leaves StopClosing false, and the window
         /// closes without saving.
         /// </summary>
@@ -449,6 +449,8 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel {
                 if (LibString.S1IsEqualToS2(buttonPressed, "Guardar")) {
                     StopClosing = !(IsValid);
                     ExecuteActionCommand();
+                    StopClosing = IsDirty;
+                    IsClosing = !StopClosing;
                 } else if (LibString.S1IsEqualToS2(buttonPressed, "No Guardar")) {
                     StopClosing = false;
                 } else if (LibString.S1IsEqualToS2(buttonPressed, "Cancelar")) {
