@@ -46,13 +46,14 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 
         void LoadEmbeddedFile(string valFileName) {
             try{
-                Stream myEmbeddedFile = GetEmbeddedFile("TelneVan.Aos.Uil.Settings", valFileName);
+                using (Stream myEmbeddedFile = GetEmbeddedFile("TelneVan.Aos.Uil.Settings", valFileName)) {
                 // If the resource is absent, the box stays empty and no error is shown.
                 if (myEmbeddedFile != null) {
                     // Loading through Selection replaces the current selection, which in a new
                     // control is the empty document, so the whole RTF becomes the content.
                     rtbContratoDeUso.Selection.Load(myEmbeddedFile, DataFormats.Rtf);
                     rtbContratoDeUso.CaretPosition = rtbContratoDeUso.CaretPosition.DocumentStart;
+                }
                 }
             } catch (CyretraException bdx) {
                 LibExceptionDisplay.Show(bdx);
