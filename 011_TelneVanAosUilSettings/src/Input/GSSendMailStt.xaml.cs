@@ -81,7 +81,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 
 			LibApiAwp.DisableAllFieldsIfActionIn(gwMain.Children, (int)Action, new int[] { (int)eAccionSR.Nuevo, (int)eAccionSR.Afiche });
 
-			if(Action == eAccionSR.Modificar) {
+			if(Action == eAccionSR.Nuevo) {
 				SetFormValuesFromNavigator(true);
 			} else {
 				SetFormValuesFromNavigator(false);
@@ -143,6 +143,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 			this.cmbSenderSource.SelectItem(_CurrentInstance.SenderSourceAsEnum);
 			this.txtSenderAddress.Text = _CurrentInstance.SenderAddress;
 			this.pswSenderPtp.Password = _CurrentInstance.SenderPtp;
+			this.chkDeseaGuardarLaclave.IsChecked = (_CurrentInstance.DeseaGuardarLaclaveAsBool);
 			this.chkReceiveCopy.IsChecked = (_CurrentInstance.ReceiveCopyAsBool);
 			this.txtTimeOut.Value = (decimal)_CurrentInstance.TimeOut;
 			this.txtRetries.Value = (decimal)_CurrentInstance.Retries;
@@ -324,6 +325,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 							LibConvert.ToInt(txtTimeOut.Text),
 							cmbSenderSource.SelectedItemToInt() == (int)eOrigenRemitenteDeCorreo.CuentaDeConfianza);
 					} catch(SmtpException ex) {
+						AllowStore = false;
 						errorMessage = string.Empty;
 						switch(ex.StatusCode) {
 							case SmtpStatusCode.ExceededStorageAllocation: errorMessage = "The message is too large to be stored in the destination mailbox."; break;
