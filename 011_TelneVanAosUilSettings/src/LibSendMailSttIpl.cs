@@ -333,7 +333,7 @@ namespace TelneVan.Aos.Uil.Settings
         }
         public bool IsValidEmailAddress(string valEmailAddress)
         {
-            string expresion = @"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*" + "@" + @"((([\-\w]+\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$";
+            string expresion = @"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*" + "@" + @"((([\-\w]+\.)+[a-zA-Z]{2,})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$";
             return Regex.IsMatch(valEmailAddress, expresion);
         }
         private bool WasAcceptedUserAgreement()
