@@ -20,8 +20,9 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
         public const string IsAcceptedExperienceProgramPropertyName = "IsAcceptedExperienceProgram";
         public const string DeclineExperienceProgramPropertyName    = "DeclineExperienceProgram";
         /// <summary>
-        /// Backing value for the decline flag, held here and not in the record; it starts false and
-        /// changes only through the DeclineExperienceProgram setter.
+        /// Backing value for the decline flag, held here and not in the record; it is set from the
+        /// record's accept flag when the record is loaded and otherwise changes only through the
+        /// DeclineExperienceProgram setter.
         /// </summary>
         bool _DeclineExperienceProgramAsBool                        = false;
         #endregion
@@ -78,6 +79,9 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
 
         protected override void InitializeLookAndFeel(Ccl.Settings.NotificationStt valModel) {
             base.InitializeLookAndFeel(valModel);
+            if (valModel != null) {
+                _DeclineExperienceProgramAsBool = !valModel.IsAcceptedExperienceProgramAsBool;
+            }
         }
 
         protected override Ccl.Settings.NotificationStt FindCurrentRecord(Ccl.Settings.NotificationStt valModel) {
