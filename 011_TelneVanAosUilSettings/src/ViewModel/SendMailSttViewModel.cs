@@ -1037,6 +1037,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel
       /// </summary>
       private void DisableStore(bool valShowLabel)
       {
+         ConfiguracionCorrecta = false;
          if (valShowLabel)
          {
             EtiquetaTestStatus = "Recuerde probar la configuración";
@@ -1052,7 +1053,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel
       private bool IsValidEmailAddress(string valEmailAddress)
       {
          bool vIsValidMail = false;
-         string vStrRegex = @"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*@((([\-\w]+\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$";
+         string vStrRegex = @"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*@((([\-\w]+\.)+[a-zA-Z]{2,})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$";
          Regex vRegex = new Regex(vStrRegex);
          vIsValidMail = vRegex.IsMatch(valEmailAddress);
          return vIsValidMail;
