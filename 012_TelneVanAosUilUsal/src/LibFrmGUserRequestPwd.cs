@@ -270,12 +270,11 @@ namespace TelneVan.Aos.Uil.Usal {
          string verifiedPassword = string.Empty;
          //Se guarda aparte por si  el caso de que haya blancos opuestos
          verifiedPassword = pswVerifyUserPassword.Password;
-         // Only the confirmation is trimmed, while the new password is compared as typed. For
-         // example, new "abc " with confirmation "abc " becomes "abc" and does not match.
+         // Both the confirmation and the new password are trimmed before they are compared.
          verifiedPassword = LibString.Trim(verifiedPassword);
          // This comparison is case-sensitive, unlike the checks against "JEFE" and the current
          // password.
-         if (!pswNewUserPassword.Password.Equals(verifiedPassword, StringComparison.CurrentCulture)) {
+         if (!LibString.Trim(pswNewUserPassword.Password).Equals(verifiedPassword, StringComparison.CurrentCulture)) {
             if (valShowMsg) {
                LibNotifier.Alert(this, "El valor introducido para confirmar no coincide con el password proporcionado.", Title);
             }
@@ -348,9 +347,8 @@ namespace TelneVan.Aos.Uil.Usal {
 
       private bool IsValidCurrentPwd(bool valShowMsg) {
          bool result = false;
-         // While the current-password box has focus, this check passes whatever it contains. The
-         // comparison ignores case.
-         if ((!pswCurrentUserPassword.IsFocused) && (!pswCurrentUserPassword.Password.Equals(mCurrentPassword, StringComparison.CurrentCultureIgnoreCase))) {
+         // The comparison ignores case.
+         if (!pswCurrentUserPassword.Password.Equals(mCurrentPassword, StringComparison.CurrentCultureIgnoreCase)) {
             if (valShowMsg) {
                LibNotifier.Error(this, "El password que introdujo es incorrecto.", Title);
             }
