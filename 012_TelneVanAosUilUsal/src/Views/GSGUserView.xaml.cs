@@ -38,6 +38,12 @@ namespace TelneVan.Aos.Uil.Usal.Views
       {
          try
          {
+            GUserViewModel vOldViewModel = e.OldValue as GUserViewModel;
+            if( vOldViewModel != null )
+            {
+               vOldViewModel.CollapseAllEvent -= vViewModel_CollapseAllEvent;
+               vOldViewModel.ExpandAllEvent -= vViewModel_ExpandAllEvent;
+            }
             GUserViewModel vViewModel = DataContext as GUserViewModel;
             if( vViewModel != null )
             {
