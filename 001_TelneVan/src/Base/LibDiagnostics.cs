@@ -19,6 +19,7 @@ namespace TelneVan.Base {
 			p.StartInfo.UseShellExecute = true;
 			p.StartInfo.RedirectStandardOutput = false; 
 			p.Start();
+			p.Dispose();
 		}	
 
 		public static void VisitLink(string valLink) {
@@ -68,6 +69,7 @@ namespace TelneVan.Base {
 				if (valWaitForExit) {
 					shellAppProcess.WaitForExit();
 				}
+				shellAppProcess.Dispose();
 			} 
 		}		
 
