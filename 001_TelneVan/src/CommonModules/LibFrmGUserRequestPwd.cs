@@ -152,7 +152,7 @@ namespace TelneVan.CommonModules
             {
                 LibMsg.Warning(this, "El password introducido no es válido." + LibString.CRLF() + "Debe introducir un password diferente a 'JEFE'.");
             }
-            else if (txtUserPassword.Text != LibString.Trim(txtVerifyUserPassword.Text))
+            else if (LibString.Trim(txtUserPassword.Text) != LibString.Trim(txtVerifyUserPassword.Text))
             {
                 LibMsg.Alert(this, "El valor introducido para confirmar no coincide con el password proporcionado.", Text);
             }
