@@ -33,12 +33,15 @@ namespace TelneVan.DbAdo {
 				valConnection.Open();
 			}
 			OdbcDataAdapter tmpDataAdapter = new OdbcDataAdapter(valSQL, valConnection);
-			OdbcCommandBuilder tmpCommandBuilder = new OdbcCommandBuilder(tmpDataAdapter);
-			tmpDataAdapter.InsertCommand = tmpCommandBuilder.GetInsertCommand();
-			tmpDataAdapter.DeleteCommand = tmpCommandBuilder.GetDeleteCommand();
-			tmpDataAdapter.UpdateCommand = tmpCommandBuilder.GetUpdateCommand();
-			if (LibConnection.IsOpened(valConnection)) { 
-				LibConnection.Close(ref valConnection);
+			try {
+				OdbcCommandBuilder tmpCommandBuilder = new OdbcCommandBuilder(tmpDataAdapter);
+				tmpDataAdapter.InsertCommand = tmpCommandBuilder.GetInsertCommand();
+				tmpDataAdapter.DeleteCommand = tmpCommandBuilder.GetDeleteCommand();
+				tmpDataAdapter.UpdateCommand = tmpCommandBuilder.GetUpdateCommand();
+			} finally {
+				if (LibConnection.IsOpened(valConnection)) { 
+					LibConnection.Close(ref valConnection);
+				}
 			}
 			return tmpDataAdapter;
 		}
@@ -169,7 +172,6 @@ namespace TelneVan.DbAdo {
 
 		//OleDb
 		public int Update(OleDbDataAdapter valDataAdapter, DataRow[] valDataRowCollection) {
-			TelneVan.Base.LibMsg.Warning(valDataAdapter.UpdateCommand.CommandText.ToString());
 			int rowsAffected =  valDataAdapter.Update(valDataRowCollection);
 			return rowsAffected;
 		}
