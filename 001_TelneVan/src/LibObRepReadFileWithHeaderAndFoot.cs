@@ -449,6 +449,11 @@ public class LibObRepReadFileWithHeaderAndFoot : LibObRepReadFile {
             if (lineaLeida != "" && LibString.IsATextTheStartOfTheOtherOne(lineaHasta, LibString.UCase(lineaLeida)))
                 terminarDeLeer = true;
             else {
+                if (RenglonTemp >= InsertoCuerpo.LinesArray.Length) {
+                    string[] lineasAmpliadas = InsertoCuerpo.LinesArray;
+                    Array.Resize(ref lineasAmpliadas, lineasAmpliadas.Length * 2);
+                    InsertoCuerpo.LinesArray = lineasAmpliadas;
+                }
                 InsertoCuerpo.LinesArray[RenglonTemp] = lineaLeida;
                 RenglonTemp++;
             }
