@@ -44,6 +44,10 @@ namespace TelneVan
             {
                 LibError.Show(e);
             }
+            finally
+            {
+                insFrmSessionLogin.Dispose();
+            }
             return result;
         }
         protected virtual bool InitializeAccessToDataBase()
