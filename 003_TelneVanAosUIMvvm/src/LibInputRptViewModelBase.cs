@@ -47,6 +47,7 @@ namespace TelneVan.Aos.UI.Mvvm
                 return retValue;
             }
             XmlDocument vXmlDocument = null;
+            bool vChooserShown = false;
             string vLabel = string.Format("Escoger {0}", valModuleName);
             ObservableCollection<LibGridColumModel> vLibGridColumModelCollection = LibGridColumModel.GetGridColumsFromType(typeof(TRecord));
             LibSearchCriteria vLibSearchCriteria = new LibSearchCriteria();
@@ -61,6 +62,7 @@ namespace TelneVan.Aos.UI.Mvvm
                 if (vCount > 1)
                 {
 
+                    vChooserShown = true;
                     retValue = (TRecord)LibMessages.FKRetrivalWindow.ChooseValue<TRecord>(valModuleName, vLibGridColumModelCollection, vLabel, GetListFromModule, valDefaultCriteria, valFixedCriteria, valOrderByMember);
 
                 }
@@ -69,7 +71,7 @@ namespace TelneVan.Aos.UI.Mvvm
                     retValue = vValues.FirstOrDefault().ParseToItem<TRecord>();
                 }
             }
-            if (retValue == null)
+            if (retValue == null && !vChooserShown)
             {
                 LibMessages.MessageBox.Information(this, "No se encontraron registros con estas características.", "Buscar " + valModuleName);
             }
