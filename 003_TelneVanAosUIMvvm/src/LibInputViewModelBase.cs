@@ -387,6 +387,7 @@ namespace TelneVan.Aos.UI.Mvvm {
                 return retValue;
             }
             XmlDocument vXmlDocument = null;
+            bool vChooserShown = false;
             string vLabel = string.Format("Escoger {0}", valModuleName);
             ObservableCollection<LibGridColumModel> vColumns = LibGridColumModel.GetGridColumsFromType(typeof(TRecord));
             LibSearchCriteria vCriteria = new LibSearchCriteria();
@@ -396,12 +397,13 @@ namespace TelneVan.Aos.UI.Mvvm {
                 IEnumerable<XElement> vValues = vXmlDocument.LoadXDoc().Descendants("GpResult");
                 int vCount = vValues.Count();
                 if (vCount > 1) {
+                    vChooserShown = true;
                     retValue = (TRecord)LibMessages.FKRetrivalWindow.ChooseValue<TRecord>(valModuleName, vColumns, vLabel, GetListFromModule, valDefaultCriteria, valFixedCriteria, valOrderByMember);
                 } else if (vCount == 1) {
                     retValue = vValues.First().ParseToItem<TRecord>();
                 }
             }
-            if (retValue == null) {
+            if (retValue == null && !vChooserShown) {
                 LibMessages.MessageBox.Information(this, "No se encontraron registros con estas características.", "Buscar " + valModuleName);
             }
             return retValue;
