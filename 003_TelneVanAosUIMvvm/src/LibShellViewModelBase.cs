@@ -850,9 +850,9 @@ namespace TelneVan.Aos.UI.Mvvm {
          }
 
          foreach (LibComponentViewModel vAdmitted in _AdmittedComponents) {
-            vAdmitted.Component = Components.Where(i => i.Metadata.Name == vAdmitted.Name).FirstOrDefault();
+            vAdmitted.Component = Components.Where(i => i.Metadata.Name.Equals(vAdmitted.Name, StringComparison.CurrentCultureIgnoreCase)).FirstOrDefault();
 
-            if ((string.IsNullOrWhiteSpace(vAdmitted.Module)) && vAdmitted.Component != null) {
+            if (vAdmitted.Component != null) {
                if (string.IsNullOrWhiteSpace(vAdmitted.Module)) {
                   vAdmitted.Module = vAdmitted.Component.Metadata.Module;
                }
@@ -1922,7 +1922,7 @@ namespace TelneVan.Aos.UI.Mvvm {
             StringBuilder X = new StringBuilder();
             X.AppendLine(LibDefGen.ProgramInfo.ProgramInitials);
             X.AppendFormat("V-{0}({1}){2}", LibDefGen.ProgramInfo.ProgramVersion, LibDefGen.ProgramInfo.DataBaseVersion, Environment.NewLine);
-            X.AppendFormat("Creado el dia {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("hh:mm:ss"));
+            X.AppendFormat("Creado el dia {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("HH:mm:ss"));
             e.Result = LibAutomaticBackUp.ExecuteAutomaticBackupOnStartup(LibDefGen.DataPath(LibDefGen.ProgramInfo.ProgramInitials), LibCurrentSettings.PathForAutomaticBackup, LibCurrentSettings.BackupType, LibGlobalValues.Instance.BackupSettings, X.ToString(), ref vZipName, vWorker);
          };
 
