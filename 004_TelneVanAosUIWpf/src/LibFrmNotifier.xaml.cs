@@ -114,6 +114,7 @@ namespace TelneVan.Aos.UI.Wpf
 
         private void InitLookAndFeel()
         {
+            lblTitle.Background = _TitleBackground;
             lblTitle.Foreground = _TitleForeground;
             ClientAreaBackground = _WinBackground;
             ResizeMode = ResizeMode.NoResize;
