@@ -735,7 +735,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
             sbMetadata.Append("(");
             sbMetadata.Append(LibDefGen.ProgramInfo.DataBaseVersion);
             sbMetadata.AppendLine(")");
-            sbMetadata.AppendLine(string.Format("Creado el día {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("hh:mm:ss")));
+            sbMetadata.AppendLine(string.Format("Creado el día {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("HH:mm:ss")));
             return sbMetadata.ToString();
         }
 
