@@ -625,6 +625,7 @@ namespace TelneVan.Aos.UI.WpfControls
 
         protected override void OnGotFocus(RoutedEventArgs e)
         {
+            base.OnGotFocus(e);
             SyncTextAndValueProperties(ValueProperty, string.Empty);
             this.SelectAll();
         }
