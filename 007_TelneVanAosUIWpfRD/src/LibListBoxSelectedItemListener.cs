@@ -99,7 +99,7 @@ namespace TelneVan.Aos.UI.WpfRD {
 		/// <summary>
 		/// Depth-first search in child order that returns the first T whose Name equals
 		/// valChildName, or the first T at all when the name is empty. A T whose name does not
-		/// match is skipped along with its descendants, so the search does not go inside it.
+		/// match is not returned, but the search still goes inside it.
 		/// </summary>
 		private static T FindChild<T>(DependencyObject valParent, string valChildName) where T : DependencyObject {
 			if (null == valParent) {
@@ -119,6 +119,9 @@ namespace TelneVan.Aos.UI.WpfRD {
 				}
 				if (!string.IsNullOrEmpty(valChildName)) {
 					if (!(vChild is FrameworkElement vChildFrameworkElement) || vChildFrameworkElement.Name != valChildName) {
+						vFoundChild = FindChild<T>(vChild, valChildName);
+						if (null != vFoundChild)
+							break;
 						continue;
 					}
 					vFoundChild = (T)vChild;
