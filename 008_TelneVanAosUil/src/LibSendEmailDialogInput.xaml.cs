@@ -138,7 +138,7 @@ namespace TelneVan.Aos.Uil
         {
             bool isValidEmail = true;
             valErrorMessage = "";
-            string patternEmail = @"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*@((([\-\w]+\.)+[a-zA-Z]{2,4})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$";
+            string patternEmail = @"^[\w!#$%&'*+\-/=?\^_`{|}~]+(\.[\w!#$%&'*+\-/=?\^_`{|}~]+)*@((([\-\w]+\.)+[a-zA-Z]{2,})|(([0-9]{1,3}\.){3}[0-9]{1,3}))$";
             System.Text.RegularExpressions.Regex r = new System.Text.RegularExpressions.Regex(patternEmail);
             // Emptiness is tested first, so an empty field gets the "required" message instead of
             // the format message.
