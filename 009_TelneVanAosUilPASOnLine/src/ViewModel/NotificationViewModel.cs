@@ -420,9 +420,8 @@ namespace TelneVan.Aos.Uil.PASOnLine.ViewModel
       {
          try
          {
-            // Copies the edited row's flag, so the master takes whatever dirty state the row
-            // reports.
-            IsDirty = e.ViewModel.IsDirty;
+            // IsDirty is set when the edited row's flag is set, and is never turned false here.
+            IsDirty = IsDirty || e.ViewModel.IsDirty;
          }
          catch (AccessViolationException)
          {
