@@ -71,7 +71,7 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 		}
 
 		/// <summary>
-		/// Binds the control to the record and model. Delete actions lock every input, and
+		/// Binds the control to the record and model. Display and delete actions lock every input, and
 		/// ProximoRegistro clears the record before loading it.
 		/// </summary>
 		internal bool InitializeControl(object initInstance, ILibView initModel, eAccionSR initAction, string initExtendedAction) {
@@ -81,8 +81,8 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 			Title = initModel.MessageName;
 			Action = initAction;
 			ExtendedAction = initExtendedAction;
-			LibApiAwp.DisableAllFieldsIfActionIn(gwMain.Children, (int)_Action, (int)eAccionSR.BorrarDefinitivo
-										, (int)eAccionSR.BorrarRegistroFisico
+			LibApiAwp.DisableAllFieldsIfActionIn(gwMain.Children, (int)_Action, (int)eAccionSR.Consultar
+										, (int)eAccionSR.Eliminar
 										);
 			if (Action == eAccionSR.ProximoRegistro) {
 				SetFormValuesFromNavigator(true);
