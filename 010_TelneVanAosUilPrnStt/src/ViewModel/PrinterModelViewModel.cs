@@ -286,12 +286,12 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel {
         }
 
         /// <summary>
-        /// IsDirty is assigned the edited code's own flag. For example, a code reporting IsDirty
-        /// false sets the printer model's flag to false as well.
+        /// IsDirty is set when the edited code's own flag is set. A code reporting IsDirty
+        /// false leaves the printer model's flag as it is.
         /// </summary>
         void DetailPrinterCode_OnUpdated(object sender, SearchCollectionChangedEventArgs<PrinterCodeViewModel> e) {
             try {
-                IsDirty = e.ViewModel.IsDirty;
+                IsDirty = IsDirty || e.ViewModel.IsDirty;
             } catch (AccessViolationException) {
                 throw;
             } catch (Exception generalEx) {
