@@ -311,23 +311,35 @@ namespace TelneVan.Aos.Uil.Usal
                     this.Close();
                     break;
                 case eAccionSR.Activar:
-                    // The status is changed on the in-memory record before UpdateRecord; the
-                    // update result is not checked, so the form closes either way.
+                    // The status is changed on the in-memory record before UpdateRecord; the form
+                    // closes only when the update succeeds, otherwise the error is shown.
                     if (LibNotifier.Confirm(this, "¿Está seguro de que desea activar al usuario '" + this.insGUser[0].UserName + "'", "Usuario"))
                     {
                         this.insGUser[0].StatusAsEnum = eStatusUsuario.Activo;
-                        this.insModel.UpdateRecord(this.insGUser[0], eAccionSR.Activar, out error);
-                        this.Action = eAccionSR.Cancelar;
-                        this.Close();
+                        if (this.insModel.UpdateRecord(this.insGUser[0], eAccionSR.Activar, out error))
+                        {
+                            this.Action = eAccionSR.Cancelar;
+                            this.Close();
+                        }
+                        else
+                        {
+                            LibNotifier.ValidationError(this, error, this.insModel.MessageName);
+                        }
                     }
                     break;
                 case eAccionSR.Desactivar:
                     if (LibNotifier.Confirm(this, "¿Está seguro de que desea desactivar al usuario '" + this.insGUser[0].UserName + "'", "Usuario"))
                     {
                         this.insGUser[0].StatusAsEnum = eStatusUsuario.Inactivo;
-                        this.insModel.UpdateRecord(this.insGUser[0], eAccionSR.Desactivar, out error);
-                        this.Action = eAccionSR.Cancelar;
-                        this.Close();
+                        if (this.insModel.UpdateRecord(this.insGUser[0], eAccionSR.Desactivar, out error))
+                        {
+                            this.Action = eAccionSR.Cancelar;
+                            this.Close();
+                        }
+                        else
+                        {
+                            LibNotifier.ValidationError(this, error, this.insModel.MessageName);
+                        }
                     }
                     break;
                 case eAccionSR.RestablecerPassword:
