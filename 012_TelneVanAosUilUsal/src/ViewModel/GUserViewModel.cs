@@ -247,9 +247,9 @@ namespace TelneVan.Aos.Uil.Usal.ViewModel {
 		}
         private void DetailGUserSecurity_OnUpdated(object sender, SearchCollectionChangedEventArgs<GUserSecurityViewModel> e) {
             try {
-                // Copies the row's dirty state onto the record, so the record's flag follows the
-                // last updated row, including a value of false.
-                IsDirty = e.ViewModel.IsDirty;
+                // The record is marked dirty when the row is dirty; a row that is not dirty
+                // never turns the record's flag false here.
+                IsDirty = IsDirty || e.ViewModel.IsDirty;
             } catch (AccessViolationException) {
                 throw;
             } catch (Exception ex) {
