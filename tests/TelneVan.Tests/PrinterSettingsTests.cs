@@ -56,6 +56,27 @@ namespace TelneVan.Tests
             Assert.True(model.InsertRecord(out error), error);
         }
 
+        // Codes taken out of the grid of a new model leave the model's codes with it.
+        [Fact]
+        public void CodesTakenOutOfTheGridLeaveTheModel()
+        {
+            CreatePrinterTables("Det");
+            LibPrinterModelNav model = new LibPrinterModelNav(false);
+            model.ClrRecordAndInitDetailsForInput();
+            model.Model = ModelWithCodes;
+            DataTable codes = null;
+            model.PrinterCode_SetGridDataTableWithNavigator(ref codes);
+            model.PrinterCodeAddSetOfCharacteristicsForInsert(ref codes);
+            int count = codes.Rows.Count;
+            model.PrinterCode_SetNavigatorWithGridDataTable(codes);
+            codes.Rows.RemoveAt(count - 1);
+            codes.Rows.RemoveAt(count - 2);
+            model.PrinterCode_SetNavigatorWithGridDataTable(codes);
+            DataTable kept = null;
+            model.PrinterCode_SetGridDataTableWithNavigator(ref kept);
+            Assert.Equal(count - 2, kept.Rows.Count);
+        }
+
         private static void SetCodes(DataTable codes, string characteristic, params string[] values)
         {
             foreach (DataRow row in codes.Rows)

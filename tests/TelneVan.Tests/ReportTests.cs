@@ -178,6 +178,16 @@ namespace TelneVan.Tests
         }
 
         [Fact]
+        public void TextReportEnumWithoutIifPrintsItsValue()
+        {
+            LibObSpecialVar var = new LibObSpecialVar();
+            var.Extract("{Factura.Tipo}");
+            var.SetContentEnum("Contado");
+            var.FormatSpecialVar();
+            Assert.Equal("Contado", var.TextToWrite.Trim());
+        }
+
+        [Fact]
         public void TextFileReportPrintsEachLineWithoutTheTitleMarks()
         {
             string file = Path.Combine(mFolder, "Restauracion.txt");

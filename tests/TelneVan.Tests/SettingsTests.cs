@@ -110,6 +110,12 @@ namespace TelneVan.Tests
         }
 
         [Fact]
+        public void AnAddressWhoseDomainEndsInALongNameIsValid()
+        {
+            Assert.True(new TelneVan.Aos.Uil.Settings.LibSendMailSttIpl().IsValidEmailAddress("ana.perez@empresa.travel"));
+        }
+
+        [Fact]
         public void MailIsSentToTheServerOfTheStoredSettings()
         {
             NewDatabaseWithSettingsTables();

@@ -84,6 +84,16 @@ namespace TelneVan.Tests
             Assert.Single(noRows.Modules);
         }
 
+        // The printer screens of 010 end their list of defaults with the column separator.
+        [Fact]
+        public void AParameterListEndedByTheColumnSeparatorKeepsItsPairs()
+        {
+            List<LibSearchDefaultValues> list = new LibSearch().CreateListOfParameter("Gv_PrinterModel_B1.Model=HP" + TelneVan.Base.LibText.ColumnSeparator());
+            Assert.Single(list);
+            Assert.Equal("Gv_PrinterModel_B1.Model", list[0].FieldName);
+            Assert.Equal("HP", list[0].InputValue);
+        }
+
         [Fact]
         public void TooManyCriteriaAreRefusedBeforeTheQuery()
         {

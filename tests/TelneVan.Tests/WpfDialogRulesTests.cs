@@ -44,6 +44,15 @@ namespace TelneVan.Tests
         }
 
         [Fact]
+        public void ALockFileLeftByAnEarlierRunIsDeleted()
+        {
+            string lockFileName = new LibLockFile(mRoot).LockingFileNameWithPath(LibLockFile.eLockFileType.ProcRestructureDB);
+            File.WriteAllText(lockFileName, "");
+            Assert.True(new LibLockFile(mRoot).DeleteLockFileOfRestructureDB());
+            Assert.False(File.Exists(lockFileName));
+        }
+
+        [Fact]
         public void ABackUpOfTheSameProgramAndOfAnOlderDataBaseVersionCanBeRestored()
         {
             WriteVersionTable("LIB", "2.4");
