@@ -325,14 +325,15 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
             return info.ToString();
         }
 
-        void ProcessStep(LibProgressManager refManager) {
+        StringBuilder ProcessStep(LibProgressManager refManager) {
             XmlDocument xmlDocResult = new XmlDocument();
-            ImportAndValidateFile(refManager, xmlDocResult);
+            StringBuilder errors = ImportAndValidateFile(refManager, xmlDocResult);
             if (_action == eActionImpExp.eAIE_Instalar || _action == eActionImpExp.eAIE_Reinstalar) {
                 LibXmlDataParse xmlDataDoc = new LibXmlDataParse(xmlDocResult);
                 ProgressMaximum = xmlDataDoc.Count();
                 _importExport.AddRecord(LibXml.CreateXmlReader(xmlDocResult), refManager, _action != eActionImpExp.eAIE_Instalar);
             }
+            return errors;
         }
 
         private StringBuilder ImportAndValidateFile(LibProgressManager refManager, XmlDocument refXmlDocResult) {
@@ -358,7 +359,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
             _bWorker.ReportProgress((int)e.PercentProgress, new string[] { e.PrimaryMessage, e.SecondaryMessage });
         }
         void BWorker_DoWork(object sender, DoWorkEventArgs e) {
-             ProcessStep(_progressManager);
+             e.Result = ProcessStep(_progressManager);
          }
          void BWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
              if (e.Cancelled){ //El procedimiento se cancelo por el usuario
@@ -373,6 +374,9 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
                  CancelCommand.RaiseCanExecuteChanged();
                  LibMessages.RaiseError.ShowError(e.Error, "Error", ModuleName, "");
              } else { //Termino bien
+                 if (e.Result.ToString().Length > 0) {
+                     LibMessages.MessageBox.Error(this, e.Result.ToString(), "Importación de Datos de " + ModuleName);
+                 }
                  if (ShowMessages) {
                      LibMessages.MessageBox.Information(this, "El proceso de " + ActionStr() + " " + ModuleName + " ha concluido.", ModuleName);
                  }
