@@ -488,6 +488,9 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
                     if (BackupDatabase) {
                         this.NotifyProcessState("Creando respaldo de la data...");
                         canContinue = ExecuteAutomaticBackup();
+                        if (!canContinue) {
+                            _LockFile.DeleteLockFileOfRestructureDB();
+                        }
                     }
                 }
                 if (canContinue) {
@@ -501,6 +504,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
                     valProcessArgs.Cancel = true;
                 }
             } catch (Exception ex) {
+                _LockFile.DeleteLockFileOfRestructureDB();
                 this.WriteLog(string.Format("ERROR: [{0}] {1}", Environment.MachineName, ex.GetBaseException().Message));
                 valProcessArgs.Result = ex;
             }
@@ -731,7 +735,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
             sbMetadata.Append("(");
             sbMetadata.Append(LibDefGen.ProgramInfo.DataBaseVersion);
             sbMetadata.AppendLine(")");
-            sbMetadata.AppendLine(string.Format("Creado el día {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("hh:mm:ss")));
+            sbMetadata.AppendLine(string.Format("Creado el día {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("HH:mm:ss")));
             return sbMetadata.ToString();
         }
 
