@@ -225,7 +225,7 @@ namespace TelneVan.Aos.UI.Wpf
 		/// <summary>
 		/// This method is virtual therefore it can be overridden if needed.
 		/// </summary>
-		protected virtual bool FieldsAreEmptyOrNotModified() {
+		protected virtual bool MustConfirmExitWithoutStoring() {
 			return true;
 		}
 
@@ -248,7 +248,7 @@ namespace TelneVan.Aos.UI.Wpf
 			try {
 				e.Cancel = false;
 				SetCancelValidations(true);
-				if (ActionRequiresUserInput() && FieldsAreEmptyOrNotModified() && !LibNotifier.ConfirmExitDontStore(this, MessageNameForConfirmExit())) {
+				if (ActionRequiresUserInput() && MustConfirmExitWithoutStoring() && !LibNotifier.ConfirmExitDontStore(this, MessageNameForConfirmExit())) {
 					e.Cancel = true;
 					SetCancelValidations(false);
 				}

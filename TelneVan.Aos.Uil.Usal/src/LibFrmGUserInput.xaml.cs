@@ -388,9 +388,9 @@ namespace TelneVan.Aos.Uil.Usal
         }
 
         /// <summary>
-        /// Always true, so closing never asks about unsaved changes, whatever was typed.
+        /// Always true, so closing while entering data always asks before leaving without storing.
         /// </summary>
-        protected override bool FieldsAreEmptyOrNotModified()
+        protected override bool MustConfirmExitWithoutStoring()
         {
             return true;
         }

@@ -5,7 +5,7 @@
  * "<record> - <action>" (the text LibApi.IfWindowOfRecordIsOpenedBrintToFront looks for) and the
  * buttons for that action. Besides what LibFrmBaseInput offers it has DisableAllFieldsIfActionIn,
  * ClearAllControls, the grid key handler and the exit confirmation: when the user closes the
- * window while inserting or modifying and FieldsAreEmptyOrNotModified answers true (the default),
+ * window while inserting or modifying and MustConfirmExitWithoutStoring answers true (the default),
  * LibMsg.ConfirmExitDontStore asks before leaving. A derived form avoids the question after a
  * successful store by setting mAction to Salir (or SalirSinPreguntar) before Close.
  * Plain code-built form (no resources).
@@ -82,7 +82,7 @@ namespace TelneVan.Navigator
         //-------------------------------------------------------------------------------------
         // Verdadero cuando hay que confirmar la salida sin grabar (por defecto, siempre que la
         // acción pida datos al usuario).
-        protected virtual bool FieldsAreEmptyOrNotModified()
+        protected virtual bool MustConfirmExitWithoutStoring()
         {
             return true;
         }
@@ -109,7 +109,7 @@ namespace TelneVan.Navigator
             {
                 if (e.CloseReason == CloseReason.UserClosing && !LibRM.PendingRequest && ActionRequiresUserInput())
                 {
-                    if (FieldsAreEmptyOrNotModified() && !LibMsg.ConfirmExitDontStore(this, MessageNameForConfirmExit()))
+                    if (MustConfirmExitWithoutStoring() && !LibMsg.ConfirmExitDontStore(this, MessageNameForConfirmExit()))
                     {
                         e.Cancel = true;
                     }

@@ -1903,7 +1903,7 @@ namespace TelneVan.Reportes {
             this.ttpInfo.SetToolTip(this.btnTMPrintTestPage, "Imprimir Página de Prueba");
         }
 
-        protected override bool FieldsAreEmptyOrNotModified() {
+        protected override bool MustConfirmExitWithoutStoring() {
             bool result =false;
             this.mMessageNameOfRecordWithPendingChanges = "";
             this .SetNavigatorValuesFromForm();
