@@ -151,16 +151,15 @@ namespace TelneVan
         }
         private bool VerifyInitialConditionsOfProgram(bool valCheckProtection, bool valReadCurrentUserAgain, bool valIsAccesingToOldVbaStructure)
         {
-            bool result;
-            bool createdNewDB = false;
-            result = false;
-            if (!result)
+            bool vExitApp;
+            vExitApp = false;
+            if (!vExitApp)
             {
                 if (!LibApp.RegionalSettingsInfoIsCorrect(LibDefGen.AllowSpanishNumericSettings, true))
                 {
-                    result = true;
+                    vExitApp = true;
                 }
-                else if (ReestructureDBIfNeccesary(ControlVersion, valIsAccesingToOldVbaStructure, out result))
+                else if (ReestructureDBIfNeccesary(ControlVersion, valIsAccesingToOldVbaStructure, out vExitApp))
                 {
                     if (valReadCurrentUserAgain)
                     {
@@ -168,12 +167,11 @@ namespace TelneVan
                     }
                 }
             }
-            if (result)
+            if (vExitApp)
             {
                 LibApp.ExitApplication();
             }
-            createdNewDB = !result;
-            return createdNewDB;
+            return !vExitApp;
         }
         private void InitializeLibStaticValues()
         {
@@ -278,7 +276,7 @@ namespace TelneVan
         {
             get
             {
-                return new LibControlVersion() as ILibRestructureDb;
+                return new LibControlVersion();
             }
         }
     }

@@ -111,8 +111,7 @@ namespace TelneVan.DB
 
       public bool GetIsSqlDb()
       {
-         bool result = mIsSqlDatabase;
-         return result;
+         return mIsSqlDatabase;
       }
       protected internal void SetIsSqlDb(bool valNewValue)
       {
@@ -120,34 +119,28 @@ namespace TelneVan.DB
       }
       public string GetDataBaseName()
       {
-         string result = mDataBaseName;
-         return result;
+         return mDataBaseName;
       }
       public string GetServerName()
       {
-         string result = mServerName;
-         return result;
+         return mServerName;
       }
       private string GetLogicUnitName()
       {
-         string result = mLogicUnitName;
-         return result;
+         return mLogicUnitName;
       }
       public string GetDateFormatInServer()
       {
-         string result = mDateFormatInServer;
-         return result;
+         return mDateFormatInServer;
       }
 
       public string GetDataBasePath()
       {
-         string result = mDataBasePath;
-         return result;
+         return mDataBasePath;
       }
       public string GetApplicationPath()
       {
-         string result = mAppPath;
-         return result;
+         return mAppPath;
       }
       private void SetSqlDsn(string valNewValue)
       {
@@ -159,8 +152,7 @@ namespace TelneVan.DB
       }
       public string GetSqlDsn()
       {
-         string result = mSqlDsn;
-         return result;
+         return mSqlDsn;
       }
       protected internal void SetSqlUserId(string valNewValue)
       {
@@ -168,8 +160,7 @@ namespace TelneVan.DB
       }
       public string GetSqlUserId()
       {
-         string result = mSqlUserId;
-         return result;
+         return mSqlUserId;
       }
       protected internal void SetSqlUserPassword(string valNewValue)
       {
@@ -177,8 +168,7 @@ namespace TelneVan.DB
       }
       public string GetSqlUserPassword()
       {
-         string result = mSqlUserPassword;
-         return result;
+         return mSqlUserPassword;
       }
       private void SetSqlUseDsn(bool valNewValue)
       {
@@ -186,8 +176,7 @@ namespace TelneVan.DB
       }
       public bool GetSqlUseDsn()
       {
-         bool result = mSqlUseDataSourceName;
-         return result;
+         return mSqlUseDataSourceName;
       }
       protected internal void SetSqlAuthenticationMode(eAuthenticationMode valNewValue)
       {
@@ -195,8 +184,7 @@ namespace TelneVan.DB
       }
       public eAuthenticationMode GetSqlAuthenticationMode()
       {
-         eAuthenticationMode result = mSqlAuthenticationMode;
-         return result;
+         return mSqlAuthenticationMode;
       }
 
       protected internal void SetServerName(string valNewValue)
@@ -438,9 +426,9 @@ namespace TelneVan.DB
          string msgQuestion = " Desea que la configuración para la conexión con la base de datos sea guardada en el archivo de inicio?";
          string msgCaption = "Conexión con Base de Datos";
          string result;
-         bool _bool;
-         result = LibMsg.RequestOption(msgTitle, msgQuestion, msgCaption, new string[] { "Sí", "No", "No volver a Preguntar" }, out _bool);
-         if (_bool)
+         bool vCanceled;
+         result = LibMsg.RequestOption(msgTitle, msgQuestion, msgCaption, new string[] { "Sí", "No", "No volver a Preguntar" }, out vCanceled);
+         if (vCanceled)
          {
             result = "No";
          }

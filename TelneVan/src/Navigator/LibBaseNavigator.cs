@@ -1273,9 +1273,9 @@ namespace TelneVan.Navigator
 		
 		protected void ImportDataFromXML(string valXMLFileName, eAccionSR valAction, bool valStartInLoad, bool valDisplaySuccessMsgAtEndProcess)
 		{
-			LibFrmImpXml mForYear;
-			mForYear = new LibFrmImpXml(new LibBaseNavigator[1] { this }, valAction, new string[1] { valXMLFileName }, valDisplaySuccessMsgAtEndProcess);
-			mForYear.StartInstallProcess(valStartInLoad);
+			LibFrmImpXml vFrmImpXml;
+			vFrmImpXml = new LibFrmImpXml(new LibBaseNavigator[1] { this }, valAction, new string[1] { valXMLFileName }, valDisplaySuccessMsgAtEndProcess);
+			vFrmImpXml.StartInstallProcess(valStartInLoad);
 		}
 		
 		public string ExtendedAction { 

@@ -97,12 +97,12 @@ namespace TelneVan.Reportes {
          }
          if (LayoutIsOk) {
             retVal = true;
-            float ValLeft = -1F;
+            float vWidth = -1F;
             if (mHasAtLeast1LineTooLong) {
-               ValLeft = LibARMargins.MaxPrintWidthLandscape - 0.5625F;
+               vWidth = LibARMargins.MaxPrintWidthLandscape - 0.5625F;
             }
             LibARReport.ConfigTextBox(refRpt, "txtData", true, "", "ObData", "",
-                false, TextAlignment.Left, -1, -1, -1, ValLeft, false,
+                false, TextAlignment.Left, -1, -1, -1, vWidth, false,
                     false, "", -1, false, VerticalTextAlignment.Middle, false, false);
             LibARReport.ChangeTextBoxFont(refRpt, "txtData", FontFamily.GenericMonospace, true, 8, true, false);
             LibARScript.AddNoDataEvent(refRpt);

@@ -85,12 +85,12 @@ namespace TelneVan.Reportes
       {
          get
          {
-            string stdReportsName = mProgramInitials;
+            string vProgramInitials = mProgramInitials;
             if (LibApp.IsRunningFromIde() && lstSystemsOfOriginForReports.Items.Count > 0)
             {
-               stdReportsName = lstSystemsOfOriginForReports.SelectedItem.ToString();
+               vProgramInitials = lstSystemsOfOriginForReports.SelectedItem.ToString();
             }
-            return stdReportsName;
+            return vProgramInitials;
          }
       }
       /// <summary>

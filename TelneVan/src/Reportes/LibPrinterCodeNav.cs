@@ -496,20 +496,20 @@ namespace TelneVan.Reportes
         public bool ValidateDataTableDetail(DataTable refDtDetail, string valPrinterModel)
         {
             bool wAllRowsAreValid = true;
-            int wErrorCount = 0;
+            int wDetailRowCount = 0;
 
             for (int i = 0; i < refDtDetail.Rows.Count; i++)
             {
                 if (refDtDetail.Rows[i].RowState != DataRowState.Deleted)
                 {
-                    wErrorCount++;
+                    wDetailRowCount++;
                     if (refDtDetail.Rows[i][GetFN_PrinterModel()].ToString() != valPrinterModel)
                     {
                         refDtDetail.Rows[i][GetFN_PrinterModel()] = valPrinterModel;
                     }
                 }
             }
-            if (wErrorCount <= 0)
+            if (wDetailRowCount <= 0)
             {
                 wAllRowsAreValid = false;
                 LibMsg.Error(MsgCantStoreMasterWithoutDetail());
