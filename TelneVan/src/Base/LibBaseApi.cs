@@ -51,7 +51,7 @@ namespace TelneVan.Base
 				if( valEventArgs == Keys.Return )
 				{
 					wEvalTab = true;
-					wCurrent = (Control)refForm.ActiveControl;
+					wCurrent = refForm.ActiveControl;
 					refForm.SelectNextControl( wCurrent, true, true, true, true );
 				}
 			}

@@ -345,7 +345,7 @@ namespace TelneVan.CommonModules
 
             for (int i = 0; i < vSecurityLevels.Count; i++)
             {
-                vItem = (LibItemGUserSecurityLevels)vSecurityLevels[i];
+                vItem = vSecurityLevels[i];
                 vIsAddedRow = false; //OJO: Inicializar siempre esta variable
                 if (vItem != null)
                 {

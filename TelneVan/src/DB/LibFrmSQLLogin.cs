@@ -516,24 +516,19 @@ namespace TelneVan.DB {
 			return retValue;
 		}
 		public string GetSqlDataSourceName(){
-			string retValue = mSqlDataSourceName;
-			return retValue;
+			return mSqlDataSourceName;
 		}
 		public string GetSqlUserId(){
-			string retValue = mSqlUserID;
-			return retValue;
+			return mSqlUserID;
 		}
 		public string GetSqlUserPassword(){
-			string retValue = mSqlUserPassword;
-			return retValue;
+			return mSqlUserPassword;
 		}
 		public bool GetSqlUseDsn(){
-			bool retValue = mSqlUseDataSourceName;
-			return retValue;
+			return mSqlUseDataSourceName;
 		}
 		public eAuthenticationMode GetSqlAuthenticationMode(){
-			eAuthenticationMode retValue = mSqlAuthenticationMode;
-			return retValue;
+			return mSqlAuthenticationMode;
 		}
 		private void rbDsnLess_CheckedChanged(object sender, System.EventArgs e){
 			if(rbDsnLess.Checked){
@@ -555,8 +550,7 @@ namespace TelneVan.DB {
 			}
 		}
 		public bool InfoIsSet(){
-			bool retValue = mInfoWasSet;
-			return retValue;
+			return mInfoWasSet;
 		}
 		/// <summary>
 		/// With an empty server name, disableControls is true: the base panel is enabled, Edit is

@@ -60,7 +60,7 @@ namespace TelneVan.GMenu
                         Navigator.LibBaseNavigator objNavUser = new CommonModules.LibGUserNavigator();
                         Navigator.LibFrmSearch FrmSearch = new Navigator.LibFrmSearch();
                         FrmSearch.MdiParent = DefGen.LibDefGen.MainForm;
-                        FrmSearch.InitLookAndFeel(valAction, "Usuario", objNavUser.GetTableName(), (Navigator.LibBaseNavigator)objNavUser);
+                        FrmSearch.InitLookAndFeel(valAction, "Usuario", objNavUser.GetTableName(), objNavUser);
                         FrmSearch.Show();
                     }
                 }

@@ -70,11 +70,7 @@ namespace TelneVan.Reportes
 				this.InitializeComponent();
 				// Como en LibFrmPrnSettingsInput: bajo Mono las flechas se acoplan primero, para no tapar el final de los valores.
 				foreach (NumericUpDown vNud in new NumericUpDown[] { this.nudUserTopMargin, this.nudUserLeftMargin, this.nudUserBottomMargin, this.nudUserRightMargin, this.nudUserPaperWidth, this.nudUserPaperHeight }) vNud.Controls[0].SendToBack();
-				this.DisableAllFieldsIfActionIn(new int[]
-				{
-					6,
-					11
-				});
+				this.DisableAllFieldsIfActionIn(eAccionSR.Consultar, eAccionSR.Eliminar);
 				this.WriteFieldEvents();
 				this.DeactivateCalculatedFields();
 				LibBaseApi.EnableControl(this.txtReportName, this.mAction == eAccionSR.Insertar);

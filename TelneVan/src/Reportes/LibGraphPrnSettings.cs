@@ -39,7 +39,7 @@ namespace TelneVan.Reportes
         }
         public static string PrintQualityAsString
         {
-            get  =>  ((LibEnum)new LibEPrintQuality()).ToString((int)mPrintQuality);
+            get  =>  LibEPrintQuality.ToString(mPrintQuality);
         }
 
         public static bool DisplayPrinterDialog

@@ -171,7 +171,7 @@ namespace TelneVan.Reportes
             }
             if (result == 0)
             {
-                result = 76;
+                result = ScreenWidth;
             }
             return result;
         }
@@ -201,8 +201,7 @@ namespace TelneVan.Reportes
                 }
                 else
                 {
-                    // Este control lo pidió el caso 804 y lo dejamos desde ya
-                    // también el caso 885
+                    // Avisa cuando la línea supera los 254 caracteres.
                     if (LibString.Len(valText) > 254)
                     {
                         LibMsg.Warning("La información a imprimir supera los 254 caracteres. Reduzca el ancho de las columnas de monto y texto o disminuya el rango de la información solicitada. El informe se imprimirá truncado.");

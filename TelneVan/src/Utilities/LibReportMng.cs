@@ -812,7 +812,7 @@ namespace TelneVan.Utilities
 				sqlTemp += " FROM " + GetTableName();
 				sqlTemp += " WHERE " + GetFN_SiglasProgramaActual();
 				sqlTemp += " = " + mInsSql.ToSqlValue(valProgramActualInitials);
-				resulSetAsStr = mInsDB.BuildResulSetAsString(sqlTemp.ToString(), false);
+				resulSetAsStr = mInsDB.BuildResulSetAsString(sqlTemp, false);
 			}
 			return resulSetAsStr.Split(',');
         }
