@@ -668,10 +668,10 @@ namespace TelneVan.Aos.UI.WpfMainInterop.ViewModel
 			var vModuleGroups = from cc in _AdmittedComponents where cc.Component != null group cc by cc.Module;
 			foreach (IGrouping<string, LibComponentViewModel> vModuleGroup in vModuleGroups)
 			{
-				LibComponentViewModel vTranslationStart = vModuleGroup.FirstOrDefault();
+				LibComponentViewModel vFirstComponent = vModuleGroup.FirstOrDefault();
 				LibModuleViewModel cModule = new LibModuleViewModel() { Name = vModuleGroup.Key, Components = new ObservableCollection<LibComponentViewModel>(vModuleGroup) };
 				string vfile = (from cc in vModuleGroup where !LibString.IsNullOrEmpty(cc.PathOfModuleImage, true) select cc.PathOfModuleImage).FirstOrDefault();
-				if (vTranslationStart != null && !LibString.IsNullOrEmpty(vfile, true))
+				if (vFirstComponent != null && !LibString.IsNullOrEmpty(vfile, true))
 				{
 					cModule.Image = new Uri(vfile, UriKind.Relative);
 				}

@@ -428,14 +428,14 @@ namespace TelneVan.Aos.Uil.Settings
 
         #region Credenciales
 
-        private string RequestCredentials(string vfwLogin)
+        private string RequestCredentials(string valLogin)
         {
             string vlMailCredentials= SessionParameters;
 
             if(LibString.IsNullOrEmpty(vlMailCredentials))
             {
                 RegistraCliente();
-                vlMailCredentials= new LibMtuRequests().RequestCredentials(vfwLogin).ToString();
+                vlMailCredentials= new LibMtuRequests().RequestCredentials(valLogin).ToString();
             }
             return vlMailCredentials;
         }

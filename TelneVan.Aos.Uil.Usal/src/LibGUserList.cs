@@ -126,8 +126,8 @@ namespace TelneVan.Aos.Uil.Usal {
                     // For a copy, the form starts from a new blank controller. The found user is
                     // only used to fill the detail navigator.
                     if (valAction == eAccionSR.InsertarCopia) {
-                        var Ipl = new LibGUserIpl();
-                        if (frm.InitLookAndFeelAndSetValues(Ipl.ListGUser, Ipl )) {
+                        var vCopyIpl = new LibGUserIpl();
+                        if (frm.InitLookAndFeelAndSetValues(vCopyIpl.ListGUser, vCopyIpl )) {
                             frm.InitCollectionWithDetailNavigator(ipl.ListGUser[0]);
                             LibApiAwp.SetOwnerToWindow(frm, refCallingForm);
                             frm.Show();

@@ -1346,17 +1346,17 @@ namespace TelneVan.Aos.Uil
 			}
 			else if ((valElement.GetType() == typeof(GSDateSearchBoxWpf)))
 			{
-				GSDateSearchBoxWpf thisGSNumericBoxWpfSch = new GSDateSearchBoxWpf();
-				thisGSNumericBoxWpfSch = (GSDateSearchBoxWpf)valElement; 
-				vDataType = thisGSNumericBoxWpfSch.InputDataType;
-				vColumnName = thisGSNumericBoxWpfSch.DbColumnName;
+				GSDateSearchBoxWpf thisGSDateSearchBoxWpf = new GSDateSearchBoxWpf();
+				thisGSDateSearchBoxWpf = (GSDateSearchBoxWpf)valElement; 
+				vDataType = thisGSDateSearchBoxWpf.InputDataType;
+				vColumnName = thisGSDateSearchBoxWpf.DbColumnName;
 
 				// The date search box adds a condition only when its text is not blank. Its date
 				// format comes from LibAppSettings.FFS, keyed by ConfigKeyForDbService with
 				// "Datos" removed.
-				if (!LibString.IsNullOrEmpty(thisGSNumericBoxWpfSch.Text, true))
+				if (!LibString.IsNullOrEmpty(thisGSDateSearchBoxWpf.Text, true))
 				{
-					WhereClause = vSearch.InsSql.SqlDateValueWithOperators(WhereClause, vColumnName, LibConvert.ToDate(thisGSNumericBoxWpfSch.Text), LibAppSettings.FFS(ConfigKeyForDbService.Replace("Datos", "")), "AND", "=");
+					WhereClause = vSearch.InsSql.SqlDateValueWithOperators(WhereClause, vColumnName, LibConvert.ToDate(thisGSDateSearchBoxWpf.Text), LibAppSettings.FFS(ConfigKeyForDbService.Replace("Datos", "")), "AND", "=");
 				}
 
 			}

@@ -36,13 +36,13 @@ namespace TelneVan.Aos.Uil {
       }
 
       /// <summary>
-      /// If validation fails, InitSendMailMessage returns null, so nothing is sent and the dialog
+      /// If validation fails, InitSendWhatsAppMessage returns null, so nothing is sent and the dialog
       /// stays open for correction. AccessViolationException is rethrown; any other exception is
       /// shown to the user.
       /// </summary>
       private void btnContinue_Click(object sender, RoutedEventArgs e) {
          try {
-            SendWhatsAppMessage sendWhatsAppMessage = InitSendMailMessage();
+            SendWhatsAppMessage sendWhatsAppMessage = InitSendWhatsAppMessage();
             if (sendWhatsAppMessage != null) {
                sendWhatsAppMessage.PhoneNumber = txtDestinatario.Text;
                DialogResult = GLibMessages.SendWhatsApp.Send(this, sendWhatsAppMessage);
@@ -84,7 +84,7 @@ namespace TelneVan.Aos.Uil {
       /// Returns null when validation fails. If no file exists at _pathReport, the message is sent
       /// without an attachment.
       /// </summary>
-      private SendWhatsAppMessage InitSendMailMessage() {
+      private SendWhatsAppMessage InitSendWhatsAppMessage() {
          SendWhatsAppMessage result = null;
          string pReportFileName = ReportNameToFileName();
          if (ContinueSending()) {
@@ -99,12 +99,12 @@ namespace TelneVan.Aos.Uil {
       }
 
       private bool ContinueSending() {
-         string valEmail;
+         string vPhoneNumber;
          string vErrorMessage;
-         valEmail = txtDestinatario.Text;
+         vPhoneNumber = txtDestinatario.Text;
 
          vErrorMessage = "";
-         bool valid = IsValid(valEmail, out vErrorMessage);
+         bool valid = IsValid(vPhoneNumber, out vErrorMessage);
          if (!valid) {
             LibNotifier.Error(null,vErrorMessage, "Validación de Datos de envío de whatsapp");
          }
@@ -117,7 +117,7 @@ namespace TelneVan.Aos.Uil {
       /// The empty check runs before the pattern, so a blank field gets the "required" message
       /// rather than the format one.
       /// </summary>
-      private bool IsValid(string valEmail, out string valErrorMessage) {
+      private bool IsValid(string valPhoneNumber, out string valErrorMessage) {
          bool pResult = true;
          valErrorMessage = "";
          // Allows an optional +, three digits optionally in parentheses, three digits, and then
@@ -125,11 +125,11 @@ namespace TelneVan.Aos.Uil {
          // 123-4567" and "5551234567" match, but "555-123" does not.
          string vPattern = "^[\\+]?[(]?[0-9]{3}[)]?[-\\s\\.]?[0-9]{3}[-\\s\\.]?[0-9]{4,6}$";
          Regex regex = new Regex(vPattern);
-         if (LibString.IsNullOrEmpty(valEmail)) {
+         if (LibString.IsNullOrEmpty(valPhoneNumber)) {
             pResult = false;
             valErrorMessage = "El campo Destinatario es requerido.";
          } else {
-            if (!regex.IsMatch(valEmail)) {
+            if (!regex.IsMatch(valPhoneNumber)) {
                pResult = false;
                valErrorMessage = "El número de teléfono del destinatario está incorrecto o incompleto.";
             }

@@ -70,7 +70,7 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 		public GSCurrentPrinter() {
 			InitializeComponent();
 			InitializeEvents();
-			FillComboBoxPrinterModel();
+			FillComboBoxPrinterName();
 			lblInfoChoosePrinter.Text = "Los códigos de impresión del modelo de impresora que usted seleccione en este apartado serán los utilizados por este equipo cada vez que se "
 									  + "vaya a imprimir una planilla  o cualquier otro informe con extensión \".ID\" que se haya distribuido junto con su ejecutable.";
 		}
@@ -222,7 +222,7 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 		/// Lists installed printers and preselects the system default; when no printers are
 		/// installed, the combo stays empty.
 		/// </summary>
-		private void FillComboBoxPrinterModel() {
+		private void FillComboBoxPrinterName() {
 			string[] printerArray = LibPrintDevices.ListNamesOfInstalledPrinters();
 			if (printerArray != null && printerArray.Length > 0) {
 				IEnumerable printersIEnumerable = printerArray.Select(n => new LibGSCmbGenericItem {

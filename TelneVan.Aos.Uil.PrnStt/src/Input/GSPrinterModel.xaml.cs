@@ -91,10 +91,9 @@ namespace TelneVan.Aos.Uil.PrnStt.Input {
 		}
 
 		void SetLookAndFeelForCurrentRecord() {
-			// Despite its name, this flag is also true while modifying; the code grid is editable
-			// in both cases.
-			bool isInserting = Action == eAccionSR.Modifying || Action == eAccionSR.Inserting;
-			grdPrinterCode.AllowEdit = isInserting;
+			// The code grid is editable while inserting and while modifying.
+			bool isEditing = Action == eAccionSR.Modifying || Action == eAccionSR.Inserting;
+			grdPrinterCode.AllowEdit = isEditing;
 		}
 
 		internal void SetNavigatorValuesFromForm() {

@@ -104,7 +104,7 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel
         }
 
         #endregion //Constructors
-        private LibRibbonButtonData CreateAccionRibbonGroup()
+        private LibRibbonButtonData CreateAccionRibbonButton()
         {
             LibRibbonButtonData Result = new LibRibbonButtonData();
             Result.Command = ModificarParametrosDeSesionCommand;
@@ -154,7 +154,7 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel
   
             // Assumes the base ribbon already has at least one tab with one group; the save button
             // is inserted first in that group.
-            this.RibbonData.TabDataCollection[0].GroupDataCollection[0].ControlDataCollection.Insert(0, CreateAccionRibbonGroup());
+            this.RibbonData.TabDataCollection[0].GroupDataCollection[0].ControlDataCollection.Insert(0, CreateAccionRibbonButton());
         }
         protected override void InitializeCommands()
         {

@@ -172,13 +172,13 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel {
          base.InitializeRibbon();
          RibbonData.RemoveRibbonControl("Acciones", "Modificar");
          LibRibbonGroupData mGroupActions = RibbonData.TabDataCollection[0].GroupDataCollection[0];
-         LibRibbonButtonData btnClearNoteWithText = new LibRibbonButtonData();
-         btnClearNoteWithText.Label = "Restablecer";
-         btnClearNoteWithText.Command = RestoreDefaultSettingsCommand;
-         btnClearNoteWithText.LargeImage = new Uri("/TelneVan.Aos.UI.WpfRD;component/Images/edit.png", UriKind.Relative);
-         btnClearNoteWithText.ToolTipDescription = "Restablecer valores.";
-         btnClearNoteWithText.ToolTipTitle = "Restablecer valores Originales";
-         mGroupActions.AddRibbonControlData(btnClearNoteWithText);
+         LibRibbonButtonData btnRestoreDefaultSettings = new LibRibbonButtonData();
+         btnRestoreDefaultSettings.Label = "Restablecer";
+         btnRestoreDefaultSettings.Command = RestoreDefaultSettingsCommand;
+         btnRestoreDefaultSettings.LargeImage = new Uri("/TelneVan.Aos.UI.WpfRD;component/Images/edit.png", UriKind.Relative);
+         btnRestoreDefaultSettings.ToolTipDescription = "Restablecer valores.";
+         btnRestoreDefaultSettings.ToolTipTitle = "Restablecer valores Originales";
+         mGroupActions.AddRibbonControlData(btnRestoreDefaultSettings);
       }
 
       /// <summary>

@@ -1182,7 +1182,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel
 
             vMensaje.AppendLine("Saludos,");
             vMensaje.AppendLine(" Si usted está leyendo este texto quiere decir que la configuración del envío de correo desde " + LibProduct.GetProgramName(LibDefGen.ProgramInfo.ProgramInitials) + " fue exitosa.");
-            string vEmailAddress = valSenderName;
+            string vSenderName = valSenderName;
             string vSenderAddress = valMailFrom;
 
             // When the password or sender is missing, the credentials come back as XML from
@@ -1190,13 +1190,13 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel
             // "SenderAddress" property, and the XML is passed in place of a user and password.
             if (LibString.IsNullOrEmpty(valPassword) || LibString.IsNullOrEmpty(valMailFrom))
             {
-               XElement WsRespSystemString = new LibMtuRequests().RequestCredentials(valMailFrom);
+               XElement vCredentials = new LibMtuRequests().RequestCredentials(valMailFrom);
                if (LibString.IsNullOrEmpty(vSenderAddress))
                {
-                  vSenderAddress = LibXml.GetPropertyString(WsRespSystemString, SenderAddressPropertyName);
+                  vSenderAddress = LibXml.GetPropertyString(vCredentials, SenderAddressPropertyName);
                }
                vResult = vCore.CheckSMTPConfiguration(
-                vEmailAddress,
+                vSenderName,
                 vSenderAddress,
                 vSenderAddress,
                 valSubject,
@@ -1208,14 +1208,14 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel
                 true,
                 valhost,
                 valPort,
-                WsRespSystemString,
+                vCredentials,
                 valSSL,
                 valTimeout);
             }
             else
             {
                vResult = vCore.CheckSMTPConfiguration(
-                    vEmailAddress,
+                    vSenderName,
                     vSenderAddress,
                     vSenderAddress,
                     valSubject,
