@@ -67,7 +67,7 @@ namespace TelneVan.Aos.Uil.PrnStt {
 		/// </summary>
 		private void RegistraCliente() {
 			if (WorkWithRemoting) {
-				_Reglas = (ILibBusinessComponentWithSearch<IList<CurrentPrinter>, IList<CurrentPrinter>>)(object)RegisterType();
+				_Reglas = (ILibBusinessComponentWithSearch<IList<CurrentPrinter>, IList<CurrentPrinter>>)RegisterType();
 			} else {
 				_Reglas = new Brl.PrnStt.LibCurrentPrinterNav();
 			}

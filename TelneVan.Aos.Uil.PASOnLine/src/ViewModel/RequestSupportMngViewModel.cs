@@ -34,7 +34,7 @@ namespace TelneVan.Aos.Uil.PASOnLine.ViewModel
 
         protected override RequestSupportViewModel CreateNewElement(RequestSupport valModel, eAccionSR valAction)
         {
-            RequestSupport requestSupport = valModel as RequestSupport ?? new RequestSupport();
+            RequestSupport requestSupport = valModel ?? new RequestSupport();
             return new RequestSupportViewModel(requestSupport, valAction);
         }
 

@@ -56,9 +56,9 @@ namespace TelneVan.Aos.Uil.PrnStt.ViewModel {
 		public bool UseVb6AR { get { return LibDefGen.IsProduct(LibProduct.GetInitialsAdmEcuador()) || LibDefGen.IsProduct(LibProduct.GetInitialsAdmInterno()) || LibDefGen.IsProduct(LibProduct.GetInitialsAutoriza()) || LibDefGen.IsProduct(LibProduct.GetInitialsContEcuador()) || LibDefGen.IsProduct(LibProduct.GetInitialsSaw()) || LibDefGen.IsProduct(LibProduct.GetInitialsSoporteInterno()) || LibDefGen.IsProduct(LibProduct.GetInitialsWinCont()) || LibDefGen.IsProduct(LibProduct.GetInitialsWinIva()) || LibDefGen.IsProduct(LibProduct.GetInitialsWinIvaEcuador()) || LibDefGen.IsProduct(LibProduct.GetInitialsWinRet()); } }
 
 		/// <summary>
-		/// True only when LibSessionParameters.PlatformArchitecture equals exactly 1.
+		/// True only when LibSessionParameters.PlatformArchitecture is the 32-bit platform.
 		/// </summary>
-		public bool IsVisibleUseRenderMode { get { return (int)LibSessionParameters.PlatformArchitecture == 1; } }
+		public bool IsVisibleUseRenderMode { get { return LibSessionParameters.PlatformArchitecture == ePlatformArchitecture.PlatformArchitecture32Bits; } }
 
 		#endregion Propiedades
 

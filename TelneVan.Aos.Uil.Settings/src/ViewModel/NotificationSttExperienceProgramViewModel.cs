@@ -43,7 +43,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
                 // The equality guard ends the mutual calls between the two setters. Setting accept
                 // to true sets decline to false, whose setter writes accept = true again; that now
                 // matches, so the chain stops after one round.
-                if (!Model.IsAcceptedExperienceProgramAsBool.Equals((bool)value)) {
+                if (!Model.IsAcceptedExperienceProgramAsBool.Equals(value)) {
                     Model.IsAcceptedExperienceProgramAsBool = value;
                     IsDirty = true;
                     RaisePropertyChanged(IsAcceptedExperienceProgramPropertyName);
@@ -55,7 +55,7 @@ namespace TelneVan.Aos.Uil.Settings.ViewModel {
         public bool DeclineExperienceProgram {
             get => _DeclineExperienceProgramAsBool;
             set {
-                if (_DeclineExperienceProgramAsBool != (bool)value) {
+                if (_DeclineExperienceProgramAsBool != value) {
                     _DeclineExperienceProgramAsBool = value;
                     IsDirty = true;
                     RaisePropertyChanged(DeclineExperienceProgramPropertyName);
