@@ -725,10 +725,10 @@ namespace TelneVan.Aos.UI.Mvvm
             }
             else if (e.Action == NotifyCollectionChangedAction.Remove)
             {
-                ILibInputRptViewModel newRpt = (e.OldItems[0] as ILibInputRptViewModel);
-                if (newRpt != null)
+                ILibInputRptViewModel oldRpt = (e.OldItems[0] as ILibInputRptViewModel);
+                if (oldRpt != null)
                 {
-                    newRpt.IsValidPropertyChanged -= OnIsValidPropertyChanged;
+                    oldRpt.IsValidPropertyChanged -= OnIsValidPropertyChanged;
                 }
             }
         }

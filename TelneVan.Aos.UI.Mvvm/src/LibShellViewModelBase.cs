@@ -661,7 +661,7 @@ namespace TelneVan.Aos.UI.Mvvm {
 
 
          if (!IsBsFExecutable()) {
-            if (!LibDefGen.IsRunningCloudMode() || (LibDefGen.IsRunningCloudMode() && LibString.S1IsEqualToS2(CurrentUserName, "JEFE"))) { //TTN-39674 Se habilita Manejo de licencia para Preparar Produccion
+            if (!LibDefGen.IsRunningCloudMode() || (LibDefGen.IsRunningCloudMode() && LibString.S1IsEqualToS2(CurrentUserName, "JEFE"))) { //Se habilita Manejo de licencia para Preparar Produccion
                vMenuData.ControlDataCollection.Add(new LibRibbonApplicationMenuItemData() {
                   Label = "Administre su Licencia",
                   Command = ManageLicenseCommand,
@@ -1708,20 +1708,18 @@ namespace TelneVan.Aos.UI.Mvvm {
       /// <param name="valShowMessages">Indica si desea poder ver los mensajes en caso de error</param>
       /// <returns>Retorna verdadero si la instalación es exitosa</returns>
       private bool InstallOriginalReports(string valProgramInitials, string valProgramVersion, string valProgramDir, string valLogicUnitDir, string valOriginalReportsDir, bool valShowMessages) {
-         string vGetOriginalZipPathAndFileName;
          string vGetZipPathAndFileName;
          string vMessageFileNotFound;
          bool vRestoreSucess = false;
          vGetZipPathAndFileName = "";
          string vOriginalZipPathAndFileName = "";
-         vGetOriginalZipPathAndFileName = valOriginalReportsDir;
          if (!LibApp.IsRunningFromIde()) {
             if (valShowMessages) {
                LibMessages.MessageBox.Information(null, "Se procederá a hacer la instalación de los reportes. Espere un momento por favor....", "Instalación de Reportes");
             }
-            if (PreparePathsForUnzipOriginalReports(valProgramInitials, valProgramVersion, ref vOriginalZipPathAndFileName, valProgramDir, valLogicUnitDir, vGetOriginalZipPathAndFileName, ref vGetZipPathAndFileName)) {
+            if (PreparePathsForUnzipOriginalReports(valProgramInitials, valProgramVersion, ref vOriginalZipPathAndFileName, valProgramDir, valLogicUnitDir, valOriginalReportsDir, ref vGetZipPathAndFileName)) {
                // Elimina archivos .txt que almacenan la versión de los reportes
-               LibFile.DeleteFilesWithPattern(vGetOriginalZipPathAndFileName, valProgramInitials + "Version*.txt");
+               LibFile.DeleteFilesWithPattern(valOriginalReportsDir, valProgramInitials + "Version*.txt");
 
                if (LibAppConfig.UseExternalConfig) {
                   LibFile.CopyFile(vOriginalZipPathAndFileName, vGetZipPathAndFileName, true);
@@ -1730,7 +1728,7 @@ namespace TelneVan.Aos.UI.Mvvm {
                   vGetZipPathAndFileName = vOriginalZipPathAndFileName;
                }
                if (LibIO.FileExists(vGetZipPathAndFileName)) {
-                  if (LibBackUp.UnZipFiles(vGetZipPathAndFileName, vGetOriginalZipPathAndFileName)) {
+                  if (LibBackUp.UnZipFiles(vGetZipPathAndFileName, valOriginalReportsDir)) {
                      vRestoreSucess = true;
                      if (valShowMessages) {
                         LibMessages.MessageBox.Information(null, "Ha sido instalada la carpeta de Reportes Originales", "Instalación de Reportes");
@@ -1738,7 +1736,7 @@ namespace TelneVan.Aos.UI.Mvvm {
                   }
                   else {
                      if (valShowMessages) {
-                        LibMessages.MessageBox.Error(null, "No pudo instalarse la carpeta de Reportes Originales.\n" + vOriginalZipPathAndFileName + " hacia " + vGetOriginalZipPathAndFileName, "Instalación de Reportes");
+                        LibMessages.MessageBox.Error(null, "No pudo instalarse la carpeta de Reportes Originales.\n" + vOriginalZipPathAndFileName + " hacia " + valOriginalReportsDir, "Instalación de Reportes");
                      }
                   }
                   try {
@@ -1812,7 +1810,7 @@ namespace TelneVan.Aos.UI.Mvvm {
          }
       }
 
-      private bool HasToUnzipReports(bool valNewValue) {
+      private bool HasToUnzipReports(bool valTableWasRecentlyCreated) {
          bool vResult = false;
 
          if (!LibIO.DirExists(LibWorkPaths.OriginalReportDir)) {
@@ -1822,13 +1820,13 @@ namespace TelneVan.Aos.UI.Mvvm {
             vResult = true;
          }
          else if (LibDefGen.IsMultiUserVersion && !LibDefGen.IsAdditionalUser) {
-            vResult = valNewValue;
+            vResult = valTableWasRecentlyCreated;
          }
          else if (!LibDefGen.IsMultiUserVersion) {
-            vResult = valNewValue;
+            vResult = valTableWasRecentlyCreated;
          }
          else if (LibDefGen.IsDemoProgram) {
-            vResult = valNewValue;
+            vResult = valTableWasRecentlyCreated;
          }
          else {
             vResult = false;
@@ -1919,11 +1917,11 @@ namespace TelneVan.Aos.UI.Mvvm {
          vWorker.WorkerSupportsCancellation = false;
 
          vWorker.DoWork += (s, e) => {
-            StringBuilder X = new StringBuilder();
-            X.AppendLine(LibDefGen.ProgramInfo.ProgramInitials);
-            X.AppendFormat("V-{0}({1}){2}", LibDefGen.ProgramInfo.ProgramVersion, LibDefGen.ProgramInfo.DataBaseVersion, Environment.NewLine);
-            X.AppendFormat("Creado el dia {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("HH:mm:ss"));
-            e.Result = LibAutomaticBackUp.ExecuteAutomaticBackupOnStartup(LibDefGen.DataPath(LibDefGen.ProgramInfo.ProgramInitials), LibCurrentSettings.PathForAutomaticBackup, LibCurrentSettings.BackupType, LibGlobalValues.Instance.BackupSettings, X.ToString(), ref vZipName, vWorker);
+            StringBuilder vComments = new StringBuilder();
+            vComments.AppendLine(LibDefGen.ProgramInfo.ProgramInitials);
+            vComments.AppendFormat("V-{0}({1}){2}", LibDefGen.ProgramInfo.ProgramVersion, LibDefGen.ProgramInfo.DataBaseVersion, Environment.NewLine);
+            vComments.AppendFormat("Creado el dia {0} a las {1}", LibConvert.ToStr(LibDate.Today()), DateTime.Now.ToString("HH:mm:ss"));
+            e.Result = LibAutomaticBackUp.ExecuteAutomaticBackupOnStartup(LibDefGen.DataPath(LibDefGen.ProgramInfo.ProgramInitials), LibCurrentSettings.PathForAutomaticBackup, LibCurrentSettings.BackupType, LibGlobalValues.Instance.BackupSettings, vComments.ToString(), ref vZipName, vWorker);
          };
 
          vWorker.ProgressChanged += (s, e) => {
@@ -2039,9 +2037,9 @@ namespace TelneVan.Aos.UI.Mvvm {
          return vResult;
       }
 
-      private bool ProgramVersionAndDbVersionMatchWithDefProg(string valVersionProgram, string valVersionProgramInBD, string valVersionBD, string valVersionBDInBD) {
+      private bool ProgramVersionAndDbVersionMatchWithDefProg(string valVersionProgramInBD, string valVersionProgram, string valVersionBDInBD, string valVersionBD) {
          bool vResult = false;
-         if (LibVersionApp.VersionAIsEqualThanVersionB(valVersionProgram, valVersionProgramInBD) && LibVersionApp.VersionAIsEqualThanVersionB(valVersionBD, valVersionBDInBD)) {
+         if (LibVersionApp.VersionAIsEqualThanVersionB(valVersionProgramInBD, valVersionProgram) && LibVersionApp.VersionAIsEqualThanVersionB(valVersionBDInBD, valVersionBD)) {
             vResult = true;
          }
          return vResult;

@@ -11,7 +11,7 @@ using System.Windows.Media;
 
 namespace TelneVan.Aos.UI.Wpf {
     public class LibNotifier {
-        private static LinearGradientBrush WinBackgroundGainsboro() {
+        private static LinearGradientBrush WinBackgroundWhite() {
             LinearGradientBrush mRetVal = new LinearGradientBrush();
             mRetVal.GradientStops.Add(new GradientStop(Colors.White, 0.0));
             return mRetVal;
@@ -58,10 +58,10 @@ namespace TelneVan.Aos.UI.Wpf {
             vWindow.ShowDialog();
         }
         public static void Alert(Window refOwner, string valMessage, string valTitle) {
-            GeneralMessage(refOwner, valMessage, "Alerta", valTitle, TextAlignment.Left, TitleBackgroundRed(), Brushes.Black, WinBackgroundGainsboro(), eMessageImage.imWarning);
+            GeneralMessage(refOwner, valMessage, "Alerta", valTitle, TextAlignment.Left, TitleBackgroundRed(), Brushes.Black, WinBackgroundWhite(), eMessageImage.imWarning);
         }
         public static void CloseAllWindowsToPerformAction(Window refOwner, string valAction) {
-            GeneralMessage(refOwner, MsgCloseAllWindows(valAction, false, false), "IMPORTANTE", "Cerrar  Ventanas", TextAlignment.Center, TitleBackgroundBlue(), Brushes.Black, WinBackgroundGainsboro(), eMessageImage.imWarning);
+            GeneralMessage(refOwner, MsgCloseAllWindows(valAction, false, false), "IMPORTANTE", "Cerrar  Ventanas", TextAlignment.Center, TitleBackgroundBlue(), Brushes.Black, WinBackgroundWhite(), eMessageImage.imWarning);
         }
 
         private static string MsgCloseAllWindows(string valAction, bool valIsMultiuserVersion, bool valAllUsersMustExitApplication) {
@@ -84,23 +84,23 @@ namespace TelneVan.Aos.UI.Wpf {
             if(LibString.IsNullOrEmpty(valTitle, true)) {
                 valTitle = "ERROR";
             }
-            GeneralMessage(refOwner, valMessage, "Error", valTitle, TextAlignment.Left, TitleBackgroundRed(), Brushes.Maroon, WinBackgroundGainsboro(), eMessageImage.imError);
+            GeneralMessage(refOwner, valMessage, "Error", valTitle, TextAlignment.Left, TitleBackgroundRed(), Brushes.Maroon, WinBackgroundWhite(), eMessageImage.imError);
         }
         public static void FieldValueAlreadyExists(Window refOwner, string valFieldName, string valRecordMessageName) {
             GeneralMessage(refOwner, "Este valor de " + valFieldName + " de " + valRecordMessageName + " ya existe.", "ADVERTENCIA",
-            "Validación", TextAlignment.Center, TitleBackgroundBlue(), Brushes.Black, WinBackgroundGainsboro(), eMessageImage.imInformation);
+            "Validación", TextAlignment.Center, TitleBackgroundBlue(), Brushes.Black, WinBackgroundWhite(), eMessageImage.imInformation);
         }
         public static void Information(Window refOwner, string valMessage, string valTitle) {
             if(LibString.IsNullOrEmpty(valTitle,true)){
                 valTitle = "INFORMACIÓN";
             }
-            GeneralMessage(refOwner, valMessage, "Información", valTitle, TextAlignment.Left, TitleBackgroundBlue(), Brushes.DarkBlue, WinBackgroundGainsboro(), eMessageImage.imInformation);
+            GeneralMessage(refOwner, valMessage, "Información", valTitle, TextAlignment.Left, TitleBackgroundBlue(), Brushes.DarkBlue, WinBackgroundWhite(), eMessageImage.imInformation);
         }
         public static void InvalidInput(Window refOwner, string valMessage) {
-            GeneralMessage(refOwner, valMessage, "Entrada Inválida de Datos", "Entrada Inválida de Datos", TextAlignment.Left, TitleBackgroundBlue(), Brushes.Black, WinBackgroundGainsboro(), eMessageImage.imInformation);
+            GeneralMessage(refOwner, valMessage, "Entrada Inválida de Datos", "Entrada Inválida de Datos", TextAlignment.Left, TitleBackgroundBlue(), Brushes.Black, WinBackgroundWhite(), eMessageImage.imInformation);
         }
         public static void ShowRequiredFields(Window refOwner, string valRequiredFields) {
-            GeneralMessage(refOwner, MsgShowRequiredFields(valRequiredFields), "Atención", "Atención", TextAlignment.Center, TitleBackgroundBlue(), Brushes.Black, WinBackgroundGainsboro(), eMessageImage.imInformation);
+            GeneralMessage(refOwner, MsgShowRequiredFields(valRequiredFields), "Atención", "Atención", TextAlignment.Center, TitleBackgroundBlue(), Brushes.Black, WinBackgroundWhite(), eMessageImage.imInformation);
         }
 
         private static string MsgShowRequiredFields(string valRequiredFields) {
@@ -118,7 +118,7 @@ namespace TelneVan.Aos.UI.Wpf {
             return mRetVal.ToString();
         }
         public static void Success(Window refOwner, string valMessage) {
-            GeneralMessage(refOwner, valMessage, "ÉXITO", "ÉXITO", TextAlignment.Center, TitleBackgroundBlue(), Brushes.DarkBlue, WinBackgroundGainsboro(), eMessageImage.imInformation);
+            GeneralMessage(refOwner, valMessage, "ÉXITO", "ÉXITO", TextAlignment.Center, TitleBackgroundBlue(), Brushes.DarkBlue, WinBackgroundWhite(), eMessageImage.imInformation);
         }
         public static void ValidationError(Window refOwner, string valMessage, string valRecordUserName) {
             if (valMessage.Length == 0) {
@@ -132,7 +132,7 @@ namespace TelneVan.Aos.UI.Wpf {
                 }
             }
             GeneralMessage(refOwner, MsgValidationError(valMessage), "Validación de Datos", "Validación de Datos" + valRecordUserName,
-                           TextAlignment.Left, TitleBackgroundBlue(), Brushes.Black, WinBackgroundGainsboro(), eMessageImage.imError);
+                           TextAlignment.Left, TitleBackgroundBlue(), Brushes.Black, WinBackgroundWhite(), eMessageImage.imError);
         }
 
         private static string MsgValidationError(string valMessage) {
@@ -157,23 +157,23 @@ namespace TelneVan.Aos.UI.Wpf {
             if (LibString.IsNullOrEmpty(valMessageTitle)) {
                 valMessageTitle = "Advertencia";
             }
-            GeneralMessage(refOwner, valMessage, "ADVERTENCIA", valMessageTitle, TextAlignment.Center, TitleBackgroundBlue(), Brushes.Black, WinBackgroundGainsboro(), eMessageImage.imWarning);
+            GeneralMessage(refOwner, valMessage, "ADVERTENCIA", valMessageTitle, TextAlignment.Center, TitleBackgroundBlue(), Brushes.Black, WinBackgroundWhite(), eMessageImage.imWarning);
         }
 
         private static bool YesNoMessage(Window refOwner, string valMessage, string valTitle, string valMessageTitle, TextAlignment valTextAlig) {
             bool mRetVal = false;
-            LibNotifierViewModel noMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessageTitle, valMessage,Brushes.Blue, WinBackgroundGainsboro(), eMessageType.SpecialYesNo, eMessageImage.imQuestion);
-            Window vWindow = WindowForMessageBox(refOwner, noMessageBoxViewModel);
+            LibNotifierViewModel yesNoMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessageTitle, valMessage,Brushes.Blue, WinBackgroundWhite(), eMessageType.SpecialYesNo, eMessageImage.imQuestion);
+            Window vWindow = WindowForMessageBox(refOwner, yesNoMessageBoxViewModel);
             bool? isOk = vWindow.ShowDialog();
-            if(isOk.HasValue && isOk.Value && noMessageBoxViewModel.YesNoResponse.HasValue){
-                mRetVal = noMessageBoxViewModel.YesNoResponse.Value;
+            if(isOk.HasValue && isOk.Value && yesNoMessageBoxViewModel.YesNoResponse.HasValue){
+                mRetVal = yesNoMessageBoxViewModel.YesNoResponse.Value;
             }
             return mRetVal;
         }
 
         public static bool AcceptCancelMessage(Window refOwner, string valMessage, string valTitle, string valMessageTitle, TextAlignment valTextAlig) {
             bool mRetVal = false;
-            LibNotifierViewModel acceptCancelMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessageTitle, valMessage, Brushes.Blue, WinBackgroundGainsboro(), eMessageType.SpecialAcceptCancel, eMessageImage.imQuestion);
+            LibNotifierViewModel acceptCancelMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessageTitle, valMessage, Brushes.Blue, WinBackgroundWhite(), eMessageType.SpecialAcceptCancel, eMessageImage.imQuestion);
             Window vWindow = WindowForMessageBox(refOwner, acceptCancelMessageBoxViewModel);
             bool? isOk = vWindow.ShowDialog();
             if (isOk.HasValue && isOk.Value && acceptCancelMessageBoxViewModel.YesNoResponse.HasValue) {
@@ -184,7 +184,7 @@ namespace TelneVan.Aos.UI.Wpf {
 
         private static bool RetryCancelMessage(Window refOwner, string valMessage, string valTitle, string valMessageTitle, TextAlignment valTextAlig) {
             bool mRetVal = false;
-            LibNotifierViewModel retryCancelMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessageTitle, valMessage, Brushes.Blue, WinBackgroundGainsboro(), eMessageType.SpecialRetryCancel, eMessageImage.imQuestion);
+            LibNotifierViewModel retryCancelMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessageTitle, valMessage, Brushes.Blue, WinBackgroundWhite(), eMessageType.SpecialRetryCancel, eMessageImage.imQuestion);
             Window vWindow = WindowForMessageBox(refOwner, retryCancelMessageBoxViewModel);
             bool? isOk = vWindow.ShowDialog();
             if (isOk.HasValue && isOk.Value) {
@@ -196,12 +196,12 @@ namespace TelneVan.Aos.UI.Wpf {
         private static bool InputBoxMessage(Window refOwner, string valMessage, string valTitle, string valMessageTitle, out string outResponse) {
             bool mRetVal = false;
             outResponse = "";
-            LibNotifierViewModel retryCancelMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessageTitle, valMessage, Brushes.DarkBlue, WinBackgroundGainsboro(), eMessageType.SpecialInputBox, eMessageImage.imNone);
-            Window vWindow = WindowForMessageBox(null, retryCancelMessageBoxViewModel);
+            LibNotifierViewModel inputBoxMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessageTitle, valMessage, Brushes.DarkBlue, WinBackgroundWhite(), eMessageType.SpecialInputBox, eMessageImage.imNone);
+            Window vWindow = WindowForMessageBox(null, inputBoxMessageBoxViewModel);
             bool? isOk = vWindow.ShowDialog();
             if (isOk.HasValue && isOk.Value) {
-                outResponse = retryCancelMessageBoxViewModel.InputText;
-                mRetVal = !LibString.S1IsEqualToS2(retryCancelMessageBoxViewModel.SelectedOption, "_Cancelar");
+                outResponse = inputBoxMessageBoxViewModel.InputText;
+                mRetVal = !LibString.S1IsEqualToS2(inputBoxMessageBoxViewModel.SelectedOption, "_Cancelar");
             }
             return mRetVal;
         }
@@ -238,7 +238,7 @@ namespace TelneVan.Aos.UI.Wpf {
             if (!LibString.IsNullOrEmpty(valProcessName)) {
                 valMessage = valMessage + LibString.CRLF() + valProcessName;
             }
-            LibRequestOptionViewModel requestOptionViewModel = new LibRequestOptionViewModel(valTitle, valTitleMessage, valMessage, Brushes.DarkBlue, WinBackgroundGainsboro(), valArrayOfResponses, valDefaultButton);
+            LibRequestOptionViewModel requestOptionViewModel = new LibRequestOptionViewModel(valTitle, valTitleMessage, valMessage, Brushes.DarkBlue, WinBackgroundWhite(), valArrayOfResponses, valDefaultButton);
             Window vWindow = WindowForMessageBox(null, requestOptionViewModel);
             bool? isOk = vWindow.ShowDialog();
             if (!(isOk.HasValue && isOk.Value) || string.IsNullOrWhiteSpace(requestOptionViewModel.SelectedOption)) {
@@ -252,7 +252,7 @@ namespace TelneVan.Aos.UI.Wpf {
         }
 
         private static void NotificationMessage(Window refOwner, string valMessage, string valTitle, eMessageImage valMessageImage) {
-            LibNotifierViewModel notificationMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessage, "INFORMACIÓN", Brushes.DarkBlue, WinBackgroundGainsboro(), eMessageType.Notifications, valMessageImage);
+            LibNotifierViewModel notificationMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessage, "INFORMACIÓN", Brushes.DarkBlue, WinBackgroundWhite(), eMessageType.Notifications, valMessageImage);
             Window vWindow = WindowForMessageBox(refOwner, notificationMessageBoxViewModel);
             vWindow.ShowDialog();
         }

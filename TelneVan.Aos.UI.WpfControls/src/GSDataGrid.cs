@@ -289,7 +289,7 @@ namespace TelneVan.Aos.UI.WpfControls
 		{
 			// Instance handler that starts cell editing when the user types; the OnPreviewKeyDown
 			// override below handles Enter.
-			this.PreviewKeyDown += OnTemplateColumnPreviewKeyUpEvent;
+			this.PreviewKeyDown += OnTemplateColumnPreviewKeyDown;
 			LoadingRow += new EventHandler<DataGridRowEventArgs>(OnGridLoadingRow);
 			UnloadingRow += new EventHandler<DataGridRowEventArgs>(OnGridUnloadingRow);
 			this.DataContextChanged += new DependencyPropertyChangedEventHandler(OnDataContextChanged);
@@ -539,7 +539,7 @@ namespace TelneVan.Aos.UI.WpfControls
 		/// Backspace that is not F1 to F12. The letter and digit test casts the Win32 virtual-key
 		/// code to a char; for A to Z and 0 to 9 these codes equal the ASCII codes.
 		/// </summary>
-		private void OnTemplateColumnPreviewKeyUpEvent(object sender, KeyEventArgs e)
+		private void OnTemplateColumnPreviewKeyDown(object sender, KeyEventArgs e)
 		{
 			GSDataGrid dataGrid = sender as GSDataGrid;
 			if (dataGrid != null && IsFunctionKey(e.Key) == false && e.Key != Key.Return
@@ -621,7 +621,7 @@ namespace TelneVan.Aos.UI.WpfControls
 			DataGridTextColumn result = new DataGridTextColumn()
 			{
 				 Header = valGridColumnModel.Header,
-				 Width = (double)valGridColumnModel.Width,
+				 Width = valGridColumnModel.Width,
 				 Binding = CreateBinding(valGridColumnModel, true),
 				 IsReadOnly = valGridColumnModel.IsReadOnly,
 				 ElementStyle = elementStyle
@@ -658,7 +658,7 @@ namespace TelneVan.Aos.UI.WpfControls
 			DataGridComboBoxColumn result = new DataGridComboBoxColumn
             {
                 Header = valGridColumnModel.Header,
-                Width = (double)valGridColumnModel.Width,
+                Width = valGridColumnModel.Width,
                 SelectedItemBinding = CreateBinding(valGridColumnModel, false),
                 IsReadOnly = false
             };
@@ -746,22 +746,22 @@ namespace TelneVan.Aos.UI.WpfControls
 
 			//cell edit template
 			DataTemplate cellEditTemplate = new DataTemplate(typeof(GSSeekConnection));
-			FrameworkElementFactory datePicker = new FrameworkElementFactory(typeof(GSSeekConnection));
-			datePicker.SetBinding(GSSeekConnection.SearchCommandProperty, new Binding(valGridColumnModel.ConnectionSearchCommandName));
+			FrameworkElementFactory seekConnection = new FrameworkElementFactory(typeof(GSSeekConnection));
+			seekConnection.SetBinding(GSSeekConnection.SearchCommandProperty, new Binding(valGridColumnModel.ConnectionSearchCommandName));
 			// This value binding is made directly rather than through CreateBinding: it is always
 			// two-way, updates on every change and sets no validation flags.
-			datePicker.SetBinding(GSSeekConnection.ConnectionValueProperty, new Binding(valGridColumnModel.DisplayMemberPath) { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
-			datePicker.SetValue(FrameworkElement.MinWidthProperty, valGridColumnModel.Width);
-			datePicker.SetValue(FrameworkElement.MarginProperty, new Thickness(0));
+			seekConnection.SetBinding(GSSeekConnection.ConnectionValueProperty, new Binding(valGridColumnModel.DisplayMemberPath) { Mode = BindingMode.TwoWay, UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
+			seekConnection.SetValue(FrameworkElement.MinWidthProperty, valGridColumnModel.Width);
+			seekConnection.SetValue(FrameworkElement.MarginProperty, new Thickness(0));
 			// The editor's execute-search button is hidden inside the cell.
-			datePicker.SetValue(GSSeekConnection.IsVisibleExecuteSearchButtonProperty, false);
+			seekConnection.SetValue(GSSeekConnection.IsVisibleExecuteSearchButtonProperty, false);
 
 			if (valGridColumnModel.MaxLength > 0)
 			{
-				datePicker.SetValue(GSSeekConnection.MaxLengthProperty, valGridColumnModel.MaxLength);
+				seekConnection.SetValue(GSSeekConnection.MaxLengthProperty, valGridColumnModel.MaxLength);
 			}
 
-			cellEditTemplate.VisualTree = datePicker;
+			cellEditTemplate.VisualTree = seekConnection;
 			result.CellEditingTemplate = cellEditTemplate;
 
 			return result;
@@ -780,7 +780,7 @@ namespace TelneVan.Aos.UI.WpfControls
 				result = new DataGridComboBoxColumn
 										{
 											Header = valGridColumnModel.Header,
-											Width = (double)valGridColumnModel.Width,
+											Width = valGridColumnModel.Width,
 											SelectedItemBinding = CreateBinding(valGridColumnModel, false),
 											IsReadOnly = valGridColumnModel.IsReadOnly
 					
@@ -838,11 +838,11 @@ namespace TelneVan.Aos.UI.WpfControls
 
 			//cell template
 			DataTemplate cellTemplate = new DataTemplate(typeof(Button));
-			FrameworkElementFactory textBlock = new FrameworkElementFactory(typeof(Button));
-			textBlock.SetBinding(Button.CommandProperty, new Binding(this.EditButtonCommandName));
-			textBlock.SetValue(ContentControl.ContentProperty, "...");
+			FrameworkElementFactory button = new FrameworkElementFactory(typeof(Button));
+			button.SetBinding(Button.CommandProperty, new Binding(this.EditButtonCommandName));
+			button.SetValue(ContentControl.ContentProperty, "...");
 
-			cellTemplate.VisualTree = textBlock;
+			cellTemplate.VisualTree = button;
 			result.CellTemplate = cellTemplate;
 
 			return result;

@@ -517,7 +517,7 @@ namespace TelneVan.Aos.UI.Mvvm.Messaging {
       }
       public static class AboutView {
          public static void ShowAboutView(string valProgramName, string valProgramType, DateTime valProgramVersionDate, string valProgramVersion,
-                                          string valLibVersion, DateTime valLibVersionDate, string valDatabaseName, string valDatabaseServer, string valWorkingDirectory,
+                                          string valLibVersion, DateTime valLibVersionDate, string valTypeDatabase, string valDatabaseServer, string valWorkingDirectory,
                                           DateTime valDateComputer, string valCurrentUser, string valCountry, string valCyretraWebSite, string valCyretraEMail, string valCyretraPhoneNumber, string valIconoName) {
             AboutMessage message = new AboutMessage();
             message.ProgramName = valProgramName;
@@ -526,7 +526,7 @@ namespace TelneVan.Aos.UI.Mvvm.Messaging {
             message.ProgramVersion = valProgramVersion;
             message.LibVersion = valLibVersion;
             message.LibVersionDate = valLibVersionDate;
-            message.TypeDatabase = valDatabaseName;
+            message.TypeDatabase = valTypeDatabase;
             message.DatabaseServer = valDatabaseServer;
             message.WorkingDirectory = valWorkingDirectory;
             message.DateComputer = valDateComputer;

@@ -269,7 +269,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel
         /// <summary>
         /// Determina si el comando de Restore puede ejecutarse o no.
         /// </summary>
-        public bool CanExecuteRestoreCommand(bool? valIsBatch = false) {
+        public bool CanExecuteRestoreCommand(bool? valProcessCurrentVersion = false) {
             return LibSecurityManager.CurrentUserIsSuperviser() && LibSecurityManager.CurrentUserHasAccessTo("Respaldo", "Restaurar");
         }
 

@@ -625,9 +625,9 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
             tpvCreator.AddOrUpdateVersionApp(LibDefGen.ProgramInfo.ProgramInitials, NewAppVersion, NewDbVersion);
         }
 
-        void UpgradeLibVersionInfo(string valNewDbVersion) {
+        void UpgradeLibVersionInfo(string valNewLibVersion) {
             LibTpvCreator tpvCreator = new LibTpvCreator();
-            tpvCreator.AddOrUpdateVersionLib(LibDefGen.ProgramInfo.ProgramInitials, valNewDbVersion);
+            tpvCreator.AddOrUpdateVersionLib(LibDefGen.ProgramInfo.ProgramInitials, valNewLibVersion);
         }
 
         string BuildMsgUpdateBeforeReestructure(Version valAppMinVersionAllowed) {
@@ -706,8 +706,7 @@ namespace TelneVan.Aos.UI.Wpf.ViewModel {
                 result = true;
             } catch (Exception ex) {
                 if (this.IsActiveNoBackupOnReest) {
-                    SynchronizationContext wpfCurrent = _synchronizationContext;
-                    wpfCurrent.Send(d => {
+                    _synchronizationContext.Send(d => {
                         LibMessages.RaiseError.ShowError(ex, "Error", this.ModuleName, "");
                     }, null);
                     string msg = "No pudo crearse un respaldo de la base de datos. ¿Desea ignorar el error y continuar con la reestructuración o cancelar el proceso?";

@@ -9,14 +9,14 @@ using System.Xml;
 using System.Xml.Linq;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Ccl.PrnStt;
-using Nav001 = TelneVan.Reportes.LibCurrentPrinterNav;
+using ReportesNav = TelneVan.Reportes.LibCurrentPrinterNav;
 
 namespace TelneVan.Aos.Brl.PrnStt {
    public class LibCurrentPrinterNav : ILibBusinessComponentWithSearch<IList<CurrentPrinter>, IList<CurrentPrinter>> {
       private const string Columns = "MachineName, PrinterName, PrinterModel, fldTimeStamp";
 
       public bool CreateTable() {
-         Nav001 vNav = new Nav001(false);
+         ReportesNav vNav = new ReportesNav(false);
          bool vResult = vNav.CreateTableIfNotExist(false) || LibDb.Db.TableExists(vNav.GetTableName());
          LibPrnSttDb.CreateProcedure("CurrentPrinterGET", "CREATE PROCEDURE CurrentPrinterGET @MachineName varchar(70) AS BEGIN "
             + "SELECT " + Columns + " FROM " + vNav.GetTableName() + " WHERE MachineName = @MachineName END");
@@ -27,7 +27,7 @@ namespace TelneVan.Aos.Brl.PrnStt {
          bool vResult = true;
          string vError = string.Empty;
          foreach (CurrentPrinter vRecord in refRecord) {
-            Nav001 vNav = new Nav001(false);
+            ReportesNav vNav = new ReportesNav(false);
             switch (valAction) {
                case eAccionSR.Insertar:
                   vNav.ClrRecord();
@@ -71,14 +71,14 @@ namespace TelneVan.Aos.Brl.PrnStt {
       }
 
       public bool CanBeChoosen(IList<CurrentPrinter> valRecord, eAccionSR valAction) {
-         return new Nav001(false).CanBeChoosen(valAction, false);
+         return new ReportesNav(false).CanBeChoosen(valAction, false);
       }
 
       public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
-         return LibPrnSttDb.GetDataFromTable(new Nav001(false).GetTableName(), Columns, ref refXmlDocument, valXmlParamsExpression);
+         return LibPrnSttDb.GetDataFromTable(new ReportesNav(false).GetTableName(), Columns, ref refXmlDocument, valXmlParamsExpression);
       }
 
-      private static void SetValues(Nav001 refNav, CurrentPrinter valRecord) {
+      private static void SetValues(ReportesNav refNav, CurrentPrinter valRecord) {
          refNav.MachineName = valRecord.MachineName;
          refNav.PrinterName = valRecord.PrinterName;
          refNav.PrinterModel = valRecord.PrinterModel;

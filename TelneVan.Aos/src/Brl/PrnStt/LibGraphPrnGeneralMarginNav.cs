@@ -9,14 +9,14 @@ using System.Xml;
 using System.Xml.Linq;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Ccl.PrnStt;
-using Nav001 = TelneVan.Reportes.LibGraphPrnGeneralMarginNav;
+using ReportesNav = TelneVan.Reportes.LibGraphPrnGeneralMarginNav;
 
 namespace TelneVan.Aos.Brl.PrnStt {
    public class LibGraphPrnGeneralMarginNav : ILibBusinessComponentWithSearch<IList<GraphPrnGeneralMargin>, IList<GraphPrnGeneralMargin>> {
       private const string Columns = "MachineName, LeftMargin, TopMargin, RightMargin, BottomMargin, NombreOperador, FechaUltimaModificacion";
 
       public bool CreateTable() {
-         Nav001 vNav = new Nav001();
+         ReportesNav vNav = new ReportesNav();
          bool vResult = vNav.CreateTableIfNotExist(false) || LibDb.Db.TableExists(vNav.GetTableName());
          LibPrnSttDb.CreateProcedure("GraphPrnGeneralMarginGET", "CREATE PROCEDURE GraphPrnGeneralMarginGET @MachineName varchar(70) AS BEGIN "
             + "SELECT " + Columns + " FROM " + vNav.GetTableName() + " WHERE MachineName = @MachineName END");
@@ -27,7 +27,7 @@ namespace TelneVan.Aos.Brl.PrnStt {
          bool vResult = true;
          string vError = string.Empty;
          foreach (GraphPrnGeneralMargin vRecord in refRecord) {
-            Nav001 vNav = new Nav001();
+            ReportesNav vNav = new ReportesNav();
             switch (valAction) {
                case eAccionSR.Insertar:
                   vNav.ClrRecord();
@@ -74,14 +74,14 @@ namespace TelneVan.Aos.Brl.PrnStt {
       }
 
       public bool CanBeChoosen(IList<GraphPrnGeneralMargin> valRecord, eAccionSR valAction) {
-         return new Nav001().CanBeChoosen(valAction, false);
+         return new ReportesNav().CanBeChoosen(valAction, false);
       }
 
       public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
-         return LibPrnSttDb.GetDataFromTable(new Nav001().GetTableName(), Columns, ref refXmlDocument, valXmlParamsExpression);
+         return LibPrnSttDb.GetDataFromTable(new ReportesNav().GetTableName(), Columns, ref refXmlDocument, valXmlParamsExpression);
       }
 
-      private static void SetValues(Nav001 refNav, GraphPrnGeneralMargin valRecord) {
+      private static void SetValues(ReportesNav refNav, GraphPrnGeneralMargin valRecord) {
          refNav.MachineName = valRecord.MachineName;
          refNav.LeftMargin = valRecord.LeftMargin;
          refNav.TopMargin = valRecord.TopMargin;

@@ -11,14 +11,14 @@ using System.Xml.Linq;
 using DataDynamics.ActiveReports.Document;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Ccl.PrnStt;
-using Nav001 = TelneVan.Reportes.LibGraphPrnReportMarginNav;
+using ReportesNav = TelneVan.Reportes.LibGraphPrnReportMarginNav;
 
 namespace TelneVan.Aos.Brl.PrnStt {
    public class LibGraphPrnReportMarginNav : ILibBusinessComponentWithSearch<IList<GraphPrnReportMargin>, IList<GraphPrnReportMargin>> {
       private const string Columns = "ReportName, OriginalSetTopMargin, OriginalSetLeftMargin, OriginalSetBottomMargin, OriginalSetRightMargin, OriginalSetOrientation, OriginalUseLetterPaperSize, OriginalSetPaperWidth, OriginalSetPaperHeight, OriginalTopMargin, OriginalLeftMargin, OriginalBottomMargin, OriginalRightMargin, OriginalPaperWidth, OriginalPaperHeight, OriginalOrientation, UserSetTopMargin, UserSetLeftMargin, UserSetBottomMargin, UserSetRightMargin, UserSetOrientation, UserUseLetterPaperSize, UserSetPaperWidth, UserSetPaperHeight, UserTopMargin, UserLeftMargin, UserBottomMargin, UserRightMargin, UserPaperWidth, UserPaperHeight, UserOrientation, NombreOperador, FechaUltimaModificacion";
 
       public bool CreateTable() {
-         Nav001 vNav = new Nav001();
+         ReportesNav vNav = new ReportesNav();
          bool vResult = vNav.CreateTableIfNotExist(false) || LibDb.Db.TableExists(vNav.GetTableName());
          LibPrnSttDb.CreateProcedure("GraphPrnReportMarginGET", "CREATE PROCEDURE GraphPrnReportMarginGET @ReportName varchar(255) AS BEGIN "
             + "SELECT " + Columns + " FROM " + vNav.GetTableName() + " WHERE ReportName = @ReportName END");
@@ -29,7 +29,7 @@ namespace TelneVan.Aos.Brl.PrnStt {
          bool vResult = true;
          string vError = string.Empty;
          foreach (GraphPrnReportMargin vRecord in refRecord) {
-            Nav001 vNav = new Nav001();
+            ReportesNav vNav = new ReportesNav();
             switch (valAction) {
                case eAccionSR.Insertar:
                   vNav.ClrRecord();
@@ -102,14 +102,14 @@ namespace TelneVan.Aos.Brl.PrnStt {
       }
 
       public bool CanBeChoosen(IList<GraphPrnReportMargin> valRecord, eAccionSR valAction) {
-         return new Nav001().CanBeChoosen(valAction, false);
+         return new ReportesNav().CanBeChoosen(valAction, false);
       }
 
       public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
-         return LibPrnSttDb.GetDataFromTable(new Nav001().GetTableName(), Columns, ref refXmlDocument, valXmlParamsExpression);
+         return LibPrnSttDb.GetDataFromTable(new ReportesNav().GetTableName(), Columns, ref refXmlDocument, valXmlParamsExpression);
       }
 
-      private static void SetValues(Nav001 refNav, GraphPrnReportMargin valRecord) {
+      private static void SetValues(ReportesNav refNav, GraphPrnReportMargin valRecord) {
          refNav.ReportName = valRecord.ReportName;
          refNav.OriginalSetTopMargin = valRecord.OriginalSetTopMarginAsBool;
          refNav.OriginalSetLeftMargin = valRecord.OriginalSetLeftMarginAsBool;

@@ -10,14 +10,14 @@ using System.Xml.Linq;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Ccl.PrnStt;
 using TelneVan.Reportes;
-using Nav001 = TelneVan.Reportes.LibGraphPrnSettingsNav;
+using ReportesNav = TelneVan.Reportes.LibGraphPrnSettingsNav;
 
 namespace TelneVan.Aos.Brl.PrnStt {
    public class LibGraphPrnSettingsNav : ILibBusinessComponentWithSearch<IList<GraphPrnSettings>, IList<GraphPrnSettings>> {
       private const string Columns = "Consecutivo, SpecifyPrintQuality, PrintQuality, DisplayPrinterDialog, PrintEmitDate, PrintPageNumber, NombreOperador, FechaUltimaModificacion";
 
       public bool CreateTable() {
-         Nav001 vNav = new Nav001();
+         ReportesNav vNav = new ReportesNav();
          bool vResult = vNav.CreateTableIfNotExist(false) || LibDb.Db.TableExists(vNav.GetTableName());
          LibPrnSttDb.CreateProcedure("GraphPrnSettingsGET", "CREATE PROCEDURE GraphPrnSettingsGET @Consecutivo int AS BEGIN "
             + "SELECT " + Columns + " FROM " + vNav.GetTableName() + " WHERE Consecutivo = @Consecutivo END");
@@ -28,7 +28,7 @@ namespace TelneVan.Aos.Brl.PrnStt {
          bool vResult = true;
          string vError = string.Empty;
          foreach (GraphPrnSettings vRecord in refRecord) {
-            Nav001 vNav = new Nav001();
+            ReportesNav vNav = new ReportesNav();
             switch (valAction) {
                case eAccionSR.Insertar:
                   vNav.ClrRecord();
@@ -76,14 +76,14 @@ namespace TelneVan.Aos.Brl.PrnStt {
       }
 
       public bool CanBeChoosen(IList<GraphPrnSettings> valRecord, eAccionSR valAction) {
-         return new Nav001().CanBeChoosen(valAction, false);
+         return new ReportesNav().CanBeChoosen(valAction, false);
       }
 
       public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
-         return LibPrnSttDb.GetDataFromTable(new Nav001().GetTableName(), Columns, ref refXmlDocument, valXmlParamsExpression);
+         return LibPrnSttDb.GetDataFromTable(new ReportesNav().GetTableName(), Columns, ref refXmlDocument, valXmlParamsExpression);
       }
 
-      private static void SetValues(Nav001 refNav, GraphPrnSettings valRecord) {
+      private static void SetValues(ReportesNav refNav, GraphPrnSettings valRecord) {
          refNav.Consecutivo = valRecord.Consecutivo;
          refNav.SpecifyPrintQuality = valRecord.SpecifyPrintQualityAsBool;
          refNav.PrintQuality = valRecord.PrintQualityAsEnum;

@@ -9,7 +9,7 @@ using System.Text;
 using System.Xml.Linq;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Ccl.PrnStt;
-using Nav001 = TelneVan.Reportes.LibPrinterModelNav;
+using ReportesNav = TelneVan.Reportes.LibPrinterModelNav;
 
 namespace TelneVan.Aos.Brl.PrnStt {
    public class LibPrinterCodeNav : ILibBusinessDetailComponent<IList<PrinterCode>, IList<PrinterCode>> {
@@ -25,7 +25,7 @@ namespace TelneVan.Aos.Brl.PrnStt {
          bool vResult = true;
          string vError = string.Empty;
          foreach (IGrouping<string, PrinterCode> vCodesOfModel in refRecord.GroupBy(c => c.PrinterModel)) {
-            vResult = LibPrinterModelNav.UpdateRecord(new Nav001(false), vCodesOfModel.Key, null, valAction == eAccionSR.Eliminar ? new List<PrinterCode>() : vCodesOfModel.ToList(), out vError);
+            vResult = LibPrinterModelNav.UpdateRecord(new ReportesNav(false), vCodesOfModel.Key, null, valAction == eAccionSR.Eliminar ? new List<PrinterCode>() : vCodesOfModel.ToList(), out vError);
             if (!vResult) {
                break;
             }

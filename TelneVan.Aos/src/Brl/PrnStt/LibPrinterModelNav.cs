@@ -12,14 +12,14 @@ using System.Xml;
 using System.Xml.Linq;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Ccl.PrnStt;
-using Nav001 = TelneVan.Reportes.LibPrinterModelNav;
+using ReportesNav = TelneVan.Reportes.LibPrinterModelNav;
 
 namespace TelneVan.Aos.Brl.PrnStt {
    public class LibPrinterModelNav : ILibBusinessMasterComponentWithSearch<IList<PrinterModel>, IList<PrinterModel>> {
       private const string Columns = "Model, AppliesFor, CanPrintInTextMode, NombreOperador, FechaUltimaModificacion";
 
       public bool CreateTable() {
-         Nav001 vNav = new Nav001(false);
+         ReportesNav vNav = new ReportesNav(false);
          bool vResult = vNav.CreateTableIfNotExist(false) || LibDb.Db.TableExists(vNav.GetTableName());
          LibPrnSttDb.CreateProcedure("PrinterModelGET", "CREATE PROCEDURE PrinterModelGET @Model varchar(30) AS BEGIN "
             + "SELECT " + Columns + " FROM " + vNav.GetTableName() + " WHERE Model = @Model END");
@@ -31,7 +31,7 @@ namespace TelneVan.Aos.Brl.PrnStt {
          bool vResult = true;
          string vError = string.Empty;
          foreach (PrinterModel vRecord in refRecord) {
-            Nav001 vNav = new Nav001(false);
+            ReportesNav vNav = new ReportesNav(false);
             switch (valAction) {
                case eAccionSR.Insertar:
                   vNav.ClrRecordAndInitDetailsForInput();
@@ -88,13 +88,13 @@ namespace TelneVan.Aos.Brl.PrnStt {
       }
 
       public bool CanBeChoosen(IList<PrinterModel> valRecord, eAccionSR valAction) {
-         Nav001 vNav = new Nav001(false);
+         ReportesNav vNav = new ReportesNav(false);
          vNav.Model = valRecord.Count > 0 ? valRecord[0].Model : string.Empty;
          return vNav.CanBeChoosen(valAction, false);
       }
 
       public bool GetDataFromModule(string valModule, ref XmlDocument refXmlDocument, StringBuilder valXmlParamsExpression) {
-         return LibPrnSttDb.GetDataFromTable(new Nav001(false).GetTableName(), Columns, ref refXmlDocument, valXmlParamsExpression);
+         return LibPrnSttDb.GetDataFromTable(new ReportesNav(false).GetTableName(), Columns, ref refXmlDocument, valXmlParamsExpression);
       }
 
       /// <summary>
@@ -103,7 +103,7 @@ namespace TelneVan.Aos.Brl.PrnStt {
       /// by their position). The codes are read also when only the model is stored: the navigator
       /// looks at them to tell whether the record changed.
       /// </summary>
-      internal static bool UpdateRecord(Nav001 refNav, string valModel, PrinterModel valRecord, IList<PrinterCode> valCodes, out string outError) {
+      internal static bool UpdateRecord(ReportesNav refNav, string valModel, PrinterModel valRecord, IList<PrinterCode> valCodes, out string outError) {
          outError = string.Empty;
          if (!refNav.SearchByModel(valModel, true, true)) {
             return false;
@@ -131,7 +131,7 @@ namespace TelneVan.Aos.Brl.PrnStt {
       /// <summary>
       /// Puts the codes in the navigator's detail, in place of the ones it read.
       /// </summary>
-      internal static void SetCodes(Nav001 refNav, IList<PrinterCode> valCodes) {
+      internal static void SetCodes(ReportesNav refNav, IList<PrinterCode> valCodes) {
          DataTable vCodes = null;
          refNav.PrinterCode_SetGridDataTableWithNavigator(ref vCodes);
          vCodes.Rows.Clear();
@@ -150,7 +150,7 @@ namespace TelneVan.Aos.Brl.PrnStt {
          refNav.PrinterCode_SetNavigatorWithGridDataTable(vCodes);
       }
 
-      private static void SetValues(Nav001 refNav, PrinterModel valRecord) {
+      private static void SetValues(ReportesNav refNav, PrinterModel valRecord) {
          refNav.Model = valRecord.Model;
          refNav.AppliesFor = valRecord.AppliesFor;
          refNav.CanPrintInTextMode = valRecord.CanPrintInTextModeAsBool;

@@ -567,25 +567,25 @@ namespace TelneVan.Aos.UI.Composition {
          }
       }
       private bool IsRunningBackup() {
-         bool vIsOk = false;
+         bool vIsRunning = false;
          if (ExistsAndIsInUseLockFlagFile(LibLockFile.eLockFileType.Backup)) {
-            vIsOk = true;
+            vIsRunning = true;
             LibMessages.MessageBox.Information(this, "En este momento se está ejecutando el respaldo de la red." + Environment.NewLine +
                               "Ingrese al sistema más tarde." + Environment.NewLine + "          (detectado en: " + LibAppSettings.ULS + ")", LibDefGen.ProgramInfo.ProgramName);
          } else if (ExistsAndIsInUseLockFlagFile(LibLockFile.eLockFileType.StructureReCreation)) {
-            vIsOk = true;
+            vIsRunning = true;
             LibMessages.MessageBox.Information(this, "En este momento se está reestructurando la base de datos." + Environment.NewLine +
                               "Ingrese al sistema más tarde.", LibDefGen.ProgramInfo.ProgramName);
          } else if (ExistsAndIsInUseLockFlagFile(LibLockFile.eLockFileType.SupervisorExecution)) {
-            vIsOk = true;
+            vIsRunning = true;
             LibMessages.MessageBox.Information(this, "En este momento el supervisor está ejecutando procesos de mantenimiento de la base de datos." + Environment.NewLine +
                               "Ingrese al sistema más tarde.", LibDefGen.ProgramInfo.ProgramName);
          }
-         return vIsOk;
+         return vIsRunning;
       }
 
       private bool ExistsAndIsInUseLockFlagFile(LibLockFile.eLockFileType valLockType) {
-         bool vIsOk = false;
+         bool vIsInUse = false;
          bool vProductForDebug = false;
          try {
             string vLockPath = new LibLockFile(LibWorkPaths.LogicUnitDir).LockingFileNameWithPath(valLockType);
@@ -603,17 +603,17 @@ namespace TelneVan.Aos.UI.Composition {
                }
             }
             if (vProductForDebug) {
-               vIsOk = LibIO.FileExists(vLockPath);
+               vIsInUse = LibIO.FileExists(vLockPath);
             } else if (LibIO.FileExists(vLockPath) && !LibIO.DeleteFile(vLockPath)) {
-               vIsOk = true;
+               vIsInUse = true;
             }
          } catch (Exception ex) {
-            vIsOk = true;
+            vIsInUse = true;
             if (ex is AccessViolationException) {
                throw;
             }
          }
-         return vIsOk;
+         return vIsInUse;
       }
 
       #region AppSettings Methods
