@@ -6,7 +6,7 @@
 // Data: DataSource may be a DataTable, DataView, DataSet (first table), SqlDBDataSource (run through SqlClient) or any
 // IEnumerable (DataRow, DataRowView, or objects read by property name); without one the report is "unbound": the
 // script's ActiveReport_FetchData gives the records, or without it the Detail prints once.
-// TextBoxes take the DataField value (formatted with OutputFormat through .NET formatting; "AM/PM" is read as "tt"),
+// TextBoxes take the DataField value (formatted with OutputFormat through .NET formatting),
 // or a summary (SummaryType GrandTotal/SubTotal/PageTotal with SummaryFunc, SummaryGroup, SummaryRunning,
 // DistinctField), or the page number / page count (SummaryType.PageCount). TextBoxes grow downward to fit their
 // wrapped text, pushing down what lies below them in the section; a section taller than a page is split.
@@ -504,7 +504,7 @@ namespace DataDynamics.ActiveReports {
          if (value == null || value is DBNull || value == Missing) { return ""; }
          var formattable = value as IFormattable;
          if (string.IsNullOrEmpty(format) || formattable == null) { return Convert.ToString(value, CultureInfo.CurrentCulture); }
-         string f = format.Replace("AM/PM", "tt").Replace("am/pm", "tt");
+         string f = format;
          if (!(value is DateTime) && !(value is TimeSpan)) { f = LiteralLeadingPoint(f); }
          try {
             return formattable.ToString(f, CultureInfo.CurrentCulture);
