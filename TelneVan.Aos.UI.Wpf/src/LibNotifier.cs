@@ -252,7 +252,7 @@ namespace TelneVan.Aos.UI.Wpf {
         }
 
         private static void NotificationMessage(Window refOwner, string valMessage, string valTitle, eMessageImage valMessageImage) {
-            LibNotifierViewModel notificationMessageBoxViewModel = new LibNotifierViewModel(valTitle, valMessage, "INFORMACIÓN", Brushes.DarkBlue, WinBackgroundWhite(), eMessageType.Notifications, valMessageImage);
+            LibNotifierViewModel notificationMessageBoxViewModel = new LibNotifierViewModel(valTitle, "INFORMACIÓN", valMessage, Brushes.DarkBlue, WinBackgroundWhite(), eMessageType.Notifications, valMessageImage);
             Window vWindow = WindowForMessageBox(refOwner, notificationMessageBoxViewModel);
             vWindow.ShowDialog();
         }

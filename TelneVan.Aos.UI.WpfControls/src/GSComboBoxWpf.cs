@@ -373,7 +373,7 @@ namespace TelneVan.Aos.UI.WpfControls {
       int tmpProgress = SelectedIndex;
 
       if (Items.Count > 0) {
-        tmpProgress++;
+        tmpProgress--;
 
         if (tmpProgress > -1 && tmpProgress < Items.Count) {
           SelectedIndex = tmpProgress;
@@ -385,7 +385,7 @@ namespace TelneVan.Aos.UI.WpfControls {
       int tmpProgress = SelectedIndex;
 
       if (Items.Count > 0) {
-        tmpProgress--;
+        tmpProgress++;
 
         if (tmpProgress > -1 && tmpProgress < Items.Count) {
           SelectedIndex = tmpProgress;

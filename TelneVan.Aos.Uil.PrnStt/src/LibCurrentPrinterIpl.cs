@@ -269,8 +269,8 @@ namespace TelneVan.Aos.Uil.PrnStt {
 		}
 
 		/// <summary>
-		/// Returns whether a record was read for this machine; a stale record is still reported as
-		/// found, even though the check below deletes it.
+		/// Returns whether a record was read for this machine and still stands after the check below,
+		/// which deletes it when its printer is no longer installed here.
 		/// </summary>
 		public bool ChooseCurrentPrinter() {
 			FindAndSetObject(LibApp.MachineName());
@@ -281,7 +281,7 @@ namespace TelneVan.Aos.Uil.PrnStt {
 			// Runs even when nothing was read; it does nothing then, as GetCurrentPrinter returns
 			// null.
 			CheckIfCurrentPrinterIsValidAndDeleteRecordIfNot();
-			return result;
+			return result && GetCurrentPrinter() != null;
 		}
 
 		public static bool CurrentPrinterExist() {
@@ -298,6 +298,7 @@ namespace TelneVan.Aos.Uil.PrnStt {
 			if (oCorrecntPrinter != null && !CurrentPrinterRemainsInstalledInThisMachine(oCorrecntPrinter.PrinterName)) {
 				// Reads again only after the delete removed the record.
 				if (DeleteRecord(oCorrecntPrinter)) {
+					LibImp.PrinterName = "";
 					ChooseCurrentPrinter();
 				}
 			}

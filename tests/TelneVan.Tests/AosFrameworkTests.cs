@@ -1,7 +1,10 @@
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
 using System.Xml;
 using TelneVan.Aos.Base;
 using TelneVan.Aos.Brl;
+using TelneVan.Aos.UI.Mvvm.Messaging;
 using Xunit;
 
 namespace TelneVan.Tests
@@ -56,6 +59,24 @@ namespace TelneVan.Tests
             Assert.Equal(40, reports[0].PercentProgress);
             Assert.Equal("3 de 10", reports[0].SecondaryMessage);
             Assert.True(manager.CancellationPending);
+        }
+
+        // A worker that ends with an error still tells its listener that it ended, and why.
+        [Fact]
+        public void WorkerEndedWithAnErrorIsReportedAsEndedWithAnError()
+        {
+            object listener = new object();
+            List<LibProgressCompletedEventArgs> ended = new List<LibProgressCompletedEventArgs>();
+            LibMessages.BackgroundWorker.RegisterReportProgressCompleted(listener, ended.Add);
+            try
+            {
+                LibMessages.BackgroundWorker.ReportProgressCompleted(new RunWorkerCompletedEventArgs(null, new IOException("Disco lleno"), false));
+            }
+            finally
+            {
+                Messenger.Default.Unregister(listener);
+            }
+            Assert.Equal(LibProgressCompletedEventArgs.eReason.Error, Assert.Single(ended).Reason);
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using TelneVan.DefGen;
+using TelneVan.Navigator;
 using TelneVan.Reportes;
 using Xunit;
 
@@ -123,6 +124,26 @@ namespace TelneVan.Tests
         {
             LibPrinterModelNav models = NewDatabaseWithPrinterModels();
             Assert.False(models.SearchByFieldString(models.GetFN_AppliesFor(), "Laser", "CanPrintInTextMode = 'S'", true));
+        }
+
+        [Theory]
+        [InlineData("", "'HP LASERJET'", true)]
+        [InlineData("CanPrintInTextMode = 'S'", "'HP LASERJET'", false)]
+        public void SearchOfAConsecutiveAddsTheExtraWhereClause(string where, string value, bool expected)
+        {
+            LibPrinterModelNav models = NewDatabaseWithPrinterModels();
+            Assert.Equal(expected, LibBaseNavigator.SearchNextConsecutive(models.GetFN_Model(), models.GetTableName(), value, where));
+        }
+
+        // A special variable of a report reads the field of the record loaded, an empty date too.
+        [Fact]
+        public void SpecialVariableOfAnEmptyDateFieldIsRead()
+        {
+            LibPrinterModelNav models = NewDatabaseWithPrinterModels();
+            LibDb.Db.Execute("UPDATE " + models.GetTableName() + " SET " + models.GetFN_FechaUltimaModificacion() + " = NULL");
+            Assert.True(models.SearchByModel("HP LASERJET", true, false));
+            LibObSpecialVar date = new LibObSpecialVar { FieldName = models.GetFN_FechaUltimaModificacion() };
+            Assert.True(models.FindSpecialVarThenTraduc(ref date));
         }
 
         [Fact]

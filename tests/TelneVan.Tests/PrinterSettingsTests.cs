@@ -77,6 +77,15 @@ namespace TelneVan.Tests
             Assert.Equal(count - 2, kept.Rows.Count);
         }
 
+        // The codes of a model are found also when they are not to be loaded into the navigator.
+        [Fact]
+        public void CodesOfAModelAreFoundWithoutLoadingThem()
+        {
+            NewDatabaseWithPrinterModels();
+            Assert.True(new LibPrinterCodeNav("", false).SearchDetail(eAccionSR.Buscar, ModelWithCodes, false));
+            Assert.False(new LibPrinterCodeNav("", false).SearchDetail(eAccionSR.Buscar, ModelWithoutCodes, false));
+        }
+
         private static void SetCodes(DataTable codes, string characteristic, params string[] values)
         {
             foreach (DataRow row in codes.Rows)

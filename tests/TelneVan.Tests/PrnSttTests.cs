@@ -133,6 +133,20 @@ namespace TelneVan.Tests
             Assert.Null(((IConfigPrnStt)new TelneVan.Aos.Brl.PrnStt.LibConfigPrnStt()).GetPrnSettings().Element("CurrentPrinter"));
         }
 
+        // The current printer of this machine, not installed here, is deleted when it is chosen, and none stays chosen.
+        [Fact]
+        public void CurrentPrinterNotInstalledHereIsDeletedAndNoneIsChosen()
+        {
+            NewDatabase();
+            InsertModelWithCodes();
+            CurrentPrinter printer = new CurrentPrinter() { MachineName = LibApp.MachineName(), PrinterName = "Impresora de Caja", PrinterModel = Model };
+            Assert.True(new LibCurrentPrinterNav().DoAction(new List<CurrentPrinter>() { printer }, eAccionSR.Insertar).Success);
+
+            Assert.False(new TelneVan.Aos.Uil.PrnStt.LibCurrentPrinterIpl().ChooseCurrentPrinter());
+            Assert.Empty(ReadCurrentPrinter(LibApp.MachineName()));
+            Assert.Equal("", LibImp.PrinterName);
+        }
+
         [Fact]
         public void MarginsOfOneReportAreStoredAndChanged()
         {

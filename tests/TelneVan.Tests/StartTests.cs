@@ -75,6 +75,40 @@ namespace TelneVan.Tests
             }
         }
 
+        // With the versions unchanged, a printing-format folder missing from the logic unit is restored from the program's
+        // (run where the program folder ends in "/", as the program's does under Mono).
+        [Fact]
+        public void MissingPrintingFormatFolderIsRestoredWithTheVersionsUnchanged()
+        {
+            string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, LibWorkPaths.FolderNamePrintingFormat);
+            string logicUnit = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(shipped);
+            File.WriteAllText(Path.Combine(shipped, "Factura.ID"), "");
+            AppDomain start = AppDomain.CreateDomain("Start", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/" });
+            try
+            {
+                start.SetData("PrintingFormatDir", Path.Combine(logicUnit, LibWorkPaths.FolderNamePrintingFormat) + "/");
+                start.DoCallBack(RestoreTheSharedFoldersWithTheVersionsUnchanged);
+                Assert.True(File.Exists(Path.Combine(logicUnit, LibWorkPaths.FolderNamePrintingFormat, "Factura.ID")));
+            }
+            finally
+            {
+                AppDomain.Unload(start);
+                Directory.Delete(shipped, true);
+                if (Directory.Exists(logicUnit))
+                {
+                    Directory.Delete(logicUnit, true);
+                }
+            }
+        }
+
+        private static void RestoreTheSharedFoldersWithTheVersionsUnchanged()
+        {
+            LibDefGen.InitializeProgramInfo(LibProduct.GetInitialsLibreria(), "1.0", "1.0", new DateTime(2024, 1, 1), "10:00", "", "Venezuela", 0);
+            LibWorkPaths.PrintingFormatDir = (string)AppDomain.CurrentDomain.GetData("PrintingFormatDir");
+            new LibVersionNav().UnzipSharedFilesOrFoldersIfNeccesary(false, false);
+        }
+
         // The library numbers its versions as its steps do (LibControlVersion, the latest UpgradeTo0801): the start
         // restructures a database whose library is older, and neither restructures nor refuses one at the latest step.
         [Theory]

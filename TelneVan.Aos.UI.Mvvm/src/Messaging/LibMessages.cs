@@ -338,7 +338,7 @@ namespace TelneVan.Aos.UI.Mvvm.Messaging {
             if (valArgs.Error != null) {
                reason = LibProgressCompletedEventArgs.eReason.Error;
             }
-            LibProgressCompletedEventArgs message = new LibProgressCompletedEventArgs(reason, valArgs.Result);
+            LibProgressCompletedEventArgs message = new LibProgressCompletedEventArgs(reason, reason == LibProgressCompletedEventArgs.eReason.Successful ? valArgs.Result : null);
             Messenger.Default.Send(message, MessageTypes.ReportProgress);
          }
          public static void RegisterReportProgressCompleted(object valRecipient, Action<LibProgressCompletedEventArgs> valAction) {

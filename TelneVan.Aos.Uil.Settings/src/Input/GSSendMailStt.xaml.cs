@@ -108,6 +108,7 @@ namespace TelneVan.Aos.Uil.Settings.Input {
 					break;
 			}
 			SetSenderSourceSettings();
+			pswSenderPtp.Password = _CurrentInstance.SenderPtp;
 		}
 
 		internal void SetNavigatorValuesFromForm() {

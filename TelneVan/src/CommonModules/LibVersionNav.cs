@@ -570,7 +570,7 @@ namespace TelneVan.CommonModules
                {
                   UnzipReportsIfNeccesary();
                }
-               if (CopyFolderOfPrintingFormat(HasToUpgradeFiles))
+               if (CopyFolderOfPrintingFormat(GetHasToUpgradeIDFiles(HasToUpgradeFiles)))
                {
                   if (valShowMsg)
                      LibMsg.Success("Ha sido actualizado el directorio de " + LibWorkPaths.FolderNamePrintingFormat + ".");

@@ -124,7 +124,6 @@ namespace TelneVan.IGCtrls {
             try{
                if (CurrentCell.Renderer.CurrentStyle.CellType=="MonthCalendar" 
                         && DateTime.Parse(CurrentCell.Renderer.ControlText).Year != -1) {
-                  CurrentCell.CancelEdit();
                   CurrentCell.EndEdit();
                } 
             } catch{

@@ -251,7 +251,7 @@ namespace TelneVan.Navigator
 				}
 				else if (columnType == "System.DateTime")
 				{
-					refVarEspecial.SetContentDate((DateTime)mDataRow[columnName]);
+					refVarEspecial.SetContentDate(LibConvert.ToDate(mDataRow[columnName]));
 				}
 				else if (columnType == "System.String")
 				{
@@ -717,7 +717,7 @@ namespace TelneVan.Navigator
 		public static bool SearchNextConsecutive(string fieldName, string tableName, string searchString, string strWhere)
 		{
 			bool Result = false;
-			string Sql = "SELECT * FROM " + tableName;
+			string Sql = "SELECT * FROM " + tableName + " WHERE ";
 			if (strWhere != "")
 			{
 				Sql += strWhere + " AND ";

@@ -398,9 +398,9 @@ namespace TelneVan.Reportes
             InitAndFillDataSet(valAction, SQLSearchDetail(valPrinterModel), ListOfFieldsForInput());
             if (mDataSet.Tables[0].Rows.Count != 0)
             {
+                wResult = true;
                 if (valSetValues)
                 {
-                    wResult = true;
                     SetValuesWithDataSet();
                 }
             }
