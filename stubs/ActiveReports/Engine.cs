@@ -504,10 +504,9 @@ namespace DataDynamics.ActiveReports {
          if (value == null || value is DBNull || value == Missing) { return ""; }
          var formattable = value as IFormattable;
          if (string.IsNullOrEmpty(format) || formattable == null) { return Convert.ToString(value, CultureInfo.CurrentCulture); }
-         string f = format;
-         if (!(value is DateTime) && !(value is TimeSpan)) { f = LiteralLeadingPoint(f); }
+         if (!(value is DateTime) && !(value is TimeSpan)) { format = LiteralLeadingPoint(format); }
          try {
-            return formattable.ToString(f, CultureInfo.CurrentCulture);
+            return formattable.ToString(format, CultureInfo.CurrentCulture);
          } catch (FormatException) {
             return Convert.ToString(value, CultureInfo.CurrentCulture);
          }
